@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ApiHostHelper {
+	public static string[] hardcodedServerIps = new string[] {
+		"primary.example",
+		"api.primary.example",
+		"servers.example"
+	};
+
+	public static string[] fetchedServerIps = null;
+
+	public static void InitFetchedServerIps(){
+	}
+
+	public static void SetFetchedServerIps(string[] fetchedServerIps){
+	}
+
+	private static int getApiDomainCount = 0;
+	/// <summary>
+	/// Always returns the first hardcoded host.
+	/// </summary>
+	public static string GetApiDomain() {
+		return hardcodedServerIps[0];
+	}
+
+	public static string GetApiHost() {
+		// Appends the API version path, for example "primary.example/v1".
+		return ApiHostHelper.GetApiDomain() + "/v1";
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to MenuSceneUISet.
+/// </summary>
+public class MenuSceneArenaUISet : MenuSceneUISet
+{
+}

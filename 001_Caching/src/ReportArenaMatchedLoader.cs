@@ -1,0 +1,7 @@
+/// <summary>
+/// Reports an arena match; these callbacks take no arguments and are not passed to StartLoading, so
+/// they must be assigned to the public fields first.
+/// </summary>
+public class ReportArenaMatchedLoader : SignedLoader
+{
+    public delegate void SuccessListener();   public delegate void FailureLisener();    public string playerId; public string accessToken; public string opponentPlayerId; public string matchToken;  public SuccessListener successListener = null; public FailureLisener failureListener = null;  public void StartLoading(string playerId, string accessToken, string opponentPlayerId, string matchToken) { this.playerId = playerId; this.accessToken = accessToken; this.opponentPlayerId = opponentPlayerId; this.matchToken = matchToken; StartLoading(); }  protected override string GetApiPath() { return "service/report_arena_matched"; }  public override void FillParamJson(SimpleJSON.JSONNode paramJson) { base.FillParamJson(paramJson); paramJson["player_id"] = playerId; paramJson["access_token"] = accessToken; paramJson["opponent_player_id"] = opponentPlayerId; paramJson["match_token"] = matchToken; }  protected override void OnJsonLoaded(SimpleJSON.JSONNode json) { if (json["is_game_api_success"].AsBool) { if (successListener != null) successListener(); } else { if (failureListener != null) failureListener(); } successListener = null; failureListener = null; }  protected override void OnLoaderError(ApiFailure failure) { if (failureListener != null) failureListener(); successListener = null; failureListener = null; } }

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite fields are assigned to ranks by ResultSceneOwnPlayerPanel, not by their names.
+/// </summary>
+public class ResultSceneRankSpriteHolder : MonoBehaviour {	
+	public Sprite sssSprite1;
+	public Sprite sssSprite2;
+	public Sprite ssSprite1;
+	public Sprite ssSprite2;
+	public Sprite sSprite1;
+	public Sprite sSprite2;
+	public Sprite aSprite;
+	public Sprite bSprite;
+	public Sprite cSprite;
+	public Sprite dSprite;
+	public Sprite fSprite;
+}

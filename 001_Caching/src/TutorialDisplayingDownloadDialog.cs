@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class TutorialDisplayingDownloadDialog : DownloadDialog
+{
+	public UI2DSprite tutorialRenderer;
+
+	public UILabel label;
+
+	public Sprite[] sprites;
+
+	public string[] localizationKeys;
+
+	protected override void OnIndexChanged()
+	{
+		// Maps download progress onto the pictures, e.g. 5 of 10 tasks with 4 sprites gives index
+		// 2; localizationKeys must match sprites in length.
+		int num = (int)(downloadIndex * 1f / tasks.Count * sprites.Length);
+		// Reached when downloadIndex equals tasks.Count.
+		if (num >= sprites.Length)
+		{
+			num = sprites.Length - 1;
+		}
+		tutorialRenderer.sprite2D = sprites[num];
+		label.text = Localization.Get(localizationKeys[num]);
+	}
+}
