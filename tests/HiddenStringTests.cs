@@ -1,0 +1,10 @@
+using Xunit;
+
+public class HiddenStringTests
+{
+    [Fact]
+    public void PlaceholderUntilTheGameBuilds()
+    {
+        Assert.True(true);
+    }
+}
