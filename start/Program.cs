@@ -1,11 +1,173 @@
+// The program's start: it does the engine's part. It loads a scene by name into the engine
+// stand-in, runs its frames, and reads typed commands that stand for the user, one a line.
 using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
 
 public static class Program
 {
-    public static int Main(string[] args)
-    {
-        string scene = args.Length > 0 ? args[0] : "TitleScene";
-        Console.WriteLine("start: " + scene);
-        return 0;
-    }
+	public static int Main(string[] args)
+	{
+		string scene = args.Length > 0 ? args[0] : "TitleScene";
+		Settings.Apply();
+		Engine.SceneBuilder = Scenes.Build;
+		Engine.LoadScene(scene);
+		Commands.Wait(1f);
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			if (!Commands.Run(line)) break;
+			if (Engine.QuitRequested) break;
+		}
+		Engine.Broadcast("OnApplicationQuit");
+		Settings.Stop();
+		return 0;
+	}
+}
+
+/// Where the program finds the game's server: GAME_API_HOST (e.g. http://127.0.0.1:5080), or
+/// else the game server's stand-in started inside this program on a free port of 127.0.0.1.
+public static class Settings
+{
+	static bool ownServer;
+
+	public static string Apply()
+	{
+		string host = Environment.GetEnvironmentVariable("GAME_API_HOST");
+		if (string.IsNullOrEmpty(host))
+		{
+			host = GameServer.Server.Start(0);
+			ownServer = true;
+		}
+		ApiHostHelper.hardcodedServerIps = new string[] { host.TrimEnd('/') };
+		return host;
+	}
+
+	public static void Stop()
+	{
+		if (ownServer) GameServer.Server.Stop();
+		ownServer = false;
+	}
+}
+
+/// The typed commands: press Class.Method [args], type Class.field text, touch x y, wait seconds,
+/// show Class.member[.member...], quit.
+public static class Commands
+{
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+
+	public static TextWriter Out = Console.Out;
+
+	public static bool Run(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return true;
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		try
+		{
+			switch (words[0])
+			{
+				case "quit": return false;
+				case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return true;
+				case "touch":
+					var xy = rest.Split(' ');
+					Engine.Touch(new Vector2(float.Parse(xy[0]), float.Parse(xy[1])));
+					Wait(0.1f);
+					return true;
+				case "press": Press(rest); Wait(0.1f); return true;
+				case "type": Type(rest); Wait(0.1f); return true;
+				case "show": Out.WriteLine(rest + " = " + Describe(Read(rest))); return true;
+				default: Out.WriteLine("unknown command: " + words[0]); return true;
+			}
+		}
+		catch (Exception e)
+		{
+			Out.WriteLine("command failed: " + line + ": " + (e.InnerException ?? e).Message);
+			return true;
+		}
+	}
+
+	/// Runs that much game time; frames pause briefly so that answers from servers can arrive.
+	public static void Wait(float seconds)
+	{
+		float dt = 1f / 60f;
+		for (float t = 0; t < seconds; t += dt)
+		{
+			Engine.Frame(dt);
+			Thread.Sleep(Engine.Pending > 0 || Engine.InFlight > 0 ? 5 : 1);
+			if (Engine.QuitRequested) return;
+		}
+	}
+
+	static Component Live(string className)
+	{
+		var type = Wiring.GameType(className) ?? throw new Exception("no class " + className);
+		var found = Engine.FindAll(type).FirstOrDefault();
+		if (found == null) throw new Exception("no live " + className);
+		return found;
+	}
+
+	static void Press(string rest)
+	{
+		string[] words = rest.Split(' ');
+		int dot = words[0].LastIndexOf('.');
+		var target = Live(words[0].Substring(0, dot));
+		string name = words[0].Substring(dot + 1);
+		var method = target.GetType().GetMethods(Members).First(m => m.Name == name && m.GetParameters().Length == words.Length - 1);
+		var args = method.GetParameters().Select((p, i) => Convert(words[i + 1], p.ParameterType)).ToArray();
+		method.Invoke(target, args);
+	}
+
+	static object Convert(string text, System.Type type)
+	{
+		if (type.IsEnum) return Enum.Parse(type, text);
+		return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static void Type(string rest)
+	{
+		string[] words = rest.Split(new[] { ' ' }, 2);
+		var input = Read(words[0]) as UIInput ?? throw new Exception(words[0] + " is no UIInput");
+		input.value = words.Length > 1 ? words[1] : "";
+	}
+
+	/// Reads Class.member.member...: a live component's (or a class's static) field, property or
+	/// parameterless method.
+	public static object Read(string path)
+	{
+		string[] parts = path.Split('.');
+		var type = Wiring.GameType(parts[0]) ?? throw new Exception("no class " + parts[0]);
+		object value = null;
+		var first = type.GetMember(parts[1], Members).FirstOrDefault();
+		bool isStatic = first is FieldInfo f && f.IsStatic || first is PropertyInfo p && p.GetGetMethod(true).IsStatic || first is MethodInfo m && m.IsStatic;
+		if (!isStatic) value = Live(parts[0]);
+		for (int i = 1; i < parts.Length; i++)
+		{
+			var owner = value == null ? type : value.GetType();
+			var member = owner.GetMember(parts[i], Members).FirstOrDefault() ?? throw new Exception("no member " + parts[i] + " on " + owner.Name);
+			if (member is FieldInfo field) value = field.GetValue(value);
+			else if (member is PropertyInfo property) value = property.GetValue(value);
+			else if (member is MethodInfo method) value = method.Invoke(value, null);
+		}
+		return value;
+	}
+
+	public static string Describe(object value)
+	{
+		if (value == null || value is UnityEngine.Object o && o == null) return "null";
+		if (value is UILabel label) return "\"" + label.text + "\"";
+		if (value is UIInput input) return "\"" + input.value + "\"";
+		if (value is string s) return "\"" + s + "\"";
+		if (value is GameObject go) return go.name + (go.activeInHierarchy ? " (active)" : " (inactive)");
+		if (value is Component c) return c.GetType().Name + " on " + c.gameObject.name + (c.gameObject.activeInHierarchy ? " (active)" : " (inactive)");
+		if (value is System.Collections.IEnumerable list && !(value is string))
+		{
+			return "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
+		}
+		return System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+	}
 }
