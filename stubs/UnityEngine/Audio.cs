@@ -1,0 +1,118 @@
+// Stand-in for Unity's engine (UnityEngine): AudioClip, AudioSource (plays in game time), AudioListener and AudioType.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+	public enum AudioType
+	{
+		UNKNOWN = 0,
+		MPEG = 13,
+		WAV = 20,
+	}
+
+	public sealed class AudioClip : Object
+	{
+		int samplesValue;
+		int frequencyValue = 44100;
+		int channelsValue = 2;
+
+		public float length => frequencyValue > 0 ? (float)samplesValue / frequencyValue : 0f;
+		public int samples => samplesValue;
+		public int frequency => frequencyValue;
+		public int channels => channelsValue;
+
+		// Stand-in factory (not Unity's AudioClip.Create): a silent clip of the given length.
+		public static AudioClip Create(string name, float lengthSeconds, int frequency = 44100, int channels = 2)
+		{
+			return new AudioClip { name = name, frequencyValue = frequency, channelsValue = channels, samplesValue = (int)Math.Round(lengthSeconds * frequency) };
+		}
+
+		// Length from a RIFF/WAVE header; a clip of length 0 for anything else.
+		internal static AudioClip FromBytes(string name, byte[] data)
+		{
+			var clip = new AudioClip { name = name, samplesValue = 0 };
+			if (data == null || data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")
+				return clip;
+			int blockAlign = 0;
+			int i = 12;
+			while (i + 8 <= data.Length)
+			{
+				string id = Encoding.ASCII.GetString(data, i, 4);
+				int size = BitConverter.ToInt32(data, i + 4);
+				if (id == "fmt " && i + 24 <= data.Length)
+				{
+					clip.channelsValue = BitConverter.ToInt16(data, i + 10);
+					clip.frequencyValue = BitConverter.ToInt32(data, i + 12);
+					blockAlign = BitConverter.ToInt16(data, i + 20);
+				}
+				else if (id == "data" && blockAlign > 0)
+				{
+					clip.samplesValue = size / blockAlign;
+					break;
+				}
+				if (size < 0)
+					break;
+				i += 8 + size + (size & 1);
+			}
+			return clip;
+		}
+	}
+
+	public static class AudioListener
+	{
+		public static bool pause { get; set; }
+	}
+
+	// Plays in game time: while playing, time advances by deltaTime * pitch each frame; it stops at the clip's end.
+	public sealed class AudioSource : Behaviour
+	{
+		float timeValue;
+		bool playing;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool isPlaying => playing;
+
+		public float time
+		{
+			get => timeValue;
+			set => timeValue = Math.Max(0f, clip != null ? Math.Min(value, clip.length) : value);
+		}
+
+		public int timeSamples => clip != null ? (int)(timeValue * clip.frequency) : 0;
+
+		// Plays from the current time (Stop and the clip's end rewind it).
+		public void Play()
+		{
+			if (clip != null)
+				playing = true;
+		}
+
+		public void Pause() => playing = false;
+
+		public void Stop()
+		{
+			playing = false;
+			timeValue = 0f;
+		}
+
+		// A one-shot mixes over the source without changing its clip, time or state.
+		public void PlayOneShot(AudioClip clip)
+		{
+		}
+
+		internal void Advance(float dt)
+		{
+			if (!playing || AudioListener.pause || !isActiveAndEnabled)
+				return;
+			timeValue += dt * pitch;
+			if (clip == null || timeValue >= clip.length)
+			{
+				playing = false;
+				timeValue = 0f;
+			}
+		}
+	}
+}

@@ -1,0 +1,93 @@
+// Stand-in for Unity's engine (UnityEngine): Input, Touch, TouchPhase and KeyCode, fed by Engine.Touch and Engine.PressKey.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4,
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+	}
+
+	public struct Touch
+	{
+		internal int fingerIdValue;
+		internal Vector2 positionValue;
+		internal TouchPhase phaseValue;
+
+		public int fingerId => fingerIdValue;
+		public Vector2 position => positionValue;
+		public Vector2 deltaPosition => new Vector2(0f, 0f);
+		public TouchPhase phase => phaseValue;
+	}
+
+	public static class Input
+	{
+		static readonly List<Vector2> pendingTouches = new List<Vector2>();
+		static readonly List<KeyCode> pendingKeys = new List<KeyCode>();
+		static readonly List<Touch> current = new List<Touch>();
+		static readonly List<KeyCode> keysDown = new List<KeyCode>();
+		static Vector3 mouse;
+
+		public static Touch[] touches => current.ToArray();
+
+		public static Touch GetTouch(int index) => current[index];
+
+		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+
+		// The mouse follows the touches: button 0 goes down when a touch begins and up when it ends.
+		public static bool GetMouseButtonDown(int button) => button == 0 && current.Exists(t => t.phaseValue == TouchPhase.Began);
+
+		public static bool GetMouseButtonUp(int button) => button == 0 && current.Exists(t => t.phaseValue == TouchPhase.Ended);
+
+		public static Vector3 mousePosition => mouse;
+
+		internal static void AddTouch(Vector2 screenPoint) => pendingTouches.Add(screenPoint);
+
+		internal static void AddKey(KeyCode key) => pendingKeys.Add(key);
+
+		// Touches that began last frame end now; pending ones begin.
+		internal static void BeginFrame()
+		{
+			current.RemoveAll(t => t.phaseValue == TouchPhase.Ended);
+			for (int i = 0; i < current.Count; i++)
+			{
+				Touch t = current[i];
+				t.phaseValue = TouchPhase.Ended;
+				current[i] = t;
+			}
+			foreach (Vector2 p in pendingTouches)
+			{
+				int id = 0;
+				while (current.Exists(t => t.fingerIdValue == id))
+					id++;
+				current.Add(new Touch { fingerIdValue = id, positionValue = p, phaseValue = TouchPhase.Began });
+				mouse = p;
+			}
+			pendingTouches.Clear();
+			keysDown.Clear();
+			keysDown.AddRange(pendingKeys);
+			pendingKeys.Clear();
+		}
+
+		internal static void EndFrame() => keysDown.Clear();
+
+		internal static void Clear()
+		{
+			pendingTouches.Clear();
+			pendingKeys.Clear();
+			current.Clear();
+			keysDown.Clear();
+			mouse = Vector3.zero;
+		}
+	}
+}
