@@ -57,13 +57,14 @@ namespace UnityEngine
 		}
 
 		// A coroutine stops when its behaviour's object is destroyed or deactivated.
-		internal bool OwnerAlive => owner != null && owner.gameObject.activeInHierarchy;
+		internal bool OwnerAlive => owner != null && owner.gameObject.InScene && owner.gameObject.activeInHierarchy;
 
 		internal bool Ready(bool endOfFrame)
 		{
 			if (waitingFor is WaitForEndOfFrame)
 				return endOfFrame;
-			if (endOfFrame)
+			// Everything else resumes in a later frame than the one it yielded in.
+			if (endOfFrame || Time.frameCount < resumeFrame)
 				return false;
 			switch (waitingFor)
 			{
@@ -74,9 +75,9 @@ namespace UnityEngine
 				case Coroutine other:
 					return other.done;
 				case WaitForSeconds _:
-					return Engine.gameTime >= resumeTime - 1e-6 && Time.frameCount >= resumeFrame;
+					return Engine.gameTime >= resumeTime - 1e-6;
 				default:
-					return Time.frameCount >= resumeFrame;
+					return true;
 			}
 		}
 

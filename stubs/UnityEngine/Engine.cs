@@ -446,9 +446,10 @@ namespace UnityEngine
 				case GameObject go:
 					foreach (Transform child in go.transform.children.ToArray())
 						DestroyNow(child.gameObject);
+					// The components stay listed on the dead object, so code running on after Destroy(gameObject) still finds them.
 					foreach (Component c in go.components.ToArray())
 						if (!(c is Transform))
-							DestroyComponent(c);
+							DestroyComponent(c, false);
 					go.transform.Attach(null);
 					go.transform.destroyed = true;
 					go.destroyed = true;
@@ -457,7 +458,7 @@ namespace UnityEngine
 					Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 					break;
 				case Component c:
-					DestroyComponent(c);
+					DestroyComponent(c, true);
 					break;
 				default:
 					obj.destroyed = true;
@@ -465,7 +466,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool detach)
 		{
 			if (c is Behaviour b)
 			{
@@ -478,7 +479,8 @@ namespace UnityEngine
 					Messages.Send(b, "OnDestroy");
 			}
 			c.destroyed = true;
-			c.gameObject.components.Remove(c);
+			if (detach)
+				c.gameObject.components.Remove(c);
 		}
 
 		internal static void DestroyLater(Object obj, float t)
