@@ -85,7 +85,7 @@ namespace UnityEngine
 				root = CloneTree(go, null, map);
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component c && !(c is Transform))
-						CopyFields(c, (Component)pair.Value, map);
+						CopyFields(c, pair.Value, map, 0);
 				root.name = go.name + "(Clone)";
 			}
 			finally
@@ -120,24 +120,40 @@ namespace UnityEngine
 			return clone;
 		}
 
-		// Copies every instance field declared below Component (Unity copies serialized fields);
-		// references to objects inside the cloned hierarchy are pointed at their clones.
-		static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)
+		// Copies what Unity serializes. In game classes: the public, non-readonly fields of serializable types
+		// (the clone keeps its own initial values for the rest). In the stand-in library classes: every field,
+		// as they hold the library's own serialized state. References to objects inside the cloned hierarchy
+		// are pointed at their clones; arrays, lists and [Serializable] classes are copied, not shared.
+		static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
 		{
 			if (source is Behaviour sb)
 				((Behaviour)target).enabledFlag = sb.enabledFlag;
-			for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
+				bool standIn = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized)
+					if (f.IsNotSerialized || (!standIn && !(f.IsPublic && !f.IsInitOnly && Serializable(f.FieldType))))
 						continue;
-					f.SetValue(target, Remap(f.GetValue(source), map));
+					f.SetValue(target, Copy(f.GetValue(source), map, depth));
 				}
 			}
 		}
 
-		static object Remap(object value, Dictionary<Object, Object> map)
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray)
+				return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && Serializable(t.GetElementType());
+			if (t.IsGenericType)
+				return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+				return true;
+			if (t.IsValueType && t.Namespace == "UnityEngine")
+				return true;
+			return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+		}
+
+		static object Copy(object value, Dictionary<Object, Object> map, int depth)
 		{
 			switch (value)
 			{
@@ -145,27 +161,38 @@ namespace UnityEngine
 					return null;
 				case Object o:
 					return map.TryGetValue(o, out Object clone) ? clone : o;
+				case string _:
+				case Delegate _:
+					return value;
 				case Array array:
 					var copy = (Array)array.Clone();
 					if (!array.GetType().GetElementType().IsValueType)
 						for (int i = 0; i < copy.Length; i++)
-							copy.SetValue(Remap(copy.GetValue(i), map), i);
+							copy.SetValue(Copy(copy.GetValue(i), map, depth), i);
 					return copy;
 			}
 			Type type = value.GetType();
+			if (type.IsValueType)
+				return value;
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var list = (IList)Activator.CreateInstance(type);
 				foreach (object item in (IList)value)
-					list.Add(Remap(item, map));
+					list.Add(Copy(item, map, depth));
 				return list;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
 			{
 				var dictionary = (IDictionary)Activator.CreateInstance(type);
 				foreach (DictionaryEntry entry in (IDictionary)value)
-					dictionary[Remap(entry.Key, map)] = Remap(entry.Value, map);
+					dictionary[Copy(entry.Key, map, depth)] = Copy(entry.Value, map, depth);
 				return dictionary;
+			}
+			if (type.IsSerializable && type.Assembly != typeof(object).Assembly && depth < 7 && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				object deep = Activator.CreateInstance(type, true);
+				CopyFields(value, deep, map, depth + 1);
+				return deep;
 			}
 			return value;
 		}

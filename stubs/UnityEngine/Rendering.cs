@@ -86,9 +86,12 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 	}
 
+	// Particles are only counted: particleCount is how many were emitted.
 	public sealed class ParticleSystem : Component
 	{
-		internal int emitted;
+		int emitted;
+
+		public int particleCount => emitted;
 
 		public float startSpeed { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
@@ -101,7 +104,9 @@ namespace UnityEngine
 
 	public sealed class ParticleEmitter : Component
 	{
-		internal int emitted;
+		int emitted;
+
+		public int particleCount => emitted;
 
 		public Vector3 rndVelocity { get; set; }
 
