@@ -294,8 +294,9 @@ namespace UnityEngine
 
 		// ---- reset ----
 
-		// Destroys everything; clears time, input, invokes, coroutines, posts, registered resources and SceneBuilder;
-		// reloads PlayerPrefs from DataPath.
+		// Destroys everything (OnDisable/OnDestroy run); clears time, input, invokes, coroutines, posts, registered
+		// resources, SceneBuilder, OpenedUrls, QuitRequested, Exceptions and Social.Active; restores the screen size
+		// and the random seed; reloads PlayerPrefs from DataPath (unsaved values are lost, as when a program is killed).
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -326,6 +327,7 @@ namespace UnityEngine
 			Screen.width = 1280;
 			Screen.height = 720;
 			AudioListener.pause = false;
+			Social.Restore();
 			Random.Reseed();
 			PlayerPrefs.Reload();
 		}

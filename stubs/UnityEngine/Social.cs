@@ -33,6 +33,9 @@ namespace UnityEngine
 		// Settable: the GooglePlayGames stand-in activates its platform here.
 		public static ISocialPlatform Active { get; set; } = new LocalPlatform();
 
+		// Engine.Reset puts the first platform back.
+		internal static void Restore() => Active = new LocalPlatform();
+
 		public static ILocalUser localUser => Active.localUser;
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
