@@ -1,0 +1,4 @@
+public static class ServerInfo
+{
+	public const string photonGameVersion = GlobalVariables.photonConfigCode;
+}
