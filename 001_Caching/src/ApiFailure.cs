@@ -13,6 +13,7 @@ public class ApiFailure : Model {
     MissionFull,
     FacebookAlreadyBound,
     OutOfSync,
+    Unknown,
   }
 
   public enum Action {
@@ -30,6 +31,12 @@ public class ApiFailure : Model {
   public MultiLanguageString message;
 
 	public ApiFailure() {}
+
+	public ApiFailure(Reason reason, Action action) {
+		this.reason = reason;
+		this.action = action;
+		message = new MultiLanguageString();
+	}
 
   public virtual void ReadJson(JSONNode json) {
     // The raw string is kept so reasons absent from the enum are still visible when parsing falls

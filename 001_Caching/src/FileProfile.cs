@@ -11,4 +11,13 @@ public class FileProfile
     public string filename;
     public int fileSize;
     public bool available;
+
+    public FileProfile() {}
+
+    public FileProfile(ImageProfile imageProfile) {
+        md5 = imageProfile.md5;
+        filename = imageProfile.GetFilename();
+        fileSize = imageProfile.fileSize;
+        url = imageProfile.url;
+    }
 }

@@ -10,6 +10,11 @@ public class ImageProfile : Model
 	public int fileSize;
 	public int buildVersion;
 
+	public ImageProfile(JSONObject json)
+	{
+		ReadFromJson(json);
+	}
+
 	public void ReadFromJson(JSONObject json)
 	{
 		id = JSONHelper.S(json["id"]);

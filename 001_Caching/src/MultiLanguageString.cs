@@ -7,7 +7,7 @@ using SimpleJSON;
 /// are filled from JSON.
 /// </summary>
 public class MultiLanguageString {
-    private string[] strings;
+    private string[] strings = new string[9];
 
 #region Constructing
     /// <summary>
@@ -90,6 +90,10 @@ public class MultiLanguageString {
     public override string ToString() {
         // Depends on strings being allocated with a slot for every language value.
         return strings[(int)GlobalVariables.language];
+    }
+
+    public static implicit operator string(MultiLanguageString s) {
+        return s.ToString();
     }
 #endregion
 

@@ -23,6 +23,17 @@ public class SongArtProfile : Model
 		Count
 	}
 
+	public static class Art
+	{
+		public const int Cover = (int)ArtType.Cover;
+		public const int SmallNameImage = (int)ArtType.SmallName;
+		public const int LargeNameImage = (int)ArtType.LargeName;
+		public const int PreviewBackground = (int)ArtType.Preview;
+		public const int BackgroundLayer1 = (int)ArtType.Background0;
+		public const int BackgroundLayer2 = (int)ArtType.Background1;
+		public const int BackgroundLayer3 = (int)ArtType.Background2;
+	}
+
 	public int id;
 
 	public int songId;

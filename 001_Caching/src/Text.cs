@@ -6,6 +6,10 @@ public class Text : Model {
 	public string id;
 	public string[] contents;
 
+	public Text (JSONObject json) {
+		ReadFromJson (json);
+	}
+
 	public void ReadFromJson (JSONObject json) {
 		this.id = json ["id"].S ();
 		// Slot i is keyed by the lower-case name of Language value i, so the values must run 0 to
