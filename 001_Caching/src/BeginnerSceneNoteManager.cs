@@ -368,7 +368,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
         GameSceneNote nearest = null;
 
         foreach (GameSceneTapNote note in tapNotePool) {
-            if (note.state == NotePressedState.InActive) {
+            if (note.state == GameSceneTapNote.State.Idle) {
                 continue;
             }
 
@@ -394,7 +394,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
         }
         
         foreach (GameSceneLongNote note in longNotePool) {
-            if (note.state == NotePressedState.InActive) {
+            if (note.state == GameSceneLongNote.State.Idle) {
                 continue;
             }
 
@@ -545,7 +545,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
         // moves forward by one per grant, not to the slot that was found.
         for (int i = tapNotePoolIndex; i < tapNotePoolIndex + tapNotePool.Count; i++) {
             int j = i % tapNotePool.Count;
-            if (tapNotePool[j].state != NotePressedState.InActive) {
+            if (tapNotePool[j].state != GameSceneTapNote.State.Idle) {
                 continue;
             }
 
@@ -588,7 +588,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
 
         for (int i = longNotePoolIndex; i < longNotePoolIndex + longNotePool.Count; i++) {
             int j = i % longNotePool.Count;
-            if (longNotePool[j].state != NotePressedState.InActive) {
+            if (longNotePool[j].state != GameSceneLongNote.State.Idle) {
                 continue;
             }
 
@@ -629,7 +629,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
 
         for (int i = waypointNotePoolIndex; i < waypointNotePoolIndex + waypointNotePool.Count; i++) {
             int j = i % waypointNotePool.Count;
-            if (waypointNotePool[j].state != NotePressedState.InActive) {
+            if (waypointNotePool[j].state != GameSceneWaypointNote.State.Idle) {
                 continue;
             }
 
@@ -670,7 +670,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
 
         for (int i = guideLineNotePoolIndex; i < guideLineNotePoolIndex + guideLineNotePool.Count; i++) {
             int j = i % guideLineNotePool.Count;
-            if (guideLineNotePool[j].state != NotePressedState.InActive) {
+            if (guideLineNotePool[j].state != GameSceneGuideLineNote.State.Idle) {
                 continue;
             }
 

@@ -531,7 +531,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
         {
             int poolCount = index % tapNotePool.Count;
 
-            if (tapNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (tapNotePool[poolCount].state == GameSceneTapNote.State.Idle)
             {
                 tapNotePoolIndex = (tapNotePoolIndex + 1) % tapNotePool.Count;
                 sceneTapNote = tapNotePool[poolCount];
@@ -575,7 +575,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % longNotePool.Count;
 
-            if (longNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (longNotePool[poolCount].state == GameSceneLongNote.State.Idle)
             {
 
                 longNotePoolIndex = (longNotePoolIndex + 1) % longNotePool.Count;
@@ -622,7 +622,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % waypointNotePool.Count;
 
-            if (waypointNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (waypointNotePool[poolCount].state == GameSceneWaypointNote.State.Idle)
             {
 
                 waypointNotePoolIndex = (waypointNotePoolIndex + 1) % waypointNotePool.Count;
@@ -668,7 +668,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % guideLineNotePool.Count;
 
-            if (guideLineNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (guideLineNotePool[poolCount].state == GameSceneGuideLineNote.State.Idle)
             {
 
                 guideLineNotePoolIndex = (guideLineNotePoolIndex + 1) % guideLineNotePool.Count;
@@ -712,7 +712,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % moveButtonNotePool.Count;
 
-            if (moveButtonNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (moveButtonNotePool[poolCount].state == GameSceneMoveButtonNote.State.Idle)
             {
 
                 moveButtonNotePoolIndex = (moveButtonNotePoolIndex + 1) % moveButtonNotePool.Count;
@@ -757,7 +757,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % moveRingNotePool.Count;
 
-            if (moveRingNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (moveRingNotePool[poolCount].state == GameSceneMoveRingNote.State.Idle)
             {
 
                 moveRingNotePoolIndex = (moveRingNotePoolIndex + 1) % moveRingNotePool.Count;
@@ -801,7 +801,7 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
             int poolCount = index % rotateRingNotePool.Count;
 
-            if (rotateRingNotePool[poolCount].state == GameSceneNote.State.Idle)
+            if (rotateRingNotePool[poolCount].state == GameSceneRotateRingNote.State.Idle)
             {
 
                 rotateRingNotePoolIndex = (rotateRingNotePoolIndex + 1) % rotateRingNotePool.Count;

@@ -342,7 +342,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		double num = double.PositiveInfinity;
 		GameSceneNote result = null;
 		foreach (GameSceneTapNote tapNote in tapNotePool) {
-			if (tapNote.state == GameSceneNote.State.Inactive) {
+			if (tapNote.state == GameSceneTapNote.State.Idle) {
 				continue;
 			}
 
@@ -365,7 +365,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		}
 
 		foreach (GameSceneLongNote item in longNotePool) {
-			if (item.state == GameSceneNote.State.Inactive) {
+			if (item.state == GameSceneLongNote.State.Idle) {
 				continue;
 			}
 
@@ -518,7 +518,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		// pool grows by one.
 		for (int i = tapNotePoolIndex; i < tapNotePoolIndex + tapNotePool.Count; i++) {
 			int index = i % tapNotePool.Count;
-			if (tapNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (tapNotePool [index].state == GameSceneTapNote.State.Idle) {
 				tapNotePoolIndex = (tapNotePoolIndex + 1) % tapNotePool.Count;
 				gameSceneTapNote = tapNotePool [index];
 				break;
@@ -555,7 +555,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneLongNote gameSceneLongNote = null;
 		for (int i = longNotePoolIndex; i < longNotePoolIndex + longNotePool.Count; i++) {
 			int index = i % longNotePool.Count;
-			if (longNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (longNotePool [index].state == GameSceneLongNote.State.Idle) {
 				longNotePoolIndex = (longNotePoolIndex + 1) % longNotePool.Count;
 				gameSceneLongNote = longNotePool [index];
 				break;
@@ -592,7 +592,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneWaypointNote gameSceneWaypointNote = null;
 		for (int i = waypointNotePoolIndex; i < waypointNotePoolIndex + waypointNotePool.Count; i++) {
 			int index = i % waypointNotePool.Count;
-			if (waypointNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (waypointNotePool [index].state == GameSceneWaypointNote.State.Idle) {
 				waypointNotePoolIndex = (waypointNotePoolIndex + 1) % waypointNotePool.Count;
 				gameSceneWaypointNote = waypointNotePool [index];
 				break;
@@ -629,7 +629,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneGuideLineNote gameSceneGuideLineNote = null;
 		for (int i = guideLineNotePoolIndex; i < guideLineNotePoolIndex + guideLineNotePool.Count; i++) {
 			int index = i % guideLineNotePool.Count;
-			if (guideLineNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (guideLineNotePool [index].state == GameSceneGuideLineNote.State.Idle) {
 				guideLineNotePoolIndex = (guideLineNotePoolIndex + 1) % guideLineNotePool.Count;
 				gameSceneGuideLineNote = guideLineNotePool [index];
 				break;
@@ -665,7 +665,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneMoveButtonNote gameSceneMoveButtonNote = null;
 		for (int i = moveButtonNotePoolIndex; i < moveButtonNotePoolIndex + moveButtonNotePool.Count; i++) {
 			int index = i % moveButtonNotePool.Count;
-			if (moveButtonNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (moveButtonNotePool [index].state == GameSceneMoveButtonNote.State.Idle) {
 				moveButtonNotePoolIndex = (moveButtonNotePoolIndex + 1) % moveButtonNotePool.Count;
 				gameSceneMoveButtonNote = moveButtonNotePool [index];
 				break;
@@ -701,7 +701,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneMoveRingNote gameSceneMoveRingNote = null;
 		for (int i = moveRingNotePoolIndex; i < moveRingNotePoolIndex + moveRingNotePool.Count; i++) {
 			int index = i % moveRingNotePool.Count;
-			if (moveRingNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (moveRingNotePool [index].state == GameSceneMoveRingNote.State.Idle) {
 				moveRingNotePoolIndex = (moveRingNotePoolIndex + 1) % moveRingNotePool.Count;
 				gameSceneMoveRingNote = moveRingNotePool [index];
 				break;
@@ -737,7 +737,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 		GameSceneRotateRingNote gameSceneRotateRingNote = null;
 		for (int i = rotateRingNotePoolIndex; i < rotateRingNotePoolIndex + rotateRingNotePool.Count; i++) {
 			int index = i % rotateRingNotePool.Count;
-			if (rotateRingNotePool [index].state == GameSceneNote.State.Inactive) {
+			if (rotateRingNotePool [index].state == GameSceneRotateRingNote.State.Idle) {
 				rotateRingNotePoolIndex = (rotateRingNotePoolIndex + 1) % rotateRingNotePool.Count;
 				gameSceneRotateRingNote = rotateRingNotePool [index];
 				break;

@@ -57,9 +57,9 @@ public class GameSceneRingButton : MonoBehaviour
 				lightRenderer.enabled = false;
 			} else {
 				// While a long note is held, the light never drops below half alpha: it is set
-				// back to 0.8 until the note returns to WAITING, and only then does it fade out.
+				// back to 0.8 until the note returns to Idle, and only then does it fade out.
 				if (longNoteToFlashFor != null && lightAlpha < 0.5f) {
-					if (longNoteToFlashFor.state == GameSceneNote.State.WAITING)
+					if (longNoteToFlashFor.state == GameSceneLongNote.State.Idle)
 						EndFlashingForLongNote();
 					else
 						lightAlpha = 0.8f;
