@@ -150,7 +150,7 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
                 keypoints.Add(GameSceneRing.instance.buttons[pl.targetChannel].transform.localPosition / 10);
 
                 // 전체 궤도.
-                if (pl.algorithm == PathNoteModel.Algorithm.Cubic) {
+                if (pl.algorithm == PathNoteModel.Algorithm.Curve) {
                     relativePoints.AddRange(GameScenePathNote.MakeSmoothCurve(keypoints, 100));
                 } else if (pl.algorithm == PathNoteModel.Algorithm.Spline) {
                     relativePoints.AddRange(GameScenePathNote.MakeSmoothCurveBySpline(keypoints, 100));

@@ -28,7 +28,7 @@ public class BeginnerSceneScoreCounter : MonoBehaviour{
 		// how many grades the stage yields.
 		int totalNoteCount = 0;
 		foreach(var noteModel in noteModels){
-			if(noteModel.type == NoteModel.Type.ShortNote) {
+			if(noteModel.type == NoteModel.Type.TapNote) {
 				totalNoteCount++;
 			} else if(noteModel.type == NoteModel.Type.LongNote) {
 				totalNoteCount += 2;

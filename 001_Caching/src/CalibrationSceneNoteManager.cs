@@ -134,9 +134,9 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
                     keypoints.AddRange(pathNote.keypoints);
                     keypoints.Add(((Vector2)GameSceneRing.instance.buttons[pathNote.targetChannel].transform.localPosition) / 10);
 
-                    if (pathNote.algorithm == PathNoteModel.Algorithm.Bezier)
+                    if (pathNote.algorithm == PathNoteModel.Algorithm.Curve)
                     {
-                        // An algorithm other than Bezier or Spline leaves samples empty. The
+                        // An algorithm other than Curve or Spline leaves samples empty. The
                         // distance loop then yields 0 and no waypoints are made.
                         samples.AddRange(GameScenePathNote.MakeSmoothCurve(keypoints, 100));
                     }

@@ -56,7 +56,7 @@ public class GameSceneLongNoteEffect : MonoBehaviour {
 	void Update(){
 		// A missing or released note stops the effect, so it never outlives the note it follows.
 		if(referenceNote == null || 
-			referenceNote.state == GameSceneLongNote.State.Released){
+			referenceNote.state == GameSceneLongNote.State.Idle){
 			if (effectEnabled) {
 				Disable ();
 			}

@@ -153,7 +153,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 				list5.Add (GameSceneRing.instance.buttons [noteModel.channel].transform.localPosition / 10f);
 				list5.AddRange (pathNoteModel.keypoints.ToArray ());
 				list5.Add (GameSceneRing.instance.buttons [pathNoteModel.targetChannel].transform.localPosition / 10f);
-				if (pathNoteModel.algorithm == PathNoteModel.Algorithm.RoundRect) {
+				if (pathNoteModel.algorithm == PathNoteModel.Algorithm.Curve) {
 					list4.AddRange (GameScenePathNote.MakeSmoothCurve (list5, 100f));
 				}
 				else if (pathNoteModel.algorithm == PathNoteModel.Algorithm.Spline) {

@@ -59,7 +59,7 @@ public class GameScenePathNote : GameSceneNote {
         // Any algorithm other than these two leaves interpolatedPoints unfilled, and the index
         // reads on it later require at least four points.
         switch (model.algorithm) {
-            case PathNoteModel.Algorithm.Bezier:
+            case PathNoteModel.Algorithm.Curve:
                 interpolatedPoints.AddRange(MakeSmoothCurve(myPoints, 100.0f));
                 break;
             case PathNoteModel.Algorithm.Spline:
