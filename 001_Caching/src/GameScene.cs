@@ -148,6 +148,16 @@ public class GameScene : MonoBehaviour
 	}
 	
 	
+	public void GameOver()
+	{
+		// The opponent also leaves after both plays are in; a game already over is not submitted twice.
+		if (GameSceneGameManager.instance.gameState != GameState.Finished)
+		{
+			GameSceneGameManager.instance.GameOver();
+		}
+	}
+	
+	
 	////////////////////
 	// Cancel a match //
 	////////////////////
@@ -375,14 +385,14 @@ public class GameScene : MonoBehaviour
 	
 	private void AutoRetryRequestVerdict()
 	{
-		// retry if unanswered after 2 sec
+		// retry if unanswered after 3 sec
 		if (!requestVerdictResponded)
 		{
 			SkyLogger.Log("AutoRetryRequestVerdict");
 			
-			// Re-arms itself every 2 seconds while no answer has come. The first check happens 3
-			// seconds after RequestVerdict.
-			Invoke("AutoRetryRequestVerdict", 2);
+			// Asks again while no verdict has come (a pending answer included); RequestVerdict
+			// re-arms this check 3 seconds later.
+			RequestVerdict();
 		}
 	}
 	

@@ -61,6 +61,10 @@ public class GameSceneMultiplayerManager : MonoBehaviour {
 		GameSceneGameManager.instance.OnOpponentWithdraw ();
 	}
 
+	public void DecideOpponentWithdraw(){
+		photonManager.scoreCounter.foeDisconnected = true;
+	}
+
 	public void OnNotePrepared(List<NoteModel> notes){
 	}
 

@@ -52,6 +52,8 @@ public abstract class NoteModel
                     noteModel.ReadJson(json);
                     break;
                 case NoteModel.Type.WaypointNote:
+                    noteModel = new WaypointNoteModel();
+                    noteModel.ReadJson(json);
                     break;
                 case NoteModel.Type.PathNote:
                     noteModel = new PathNoteModel();

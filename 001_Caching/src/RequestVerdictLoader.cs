@@ -52,9 +52,9 @@ public class RequestVerdictLoader : SignedLoader
 	{
 		if (json["result"].AsBool)
 		{
-			// A truthy "verdict" value means the verdict is ready; anything else with a true
-			// result counts as pending, so the caller may ask again.
-			if (json["verdict"].AsBool)
+			// A "verdict" object means the verdict is ready; anything else with a true result
+			// counts as pending, so the caller may ask again.
+			if (json["verdict"].AsObject != null)
 			{
 				if (successListener != null)
 				{
