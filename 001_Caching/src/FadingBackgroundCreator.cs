@@ -10,7 +10,7 @@ public class FadingBackgroundCreator : MonoBehaviour
         // and scene are read just once per component.
         if (fadingBackground == null)
         {
-            if (GlobalVariables.GetMemoryProfile() == MemoryProfile.Low)
+            if (GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low)
             {
                 // Menu and music select scenes get their own prefab: a low-memory variant, or a
                 // transparent one on other devices.

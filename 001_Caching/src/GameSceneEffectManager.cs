@@ -65,7 +65,7 @@ public class GameSceneEffectManager : MonoBehaviour {
 		// (1.5, 1.5, 1) here, and shell particles start at 3.
 		effectScale = new Vector3(PlayerPrefs.GetFloat("effect_scale", 1f), PlayerPrefs.GetFloat("effect_scale", 1f), 1f);
 		// Low-memory devices never build the note pools, whatever the player setting says.
-		if (GlobalVariables.GetMemoryProfile() == MemoryProfile.Low) {
+		if (GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low) {
 			enableNoteEffect = false;
 		} else {
 			// Any stored value other than 0 turns effects on, and a missing key defaults to on.

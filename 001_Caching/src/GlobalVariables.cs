@@ -8,6 +8,21 @@ public class GlobalVariables {
 	public const string versionName = "1.7.8";
 	public const string photonConfigCode = "51";
 	public const float defaultNoteSpeed = 1.75F;
+	public const string apiHost = photonConfigCode;
+
+	public const string isNoteEffectEnabledPrefsKey = "show_note_effect";
+	public const string answerSoundVolumeKey = "SettingsMenu_answerSoundVolume";
+	public const string PlayerPrefs_Calibration = "CalibrationTime";
+	public static readonly string PLAYER_PREFERENCE_RESULT_SCENE_APPEAR_COUNT = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(258138);
+
+	public const string RANK_SSS = Rank.sss;
+	public const string RANK_SS = Rank.ss;
+	public const string RANK_S = Rank.s;
+	public const string RANK_A = Rank.a;
+	public const string RANK_B = Rank.b;
+	public const string RANK_C = Rank.c;
+	public const string RANK_D = Rank.d;
+	public const string RANK_F = Rank.f;
 
 	public static string environment;
 	public static bool chinaProof;
@@ -246,8 +261,6 @@ public class GlobalVariables {
             language = Language.Eng;
             Debug.LogError(e);
         }
-        // Eso, Ptb, Deu and Rus have no case here, so Localization.language keeps whatever value
-        // it held before.
         switch(language) {
             case Language.Eng:
                 Localization.language = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(201358);
@@ -263,6 +276,18 @@ public class GlobalVariables {
                 break;
             case Language.Kor:
                 Localization.language = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246768);
+                break;
+            case Language.Eso:
+                Localization.language = Strings.latinAmericaSpanishLocalization;
+                break;
+            case Language.Ptb:
+                Localization.language = Strings.brazilianPortugueseLocalization;
+                break;
+            case Language.Deu:
+                Localization.language = Strings.germanLocalization;
+                break;
+            case Language.Rus:
+                Localization.language = Strings.russianLocalization;
                 break;
         }
         Debug.Log(sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246784) + Localization.language);
@@ -304,6 +329,16 @@ public class GlobalVariables {
     /// <summary>
     /// Returns whole seconds since the Unix epoch in UTC. The cast truncates, so 90.9 s becomes 90.
     /// </summary>
+    public static long CurrentTime {
+        get {
+            return GetCurrentTime();
+        }
+    }
+
+    public static string GetFilePathURI(string path) {
+        return "file://" + path;
+    }
+
     public static long GetCurrentTime() {
         DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         DateTime now = DateTime.UtcNow;

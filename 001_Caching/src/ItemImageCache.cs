@@ -45,7 +45,7 @@ public class	ItemImageCache:MonoBehaviour
 	
 	public static void	RequestItemImage(int id, SpriteReadyListener listener) {
 		// On low memory profiles non-card items go to ItemIconCache and never enter this cache.
-		if (GlobalVariables.GetMemoryProfile() == MemoryProfile.Low && GlobalVariables.items[id].type != Item.Type.Card) {
+		if (GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low && GlobalVariables.items[id].type != Item.Type.Card) {
 			ItemIconCache.Request(id, sprite => {
 				if (listener != null) {
 					listener(sprite);

@@ -144,7 +144,7 @@ public class MenuSceneGameStarter : MonoBehaviour
 		// Base layer uses the existing reader; low-memory devices read it at width 512.
 		if(startingSongMeta.artProfile.GetFileProfileByName("back").fileSize > 0){
 			reader0 = GetComponent<LocalLargeSpriteReader>();
-			if(GlobalVariables.GetMemoryProfile() == MemoryProfile.LOW){
+			if(GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low){
 				reader0.targetWidth = 512;
 			}
 			reader0.listener += OnBackgroundSprite0Loaded;
@@ -154,7 +154,7 @@ public class MenuSceneGameStarter : MonoBehaviour
 			backgroundSprite0Ready = true;
 		}
 
-		if(GlobalVariables.GetMemoryProfile() == MemoryProfile.LOW){
+		if(GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low){
 			backgroundSprite1Ready = true;
 			backgroundSprite2Ready = true;
 		}else{

@@ -41,6 +41,12 @@ public class TitleScene : MonoBehaviour
 
 		PlayerPrefs.Save();
 
+		// A language chosen in an earlier session is applied again; with none stored the default stays.
+		if (PlayerPrefs.HasKey(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246640)))
+		{
+			GlobalVariables.ReadPerferedLanguage();
+		}
+
 		Screen.autorotateToLandscapeLeft = true;
 		Screen.autorotateToLandscapeRight = true;
 		Screen.autorotateToPortrait = false;
