@@ -4,6 +4,12 @@ using UnityEngine;
 
 public class FriendDetailPanel : MenuScenePanel
 {
+	private const string BOOL_DISMISS = "dismiss";
+
+	private const string BOOL_TRANSITION = "transition";
+
+	private const string SEPARATOR_CSV_VALUE = ",";
+
 	public Friend friend;
 
 	private Animator animator;
@@ -162,7 +168,7 @@ public class FriendDetailPanel : MenuScenePanel
 				MenuScenePhotonManager2.instance.StartMatchingForCasualFriendHost(songId, selectedDifficulty, roomName, friendEventId);
 			};
 			dialogReference.Dismiss();
-		}, delegate(object failure, object dialogReference)
+		}, delegate(ApiFailure failure, Dialog dialogReference)
 		{
 			ApiFailureHelper.HandleApiFailureAfterDialogDismissed((Dialog)dialogReference, (ApiFailure)failure, null, true);
 		}, dialog);

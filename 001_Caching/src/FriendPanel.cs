@@ -162,7 +162,7 @@ public class FriendPanel : MonoBehaviour {
 					dialogReference.dismissAction += delegate() {
 						PromptAddFriend(input, playerName);
 					};
-				}, delegate(object failure, object dialogReference) {
+				}, delegate(ApiFailure failure, Dialog dialogReference) {
 			       	ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference as Dialog,
 			                failure as ApiFailure, null, true);
 		        },

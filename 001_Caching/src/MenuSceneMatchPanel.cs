@@ -145,18 +145,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
         // then on.
         timeUntilCancelButtonEnable -= Time.deltaTime;
 
-        if (timeUntilCancelButtonEnable > 0)
-        {
-            cancelButton.isEnabled = false;
-            // The caption rounds up, so 14.2 seconds left shows "(15)" and the last visible count
-            // is "(1)".
-            cancelButtonCaption.text = Localization.Get("play_cancel_close_caption") + "(" + Mathf.CeilToInt(timeUntilCancelButtonEnable) + ")";
-        }
-        else
-        {
-            cancelButton.isEnabled = true;
-            cancelButtonCaption.text = Localization.Get("play_cancel_close_caption");
-        }
+        UpdateCancelButtonCaption();
 
         // State-entry side effects run only on the frame the state changes, so setting the same
         // state twice does not replay an animator or call StartPlay again.
@@ -188,6 +177,22 @@ public class MenuSceneMatchPanel : MenuScenePanel
         }
 
         lastState = state;
+    }
+
+    private void UpdateCancelButtonCaption()
+    {
+        if (timeUntilCancelButtonEnable > 0)
+        {
+            cancelButton.isEnabled = false;
+            // The caption rounds up, so 14.2 seconds left shows "(15)" and the last visible count
+            // is "(1)".
+            cancelButtonCaption.text = Localization.Get("play_cancel_close_caption") + "(" + Mathf.CeilToInt(timeUntilCancelButtonEnable) + ")";
+        }
+        else
+        {
+            cancelButton.isEnabled = true;
+            cancelButtonCaption.text = Localization.Get("play_cancel_close_caption");
+        }
     }
 
     public void OnMatched()
