@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Config;
 using DataTrans;
 using UnityEngine;
 
