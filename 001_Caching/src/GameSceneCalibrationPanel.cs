@@ -94,9 +94,9 @@ public class GameSceneCalibrationPanel : MonoBehaviour
 
     public void OnOKButtonPressed()
     {
-        PlayerPrefs.SetFloat("GameSceneCalibrationPanel.delay", MusicManager.instance.calibrationTime);
-        PlayerPrefs.SetFloat("GameSceneCalibrationPanel.ringSize", GameSceneRing.instance.ringSize);
-        PlayerPrefs.SetFloat("GameSceneCalibrationPanel.touchAreaSize", GameSceneRing.instance.touchAreaSize);
+        PlayerPrefs.SetFloat("CalibrationTime", MusicManager.instance.calibrationTime);
+        PlayerPrefs.SetFloat("Settings/OutputRingSize", GameSceneRing.instance.ringSize);
+        PlayerPrefs.SetFloat("Settings/TouchAreaSize", GameSceneRing.instance.touchAreaSize);
         // Save writes the preferences to disk at once rather than waiting for a normal quit.
         PlayerPrefs.Save();
     }

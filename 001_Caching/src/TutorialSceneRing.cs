@@ -12,7 +12,7 @@ public class TutorialSceneRing : MonoBehaviour
 	{
 		// Falls back to 1, unscaled, when no ring size has been saved; z stays 1 so only the 2D
 		// footprint changes.
-		ringSize = PlayerPrefs.GetFloat("Ring Size", 1f);
+		ringSize = PlayerPrefs.GetFloat("Settings/OutputRingSize", 1f);
 		transform.localScale = new Vector3(ringSize, ringSize, 1f);
 	}
 
