@@ -50,7 +50,7 @@ public partial class ApiFailureHelper {
 	/// Waits until the given dialog is dismissed before showing the failure, so two dialogs never
 	/// stack; with no dialog it shows at once.
 	/// </summary>
-	public static void HandleApiFailureAfterDialogDismissed(Dialog dialog, ApiFailure failure, Action retryAction, bool dismissNow) {
+	public static void HandleApiFailureAfterDialogDismissed(Dialog dialog, ApiFailure failure, Action retryAction = null, bool dismissNow = true) {
 		if (dialog != null) {
 			var f = new ApiFailureHolder(failure, retryAction);
 			dialog.dismissAction += f.HandleFailure;

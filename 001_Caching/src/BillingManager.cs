@@ -115,7 +115,7 @@ public class BillingManager : MonoBehaviour {
     AnalyticHelper.TrackEvent(CryptoMaster.Obfuscate("kPRyWZ4vWkUm6u37Jh455Q4m4i49"), productId);
   }
 
-  public void InitiatePurchase(string productId, Action onPurchaseSuccess, Action onPurchaseFailed) {
+  public void InitiatePurchase(string productId, Action onPurchaseSuccess, Action onPurchaseFailed = null) {
     if (productId != null) {
       loadingDialog = DialogCreator.instance.CreateMinorLoadingDialog();
       purchasingProductId = productId;

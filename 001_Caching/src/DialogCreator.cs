@@ -97,7 +97,7 @@ public class DialogCreator : MonoBehaviour
 		return scrp;
 	}
 
-    public CountdownDialog CreateCountdownDialog(string message, int duration, bool needSkipButton, Action skipAction, bool needCancelButton, Action cancelAction)
+    public CountdownDialog CreateCountdownDialog(string message, int duration, bool needSkipButton, Action skipAction, bool needCancelButton = false, Action cancelAction = null)
     {
         clickBlocker.gameObject.SetActive (true);
 
@@ -140,7 +140,7 @@ public class DialogCreator : MonoBehaviour
         return script;
     }
 
-    public CostDialog2 CreateCostDialog2(string text, Cost[] costs, CostDialog2.CostListener positiveAction, Action negativeAction) {
+    public CostDialog2 CreateCostDialog2(string text, Cost[] costs, CostDialog2.CostListener positiveAction, Action negativeAction = null) {
         clickBlocker.gameObject.SetActive (true);
         GameObject tmpObj = Instantiate(Resources.Load("Dialog/CostDialog2")) as GameObject;;
         tmpObj.transform.parent = transform;
@@ -295,7 +295,7 @@ public class DialogCreator : MonoBehaviour
         return script;
     }
 
-	public ConfirmDialog CreateConfirmDialog(string message, Action positiveAction, Action negativeAction) {
+	public ConfirmDialog CreateConfirmDialog(string message, Action positiveAction, Action negativeAction = null) {
 		clickBlocker.gameObject.SetActive(true);
 		GameObject tmpObj = (GameObject) Instantiate (Resources.Load("Dialog/ConfirmDialog"));
 		tmpObj.transform.parent = transform;

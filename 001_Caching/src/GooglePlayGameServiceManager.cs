@@ -70,12 +70,6 @@ public class GooglePlayGameServiceManager
 				}
 			}
 		});
-
-		// This runs straight away, before the callback has answered, so a caller that passes a
-		// failure listener gets it called even when sign-in later succeeds.
-		if(failureListener != null){
-			failureListener();
-		}
 	}
 
 	/// <summary>

@@ -457,11 +457,11 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 	{
 		// The failure is reported after the loading dialog is dismissed. The chosen cost and
 		// player state are left untouched.
-		ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference, failure, null, showAsMinor: true);
+		ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference, failure, null, dismissNow: true);
 	}
 
 	private void OnGachaForCollectionEventX10Failure(ApiFailure failure, Dialog dialogReference)
 	{
-		ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference, failure, null, showAsMinor: true);
+		ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference, failure, null, dismissNow: true);
 	}
 }

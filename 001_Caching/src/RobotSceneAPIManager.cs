@@ -41,7 +41,7 @@ public class RobotSceneAPIManager : MonoBehaviour
         CreatePlayLoader component = GetComponent<CreatePlayLoader>();
         // The returned play id and betting flag are only stored in the success callback, so
         // StartPlay must not run before it.
-        component.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), RandomStringHelper.Generate(), gameMode, songId, difficulty, share: false, lambapop: false, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(9786), playAgain: true, coop: false, matchToken, 0, OnCreatePlaySuccess, OnCreatePlayFailure);
+        component.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), RandomStringHelper.Generate(), gameMode, songId, difficulty, randomMode: false, enableCollection: false, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(9786), isMultiplayer: true, isMultiplayerMaster: false, matchToken, 0, OnCreatePlaySuccess, OnCreatePlayFailure);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -181,7 +181,7 @@ public class TitleSceneInitManager : MonoBehaviour
                 // The listener is static and created once, so repeated loads pass the same
                 // delegate to StartLogin.
                 if (loginSuccessListener == null) {
-                    loginSuccessListener = delegate(System.Object userId, System.Object userName) {
+                    loginSuccessListener = delegate(string userId, string userName) {
                         // A Google sign-in to a different account than the one linked on the
                         // server shows an error and logs the player out.
                         if (!GlobalVariables.playerBoundGoogleId.Equals((string)userId)) {
