@@ -53,7 +53,7 @@ public class BindPlayerToFacebookLoader : SignedLoader
             {
                 // AsObject gives null when "player" is absent or not an object, and that null
                 // still reaches the listener.
-                JSONObject playerObject = json["player"].AsObject;
+                JSONClass playerObject = json["player"].AsObject;
                 this.successListener(playerObject, this.dialogReference);
 
                 // Global binding flags are updated only when the listener was set and the player
