@@ -55,7 +55,7 @@ public class GachaForCollectionEventLoader : SignedLoader
     }
 
     protected override void OnJsonLoaded(JSONNode json) {
-        if (!json["failure"].AsBool)
+        if (json["failure"].AsBool)
         {
             if (failureListener != null)
             {

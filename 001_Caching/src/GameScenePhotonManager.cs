@@ -101,13 +101,13 @@ public class GameScenePhotonManager : MonoBehaviour
             {
                 ExitGames.Client.Photon.Hashtable properties = player.customProperties;
 
-                opponentPlayer.id = int.Parse(properties["PlayerId"] as string);
+                opponentPlayer.id = int.Parse(properties["pId"] as string);
                 opponentPlayer.name = player.name;
-                int.TryParse(properties["Level"] as string, out opponentPlayer.level);
+                int.TryParse(properties["l"] as string, out opponentPlayer.level);
 
-                opponentPlayer.cardAvatarTemplateId = int.Parse(properties["CardAvatarTemplateId"] as string);
-                opponentPlayer.cardHeadgearTemplateId = int.Parse(properties["CardHeadgearTemplateId"] as string);
-                opponentPlayer.cardBackgroundTemplateId = int.Parse(properties["CardBackgroundTemplateId"] as string);
+                opponentPlayer.cardAvatarTemplateId = int.Parse(properties["caId"] as string);
+                opponentPlayer.cardHeadgearTemplateId = int.Parse(properties["hgId"] as string);
+                opponentPlayer.cardBackgroundTemplateId = int.Parse(properties["cardBackgroundTemplateId"] as string);
                 break;
             }
         }

@@ -136,7 +136,7 @@ public class MenuSceneMissionPanel : MenuScenePanel {
 
     void HandleFailureOnAbandonMission() {
         ApiFailureHelper.HandleApiFailure(failureOnAbandonMission, RetryAbandonMission);
-        failureOnDrawMission = null;
+        failureOnAbandonMission = null;
     }
 
     void RetryAbandonMission() {
