@@ -1,0 +1,6 @@
+// Actions the friend detail panel sends through AddFriendLoader.
+public class FriendLoader
+{
+	public const string ACTION_ACCEPT = "accept";
+	public const string ACTION_REJECT = "reject";
+}
