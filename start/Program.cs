@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -91,16 +90,10 @@ public static class Commands
 		}
 	}
 
-	/// Runs that much game time; frames pause briefly so that answers from servers can arrive.
+	/// Runs that much game time (the engine lets answers from servers arrive between frames).
 	public static void Wait(float seconds)
 	{
-		float dt = 1f / 60f;
-		for (float t = 0; t < seconds; t += dt)
-		{
-			Engine.Frame(dt);
-			Thread.Sleep(Engine.Pending > 0 || Engine.InFlight > 0 ? 5 : 1);
-			if (Engine.QuitRequested) return;
-		}
+		Engine.RunUntil(() => Engine.QuitRequested, seconds);
 	}
 
 	static Component Live(string className)
@@ -135,11 +128,12 @@ public static class Commands
 		input.value = words.Length > 1 ? words[1] : "";
 	}
 
-	/// Reads Class.member.member...: a live component's (or a class's static) field, property or
-	/// parameterless method.
-	public static object Read(string path)
+	/// Reads Class.member.member... [args]: a live component's (or a class's static) field, property
+	/// or method (the last one may take the arguments given after the path).
+	public static object Read(string line)
 	{
-		string[] parts = path.Split('.');
+		string[] words = line.Split(' ');
+		string[] parts = words[0].Split('.');
 		var type = Wiring.GameType(parts[0]) ?? throw new Exception("no class " + parts[0]);
 		object value = null;
 		var first = type.GetMember(parts[1], Members).FirstOrDefault();
@@ -151,7 +145,11 @@ public static class Commands
 			var member = owner.GetMember(parts[i], Members).FirstOrDefault() ?? throw new Exception("no member " + parts[i] + " on " + owner.Name);
 			if (member is FieldInfo field) value = field.GetValue(value);
 			else if (member is PropertyInfo property) value = property.GetValue(value);
-			else if (member is MethodInfo method) value = method.Invoke(value, null);
+			else if (member is MethodInfo)
+			{
+				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0));
+				value = method.Invoke(value, method.GetParameters().Select((p, k) => Convert(words[k + 1], p.ParameterType)).ToArray());
+			}
 		}
 		return value;
 	}

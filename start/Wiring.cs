@@ -23,7 +23,7 @@ public static class Wiring
 
 	public static Type GameType(string name)
 	{
-		return typeof(AbstractUI).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType(name);
+		return typeof(AbstractUI).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType("UnityEngine." + name);
 	}
 
 	/// Builds a root object holding the given component, registered for the scene's references.
@@ -63,13 +63,19 @@ public static class Wiring
 
 	static Component Add(GameObject go, Type type)
 	{
-		var component = go.GetComponent(type) ?? go.AddComponent(type);
+		var component = Find(go, type) ?? go.AddComponent(type);
 		if (go.GetComponent<Animator>() == null) go.AddComponent<Animator>();
 		foreach (var asked in AskedFor(type))
 		{
-			if (go.GetComponent(asked) == null && !asked.IsAbstract) go.AddComponent(asked);
+			if (Find(go, asked) == null && !asked.IsAbstract) go.AddComponent(asked);
 		}
 		return component;
+	}
+
+	static Component Find(GameObject go, Type type)
+	{
+		var found = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(go, null) as Component;
+		return found == null ? null : found;
 	}
 
 	static void Fill(Component component, int depth)
@@ -117,9 +123,9 @@ public static class Wiring
 
 	static Transform Child(Component owner, string name)
 	{
-		var go = owner.gameObject.transform.Find(name);
+		var go = owner.gameObject.transform.FindChild(name);
 		if (go != null) return go;
-		var child = owner.gameObject.IsAsset() ? Engine.NewPrefab(name) : new GameObject(name);
+		var child = new GameObject(name);
 		child.transform.parent = owner.transform;
 		return child.transform;
 	}
@@ -130,7 +136,6 @@ public static class Wiring
 		Type[] result;
 		if (askedFor.TryGetValue(type, out result)) return result;
 		var found = new HashSet<Type>();
-		foreach (var attribute in type.GetCustomAttributes<RequireComponent>(true)) found.Add(attribute.m_Type0);
 		for (var t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType)
 		{
 			foreach (var method in t.GetMethods(Fields | BindingFlags.Static | BindingFlags.DeclaredOnly))
@@ -145,10 +150,13 @@ public static class Wiring
 					MethodBase called;
 					try { called = t.Module.ResolveMethod(token, t.IsGenericType ? t.GetGenericArguments() : null, method.IsGenericMethod ? method.GetGenericArguments() : null); }
 					catch { continue; }
-					if (called is MethodInfo info && info.IsGenericMethod && info.Name == "GetComponent" && info.DeclaringType == typeof(Component))
+					if (called is MethodInfo info && info.IsGenericMethod && info.Name == "GetComponent" && (info.DeclaringType == typeof(Component) || info.DeclaringType == typeof(GameObject)))
 					{
+						// A game component is added only where the class asks its own object for it
+						// (this.GetComponent<T>() or this.gameObject.GetComponent<T>()).
 						var asked = info.GetGenericArguments()[0];
-						if (typeof(Component).IsAssignableFrom(asked)) found.Add(asked);
+						bool onSelf = i >= 1 && il[i - 1] == 0x02 || i >= 6 && il[i - 6] == 0x02 && il[i - 5] == 0x28;
+						if (typeof(Component).IsAssignableFrom(asked) && (onSelf || asked.Assembly == typeof(Engine).Assembly)) found.Add(asked);
 					}
 				}
 			}

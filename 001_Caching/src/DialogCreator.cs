@@ -340,7 +340,7 @@ public class DialogCreator : MonoBehaviour
         return script;
     }
 
-    public PurchaseArenaTicketDialog CreatePurchaseArenaTicketDialog(ArenaWeek week, Action coinAction, Action billingAction, Action cancelAction) {
+    public PurchaseArenaTicketDialog CreatePurchaseArenaTicketDialog(ArenaWeek week, Action coinAction, Action billingAction, Action cancelAction = null) {
         clickBlocker.gameObject.SetActive(true);
         // The prefab path is ArenaPurchaseTicketDialog, named in a different order from the class,
         // so keep both names in step when renaming.
@@ -469,7 +469,7 @@ public class DialogCreator : MonoBehaviour
         return script;
     }
 
-    public NumberInputDialog CreateNumberInputDialog(string title, NumberInputDialog.StringListener positiveListener, Action negativeListener) {
+    public NumberInputDialog CreateNumberInputDialog(string title, NumberInputDialog.StringListener positiveListener, Action negativeListener = null) {
         clickBlocker.gameObject.SetActive(true);
         GameObject tmpObj = (GameObject) Instantiate(Resources.Load("Dialog/NumberInputDialog"));
         tmpObj.transform.parent = transform;
