@@ -1,9 +1,9 @@
 // Stand-in for BestHTTP's request (BestHTTP.HTTPRequest): a real HTTP request sent through
-// System.Net.Http on a worker thread. Form fields go x-www-form-urlencoded in a POST body or as the
-// query of a GET; Credentials become a Basic Authorization header; a CustomCertificateVerifyer, if
-// set, judges an https server's chain. The callback runs on the main thread (Engine.Post) with the
-// request's State set. The request is an IEnumerator that runs until the callback has run, so the
-// game can StartCoroutine(request).
+// System.Net.Http as outside work (Engine.Background). Form fields go x-www-form-urlencoded in a
+// POST body or as the query of a GET; Credentials become a Basic Authorization header; a
+// CustomCertificateVerifyer, if set, judges an https server's chain. The callback runs on the main
+// thread (Engine.Post) with the request's State set. The request is an IEnumerator that runs until
+// the callback has run, so the game can StartCoroutine(request).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,7 +59,7 @@ namespace BestHTTP
 			if (State != HTTPRequestStates.Initial)
 				return this;
 			State = HTTPRequestStates.Processing;
-			Task.Run(Run);
+			UnityEngine.Engine.Background(Run);
 			return this;
 		}
 
