@@ -67,7 +67,7 @@ public sealed class FB
 		Answer(callback, result);
 	}
 
-	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)
+	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
 	{
 		Answer(callback, Call(query, method, null));
 	}
