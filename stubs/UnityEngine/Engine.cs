@@ -240,6 +240,9 @@ namespace UnityEngine
 			}
 		}
 
+		// Outside work started through Background and not yet finished.
+		public static int InFlight => Volatile.Read(ref outsideWork);
+
 		// Runs outside work (network, files) off the main thread; it answers through Post. While any is
 		// in flight and nothing is posted, Run/RunUntil let up to one frame of real time pass per frame.
 		public static void Background(Func<Task> work)
