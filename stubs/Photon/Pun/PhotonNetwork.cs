@@ -8,7 +8,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
-using System.Threading;
+using System.Threading.Tasks;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
@@ -85,7 +85,7 @@ public static class PhotonNetwork
 		}
 		c.Out = new StreamWriter(c.Tcp.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
 		conn = c;
-		new Thread(() => Read(c)) { IsBackground = true, Name = "Photon client" }.Start();
+		Engine.Background(() => Read(c));
 		Send(new JsonObject { ["op"] = "hello", ["version"] = gameVersion ?? "" });
 		return true;
 	}
@@ -221,14 +221,15 @@ public static class PhotonNetwork
 		roomList = new RoomInfo[0];
 	}
 
-	// Background thread: each line read is handled on the main thread.
-	static void Read(Connection c)
+	// Outside work for as long as the connection is open (so frames keep pace with real time):
+	// each line read is handled on the main thread.
+	static async Task Read(Connection c)
 	{
 		try
 		{
 			StreamReader reader = new StreamReader(c.Tcp.GetStream(), Encoding.UTF8);
 			string line;
-			while ((line = reader.ReadLine()) != null)
+			while ((line = await reader.ReadLineAsync()) != null)
 			{
 				JsonObject msg = JsonNode.Parse(line).AsObject();
 				Engine.Post(() => Handle(c, msg));

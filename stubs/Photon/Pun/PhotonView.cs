@@ -18,7 +18,7 @@ public class PhotonView : MonoBehaviour
 		{
 			MethodInfo method = FindRpc(component.GetType(), methodName, args);
 			if (method != null)
-				method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, args, null);
+				Messages.Call(component, method, args);
 		}
 	}
 
