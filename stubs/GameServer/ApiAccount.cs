@@ -40,6 +40,10 @@ namespace GameServer
                 json["player_items"] = new JsonArray();
                 json["mails"] = new JsonArray();
                 json["beginner_scene_progress_step"] = 0;
+                json["player"] = null;
+                json["arena_ticket"] = null;
+                json["player_collection_event"] = null;
+                json["recommendation"] = null;
                 return json;
             }
             var a = Auth(r);
@@ -51,6 +55,7 @@ namespace GameServer
             json["player_items"] = ItemArray(a);
             json["mails"] = MailArray(a);
             json["beginner_scene_progress_step"] = a.BeginnerStep;
+            json["recommendation"] = null;
             return json;
         }
 

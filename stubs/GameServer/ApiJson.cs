@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the model JSON it sends, with the keys the game's models read
 // (Player, PlayerSongProgress, PlayerItem, Mission, Mail, ArenaTicket, PlayerCollectionEvent, Friend,
-// FriendEvent, Play, Verdict and the ProfitSummary types).
+// FriendEvent, Play, Verdict and the ProfitSummary types). An object a loader reads with .AsObject
+// that does not exist (no arena ticket, no recommendation) is sent as JSON null.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -170,6 +170,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["player"] = PlayerJson(a, true), ["song_progress"] = ProgressArray(a), ["player_item"] = ItemArray(a), ["profit_summary"] = profits,
+                ["recommendation"] = null,
             };
         }
 
@@ -228,6 +229,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["player"] = PlayerJson(a, true), ["song_progress"] = ProgressArray(a), ["player_item"] = ItemArray(a), ["profit"] = profits,
+                ["recommendation"] = null,
             };
         }
 

@@ -149,7 +149,7 @@ namespace GameServer
                 ["verdict"] = verdict, ["player"] = PlayerJson(a, true), ["arenaTicket"] = TicketJson(a),
                 ["playerCollectionEvent"] = PlayerEventJson(a), ["progressObject"] = ProgressJson(Progress(a, p.SongId)),
                 ["playerItemArray"] = ItemArray(a), ["missionArray"] = MissionArray(a), ["profitSummaryArray"] = JsonNode.Parse(p.Rewards),
-                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = false,
+                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = false, ["recommendation"] = null,
             };
         }
 
@@ -227,8 +227,8 @@ namespace GameServer
                 verdict["foe_miss_count"] = notes - perfect;
                 verdict["foe_max_combo"] = perfect;
             }
-            p.Verdict = verdict.ToJsonString();
-            p.Rewards = profits.ToJsonString();
+            p.Verdict = verdict.ToJsonString(Server.Plain);
+            p.Rewards = profits.ToJsonString(Server.Plain);
             return profits;
         }
 

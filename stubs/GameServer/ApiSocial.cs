@@ -133,7 +133,7 @@ namespace GameServer
             var t = Ticket(a, r.Int("arena_ticket_id"));
             var paid = Pay(a, "Coin", Catalog.ExtendCost);
             t.Life += Catalog.ExtendLife;
-            return new JsonObject { ["player"] = PlayerJson(a, true), ["arena_ticket"] = TicketJson(a), ["profits"] = Arr(paid) };
+            return new JsonObject { ["player"] = PlayerJson(a, true), ["arena_ticket"] = TicketJson(a), ["profits"] = Arr(paid), ["recommendation"] = null };
         }
 
         // The client's wins and lives must be the server's.

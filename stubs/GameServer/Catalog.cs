@@ -132,7 +132,7 @@ namespace GameServer
             {
                 [K_Id] = EventId, [K_Name + Ml] = "Collection Event", ["267308"] = "",
                 ["266818"] = 3, ["266848"] = 4, ["266892"] = 5, ["266940"] = 3,
-                ["267350"] = new JsonObject { ["267414" + Ml] = "Collection on", ["267422" + Ml] = "Collection off" }.ToJsonString(),
+                ["267350"] = new JsonObject { ["267414" + Ml] = "Collection on", ["267422" + Ml] = "Collection off" }.ToJsonString(Server.Plain),
                 ["267432"] = 1, ["267454"] = EventGachaCost, ["267478"] = 1, ["267524"] = EventGachaCostCoin,
                 ["267558" + Ml] = "Event Gacha", ["267582" + Ml] = "Draw a prize", ["267610" + Ml] = "Collector reward",
                 ["267662"] = "x1,0|x2,100|x3,200",
@@ -199,7 +199,7 @@ namespace GameServer
             int count = 8 + 4 * difficulty;
             for (int i = 0; i < count; i++)
                 notes.Add(new JsonObject { ["id"] = i + 1, ["type"] = "TapNote", ["time"] = 2.0 + i * 0.5, ["channel"] = (i * (songId + 1)) % ButtonCounts[difficulty] });
-            return new JsonObject { ["calibration"] = false, ["notes"] = notes }.ToJsonString();
+            return new JsonObject { ["calibration"] = false, ["notes"] = notes }.ToJsonString(Server.Plain);
         }
 
         public static JsonObject ArtProfile(Song s)

@@ -83,6 +83,9 @@ namespace GameServer
         // Paths asked for, in order (normalised), for tests to read back.
         public static readonly List<string> Requests = new List<string>();
 
+        // Only the escapes JSON needs, so the game's parser reads strings as written.
+        public static readonly System.Text.Json.JsonSerializerOptions Plain = new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
         // Starts listening on 127.0.0.1 (port 0 picks a free port) and returns "http://127.0.0.1:<port>".
@@ -183,7 +186,7 @@ namespace GameServer
                 reply = Api.Answer(request, BaseUrl);
                 State.Save(statePath);
             }
-            Write(context.Response, Encoding.UTF8.GetBytes(reply.ToJsonString()), "application/json");
+            Write(context.Response, Encoding.UTF8.GetBytes(reply.ToJsonString(Plain)), "application/json");
         }
 
         static void Write(HttpListenerResponse response, byte[] bytes, string type)
@@ -207,9 +210,8 @@ namespace GameServer
                     int headEnd = part.IndexOf("\r\n\r\n");
                     if (headEnd < 0) continue;
                     string head = part.Substring(0, headEnd);
-                    int n = head.IndexOf("name=\"");
-                    if (n < 0) continue;
-                    string name = head.Substring(n + 6, head.IndexOf('"', n + 6) - n - 6);
+                    var name = System.Text.RegularExpressions.Regex.Match(head, "name=\"?([^\";\r\n]+)").Groups[1].Value;
+                    if (name.Length == 0) continue;
                     string value = part.Substring(headEnd + 4);
                     if (value.EndsWith("\r\n")) value = value.Substring(0, value.Length - 2);
                     form[name] = value;

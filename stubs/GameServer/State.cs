@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -50,6 +51,7 @@ namespace GameServer
         public ArenaTicketState Ticket;
         public int Collectibles;
 
+        [JsonIgnore]
         public int Level { get { return 1 + Exp / 100; } }
     }
 
