@@ -149,8 +149,9 @@ namespace GameServer
         {
             return new JsonObject
             {
-                ["id"] = p.Id, ["song_id"] = p.SongId, ["game_mode"] = p.GameMode, ["difficulty"] = p.Difficulty,
-                ["random_mode"] = p.Random ? 1 : 0, ["score"] = p.Score,
+                // The keys Strings gives Play.ReadJson (_id, _songId, _gameMode, _difficulty, _randomMode, _score).
+                ["id"] = p.Id, ["song-id"] = p.SongId, ["game-mode"] = p.GameMode, ["difficulty"] = p.Difficulty,
+                ["random-mode"] = p.Random ? 1 : 0, ["score"] = p.Score,
                 // MenuSceneMatchPanel.OnStartPlaySuccess reads the chart's difficulty from "song_".
                 ["song_"] = p.Difficulty,
                 ["percentage"] = Percentage(p), ["perfect-count"] = p.Perfect, ["great-count"] = p.Great, ["good-count"] = p.Good,

@@ -185,20 +185,28 @@ namespace GameServer
             return new JsonObject();
         }
 
-        // The robot account, its arena ticket (if any) and one recorded play per song and difficulty.
+        // The robot account, its arena ticket (if any) and plays to mimic: its own submitted plays, and
+        // for every song and difficulty one made up at the robot's percentage, with a footprint that
+        // climbs to it once a second ("time\x12percentage\n" lines, then "\x13", a signature, "\x15").
         static JsonObject RobotIdentity(Request r)
         {
             var robot = Robot();
-            var plays = new JsonArray();
+            var plays = new JsonArray(S.Plays.Where(p => p.PlayerId == robot.Id && p.Submitted).Select(p => (JsonNode)PlayJson(p)).ToArray());
             foreach (var s in Catalog.Songs)
                 for (int d = 0; d < 4; d++)
                 {
                     int notes = 8 + 4 * d;
-                    var p = new PlayState { Id = S.NewId(), PlayerId = robot.Id, SongId = s.Id, Difficulty = d, GameMode = "casual", MaxScore = notes * 100 };
-                    p.Score = p.MaxScore * RobotPercentage(s.Id, d) / 100f;
-                    p.Perfect = (int)(notes * RobotPercentage(s.Id, d) / 100f);
+                    float percentage = RobotPercentage(s.Id, d);
+                    var p = new PlayState { Id = 0, PlayerId = robot.Id, SongId = s.Id, Difficulty = d, GameMode = "casual", MaxScore = notes * 100 };
+                    p.Score = p.MaxScore * percentage / 100f;
+                    p.Perfect = (int)(notes * percentage / 100f);
                     p.Miss = notes - p.Perfect;
                     p.Combo = p.Perfect;
+                    var footprint = new System.Text.StringBuilder();
+                    float end = 2f + notes * 0.5f;
+                    for (float t = 2f; t < end; t += 1f)
+                        footprint.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2}\x12{1:F3}\n", t, percentage * (t - 2f) / (end - 2f)));
+                    p.Footprint = footprint + "\x13" + "0" + "\x15";
                     plays.Add(PlayJson(p));
                 }
             return new JsonObject
