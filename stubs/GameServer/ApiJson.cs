@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the model JSON it sends, with the keys the game's models read
 // (Player, PlayerSongProgress, PlayerItem, Mission, Mail, ArenaTicket, PlayerCollectionEvent, Friend,
-// FriendEvent, Play, Verdict and the ProfitSummary types).
+// FriendEvent, Play, Verdict and the ProfitSummary types). An object a loader reads with .AsObject
+// that does not exist (no arena ticket, no recommendation) is sent as JSON null.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -148,8 +149,9 @@ namespace GameServer
         {
             return new JsonObject
             {
-                ["id"] = p.Id, ["song_id"] = p.SongId, ["game_mode"] = p.GameMode, ["difficulty"] = p.Difficulty,
-                ["random_mode"] = p.Random ? 1 : 0, ["score"] = p.Score,
+                // The keys Strings gives Play.ReadJson (_id, _songId, _gameMode, _difficulty, _randomMode, _score).
+                ["id"] = p.Id, ["song-id"] = p.SongId, ["game-mode"] = p.GameMode, ["difficulty"] = p.Difficulty,
+                ["random-mode"] = p.Random ? 1 : 0, ["score"] = p.Score,
                 // MenuSceneMatchPanel.OnStartPlaySuccess reads the chart's difficulty from "song_".
                 ["song_"] = p.Difficulty,
                 ["percentage"] = Percentage(p), ["perfect-count"] = p.Perfect, ["great-count"] = p.Great, ["good-count"] = p.Good,
