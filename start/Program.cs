@@ -12,7 +12,7 @@ public static class Program
 	{
 		string scene = args.Length > 0 ? args[0] : "TitleScene";
 		Settings.Apply();
-		Engine.SceneBuilder = Scenes.Build;
+		Engine.SceneBuilder = SceneFiles.Build;
 		Engine.LoadScene(scene);
 		Commands.Wait(1f);
 		string line;
@@ -28,10 +28,11 @@ public static class Program
 }
 
 /// Where the program finds the game's server: GAME_API_HOST (e.g. http://127.0.0.1:5080), or
-/// else the game server's stand-in started inside this program on a free port of 127.0.0.1.
+/// else the game server's stand-in started inside this program on a free port of 127.0.0.1; and
+/// Photon's: GAME_PHOTON_SERVER (e.g. 127.0.0.1:5056), or else its stand-in started the same way.
 public static class Settings
 {
-	static bool ownServer;
+	static bool ownServer, ownPhoton;
 
 	public static string Apply()
 	{
@@ -42,13 +43,20 @@ public static class Settings
 			ownServer = true;
 		}
 		ApiHostHelper.hardcodedServerIps = new string[] { host.TrimEnd('/') };
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_PHOTON_SERVER")))
+		{
+			PhotonNetwork.ServerAddress = "127.0.0.1:" + PhotonStandIn.PhotonRoomServer.Start(0);
+			ownPhoton = true;
+		}
 		return host;
 	}
 
 	public static void Stop()
 	{
+		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 		if (ownServer) GameServer.Server.Stop();
-		ownServer = false;
+		if (ownPhoton) PhotonStandIn.PhotonRoomServer.Stop();
+		ownServer = ownPhoton = false;
 	}
 }
 

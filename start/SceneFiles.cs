@@ -1,20 +1,21 @@
 // The start program's stand-in for the scene files: for each scene name, the root objects with the
 // game's components that the scene's code uses, and the prefabs its code loads from Resources.
+// Each scene's builder stands in its own file under Scenes/.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes
+public static partial class SceneFiles
 {
-	static readonly Dictionary<string, Type[]> roots = new Dictionary<string, Type[]>
-	{
-		{ "TitleScene", new[] {
-			typeof(TitleScene), typeof(TitleSceneUI), typeof(TitleSceneInitManager), typeof(TitleSceneTapToPlayPanel),
-			typeof(TitleSceneLoginPanel), typeof(TitleSceneServerIpManager), typeof(ExitingMask), typeof(SceneDestroyer),
-		} },
-	};
+	static Dictionary<string, Action> builders;
 
-	/// Prefabs the game instantiates, by Resources path and by the creator fields that point at them.
+	static bool Register(string name, Action build)
+	{
+		(builders ?? (builders = new Dictionary<string, Action>()))[name] = build;
+		return true;
+	}
+
+	/// Prefabs the game instantiates from Resources, shared by every scene.
 	static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>
 	{
 		{ "Dialog/OkDialog", typeof(OkDialog) },
@@ -24,12 +25,6 @@ public static class Scenes
 		{ "Dialog/ProfitSummaryDialog", typeof(ProfitSummaryDialog) },
 	};
 
-	static readonly Dictionary<string, string> creatorFields = new Dictionary<string, string>
-	{
-		{ "DialogCreator.countdownDialogPrefab", "Dialog/CountdownDialog" },
-		{ "DialogCreator.loadingDialogPrefab", "Dialog/LoadingDialog" },
-	};
-
 	public static void Build(string name)
 	{
 		Wiring.Roots.Clear();
@@ -37,26 +32,24 @@ public static class Scenes
 		Wiring.StartInactive.Clear();
 		foreach (var prefab in prefabs) Wiring.Prefab(prefab.Key, prefab.Value);
 
+		Action build;
+		if (builders == null || !builders.TryGetValue(name, out build))
+		{
+			Debug.LogError("start: no scene named " + name);
+			return;
+		}
 		// Shared by every scene: the dialog and special-screen creators and the sound player.
 		Wiring.Root<DialogCreator>();
 		Wiring.Root<SpecialScreenCreator>();
 		Wiring.Root<SoundEffectPlayer>();
 		Wiring.Values["ExitingMask.duration"] = 0.5f;
 		Wiring.StartInactive.Add(typeof(ExitingMask));
-
-		Type[] types;
-		if (!roots.TryGetValue(name, out types))
-		{
-			Debug.LogError("start: no scene named " + name);
-			return;
-		}
-		switch (name)
-		{
-			case "TitleScene":
-				Wiring.StartInactive.Add(typeof(TitleSceneLoginPanel));
-				break;
-		}
-		foreach (var type in types) Wiring.Root(type);
+		build();
 		Wiring.Finish();
+	}
+
+	static void Roots(params Type[] types)
+	{
+		foreach (var type in types) Wiring.Root(type);
 	}
 }
