@@ -135,6 +135,9 @@ namespace UnityEngine
 		// An asset GameObject: not in the scene, so neither it nor anything under it gets messages.
 		public static GameObject NewPrefab(string name) => new GameObject(name) { isAsset = true };
 
+		// True for a prefab asset and anything under one.
+		public static bool IsAsset(this GameObject go) => go.transform.Root().gameObject.isAsset;
+
 		// ---- the frame loop ----
 
 		// One frame: main-thread posts; Start; FixedUpdate; Update; coroutines; Invoke and Destroy timers;

@@ -60,21 +60,14 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				if (require.requiredType != null && !HasComponent(require.requiredType))
-					AddComponent(require.requiredType);
+				if (require.m_Type0 != null && GetComponent(require.m_Type0) == null)
+					AddComponent(require.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
+			FillSerializedDefaults(c, 0);
 			Attach(c);
 			if (c is Behaviour b)
 				Engine.UpdateState(b);
 			return c;
-		}
-
-		bool HasComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c))
-					return true;
-			return false;
 		}
 
 		internal void Attach(Component c)
@@ -91,6 +84,15 @@ namespace UnityEngine
 				if (c is T found)
 					return found;
 			return default(T);
+		}
+
+		// For start/ (scene wiring).
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components)
+				if (type.IsInstanceOfType(c))
+					return c;
+			return null;
 		}
 
 		// Searches this object and its children depth first, active objects only.

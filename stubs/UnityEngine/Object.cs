@@ -85,7 +85,10 @@ namespace UnityEngine
 				root = CloneTree(go, null, map);
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component c && !(c is Transform))
+					{
 						CopyFields(c, pair.Value, map, 0);
+						FillSerializedDefaults(pair.Value, 0);
+					}
 				root.name = go.name + "(Clone)";
 			}
 			finally
@@ -136,6 +139,33 @@ namespace UnityEngine
 					if (f.IsNotSerialized || (!standIn && !(f.IsPublic && !f.IsInitOnly && Serializable(f.FieldType))))
 						continue;
 					f.SetValue(target, Copy(f.GetValue(source), map, depth));
+				}
+			}
+		}
+
+		// Unity's serializer never leaves a serialized field of a game class null unless it is an object
+		// reference: strings read "", arrays and lists empty, [Serializable] classes as new instances.
+		internal static void FillSerializedDefaults(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || !Serializable(f.FieldType) || f.GetValue(target) != null)
+						continue;
+					Type type = f.FieldType;
+					if (type == typeof(string))
+						f.SetValue(target, "");
+					else if (type.IsArray)
+						f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType)
+						f.SetValue(target, Activator.CreateInstance(type));
+					else if (!type.IsValueType && !typeof(Object).IsAssignableFrom(type) && depth < 7 && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						object value = Activator.CreateInstance(type, true);
+						FillSerializedDefaults(value, depth + 1);
+						f.SetValue(target, value);
+					}
 				}
 			}
 		}
@@ -206,9 +236,10 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type requiredType;
+		// The required type; start/ reads it for scene wiring.
+		public Type m_Type0;
 
-		public RequireComponent(Type requiredComponent) { requiredType = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]

@@ -88,8 +88,10 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 
-		// Finds a direct child by name; "a/b" descends.
-		public Transform FindChild(string name)
+		public Transform FindChild(string name) => Find(name);
+
+		// Finds a direct child by name; "a/b" descends. For the game's FindChild and start/'s scene wiring.
+		public Transform Find(string name)
 		{
 			Transform current = this;
 			foreach (string part in name.Split('/'))
