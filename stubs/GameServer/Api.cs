@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the API, one handler per loader path, answering in the shape each
 // loader's OnJsonLoaded reads. A request it cannot serve gets a failure reply (reason, action and
 // message as ApiFailure.ReadJson reads them, and the loader's own flag set to its failure value).
+// Every reply also carries "success" (true or false), whatever flag its loader reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +104,7 @@ namespace GameServer
             try
             {
                 var reply = route.Handler(request);
+                reply["success"] = true;
                 reply[route.Flag] = route.SuccessValue;
                 return reply;
             }
@@ -116,7 +118,10 @@ namespace GameServer
         {
             var reply = new JsonObject { ["reason"] = e.Reason, ["action"] = e.Action, ["message" + Catalog.Ml] = e.Message };
             if (route != null)
+            {
+                reply["success"] = false;
                 reply[route.Flag] = !route.SuccessValue;
+            }
             else
                 foreach (var flag in new[] { "success", "ok", "result", "done", "flashback", "is_verified", "is_created", "is_game_api_success" })
                     reply[flag] = false;

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: its fixed content (songs with charts, items, config, news, arena
 // week, collection event, billing offer) and the files it serves under /files/ (placeholder PNGs,
-// silent WAVs), each announced with the real MD5 of the bytes served.
+// silent WAVs), each announced with the MD5 of the bytes served.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -280,7 +280,14 @@ namespace GameServer
 
         public static string Md5(string name) { return Md5Of(Bytes(name)); }
 
-        public static string Md5Of(byte[] bytes) { return Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant(); }
+        // The MD5 as the game's MD5Helper writes it: each byte formatted with the game's hidden format
+        // string 6288 (so the game's check of a downloaded file agrees with what is announced).
+        public static string Md5Of(byte[] bytes)
+        {
+            var sb = new StringBuilder();
+            foreach (byte b in MD5.HashData(bytes)) sb.Append(b.ToString(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(6288)));
+            return sb.ToString();
+        }
 
         static byte[] Wav(int seconds)
         {
