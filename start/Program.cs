@@ -126,6 +126,8 @@ public static class Commands
 	static object Convert(string text, System.Type type)
 	{
 		if (type.IsEnum) return Enum.Parse(type, text);
+		// An action given by name: running it prints that it ran.
+		if (type == typeof(Action)) return (Action)(() => Out.WriteLine("action " + text + " ran"));
 		return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 

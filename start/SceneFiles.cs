@@ -15,14 +15,34 @@ public static partial class SceneFiles
 		return true;
 	}
 
-	/// Prefabs the game instantiates from Resources, shared by every scene.
+	/// Prefabs the game instantiates from Resources, shared by every scene: every path DialogCreator
+	/// and SpecialScreenCreator load, each with its dialog's or screen's component.
 	static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>
 	{
 		{ "Dialog/OkDialog", typeof(OkDialog) },
 		{ "Dialog/MinorLoadingDialog", typeof(MinorLoadingDialog) },
 		{ "Dialog/ConfirmDialog", typeof(ConfirmDialog) },
 		{ "Dialog/DownloadDialog", typeof(DownloadDialog) },
+		{ "Dialog/TutorialDisplayingDownloadDialog", typeof(TutorialDisplayingDownloadDialog) },
 		{ "Dialog/ProfitSummaryDialog", typeof(ProfitSummaryDialog) },
+		{ "Dialog/CostDialog2", typeof(CostDialog2) },
+		{ "Dialog/SongUnlockDialog", typeof(SongUnlockDialog) },
+		{ "Dialog/ArenaRewardInfoDialog", typeof(ArenaRewardInfoDialog) },
+		{ "Dialog/MissionDialog", typeof(MissionDialog) },
+		{ "Dialog/ArenaPurchaseTicketDialog", typeof(PurchaseArenaTicketDialog) },
+		{ "Dialog/FacebookLoginConfirmDialog", typeof(FacebookLoginConfirmDialog) },
+		{ "Dialog/ReplenishStaminaRecommendationDialog", typeof(ReplenishStaminaRecommendationDialog) },
+		{ "Dialog/SongTokenHintRecommendationDialog", typeof(SongTokenHintRecommendationDialog) },
+		{ "Dialog/BillingDialog", typeof(BillingRecommendationDialog) },
+		{ "Dialog/PlayRecommendationDialog", typeof(PlayRecommendationDialog) },
+		{ "Dialog/NumberInputDialog", typeof(NumberInputDialog) },
+		{ "Dialog/CollectionMultiplierDialog", typeof(CollectionMultiplierDialog) },
+		{ "UIScreen/AwardScreen", typeof(AwardScreen) },
+		{ "UIScreen/EmptyGachaScreen", typeof(EmptyGachaScreen) },
+		{ "UIScreen/CollectionEventAwardScreen", typeof(CollectionEventAwardScreen) },
+		{ "UIScreen/ArenaAwardScreen", typeof(ArenaAwardScreen) },
+		{ "UIScreen/WebViewScreen", typeof(WebViewScreen) },
+		{ "UIScreen/CalibratorScreen", typeof(CalibratorScreen) },
 	};
 
 	public static void Build(string name)
@@ -30,7 +50,8 @@ public static partial class SceneFiles
 		Wiring.Roots.Clear();
 		Wiring.Values.Clear();
 		Wiring.StartInactive.Clear();
-		foreach (var prefab in prefabs) Wiring.Prefab(prefab.Key, prefab.Value);
+		DialogValues();
+		foreach (var prefab in prefabs) DialogPrefab(prefab.Key, prefab.Value);
 
 		Action build;
 		if (builders == null || !builders.TryGetValue(name, out build))

@@ -52,13 +52,13 @@ public static class Wiring
 		}
 	}
 
-	/// A prefab under a Resources path: an asset object with the given root component, filled.
-	public static void Prefab(string path, Type type)
+	/// A prefab under a Resources path (none when null): an asset object with the given root components, filled.
+	public static GameObject Prefab(string path, params Type[] types)
 	{
-		var go = Engine.NewPrefab(type.Name);
-		var component = Add(go, type);
-		Fill(component, 0);
-		Engine.RegisterResource(path, go);
+		var go = Engine.NewPrefab(types[0].Name);
+		foreach (var component in types.Select(t => Add(go, t)).ToList()) Fill(component, 0);
+		if (path != null) Engine.RegisterResource(path, go);
+		return go;
 	}
 
 	static Component Add(GameObject go, Type type)
@@ -74,7 +74,7 @@ public static class Wiring
 
 	static Component Find(GameObject go, Type type)
 	{
-		var found = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(go, null) as Component;
+		var found = go.GetComponent(type);
 		return found == null ? null : found;
 	}
 
@@ -107,6 +107,8 @@ public static class Wiring
 		{
 			Component root;
 			if (Roots.TryGetValue(type, out root) && root != null) return root;
+			var own = Find(owner.gameObject, type);
+			if (own != null) return own;
 			if (depth > 2) return null;
 			var child = Child(owner, name).gameObject;
 			var component = Add(child, type);
