@@ -128,6 +128,17 @@ public static class Commands
 		if (type.IsEnum) return Enum.Parse(type, text);
 		// An action given by name: running it prints that it ran.
 		if (type == typeof(Action)) return (Action)(() => Out.WriteLine("action " + text + " ran"));
+		// A JSON word for a type the game reads with CreateFromJson, or a JSON array for a list of them.
+		var element = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>) ? type.GetGenericArguments()[0] : type;
+		var fromJson = element.GetMethod("CreateFromJson", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(SimpleJSON.JSONNode) }, null);
+		if (fromJson != null && (text.StartsWith("{") || text.StartsWith("[")))
+		{
+			var json = SimpleJSON.JSON.Parse(text);
+			if (element == type) return fromJson.Invoke(null, new object[] { json });
+			var list = (System.Collections.IList)Activator.CreateInstance(type);
+			foreach (SimpleJSON.JSONNode item in json.AsArray) list.Add(fromJson.Invoke(null, new object[] { item }));
+			return list;
+		}
 		return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 

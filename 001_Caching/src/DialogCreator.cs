@@ -29,8 +29,8 @@ public class DialogCreator : MonoBehaviour
 	/// <summary>
 	/// Returns false when no pop-up is open, so the caller can handle the back button itself.
 	/// GetComponentsInChildren by default skips inactive objects, so hidden pop-ups are not
-	/// counted. Only the first Dialog found gets the event, so at most one pop-up reacts to each
-	/// press.
+	/// counted. Only the last Dialog found (the one opened last, on top) gets the event, so at most
+	/// one pop-up reacts to each press.
 	/// </summary>
 	public bool HandleBackButton ()
 	{
@@ -39,7 +39,7 @@ public class DialogCreator : MonoBehaviour
 		if (dialogs.Length == 0) {
 			return false;
 		} else {
-			dialogs [0].HandleBackButton ();
+			dialogs [dialogs.Length - 1].HandleBackButton ();
 			return true;
 		}
 	}
