@@ -166,20 +166,19 @@ namespace GameServer
             return new JsonObject { ["player"] = PlayerJson(a, true) };
         }
 
+        // The player bound to that account, or null (the profile panel then offers to bind it).
         static JsonObject FetchByFacebook(Request r)
         {
             Auth(r);
             var other = S.Accounts.Find(x => x.FacebookId != null && x.FacebookId == r.Get("facebook_id"));
-            if (other == null) throw Fail("No player is bound to this Facebook account");
-            return new JsonObject { ["player"] = PlayerJson(other, false) };
+            return new JsonObject { ["player"] = other == null ? null : PlayerJson(other, false) };
         }
 
         static JsonObject FetchByGoogle(Request r)
         {
             Auth(r);
             var other = S.Accounts.Find(x => x.GoogleId != null && x.GoogleId == r.Get("google_id"));
-            if (other == null) throw Fail("No player is bound to this Google account");
-            return new JsonObject { ["player"] = PlayerJson(other, false) };
+            return new JsonObject { ["player"] = other == null ? null : PlayerJson(other, false) };
         }
 
         static void SetCard(Account a, Request r, string avatarKey, string headgearKey, string backgroundKey)

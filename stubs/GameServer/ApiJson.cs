@@ -60,9 +60,10 @@ namespace GameServer
             return json;
         }
 
+        // One entry for every song, locked ones too (callers index songProgresses by any song id).
         static JsonArray ProgressArray(Account a)
         {
-            return new JsonArray(a.Progress.Where(p => p.Unlocked).Select(p => (JsonNode)ProgressJson(p)).ToArray());
+            return new JsonArray(Catalog.Songs.Select(s => (JsonNode)ProgressJson(Progress(a, s.Id))).ToArray());
         }
 
         static JsonArray ItemArray(Account a)

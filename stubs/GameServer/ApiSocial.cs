@@ -20,7 +20,7 @@ namespace GameServer
             return new JsonObject { ["name"] = ByDisplayId(r).Name };
         }
 
-        // "add_friend"/"request" ask (or accept a request already made by the other player),
+        // "add_friend"/"request"/"141118" ask (or accept a request already made by the other player),
         // "accept" accepts a pending request, "reject" refuses a request or removes a friend.
         static JsonObject AddFriend(Request r)
         {
@@ -34,6 +34,7 @@ namespace GameServer
             {
                 case "add_friend":
                 case "request":
+                case "141118": // MenuSceneIntentManager's action, a hidden string
                 case "accept":
                     if (mine == "Pending" || mine == "Friend")
                     {
