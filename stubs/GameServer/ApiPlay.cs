@@ -36,7 +36,10 @@ namespace GameServer
             string mode = r.Get("game_mode") ?? "casual";
             if (Catalog.FindSong(songId) == null || !a.Progress.Any(x => x.SongId == songId && x.Unlocked)) throw Fail("The song is locked");
             if (difficulty < 0 || difficulty > 3) throw Fail("No such difficulty");
-            if (mode == "arena")
+            if (a.IsRobot)
+            {
+            }
+            else if (mode == "arena")
             {
                 if (a.Ticket == null || a.Ticket.Life <= 0 || a.Ticket.Win >= a.Ticket.MaxWin) throw Fail("No usable arena ticket");
             }
@@ -80,8 +83,8 @@ namespace GameServer
 
         static PlayState OpponentPlay(PlayState p)
         {
-            if (!p.Multiplayer || p.OpponentId == 0 || string.IsNullOrEmpty(p.MatchToken)) return null;
-            return S.Plays.Find(x => x != p && x.PlayerId == p.OpponentId && x.MatchToken == p.MatchToken);
+            if (!p.Multiplayer || string.IsNullOrEmpty(p.MatchToken)) return null;
+            return S.Plays.Find(x => x.PlayerId != p.PlayerId && x.MatchToken == p.MatchToken && (p.OpponentId == 0 || x.PlayerId == p.OpponentId));
         }
 
         // Both players may start once both have entered the game scene (or the opponent has made no
@@ -129,7 +132,8 @@ namespace GameServer
             if (p.Verdict == null)
             {
                 var opponent = OpponentPlay(p);
-                var foe = p.Multiplayer && p.OpponentId != 0 ? S.FindAccount(p.OpponentId) : null;
+                int foeId = p.OpponentId != 0 ? p.OpponentId : opponent != null ? opponent.PlayerId : 0;
+                var foe = p.Multiplayer && foeId != 0 ? S.FindAccount(foeId) : null;
                 if (foe != null && (opponent == null || !opponent.Submitted))
                 {
                     if (!r.Bool("waitingExpired", "waiting_expired")) return new JsonObject { ["verdict"] = false };
@@ -185,7 +189,7 @@ namespace GameServer
                 profits.Add(CollectibleSummary(a.Collectibles, a.Collectibles + p.Collected));
                 a.Collectibles += p.Collected;
             }
-            if (p.GameMode == "arena" && a.Ticket != null)
+            if (p.GameMode == "arena" && a.Ticket != null && !a.IsRobot)
             {
                 if (win) a.Ticket.Win++;
                 else a.Ticket.Life--;
@@ -275,7 +279,7 @@ namespace GameServer
             if (!p.Abandoned && !p.Submitted)
             {
                 p.Abandoned = true;
-                if (p.GameMode == "arena" && a.Ticket != null) a.Ticket.Life--;
+                if (p.GameMode == "arena" && a.Ticket != null && !a.IsRobot) a.Ticket.Life--;
             }
             return new JsonObject { ["resultMap"] = PlayerJson(a, true), ["extraMap"] = TicketJson(a) };
         }

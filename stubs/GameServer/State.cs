@@ -8,7 +8,8 @@
 //                     gacha), items 1-3 owned, one mission, one mail with 100 coins, ad chest 1,
 //                     friend 1002, a friend request from 1003.
 //   id 1001 "Robot"   token "254222" (the hidden string RobotSceneAPIManager sends as the robot's
-//                     token), transfer code "TC1001", display id "701001", beginner steps done.
+//                     token), transfer code "TC1001", display id "701001", beginner steps done,
+//                     100000 coins (for its bets); its plays need no stamina or arena ticket.
 //   id 1002 "Friend"  token "token-1002"  transfer code "TC1002"  display id "701002", beginner done.
 //   id 1003 "Rival"   token "token-1003"  transfer code "TC1003"  display id "701003", beginner done.
 // New accounts (create_auto_account, first sign-in by Google/Facebook) start at beginner step 0.
@@ -50,6 +51,8 @@ namespace GameServer
         public Dictionary<int, string> Friends = new Dictionary<int, string>();
         public ArenaTicketState Ticket;
         public int Collectibles;
+        // The robot opponent's account: no stamina or arena ticket needed for its plays.
+        public bool IsRobot;
 
         [JsonIgnore]
         public int Level { get { return 1 + Exp / 100; } }
@@ -177,7 +180,8 @@ namespace GameServer
             player.Exp = 420;
             player.Progress.Add(new SongProgress { Id = s.NewId(), SongId = 2, Unlocked = true });
             player.Mails.Add(new MailState { Id = s.NewId(), Detail = "Welcome! Here are 100 coins.", AttachType = "Coin", AttachInt = 100 });
-            Seed(s, 1001, "Robot", "254222", 0, 0, 0, 80);
+            var robot = Seed(s, 1001, "Robot", "254222", 100000, 0, 0, 80);
+            robot.IsRobot = true;
             var friend = Seed(s, 1002, "Friend", "token-1002", 1000, 0, 0, 60);
             var rival = Seed(s, 1003, "Rival", "token-1003", 1000, 0, 0, 40);
             player.Friends[1002] = "Friend";
