@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -13,7 +12,7 @@ public static class Program
 	{
 		string scene = args.Length > 0 ? args[0] : "TitleScene";
 		Settings.Apply();
-		Engine.SceneBuilder = Scenes.Build;
+		Engine.SceneBuilder = SceneFiles.Build;
 		Engine.LoadScene(scene);
 		Commands.Wait(1f);
 		string line;
@@ -29,10 +28,11 @@ public static class Program
 }
 
 /// Where the program finds the game's server: GAME_API_HOST (e.g. http://127.0.0.1:5080), or
-/// else the game server's stand-in started inside this program on a free port of 127.0.0.1.
+/// else the game server's stand-in started inside this program on a free port of 127.0.0.1; and
+/// Photon's: GAME_PHOTON_SERVER (e.g. 127.0.0.1:5056), or else its stand-in started the same way.
 public static class Settings
 {
-	static bool ownServer;
+	static bool ownServer, ownPhoton;
 
 	public static string Apply()
 	{
@@ -43,13 +43,20 @@ public static class Settings
 			ownServer = true;
 		}
 		ApiHostHelper.hardcodedServerIps = new string[] { host.TrimEnd('/') };
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_PHOTON_SERVER")))
+		{
+			PhotonNetwork.ServerAddress = "127.0.0.1:" + PhotonStandIn.PhotonRoomServer.Start(0);
+			ownPhoton = true;
+		}
 		return host;
 	}
 
 	public static void Stop()
 	{
+		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 		if (ownServer) GameServer.Server.Stop();
-		ownServer = false;
+		if (ownPhoton) PhotonStandIn.PhotonRoomServer.Stop();
+		ownServer = ownPhoton = false;
 	}
 }
 
@@ -91,16 +98,10 @@ public static class Commands
 		}
 	}
 
-	/// Runs that much game time; frames pause briefly so that answers from servers can arrive.
+	/// Runs that much game time (the engine lets answers from servers arrive between frames).
 	public static void Wait(float seconds)
 	{
-		float dt = 1f / 60f;
-		for (float t = 0; t < seconds; t += dt)
-		{
-			Engine.Frame(dt);
-			Thread.Sleep(Engine.Pending > 0 || Engine.InFlight > 0 ? 5 : 1);
-			if (Engine.QuitRequested) return;
-		}
+		Engine.RunUntil(() => Engine.QuitRequested, seconds);
 	}
 
 	static Component Live(string className)
@@ -135,11 +136,12 @@ public static class Commands
 		input.value = words.Length > 1 ? words[1] : "";
 	}
 
-	/// Reads Class.member.member...: a live component's (or a class's static) field, property or
-	/// parameterless method.
-	public static object Read(string path)
+	/// Reads Class.member.member... [args]: a live component's (or a class's static) field, property
+	/// or method (the last one may take the arguments given after the path).
+	public static object Read(string line)
 	{
-		string[] parts = path.Split('.');
+		string[] words = line.Split(' ');
+		string[] parts = words[0].Split('.');
 		var type = Wiring.GameType(parts[0]) ?? throw new Exception("no class " + parts[0]);
 		object value = null;
 		var first = type.GetMember(parts[1], Members).FirstOrDefault();
@@ -151,7 +153,11 @@ public static class Commands
 			var member = owner.GetMember(parts[i], Members).FirstOrDefault() ?? throw new Exception("no member " + parts[i] + " on " + owner.Name);
 			if (member is FieldInfo field) value = field.GetValue(value);
 			else if (member is PropertyInfo property) value = property.GetValue(value);
-			else if (member is MethodInfo method) value = method.Invoke(value, null);
+			else if (member is MethodInfo)
+			{
+				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0));
+				value = method.Invoke(value, method.GetParameters().Select((p, k) => Convert(words[k + 1], p.ParameterType)).ToArray());
+			}
 		}
 		return value;
 	}
