@@ -63,7 +63,7 @@ namespace GameServer
             On("mission_draw", "failure", false, DrawMission);                          // MissionPanelDrawMissionLoader
             // Shop.
             On("api/gacha", "success", true, Gacha);                                    // GachaLoader
-            On("api/gacha_for_collection_event", "failure", true, EventGacha);          // GachaForCollectionEventLoader (reads failure=true as success)
+            On("api/gacha_for_collection_event", "failure", false, EventGacha);         // GachaForCollectionEventLoader
             On("purchase_battle_point/v3", "is_created", true, PurchaseBattlePoint);    // PurchaseBattlePointLoader
             On("purchase_song_pack/v5", "is_created", true, PurchaseSongPack);          // PurchaseSongPackLoader
             On("api/claim_purchased_song", "success", true, ClaimPurchasedSong);        // ClaimPurchasedSongLoader

@@ -164,7 +164,8 @@ namespace GameServer
             a.Ticket = null;
             return new JsonObject
             {
-                ["player"] = PlayerJson(a, true), ["song_progresses"] = ProgressArray(a), ["player_items"] = ItemArray(a), ["profit_summary"] = profits,
+                ["player"] = PlayerJson(a, true), ["arena_ticket"] = null, ["song_progresses"] = ProgressArray(a), ["player_items"] = ItemArray(a),
+                ["profit_summary"] = profits,
             };
         }
 
