@@ -10,9 +10,11 @@ public class ApiHostHelper {
 	public static string[] fetchedServerIps = null;
 
 	public static void InitFetchedServerIps(){
+		ApiHostHelper.fetchedServerIps = new string[0];
 	}
 
 	public static void SetFetchedServerIps(string[] fetchedServerIps){
+		ApiHostHelper.fetchedServerIps = fetchedServerIps;
 	}
 
 	private static int getApiDomainCount = 0;

@@ -16,6 +16,15 @@ public class TitleSceneServerIpManager : MonoBehaviour
 
 	void StartTestingServerIp ()
 	{
+		if (testingIndex == 0)
+		{
+			ApiHostHelper.InitFetchedServerIps ();
+			ipToTest = new List<string> ();
+			AppendArrayToList (ipToTest, ApiHostHelper.hardcodedServerIps);
+		}
+		GetComponent<GetServerIpLoader> ().StartLoading (ipToTest [testingIndex], GlobalVariables.GetPlayerId (), GlobalVariables.GetAccessToken (),
+			(ipList) => ApiHostHelper.SetFetchedServerIps (ipList.ToArray ()),
+			(failure) => { if (++testingIndex < ipToTest.Count) StartTestingServerIp (); });
 	}
 
 	static void AppendArrayToList (List<string> targetList, System.Object newElements)
