@@ -96,6 +96,8 @@ public class ServerCallTests
 			var go = new GameObject("ips");
 			go.AddComponent<GetServerIpLoader>();
 			var manager = go.AddComponent<TitleSceneServerIpManager>();
+			Engine.Frame();
+			Assert.Empty(ApiHostHelper.fetchedServerIps);
 			Until(() => ApiHostHelper.fetchedServerIps != null && ApiHostHelper.fetchedServerIps.Length > 0);
 			Assert.Equal(new[] { host }, ApiHostHelper.fetchedServerIps);
 			Assert.Equal(1, manager.testingIndex);
