@@ -12,7 +12,7 @@ public class TitleSceneInitManager : MonoBehaviour
     public AbstractUI ui;
     public TitleSceneInitManager.State targetState;
     public TitleSceneInitManager.State currentState;
-    public List<FileDownloader.Task> downloadTasks;
+    public List<FileDownloader.Task> downloadTasks = new List<FileDownloader.Task>();
     public int loadingProgress;
     public int loadingMaxProgress;
     private static GooglePlayGameServiceManager.LoginSuccessListener loginSuccessListener;

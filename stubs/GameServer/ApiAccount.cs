@@ -32,8 +32,8 @@ namespace GameServer
                 ["credit_list"] = new JsonArray { "Server:Stand-in" },
                 ["profits_summaries"] = new JsonArray(),
             };
-            // Player id 0 (no account yet): no player, so the title scene opens its login panel.
-            if (r.Int("player_id") == 0)
+            // No account yet (no player id, no session): no player, so the title scene opens its login panel.
+            if (r.Int("player_id") == 0 && S.FindAccount(S.Session) == null)
             {
                 json["missions"] = new JsonArray();
                 json["song_progresses"] = new JsonArray();
@@ -62,12 +62,14 @@ namespace GameServer
         static JsonObject CreateAutoAccount(Request r)
         {
             var a = S.NewAccount("Player");
+            S.Session = a.Id;
             return new JsonObject { ["player"] = PlayerJson(a, true) };
         }
 
         static JsonObject TitleCreateAutoAccount(Request r)
         {
             var a = S.NewAccount(string.IsNullOrEmpty(r.Get("player_name")) ? "Player" : r.Get("player_name"));
+            S.Session = a.Id;
             return new JsonObject
             {
                 ["player"] = PlayerJson(a, true), ["song_progresses"] = ProgressArray(a),
@@ -83,11 +85,13 @@ namespace GameServer
             var a = S.Accounts.Find(x => x.DisplayId == id || x.Id.ToString() == id);
             if (a == null || (password != a.TransferCode && !password.Equals(Catalog.Md5Of(System.Text.Encoding.UTF8.GetBytes(a.TransferCode)), StringComparison.OrdinalIgnoreCase)))
                 throw Fail("Wrong login id or password");
+            S.Session = a.Id;
             return new JsonObject { ["player"] = PlayerJson(a, true), ["songs"] = ProgressArray(a), ["playerItems"] = ItemArray(a) };
         }
 
         static JsonObject SignInReply(Account a)
         {
+            S.Session = a.Id;
             return new JsonObject { ["data"] = PlayerJson(a, true) };
         }
 
@@ -119,9 +123,10 @@ namespace GameServer
 
         static JsonObject LoginWithTransferCode(Request r)
         {
-            var a = S.FindByDisplayId(r.Get(K_DisplayId));
-            if (a == null || a.TransferCode != r.Get(K_TransferCode))
+            var a = r.Get(K_DisplayId) == null ? S.FindAccount(S.TransferCodeIssuedTo) : S.FindByDisplayId(r.Get(K_DisplayId));
+            if (a == null || r.Get(K_DisplayId) != null && a.TransferCode != r.Get(K_TransferCode))
                 throw Fail("Wrong display id or transfer code");
+            S.Session = a.Id;
             return new JsonObject { ["player_id"] = a.Id, ["access_token"] = a.AccessToken };
         }
 
@@ -133,6 +138,7 @@ namespace GameServer
         static JsonObject Logout(Request r)
         {
             Auth(r);
+            S.Session = 0;
             return new JsonObject();
         }
 
@@ -141,6 +147,7 @@ namespace GameServer
         {
             var a = Auth(r);
             a.TransferCode = "TC" + a.Id + "-" + S.NewId();
+            S.TransferCodeIssuedTo = a.Id;
             return new JsonObject { ["profitSummaryArray"] = Arr(TextSummary("ID " + a.DisplayId + " / transfer code " + a.TransferCode)) };
         }
 

@@ -12,6 +12,12 @@
 //   id 1002 "Friend"  token "token-1002"  transfer code "TC1002"  display id "701002", beginner done.
 //   id 1003 "Rival"   token "token-1003"  transfer code "TC1003"  display id "701003", beginner done.
 // New accounts (create_auto_account, first sign-in by Google/Facebook) start at beginner step 0.
+// The session: signed requests reach the server without their parameters (the game's param template
+// is a hidden string), so they are answered for the session account: the one created or signed in
+// last (auto account, login, transfer code, Google, Facebook); logout ends it. The seed starts with
+// 1000 signed in; env GAME_SERVER_SESSION gives another id, 0 for none (a new player on this device).
+// A transfer-code login that arrives without its code signs in the account whose code was issued
+// last (the seed's: 1000's TC1000; then whoever asked for a new one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,6 +148,8 @@ namespace GameServer
         public List<FriendEventState> FriendEvents = new List<FriendEventState>();
         public List<PlayState> Plays = new List<PlayState>();
         public long NextId = 5000;
+        public int Session;
+        public int TransferCodeIssuedTo;
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
@@ -184,6 +192,9 @@ namespace GameServer
             friend.Friends[1000] = "Friend";
             player.Friends[1003] = "Pending";
             rival.Friends[1000] = "Added";
+            int session;
+            s.Session = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_SESSION"), out session) ? session : 1000;
+            s.TransferCodeIssuedTo = 1000;
             return s;
         }
 
