@@ -5,6 +5,6 @@ public static partial class SceneFiles
 	{
 		Wiring.StartInactive.Add(typeof(TitleSceneLoginPanel));
 		Roots(typeof(TitleScene), typeof(TitleSceneUI), typeof(TitleSceneInitManager), typeof(TitleSceneTapToPlayPanel),
-			typeof(TitleSceneLoginPanel), typeof(TitleSceneServerIpManager), typeof(ExitingMask), typeof(SceneDestroyer));
+			typeof(TitleSceneLoginPanel), typeof(TitleSceneServerIpManager), typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache));
 	});
 }
