@@ -6,5 +6,9 @@ public static partial class SceneFiles
 		Wiring.StartInactive.Add(typeof(TitleSceneLoginPanel));
 		Roots(typeof(TitleScene), typeof(TitleSceneUI), typeof(TitleSceneInitManager), typeof(TitleSceneTapToPlayPanel),
 			typeof(TitleSceneLoginPanel), typeof(TitleSceneServerIpManager), typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache));
+		// The sign-in loaders the login panel's callbacks ask its object for.
+		var loginPanel = Wiring.Roots[typeof(TitleSceneLoginPanel)].gameObject;
+		loginPanel.AddComponent<LoginWithGoogleLoader>();
+		loginPanel.AddComponent<LoginWithFacebookLoader>();
 	});
 }
