@@ -3,6 +3,6 @@ public static partial class SceneFiles
 {
 	static readonly bool menuScene = Register("MenuScene", () =>
 	{
-		Roots(typeof(MenuSceneProfilePanel));
+		Roots(typeof(MenuSceneProfilePanel), typeof(ItemImageCache));
 	});
 }
