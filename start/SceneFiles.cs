@@ -1,6 +1,6 @@
 // The start program's stand-in for the scene files: for each scene name, the root objects with the
 // game's components that the scene's code uses, and the prefabs its code loads from Resources.
-// Each scene's builder stands in its own file under Scenes/.
+// Each scene's builder stands in its own file under SceneFiles/.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,10 +8,20 @@ using UnityEngine;
 public static partial class SceneFiles
 {
 	static Dictionary<string, Action> builders;
+	static Dictionary<string, List<Action>> parts;
 
 	static bool Register(string name, Action build)
 	{
 		(builders ?? (builders = new Dictionary<string, Action>()))[name] = build;
+		return true;
+	}
+
+	/// A further part of a scene's file (e.g. the prefabs of the menu's panels), built after its roots.
+	static bool RegisterPart(string name, Action build)
+	{
+		if (parts == null) parts = new Dictionary<string, List<Action>>();
+		if (!parts.ContainsKey(name)) parts[name] = new List<Action>();
+		parts[name].Add(build);
 		return true;
 	}
 
@@ -66,6 +76,8 @@ public static partial class SceneFiles
 		Wiring.Values["ExitingMask.duration"] = 0.5f;
 		Wiring.StartInactive.Add(typeof(ExitingMask));
 		build();
+		List<Action> more;
+		if (parts != null && parts.TryGetValue(name, out more)) foreach (var part in more) part();
 		Wiring.Finish();
 	}
 
