@@ -38,10 +38,13 @@ public static partial class SceneFiles
 			Debug.LogError("start: no scene named " + name);
 			return;
 		}
-		// Shared by every scene: the dialog and special-screen creators and the sound player.
+		// Shared by every scene: the dialog and special-screen creators, the sound player and the
+		// icon holders the dialogs and player cards read.
 		Wiring.Root<DialogCreator>();
 		Wiring.Root<SpecialScreenCreator>();
 		Wiring.Root<SoundEffectPlayer>();
+		Wiring.Root<CurrencyIconHolder>();
+		Wiring.Root<BadgeIconHolder>();
 		Wiring.Values["ExitingMask.duration"] = 0.5f;
 		Wiring.StartInactive.Add(typeof(ExitingMask));
 		build();

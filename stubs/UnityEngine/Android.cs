@@ -1,5 +1,7 @@
-// Stand-in for Unity's engine (UnityEngine): AndroidJavaObject and AndroidJavaClass (no Java here: calls log and return empty values).
+// Stand-in for Unity's engine (UnityEngine): AndroidJavaObject and AndroidJavaClass (no Java here: calls log, are recorded
+// in AndroidJavaObject.Calls and return empty values).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -8,6 +10,9 @@ namespace UnityEngine
 	// throw), an array as an empty array, a string as "", anything else as default(T).
 	public class AndroidJavaObject : IDisposable
 	{
+		// Every call and field read, as "<class> <Call|CallStatic|Get|GetStatic> <name>".
+		public static readonly List<string> Calls = new List<string>();
+
 		readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -41,7 +46,11 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		void Log(string what) => Debug.Log("AndroidJava " + className + " " + what + " (no Java: empty result)");
+		void Log(string what)
+		{
+			Calls.Add(className + " " + what);
+			Debug.Log("AndroidJava " + className + " " + what + " (no Java: empty result)");
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

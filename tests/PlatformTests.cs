@@ -1,0 +1,228 @@
+// J43 (platform, native and analytics helpers) and the small views other jobs' screens hold
+// (UICard, PreviewBackground, the story checkbox, BarView, LevelInfo).
+using System;
+using System.Linq;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+public class PlatformTests
+{
+	static void Scene(params Type[] roots)
+	{
+		Engine.SceneBuilder = name =>
+		{
+			Wiring.Roots.Clear();
+			Wiring.Values.Clear();
+			Wiring.StartInactive.Clear();
+			foreach (var type in roots) Wiring.Root(type);
+			Wiring.Finish();
+		};
+		Engine.LoadScene("Test");
+	}
+
+	static void ScreenSize(int width, int height)
+	{
+		Screen.width = width;
+		Screen.height = height;
+	}
+
+	[Fact]
+	public void ScreenSizeHelperBarsCamerasOutsideFourThirdsToSixteenNinths()
+	{
+		try
+		{
+			var camera = new GameObject("camera").AddComponent<Camera>();
+			ScreenSize(2400, 1080);
+			ScreenSizeHelper.AdjustCameraRectForExtremeScreenRatios(camera);
+			Assert.Equal(0.1f, camera.rect.x, 4);
+			Assert.Equal(0.8f, camera.rect.width, 4);
+			Assert.True(ScreenSizeHelper.IsScreenTooWide());
+			Assert.Equal(16f / 9, ScreenSizeHelper.GetBoundedScreenRatio(), 4);
+
+			ScreenSize(1536, 1536);
+			ScreenSizeHelper.AdjustCameraRectForExtremeScreenRatios(camera);
+			Assert.Equal(0.125f, camera.rect.y, 4);
+			Assert.Equal(0.75f, camera.rect.height, 4);
+			Assert.True(ScreenSizeHelper.IsScreenTooNarrow());
+
+			// Bars under one percent are dropped.
+			ScreenSize(1928, 1080);
+			ScreenSizeHelper.AdjustCameraRectForExtremeScreenRatios(camera);
+			Assert.Equal(new Rect(0, 0, 1, 1), camera.rect);
+
+			ScreenSize(1024, 768);
+			Assert.True(ScreenSizeHelper.IsScreenWithinSupport());
+		}
+		finally
+		{
+			ScreenSize(1280, 720);
+			Engine.Reset();
+		}
+	}
+
+	[Fact]
+	public void LetterBoxingCropsItsCameraToSixteenTenths()
+	{
+		try
+		{
+			ScreenSize(1920, 1080);
+			Scene(typeof(LetterBoxing));
+			Engine.Frame();
+			var rect = Engine.FindAll<LetterBoxing>().Single().GetComponent<Camera>().rect;
+			Assert.Equal(0.05f, rect.x, 4);
+			Assert.Equal(0.9f, rect.width, 4);
+
+			ScreenSize(1024, 768);
+			Scene(typeof(LetterBoxing));
+			Engine.Frame();
+			rect = Engine.FindAll<LetterBoxing>().Single().GetComponent<Camera>().rect;
+			Assert.Equal(128f / 2 / 768, rect.y, 4);
+			Assert.Equal(640f / 768, rect.height, 4);
+		}
+		finally
+		{
+			ScreenSize(1280, 720);
+			Engine.Reset();
+		}
+	}
+
+	[Fact]
+	public void IPVersionHelperReportsEveryAddressFamilyOfThisHost()
+	{
+		var addresses = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;
+		var expected = IPVersionHelper.IPVersion.None;
+		if (addresses.Any(a => a.AddressFamily == AddressFamily.InterNetwork)) expected |= IPVersionHelper.IPVersion.IPv4;
+		if (addresses.Any(a => a.AddressFamily == AddressFamily.InterNetworkV6)) expected |= IPVersionHelper.IPVersion.IPv6;
+
+		Assert.Equal(expected, IPVersionHelper.GetIPVersions());
+	}
+
+	[Fact]
+	public void TitleSceneStartsAppsFlyerAndScenesTrackTheirStart()
+	{
+		AppsFlyer.Calls.Clear();
+		using (var run = new GameRun("TitleScene"))
+		{
+			run.Do("wait 0.5");
+			Assert.Equal(new[] { "init YOUR_APPSFLYER_DEV_KEY", "setIsDebug False", "setAppID YOUR_APP_ID",
+				"loadConversionData AppsFlyerTrackerCallbacks didReceiveConversionData didReceiveConversionDataWithError",
+				"trackAppLaunch" }, AppsFlyer.Calls.Take(5));
+
+			AnalyticHelper.TrackStart(Engine.NewPrefab("result").AddComponent<ResultScene>());
+			Assert.Equal("trackEvent ResultScene.Start ", AppsFlyer.Calls.Last());
+		}
+	}
+
+	[Fact]
+	public void ReliableDelayedInvokationRunsOnceAfterItsDelayUnlessCancelled()
+	{
+		using (new GameRun())
+		{
+			var host = new GameObject("host");
+			int ran = 0, cancelledRan = 0;
+			ReliableDelayedInvokation.AddInvokation(host, () => ran++, 0.5f);
+			var cancelled = ReliableDelayedInvokation.AddInvokation(host, () => cancelledRan++, 0.2f);
+			ReliableDelayedInvokation.CancelInvokation(cancelled);
+			ReliableDelayedInvokation.CancelInvokation(null);
+
+			Engine.Run(0.4f);
+			Assert.Equal(0, ran);
+			Engine.Run(1f);
+			Assert.Equal(1, ran);
+			Assert.Equal(0, cancelledRan);
+			Assert.Null(host.GetComponent<ReliableDelayedInvokation>());
+		}
+	}
+
+	[Fact]
+	public void MatchingPanelCardShowsTheOpponentsNameAndBadge()
+	{
+		using (new GameRun())
+		{
+			GlobalVariables.items[0] = new Item();
+			Scene(typeof(GameSceneMatchingPanel), typeof(BadgeIconHolder), typeof(ItemImageCache), typeof(SoundEffectPlayer));
+			Engine.Frame();
+			var panel = Engine.FindAll<GameSceneMatchingPanel>().Single();
+
+			panel.OnOpponentConnected(new Player { name = "Rival", badge = "gold" });
+			Engine.Frame();
+			Assert.Equal("Rival", panel.rightCard.nameLabel.text);
+			Assert.Same(BadgeIconHolder.rankingGoldIcon, panel.rightCard.badgeRenderer.sprite2D);
+			Assert.NotNull(BadgeIconHolder.rankingGoldIcon);
+
+			panel.rightCard.player = null;
+			panel.rightCard.needUpdate = true;
+			Engine.Frame();
+			Assert.Equal("", panel.rightCard.nameLabel.text);
+			Assert.Null(panel.rightCard.badgeRenderer.sprite2D);
+			Assert.Empty(Engine.Exceptions);
+			GlobalVariables.items.Remove(0);
+		}
+	}
+
+	[Fact]
+	public void PreviewBackgroundFadesInThenOutAndClears()
+	{
+		using (new GameRun())
+		{
+			Scene(typeof(PreviewBackground));
+			var background = Engine.FindAll<PreviewBackground>().Single();
+			var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+			background.SetSpriteImmediate(null);
+
+			background.SetSprite(sprite);
+			Engine.Run(1f);
+			Assert.InRange(background.secondRenderer.alpha, 0.4f, 0.6f);
+			Engine.Run(1.5f);
+			Assert.Equal(1f, background.secondRenderer.alpha);
+			Assert.Same(sprite, background.secondRenderer.sprite2D);
+			Assert.False(background.needUpdate);
+
+			background.SetSprite(null);
+			Engine.Run(1.2f);
+			Assert.Equal(0f, background.secondRenderer.alpha);
+			Assert.False(background.secondRenderer.enabled);
+			Assert.Null(background.secondRenderer.sprite2D);
+		}
+	}
+
+	[Fact]
+	public void RandomModeCheckboxTogglesItsLightAndResetsWhenShownAgain()
+	{
+		using (new GameRun())
+		{
+			Scene(typeof(MenuSceneSelectedSongPanelStoryCheckbox), typeof(SoundEffectPlayer));
+			var box = Engine.FindAll<MenuSceneSelectedSongPanelStoryCheckbox>().Single();
+			box.OnPressed();
+			Assert.True(box.isChecked);
+			Assert.True(box.lightObject.activeSelf);
+
+			box.gameObject.SetActive(false);
+			box.gameObject.SetActive(true);
+			Assert.False(box.isChecked);
+			Assert.False(box.lightObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ExtremeUnlockBarAndLevelTableReadAsTheServerSendsThem()
+	{
+		using (new GameRun())
+		{
+			var bar = new GameObject("bar").AddComponent<BarView>();
+			bar.fillingRenderer = new GameObject("fill").AddComponent<UI2DSprite>();
+			bar.fillingMin = 0.1f;
+			bar.fillingMax = 0.9f;
+			bar.SetValue(5, 10);
+			Assert.Equal(0.5f, bar.fillingRenderer.fillAmount, 4);
+			bar.SetValue(10, 15, 20);
+			Assert.Equal(0.5f, bar.fillingRenderer.fillAmount, 4);
+
+			var exp = (ExpProfitSummary)ProfitSummary.CreateFromJson(SimpleJSON.JSON.Parse(
+				"{\"type\":\"Exp\",\"levelInfos\":[{\"level\":2,\"exp_for_current_level\":100,\"exp_for_next_level\":200}]}"));
+			Assert.Equal(200, exp.levelInfos[2].nextLevelExp);
+			Assert.Equal(100, exp.levelInfos[2].currentLevelExp);
+		}
+	}
+}
