@@ -6,7 +6,7 @@ using UnityEngine;
 /// Cover sprites are held in a static cache keyed by song id. They load one at a time: each
 /// finished read starts the next one, so only one read is in flight.
 /// </summary>
-public class SongCoverCacheOld : MonoBehaviour {
+public class SongCoverCache : MonoBehaviour {
 	static Dictionary<int, Sprite> cache;
 	static bool loading;
 
@@ -19,7 +19,7 @@ public class SongCoverCacheOld : MonoBehaviour {
 	// Copy of SongMetaDatas
 	static List<SongMetaData> metas;
 
-	static SongCoverCacheOld() {
+	static SongCoverCache() {
 		cache = new Dictionary<int, Sprite>();
 		metas = new List<SongMetaData>();
 		loading = false;
@@ -38,8 +38,8 @@ public class SongCoverCacheOld : MonoBehaviour {
 	}
 
 	public static void LoadAll(LocalSpriteReader reader, Action listener) {
-		SongCoverCacheOld.reader = reader;
-		SongCoverCacheOld.listener = listener;
+		SongCoverCache.reader = reader;
+		SongCoverCache.listener = listener;
 		loading = true;
 		foreach (SongMetaData meta in GlobalVariables.SongMetaDatas) {
 			// Songs already in the cache are skipped, so a repeated call only reads songs added
@@ -80,6 +80,56 @@ public class SongCoverCacheOld : MonoBehaviour {
 		}
 		loadingIndex++;
 		LoadNextToCache();
+	}
+
+	// Song ids in the order they were last used; index 0 is the next to flush.
+	static List<int> usage = new List<int>();
+
+	public static bool IsCached(int id) {
+		return cache.ContainsKey(id);
+	}
+
+	public static void ReportUsage(int id) {
+		usage.Remove(id);
+		usage.Add(id);
+	}
+
+	public static void Request(int id, UI2DSprite renderer) {
+		renderer.sprite2D = Request(id);
+	}
+
+	public static void Request(int id, SpriteRenderer renderer) {
+		renderer.sprite = Request(id);
+	}
+
+	/// <summary>
+	/// A cover flushed or not loaded yet is read again from its file.
+	/// </summary>
+	static Sprite Request(int id) {
+		if (!cache.ContainsKey(id)) {
+			SongMetaData meta = GlobalVariables.GetSongMetaData(id);
+			string path = meta == null ? null : System.IO.Path.Combine(Application.persistentDataPath, meta.CoverImageFilename);
+			if (path != null && System.IO.File.Exists(path)) {
+				Texture2D texture = new Texture2D(2, 2, TextureFormat.RGBA32, false);
+				texture.LoadImage(System.IO.File.ReadAllBytes(path));
+				cache[id] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+			}
+		}
+		ReportUsage(id);
+		return Get(id);
+	}
+
+	/// <summary>
+	/// Drops the least recently used covers until at most remain are left.
+	/// </summary>
+	public static void Flush(int remain) {
+		foreach (int id in new List<int>(cache.Keys)) {
+			if (!usage.Contains(id)) usage.Insert(0, id);
+		}
+		while (cache.Count > remain) {
+			cache.Remove(usage[0]);
+			usage.RemoveAt(0);
+		}
 	}
 }
 
