@@ -359,8 +359,8 @@ public class MenuScenePhotonManager2 : MonoBehaviour
             }
         }
 
-        // With no candidate, a room is created instead. For CasualRandom and CasualFriendJoin that
-        // branch only logs, so no room is made.
+        // With no candidate, a room is created instead (CasualRandom makes a normal one). For
+        // CasualFriendJoin that branch only logs, so no room is made.
         if (candidateRoomInfos.Count == 0)
         {
             OnPhotonJoinFailed();
@@ -560,6 +560,16 @@ public class MenuScenePhotonManager2 : MonoBehaviour
         if (targetAction == TargetAction.CasualRandom)
         {
             SkyLogger.Log("Photon room create casual random");
+            // No room fits: the player opens a normal room on one of its unlocked songs (easiest
+            // difficulty) and waits there as its master.
+            List<int> unlockedSongIds = new List<int>();
+            foreach (KeyValuePair<int, PlayerSongProgress> kv in GlobalVariables.songProgresses)
+                if (kv.Value.unlocked)
+                    unlockedSongIds.Add(kv.Key);
+            songId = "" + unlockedSongIds[UnityEngine.Random.Range(0, unlockedSongIds.Count)];
+            difficulty = "0";
+            targetAction = TargetAction.CasualNormal;
+            OnPhotonJoinFailed();
             return;
         }
 

@@ -47,6 +47,7 @@ public class RobotSceneGameManager : AbstractGameManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void GameOver()
     {
+        playing = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

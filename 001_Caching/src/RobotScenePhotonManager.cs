@@ -28,12 +28,12 @@ public class RobotScenePhotonManager : MonoBehaviour {
         PhotonNetwork.player.name = mePlayer.name;
         // All values are stored as strings. Readers parse them with "as string" and int.TryParse,
         // so a non-string value fails to parse.
-        properties["name"] = string.Empty + mePlayer.id;
+        properties["pId"] = string.Empty + mePlayer.id;
         properties["l"] = string.Empty + mePlayer.level;
-        properties["b"] = string.Empty + mePlayer.badge;
-        properties["cAT"] = string.Empty + mePlayer.cardAvatarTemplateId;
-        properties["cBT"] = string.Empty + mePlayer.cardBackgroundTemplateId;
-        properties["cHT"] = string.Empty + mePlayer.cardHeadgearTemplateId;
+        properties["iconTemplateId"] = string.Empty + mePlayer.badge;
+        properties["caId"] = string.Empty + mePlayer.cardAvatarTemplateId;
+        properties["cardBackgroundTemplateId"] = string.Empty + mePlayer.cardBackgroundTemplateId;
+        properties["hgId"] = string.Empty + mePlayer.cardHeadgearTemplateId;
         properties["nB"] = string.Empty + 1;
 
         foreach(KeyValuePair<int, int> kv in RobotSceneRobotManager.instance.songReadyData) {
@@ -52,7 +52,7 @@ public class RobotScenePhotonManager : MonoBehaviour {
         // joined.
         PhotonNetwork.player.SetCustomProperties(properties);
 
-        PhotonNetwork.ConnectUsingSettings("1.0");
+        PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
     }
 
     void OnJoinedLobby() {
@@ -72,21 +72,21 @@ public class RobotScenePhotonManager : MonoBehaviour {
 
             Hashtable roomCustomProperties = room.customProperties;
 
-            if(!roomCustomProperties["environment"].Equals(GlobalVariables.environment)) {
+            if(!roomCustomProperties["env"].Equals(GlobalVariables.environment)) {
                 continue;
             }
 
-            // Only the string "1" allows a duel. A missing key or any other value or type counts
-            // as no.
-            string canDuelValue = roomCustomProperties["canDuel"] as string;
-            bool canDuel = canDuelValue != null && canDuelValue.Equals("1");
+            // Only the string "C" (a room whose match has not started) allows a duel. A missing key
+            // or any other value or type counts as no.
+            string canDuelValue = roomCustomProperties["t"] as string;
+            bool canDuel = canDuelValue != null && canDuelValue.Equals("C");
 
-            if(!roomCustomProperties.ContainsKey("mode")) {
+            if(!roomCustomProperties.ContainsKey("f")) {
                 RobotSceneUI.instance.Log(string.Format("Expected game mode: " + gameMode + ". Recieved another. For room name: {0}", room.name));
                 continue;
             }
 
-            if(!roomCustomProperties["mode"].Equals(gameMode)) {
+            if(!roomCustomProperties["f"].Equals(gameMode)) {
                 RobotSceneUI.instance.Log(string.Format("Expected game mode: " + gameMode + ". Recieved another. For room name: {0}", room.name));
                 continue;
             }
@@ -105,7 +105,7 @@ public class RobotScenePhotonManager : MonoBehaviour {
                 int songId = -1;
                 // If parsing fails, TryParse leaves 0, not -1, so a missing or bad songId is
                 // looked up as song 0.
-                int.TryParse(roomCustomProperties["songId"] as string, out songId);
+                int.TryParse(roomCustomProperties["s"] as string, out songId);
 
                 int difficultyAsInt = (RobotSceneRobotManager.instance.songReadyData.ContainsKey(songId)) ? RobotSceneRobotManager.instance.songReadyData[songId] : -1;
                 bool doesOpponentHaveThisSong = difficultyAsInt == 15;
@@ -164,10 +164,10 @@ public class RobotScenePhotonManager : MonoBehaviour {
             int cardBackgroundTemplateId;
             // All five values must parse, or the player is skipped. The level is parsed separately
             // and stays 0 if it fails.
-            if(!int.TryParse(customProperties["name"] as string, out opponentId)
-                || !int.TryParse(customProperties["cAT"] as string, out cardAvatarTemplateId)
-                || !int.TryParse(customProperties["cHT"] as string, out cardHeadgearTemplateId)
-                || !int.TryParse(customProperties["cBT"] as string, out cardBackgroundTemplateId)
+            if(!int.TryParse(customProperties["pId"] as string, out opponentId)
+                || !int.TryParse(customProperties["caId"] as string, out cardAvatarTemplateId)
+                || !int.TryParse(customProperties["hgId"] as string, out cardHeadgearTemplateId)
+                || !int.TryParse(customProperties["cardBackgroundTemplateId"] as string, out cardBackgroundTemplateId)
                 || !int.TryParse(customProperties["nB"] as string, out numberOfBattles)) {
                 RobotSceneUI.instance.Log("Ignoring player - invalid properties: " + player.name);
                 continue;
@@ -188,6 +188,7 @@ public class RobotScenePhotonManager : MonoBehaviour {
     }
 
     void OnPhotonPlayerDisconnected(PhotonPlayer p) {
+        RobotSceneGameManager.instance.GameOver();
         RequestVerdict();
     }
 
