@@ -11,5 +11,12 @@ public static partial class SceneFiles
 		Wiring.StartInactive.Add(typeof(GameSceneCountdownEffect));
 		Roots(typeof(RobotScene), typeof(RobotSceneUI), typeof(RobotSceneRobotManager), typeof(RobotScenePhotonManager),
 			typeof(RobotSceneAPIManager), typeof(RobotSceneGameManager), typeof(GameSceneCountdownEffect));
+		// The countdown's clip: 3 s after the object is shown, its end event.
+		var countdown = Wiring.Roots[typeof(GameSceneCountdownEffect)];
+		var clip = countdown.gameObject.AddComponent<ClipEvent>();
+		clip.receiver = (UnityEngine.MonoBehaviour)countdown;
+		clip.message = "OnAnimationCompleted";
+		clip.duration = 3f;
+		clip.curves = new string[0];
 	});
 }

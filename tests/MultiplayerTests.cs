@@ -1,0 +1,312 @@
+// J19, J21, J27, J36, J42: matchmaking, in-game score sync, the robot opponent and the chat peer.
+// The other player is a plain client of the Photon room server (one PhotonNetwork per process).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using System.Threading;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Chat;
+using UnityEngine;
+using Xunit;
+
+public class MultiplayerTests
+{
+	/// The other player: a client of the room server speaking its wire messages.
+	sealed class OtherPlayer : IDisposable
+	{
+		readonly TcpClient tcp = new TcpClient();
+		readonly StreamWriter writer;
+		public readonly List<JsonObject> Got = new List<JsonObject>();
+		readonly ConcurrentQueue<JsonObject> inbox = new ConcurrentQueue<JsonObject>();
+
+		public OtherPlayer()
+		{
+			string[] address = PhotonNetwork.ServerAddress.Split(':');
+			tcp.Connect(address[0], int.Parse(address[1]));
+			writer = new StreamWriter(tcp.GetStream()) { NewLine = "\n", AutoFlush = true };
+			var reader = new StreamReader(tcp.GetStream());
+			new Thread(() =>
+			{
+				try { string line; while ((line = reader.ReadLine()) != null) inbox.Enqueue(JsonNode.Parse(line).AsObject()); }
+				catch (Exception) { }
+			}) { IsBackground = true }.Start();
+			Send(new JsonObject { ["op"] = "hello", ["version"] = GlobalVariables.apiHost });
+		}
+
+		public void Send(JsonObject msg) { writer.WriteLine(msg.ToJsonString()); }
+
+		public void Rpc(string method, params string[] args)
+		{
+			Send(new JsonObject { ["op"] = "rpc", ["method"] = method, ["args"] = new JsonArray(args.Select(a => (JsonNode)a).ToArray()) });
+		}
+
+		/// Opens a 2-seat room listing these properties, as the menu's CreateRoom does.
+		public void CreateRoom(string name, JsonObject props, JsonObject playerProps)
+		{
+			Send(new JsonObject
+			{
+				["op"] = "create", ["room"] = name, ["visible"] = true, ["open"] = true, ["maxPlayers"] = 2, ["props"] = props,
+				["lobbyProps"] = new JsonArray(props.Select(p => (JsonNode)p.Key).ToArray()), ["name"] = "Human", ["playerProps"] = playerProps,
+			});
+			Await(m => (string)m["op"] == "joined");
+		}
+
+		/// Runs frames until a message that fits arrives (in real time: the server answers in it).
+		public JsonObject Await(Func<JsonObject, bool> fits, float seconds = 10f)
+		{
+			JsonObject found = null, m;
+			for (var until = DateTime.UtcNow.AddSeconds(seconds); found == null && DateTime.UtcNow < until; Thread.Sleep(5))
+			{
+				Engine.Frame();
+				while (inbox.TryDequeue(out m)) Got.Add(m);
+				found = Got.FirstOrDefault(fits);
+			}
+			Assert.NotNull(found);
+			Got.Remove(found);
+			return found;
+		}
+
+		public JsonObject AwaitRpc(string method) { return Await(m => (string)m["op"] == "rpc" && (string)m["method"] == method); }
+
+		public void Dispose() { tcp.Close(); }
+	}
+
+	static JsonObject Human() => new JsonObject { ["pId"] = "1000", ["l"] = "5", ["iconTemplateId"] = "", ["caId"] = "1", ["hgId"] = "2", ["cardBackgroundTemplateId"] = "3" };
+
+	static JsonObject NormalRoom(string song, string difficulty, int level, string split) => new JsonObject
+	{
+		["f"] = "N", ["s"] = song, ["d"] = difficulty, ["t"] = "C", ["name"] = "Human", ["l"] = "" + level, ["split"] = split, ["bp"] = "100", ["env"] = GlobalVariables.environment,
+	};
+
+	[Fact]
+	public void RobotJoinsTheCasualRoomTakesTheStartOrderAndSendsItsReplayedScoreUntilTheOpponentLeaves()
+	{
+		using (var run = new GameRun("RobotScene"))
+		using (var human = new OtherPlayer())
+		{
+			human.CreateRoom(null, NormalRoom("1", "0", 5, ""), Human());
+			var robot = human.Await(m => (string)m["op"] == "playerJoined")["player"];
+			Assert.Equal("Robot", (string)robot["name"]);
+			Assert.Equal("1001", (string)robot["props"]["pId"]);
+			Assert.Equal("1", (string)robot["props"]["caId"]);
+
+			human.Rpc("OnStartGameOrdered", "1", "0", "4242");
+			Assert.True(Engine.RunUntil(() => RobotSceneRobotManager.instance.mimickingPlay != null, 5f));
+			Assert.Equal(1, RobotSceneRobotManager.instance.mimickingPlay.songId);
+			Assert.Equal("4242", RobotScenePhotonManager.instance.currentMatchToken);
+
+			human.Rpc("OnOpponentEnteredGameScene");
+			Assert.Empty(human.AwaitRpc("OnStartGameOrdered")["args"].AsArray());
+			human.AwaitRpc("OnOpponentEnteredGameScene");
+
+			// 4 s to start, the 3 s countdown, then the mimicked play's score curve (73% of 800 on song 1 Easy).
+			var score = human.Await(m => (string)m["method"] == "OnOpponentScoreUpdated", 15f);
+			Assert.True(RobotSceneGameManager.instance.playing);
+			Assert.Equal("0", (string)score["args"][1]);
+			float last = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				float now = float.Parse((string)human.AwaitRpc("OnOpponentScoreUpdated")["args"][0], System.Globalization.CultureInfo.InvariantCulture);
+				Assert.True(now > last);
+				last = now;
+			}
+			Assert.Equal(584f, last, 1);
+
+			human.Dispose();
+			Assert.True(Engine.RunUntil(() => !RobotSceneGameManager.instance.playing, 5f));
+		}
+	}
+
+	[Fact]
+	public void RobotScoreFollowsTheFootprintThenEndsAtThePlaysFinalScore()
+	{
+		var go = new GameObject("robot");
+		var robot = go.AddComponent<RobotSceneRobotManager>();
+		Assert.Equal(0f, robot.GetScore(5f));
+		var play = SimpleJSON.JSON.Parse("{\"song-id\":7,\"difficulty\":2,\"score\":450,\"max-score\":500,\"footprint\":\"1.00\\u001210\\n2.50\\u001250\\n\\u0013sig\\u0015\"}");
+		var other = SimpleJSON.JSON.Parse("{\"song-id\":8,\"difficulty\":2,\"score\":100,\"max-score\":100,\"footprint\":\"\"}");
+		typeof(RobotSceneRobotManager).GetField("plays", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(robot, new List<Play> { Play.CreateFromJson(play), Play.CreateFromJson(other) });
+
+		robot.PrepareScoreForSong(7, 2);
+		Assert.Equal(0f, robot.GetScore(0.5f));
+		Assert.Equal(50f, robot.GetScore(1f));
+		Assert.Equal(250f, robot.GetScore(3f));
+		Assert.Equal(450f, robot.GetScore(3.5f));
+		PhotonNetwork.Disconnect();
+		Engine.Reset();
+	}
+
+	/// The menu's matcher in the lobby, as StartMatching leaves it (without the match panel).
+	static MenuScenePhotonManager2 Matcher(MenuScenePhotonManager2.TargetAction action, int level, string song = "", string difficulty = "")
+	{
+		GlobalVariables.player = new Player { id = 1002, name = "Me", level = level };
+		GlobalVariables.config = new GlobalConfig { casualMatchingSplitLevel = 10, arenaMatchingSplitLevel = 10 };
+		GlobalVariables.songProgresses.Clear();
+		GlobalVariables.songProgresses[1] = new PlayerSongProgress { songId = 1, unlocked = true };
+		GlobalVariables.songProgresses[2] = new PlayerSongProgress { songId = 2, unlocked = true };
+		var matcher = new GameObject("matcher").AddComponent<MenuScenePhotonManager2>();
+		matcher.gameObject.AddComponent<PhotonView>();
+		matcher.targetAction = action;
+		matcher.songId = song;
+		matcher.difficulty = difficulty;
+		return matcher;
+	}
+
+	[Fact]
+	public void CasualMatchJoinsTheClosestLevelRoomOfItsSongAndSplitElseCreatesOne()
+	{
+		using (var run = new GameRun())
+		using (var a = new OtherPlayer())
+		using (var b = new OtherPlayer())
+		using (var c = new OtherPlayer())
+		using (var d = new OtherPlayer())
+		{
+			a.CreateRoom("other-song", NormalRoom("2", "0", 12, "1"), Human());
+			b.CreateRoom("low-split", NormalRoom("1", "0", 12, ""), Human());
+			c.CreateRoom("far", NormalRoom("1", "0", 20, "1"), Human());
+			d.CreateRoom("near", NormalRoom("1", "0", 13, "1"), Human());
+			var first = Matcher(MenuScenePhotonManager2.TargetAction.CasualNormal, 12, "1", "0");
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			Assert.Equal("near", PhotonNetwork.room.name);
+			PhotonNetwork.Disconnect();
+			UnityEngine.Object.Destroy(first.gameObject);
+
+			// No room of song 2 at difficulty 1: the player opens one and, as its master, orders the start.
+			Engine.Run(0.2f);
+			var matcher = Matcher(MenuScenePhotonManager2.TargetAction.CasualNormal, 12, "2", "1");
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			Assert.Equal("2", PhotonNetwork.room.customProperties["s"]);
+			Assert.Equal("1", PhotonNetwork.room.customProperties["split"]);
+		}
+	}
+
+	[Fact]
+	public void RandomCasualWithNoRoomOpensANormalRoomOnAnUnlockedSongAndStartsTheMatchWhenJoined()
+	{
+		using (var run = new GameRun())
+		using (var other = new OtherPlayer())
+		{
+			var matcher = Matcher(MenuScenePhotonManager2.TargetAction.CasualRandom, 3);
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			var props = PhotonNetwork.room.customProperties;
+			Assert.Equal("N", props["f"]);
+			Assert.Contains(props["s"] as string, new[] { "1", "2" });
+			Assert.Equal("0", props["d"]);
+			Assert.Equal("", props["split"]);
+
+			other.Send(new JsonObject { ["op"] = "join", ["room"] = PhotonNetwork.room.name, ["name"] = "Human", ["playerProps"] = Human() });
+			var args = other.AwaitRpc("OnStartGameOrdered")["args"].AsArray();
+			Assert.Equal(props["s"], (string)args[0]);
+			Assert.Equal("0", (string)args[1]);
+		}
+	}
+
+	[Theory]
+	[InlineData(6, "6", 12, new[] { 2, 3 })]
+	[InlineData(6, "6", 3, new[] { 2, 3 })]
+	[InlineData(4, "6", 12, new[] { 1, 2, 3 })]
+	[InlineData(6, "1", 12, new[] { 1, 2 })]
+	public void ArenaMasterPicksASongTheOpponentHasAndADifficultyByBothWinCounts(int myWin, string foeWin, int level, int[] pool)
+	{
+		using (var run = new GameRun())
+		using (var other = new OtherPlayer())
+		{
+			var matcher = Matcher(MenuScenePhotonManager2.TargetAction.Arena, level);
+			GlobalVariables.arenaTicket = new ArenaTicket { win = myWin };
+			GlobalVariables.SongMetaDatas = new List<SongMetaData> { new SongMetaData { id = 1 }, new SongMetaData { id = 2 }, new SongMetaData { id = 3 } };
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+
+			var props = Human();
+			props["Win"] = foeWin;
+			props["2/played"] = "1";
+			props["3/played"] = "1";
+			other.Send(new JsonObject { ["op"] = "join", ["room"] = PhotonNetwork.room.name, ["name"] = "Human", ["playerProps"] = props });
+			var args = other.AwaitRpc("OnStartGameOrdered")["args"].AsArray();
+			Assert.Contains((string)args[0], new[] { "2", "3" });
+			Assert.Contains(int.Parse((string)args[1]), pool);
+			Assert.Equal(int.Parse(foeWin), matcher.opponentArenaWin);
+		}
+	}
+
+	[Fact]
+	public void ScoresGoToTheOpponentAtMostOnceASecondUnlessImportantAndComeBackAsFoeScore()
+	{
+		using (var run = new GameRun())
+		using (var other = new OtherPlayer())
+		{
+			other.CreateRoom("match", NormalRoom("1", "0", 5, ""), Human());
+			var go = new GameObject("photon");
+			var counter = go.AddComponent<GameSceneScoreCounter>();
+			var photon = go.AddComponent<GameScenePhotonManager>();
+			go.AddComponent<PhotonView>();
+			photon.scoreCounter = counter;
+			counter.maxScore = 1000f;
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Engine.RunUntil(() => PhotonNetwork.connected, 5f);
+			Engine.Run(0.2f);
+			PhotonNetwork.JoinRoom("match");
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+
+			counter.score = 120f;
+			counter.combo = 3;
+			Engine.Run(1.1f);
+			photon.SendScoreToOpponent(true);
+			counter.score = 240f;
+			photon.SendScoreToOpponent(true);
+			counter.combo = 4;
+			photon.SendScoreToOpponent(false);
+			var first = other.AwaitRpc("OnOpponentScoreUpdated")["args"];
+			Assert.Equal("120", (string)first[0]);
+			Assert.Equal("3", (string)first[1]);
+			var second = other.AwaitRpc("OnOpponentScoreUpdated")["args"];
+			Assert.Equal("240", (string)second[0]);
+			Assert.Equal("4", (string)second[1]);
+
+			other.Rpc("OnOpponentScoreUpdated", "250", "7");
+			Assert.True(Engine.RunUntil(() => counter.foeCombo == 7, 5f));
+			Assert.Equal(250f, counter.foeScore);
+			Assert.Equal(25f, counter.foePercentage);
+		}
+	}
+
+	[Fact]
+	public void ChatPeerAuthenticatesWithTheAppItsVersionRegionUserAndEitherSecretOrCustomParameters()
+	{
+		var type = typeof(AbstractUI).Assembly.GetType("ExitGames.Client.Photon.Chat.ChatPeer");
+		var peer = (PhotonPeer)Activator.CreateInstance(type, new object[] { null, ConnectionProtocol.Udp });
+		var authenticate = type.GetMethod("AuthenticateOnNameServer");
+		Assert.False((bool)type.GetMethod("Connect").Invoke(peer, new object[] { "ns", ConnectionProtocol.Tcp }));
+
+		authenticate.Invoke(peer, new object[] { "app", "1.2", "eu", "", null });
+		Assert.Equal(OperationCode.Authenticate, peer.LastOperationCode);
+		Assert.True(peer.LastSendReliable);
+		Assert.Equal(new Dictionary<byte, object> { { ParameterCode.AppVersion, "1.2" }, { ParameterCode.ApplicationId, "app" }, { ParameterCode.Region, "eu" } }, peer.LastOperationParameters);
+
+		var auth = new AuthenticationValues { AuthType = CustomAuthenticationType.Custom, AuthParameters = "u=1", AuthPostData = "data" };
+		authenticate.Invoke(peer, new object[] { "app", "1.2", "eu", "me", auth });
+		Assert.Equal("me", peer.LastOperationParameters[ParameterCode.UserId]);
+		Assert.Equal((byte)CustomAuthenticationType.Custom, peer.LastOperationParameters[ParameterCode.ClientAuthenticationType]);
+		Assert.Equal("u=1", peer.LastOperationParameters[ParameterCode.ClientAuthenticationParams]);
+		Assert.Equal("data", peer.LastOperationParameters[ParameterCode.ClientAuthenticationData]);
+
+		auth.Secret = "s3";
+		authenticate.Invoke(peer, new object[] { "app", "1.2", "eu", "me", auth });
+		Assert.Equal("s3", peer.LastOperationParameters[ParameterCode.Secret]);
+		Assert.False(peer.LastOperationParameters.ContainsKey(ParameterCode.ClientAuthenticationParams));
+		Assert.False(peer.LastOperationParameters.ContainsKey(ParameterCode.ClientAuthenticationData));
+
+		auth.AuthType = CustomAuthenticationType.None;
+		authenticate.Invoke(peer, new object[] { "app", "1.2", "eu", "me", auth });
+		Assert.Equal(4, peer.LastOperationParameters.Count);
+	}
+}
