@@ -13,6 +13,13 @@ public class ExitingMask : MonoBehaviour
 
 	public float progress;
 
+	private void OnEnable()
+	{
+		// The fade starts each time the mask is shown.
+		progress = 0f;
+		animating = true;
+	}
+
 	private void Update()
 	{
 		if (!animating)

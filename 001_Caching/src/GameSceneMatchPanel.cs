@@ -28,10 +28,11 @@ public class GameSceneMatchPanel : MonoBehaviour
 
 	void Start ()
 	{
-		// Every key read below must be present with the cast type or Start throws.
+		// The keys are those MenuSceneMatchPanel.SaveStatesForGameSceneMatchPanel writes; each must be
+		// present with the cast type or Start throws.
 		var states = SceneParameters.Game.matchPanelStates;
 
-		isMultiplayer = (bool)states["for_battle"];
+		isMultiplayer = (bool)states["isMultiplayer"];
 		GetComponent <Animator>().SetBool("is_multiplayer", isMultiplayer);
 
 		if (!isMultiplayer)
@@ -42,25 +43,25 @@ public class GameSceneMatchPanel : MonoBehaviour
 		}
 
 		// Win counters show only for lobby matches that are also multiplayer.
-		leftArenaWinDisplayTransform.gameObject.SetActive((bool)states["lobby"] && isMultiplayer);
-		rightArenaWinDisplayTransform.gameObject.SetActive((bool)states["lobby"] && isMultiplayer);
-		leftArenaWinLabel.text = (string)states["arena_win_label"];
-		rightArenaWinLabel.text = (string)states["opponent_arena_win_label"];
+		leftArenaWinDisplayTransform.gameObject.SetActive((bool)states["leftArenaWinDisplayTransform.activeSelf"] && isMultiplayer);
+		rightArenaWinDisplayTransform.gameObject.SetActive((bool)states["leftArenaWinDisplayTransform.activeSelf"] && isMultiplayer);
+		leftArenaWinLabel.text = (string)states["leftArenaWinLabel.text"];
+		rightArenaWinLabel.text = (string)states["rightArenaWinLabel.text"];
 
-		leftCard.player = (Player)states["player"];
+		leftCard.player = (Player)states["leftCard.player"];
 		leftCard.needUpdate = true;
 
-		rightCard.player = (Player)states["opponent"];
+		rightCard.player = (Player)states["rightCard.player"];
 		rightCard.needUpdate = true;
 
-		coverRenderer.sprite2D = (Sprite)states["cover_sprite"];
-		difficultyRenderer.sprite2D = (Sprite)states["difficulty_sprite"];
+		coverRenderer.sprite2D = (Sprite)states["coverRenderer.sprite2D"];
+		difficultyRenderer.sprite2D = (Sprite)states["difficultyRenderer.sprite2D"];
 
-		coverCasualIconRenderer.gameObject.SetActive((bool)states["for_battle"]);
-		coverArenaIconRenderer.gameObject.SetActive((bool)states["for_battle"]);
+		coverCasualIconRenderer.gameObject.SetActive((bool)states["coverCasualIconRenderer.gameObject.activeInHierarchy"]);
+		coverArenaIconRenderer.gameObject.SetActive((bool)states["coverArenaIconRenderer.gameObject.activeInHierarchy"]);
 
-		coverGameModeLabel.text = (string)states["game_mode_label"];
-		noCollectionViewLabel.text = (string)states["no_collection_view_label"];
+		coverGameModeLabel.text = (string)states["coverGameModeLabel.text"];
+		noCollectionViewLabel.text = (string)states["noCollectionViewLabel.text"];
 
 		// Keeps reporting to the server until it replies that the game may start or the match was
 		// cancelled.

@@ -18,7 +18,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 	public bool enablePauseOnLag;
 	public bool autoMode;
 	public int modelsIndex;
-	private List<NoteModel> models;
+	private List<NoteModel> models = new List<NoteModel> ();
 	public int tapNotePoolIndex;
 	public List<GameSceneTapNote> tapNotePool;
 	public int longNotePoolIndex;
@@ -873,11 +873,28 @@ public class GameSceneNoteManager : AbstractNoteManager
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void OnNoteArrived (GameSceneNote note)
 	{
+		// Auto mode presses every note Perfect as it arrives, as the calibration scene's manager does.
+		if (autoMode) {
+			if (note.GetType () == typeof (GameSceneTapNote)) {
+				OnNotePressed (note, NotePressedGrade.Perfect, true);
+				ring.buttons [note.channel].FlashForTapNote ((GameSceneTapNote)note);
+			} else if (note.GetType () == typeof (GameSceneLongNote)) {
+				OnNotePressed (note, NotePressedGrade.Perfect, false);
+				ring.buttons [note.channel].StartFlashingForLongNote ((GameSceneLongNote)note);
+				((GameSceneLongNote)note).headGrade = NotePressedGrade.Perfect;
+			} else if (note.GetType () == typeof (GameSceneWaypointNote)) {
+				note.OnNoteTouched (TouchPhase.Moved, Vector3.zero);
+			}
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void OnLongNoteTailArrived (GameSceneLongNote note)
 	{
+		if (autoMode) {
+			OnNotePressed (note, NotePressedGrade.Perfect, true);
+			ring.buttons [note.channel].EndFlashingForLongNote ();
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

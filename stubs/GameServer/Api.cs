@@ -130,12 +130,15 @@ namespace GameServer
 
         static ApiError Fail(string message) { return new ApiError("Unspecified", "Dialog", message); }
 
-        // The account the request's player id and access token name, or a SessionExpired failure.
+        // The account the request's player id and access token name (the session account when the
+        // request carries no parameters, as signed requests do here), or a SessionExpired failure.
         static Account Auth(Request r)
         {
+            if (r.Get("player_id", "playerId") == null) return S.FindAccount(S.SessionId) ?? throw new ApiError("SessionExpired", "Logout", "Session expired");
             var a = S.FindAccount(r.Int("player_id", "playerId"));
             if (a == null || a.AccessToken != r.Get("access_token", "accessToken"))
                 throw new ApiError("SessionExpired", "Logout", "Session expired");
+            S.SessionId = a.Id;
             a.LastActive = Server.Now();
             Regen(a);
             return a;

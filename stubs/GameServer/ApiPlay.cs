@@ -22,9 +22,10 @@ namespace GameServer
             return p;
         }
 
+        // The account's play with that id; id 0 (a signed request carries none here) names its latest play.
         static PlayState OwnPlay(Account a, long id)
         {
-            var p = S.FindPlay(id);
+            var p = id == 0 ? S.Plays.FindLast(x => x.PlayerId == a.Id) : S.FindPlay(id);
             if (p == null || p.PlayerId != a.Id) throw Fail("No such play");
             return p;
         }

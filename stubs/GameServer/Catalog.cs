@@ -195,7 +195,8 @@ namespace GameServer
 
         public static string Chart(int songId, int difficulty)
         {
-            var notes = new JsonArray();
+            // A BPM note first (the metronome needs one); its keys are the hidden strings BpmNoteModel reads.
+            var notes = new JsonArray { new JsonObject { ["id"] = 100, ["type"] = "BpmNote", ["time"] = 0.0, ["channel"] = 0, ["270526"] = 120, ["270536"] = 4 } };
             int count = 8 + 4 * difficulty;
             for (int i = 0; i < count; i++)
                 notes.Add(new JsonObject { ["id"] = i + 1, ["type"] = "TapNote", ["time"] = 2.0 + i * 0.5, ["channel"] = (i * (songId + 1)) % ButtonCounts[difficulty] });

@@ -142,6 +142,9 @@ namespace GameServer
         public List<FriendEventState> FriendEvents = new List<FriendEventState>();
         public List<PlayState> Plays = new List<PlayState>();
         public long NextId = 5000;
+        // The account a signed request without parameters speaks for: the one last named with its
+        // id and token (the seed's player until then).
+        public int SessionId = 1000;
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 

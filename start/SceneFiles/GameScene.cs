@@ -1,0 +1,210 @@
+// The start program's stand-in for the game scene's file: its root objects, the note prefabs the note
+// manager clones, the ring's eight buttons and the animation clips whose end events the code waits for.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using SimpleJSON;
+using UnityEngine;
+
+public static partial class SceneFiles
+{
+	static readonly bool gameScene = Register("GameScene", () =>
+	{
+		if (SceneParameters.Game.song == null) MenuStartedAPlay.Start(1, Song.Difficulty.Easy);
+
+		Wiring.Root<Camera>();
+		Wiring.Values["GameSceneUI.uiCamera"] = (Func<object>)(() => new GameObject("UICamera").AddComponent<Camera>());
+		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = (Func<object>)(() => new[] { Blank(), Blank(), Blank() });
+		Wiring.Values["GameSceneMatchPanelRepeativeAPICaller.intervalForReportEnteredGameScene"] = 1f;
+		Wiring.Values["GameSceneGameManager.countdownEffectObject"] = (Func<object>)(() => Wiring.Roots[typeof(GameSceneCountdownEffect)].gameObject);
+		Wiring.Values["GameScenePausePanel.animator"] = (Func<object>)(() => Wiring.Roots[typeof(GameScenePausePanel)].GetComponent<Animator>());
+		Wiring.Values["GameSceneNoteManager.noteContainer"] = (Func<object>)(() => Wiring.Roots[typeof(GameSceneRing)].gameObject);
+		SceneArrays("GameScene");
+
+		Wiring.StartInactive.Add(typeof(GameScenePausePanel));
+		Wiring.StartInactive.Add(typeof(GameSceneCountdownEffect));
+		Roots(typeof(GameScene), typeof(GameSceneGameManager), typeof(GameSceneNoteManager), typeof(MusicManager), typeof(GameSceneMetronome),
+			typeof(GameSceneRing), typeof(GameSceneScoreCounter), typeof(GameSceneUI), typeof(GameScenePausePanel), typeof(GameSceneMatchPanel),
+			typeof(GameSceneCountdownEffect), typeof(GameSceneEffectManager), typeof(GameSceneMultiplayerManager), typeof(GameScenePhotonManager),
+			typeof(GameSceneNoteSpriteHolder), typeof(GameSceneAnswerSoundManager), typeof(GameSceneComboDisplay), typeof(GameSceneScoreDisplay),
+			typeof(ExitingMask), typeof(SceneDestroyer));
+
+		// Prefabs, made once the roots exist so that their references to the scene's objects go there.
+		var prefabs = new Dictionary<string, Type>
+		{
+			{ "GameSceneNoteManager.tapNotePrefab", typeof(GameSceneTapNote) }, { "GameSceneNoteManager.longNotePrefab", typeof(GameSceneLongNote) },
+			{ "GameSceneNoteManager.waypointNotePrefab", typeof(GameSceneWaypointNote) }, { "GameSceneNoteManager.innerPathNotePrefab", typeof(GameScenePathNote) },
+			{ "GameSceneNoteManager.guideLineNotePrefab", typeof(GameSceneGuideLineNote) }, { "GameSceneNoteManager.rotateRingNotePrefab", typeof(GameSceneRotateRingNote) },
+			{ "GameSceneNoteManager.moveRingNotePrefab", typeof(GameSceneMoveRingNote) }, { "GameSceneNoteManager.moveButtonNotePrefab", typeof(GameSceneMoveButtonNote) },
+			{ "GameSceneEffectManager.tapNoteEffectPrefab", typeof(GameSceneTapNoteEffect) }, { "GameSceneEffectManager.waypointNoteEffectPrefab", typeof(GameSceneWaypointNoteEffect) },
+			{ "GameSceneEffectManager.pathNoteEffectPrefab", typeof(GameScenePathNoteEffect) }, { "GameSceneEffectManager.gradeEffectPrefab", typeof(GameSceneGradeEffect) },
+			{ "GameSceneEffectManager.ringEffectPrefab", typeof(Transform) }, { "GameSceneEffectManager.rippleEffectPrefab", typeof(Transform) },
+		};
+		foreach (var prefab in prefabs) Wiring.Values[prefab.Key] = GamePrefab("GameScene/" + prefab.Key, prefab.Value);
+		Wiring.Prefab("Prefabs/effectFlawless", typeof(GameSceneFlawlessEffect));
+		Wiring.Prefab("Prefabs/effectFullCombo", typeof(GameSceneFullComboEffect));
+
+		// The ring's buttons: touch areas on the ring layer NoteTouchDetector hit-tests.
+		var button = GamePrefab("GameScene/RingButton", typeof(GameSceneRingButton));
+		button.AddComponent<CircleCollider2D>();
+		button.layer = LayerMask.NameToLayer("UnreadableLayerName246290");
+		var ring = Wiring.Root<GameSceneRing>();
+		var buttons = new GameSceneRingButton[8];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			var clone = UnityEngine.Object.Instantiate(button);
+			clone.transform.parent = ring.transform;
+			buttons[i] = clone.GetComponent<GameSceneRingButton>();
+		}
+		Wiring.Values["GameSceneRing.buttons"] = buttons;
+		Wiring.Roots[typeof(GameSceneMatchPanel)].gameObject.AddComponent<ReportEnteredGameSceneLoader>();
+
+		// Animation clips: the match panel's dismissal, the pause panel's dismissal, the countdown.
+		SceneAnimation.On(Wiring.Roots[typeof(GameSceneMatchPanel)], "is_visible", false, "OnDismissAnimationCompleted", 0.5f);
+		SceneAnimation.On(Wiring.Roots[typeof(GameScenePausePanel)], "Show", false, "OnDismissAnimationCompleted", 0.5f);
+		SceneAnimation.On(Wiring.Roots[typeof(GameSceneCountdownEffect)], null, true, "OnAnimationCompleted", 3f);
+		DialogClips();
+	});
+
+	/// The dialogs' dismiss clips (Dialog.Dismiss waits for their end event), on the shared dialog
+	/// prefabs this scene's code opens, until those prefabs carry their own (issue 5).
+	static void DialogClips()
+	{
+		foreach (var path in new[] { "Dialog/OkDialog", "Dialog/MinorLoadingDialog", "Dialog/ConfirmDialog", "Dialog/ProfitSummaryDialog" })
+		{
+			var dialog = Resources.Load(path) as GameObject;
+			if (dialog != null && dialog.GetComponent<SceneAnimation>() == null) SceneAnimation.On(dialog.GetComponent<Dialog>(), "show", false, "OnDismissAnimationCompleted", 0.3f);
+		}
+	}
+
+	static GameObject GamePrefab(string path, Type type)
+	{
+		Wiring.Prefab(path, type);
+		return (GameObject)Resources.Load(path);
+	}
+
+	/// The arrays of sprites and components the scene's classes (names starting with `prefix`) hold:
+	/// ten blank sprites or ten objects with that component (digit sprites, digit renderers...).
+	static void SceneArrays(string prefix)
+	{
+		foreach (var type in typeof(AbstractUI).Assembly.GetTypes())
+		{
+			if (!type.Name.StartsWith(prefix) || !typeof(Component).IsAssignableFrom(type)) continue;
+			foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				var element = field.FieldType.IsArray ? field.FieldType.GetElementType() : null;
+				if (element == null || !(element == typeof(Sprite) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
+				Wiring.Values[type.Name + "." + field.Name] = (Func<object>)(() =>
+				{
+					var array = Array.CreateInstance(element, 10);
+					for (int i = 0; i < 10; i++)
+						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
+					return array;
+				});
+			}
+		}
+	}
+
+	internal static Sprite Blank()
+	{
+		return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+	}
+}
+
+/// Stand-in for an animation clip of the scene file: `seconds` after the clip starts (when the object
+/// is enabled, or when its Animator's bool `boolName` turns `value`) it sends the clip's end event.
+public class SceneAnimation : MonoBehaviour
+{
+	public string boolName;
+	public bool value;
+	public string message;
+	public float seconds;
+	float elapsed = -1f;
+	bool was;
+
+	public static void On(Component target, string boolName, bool value, string message, float seconds)
+	{
+		var clip = target.gameObject.AddComponent<SceneAnimation>();
+		clip.boolName = boolName;
+		clip.value = value;
+		clip.message = message;
+		clip.seconds = seconds;
+	}
+
+	void OnEnable()
+	{
+		elapsed = boolName == null ? 0f : -1f;
+		was = Turned();
+	}
+
+	bool Turned()
+	{
+		bool b;
+		return boolName != null && GetComponent<Animator>().Bools.TryGetValue(boolName, out b) && b == value;
+	}
+
+	void Update()
+	{
+		bool now = Turned();
+		if (now && !was) elapsed = 0f;
+		was = now;
+		if (elapsed < 0f) return;
+		elapsed += Time.deltaTime;
+		if (elapsed < seconds) return;
+		elapsed = -1f;
+		foreach (var target in GetComponentsInChildren<MonoBehaviour>())
+		{
+			var method = target.GetType().GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			if (method != null && target.gameObject == gameObject) method.Invoke(target, null);
+		}
+	}
+}
+
+/// Stand-in for "the menu started a play", used when GameScene is started without the menu: it asks
+/// the game server to create and start a play of the song (as CreatePlay/StartPlay do) for the saved
+/// player (or the seed's player 1000), and sets GlobalVariables.play and SceneParameters.Game as
+/// MenuSceneMatchPanel and MenuSceneGameStarter would.
+public static class MenuStartedAPlay
+{
+	public static void Start(int songId, Song.Difficulty difficulty)
+	{
+		if (GlobalVariables.GetPlayerId() == 0)
+		{
+			GlobalVariables.SetPlayerId(1000);
+			GlobalVariables.SetAccessToken("token-1000");
+		}
+		var fields = new Dictionary<string, string>
+		{
+			{ "player_id", "" + GlobalVariables.GetPlayerId() }, { "access_token", GlobalVariables.GetAccessToken() },
+			{ "song_id", "" + songId }, { "difficulty", "" + (int)difficulty }, { "bet", "0" },
+		};
+		fields["play_id"] = Post("plays/create", fields)["play_id"];
+		var started = Post("plays/start", fields);
+		GlobalVariables.player = Player.CreateFromJson(started["player"]);
+		GlobalVariables.play = Play.CreateFromJson(started["play"]);
+		var song = Song.CreateFromJSON(started["song"], difficulty);
+		SceneParameters.Game.song = song;
+		GlobalVariables.SongMetaDatas = new List<SongMetaData> { song.metaData };
+		SceneParameters.Game.audioClip = AudioClip.Create("song_" + songId + "_audio", 14f);
+		SceneParameters.Game.backgroundSprites = new[] { SceneFiles.Blank(), SceneFiles.Blank(), SceneFiles.Blank() };
+		SceneParameters.Game.matchPanelStates = new Dictionary<string, object>
+		{
+			{ "isMultiplayer", false }, { "leftCard.player", GlobalVariables.player }, { "rightCard.player", null },
+			{ "coverRenderer.sprite2D", SceneFiles.Blank() }, { "difficultyRenderer.sprite2D", SceneFiles.Blank() },
+			{ "coverCasualIconRenderer.gameObject.activeInHierarchy", true }, { "coverArenaIconRenderer.gameObject.activeInHierarchy", false },
+			{ "coverGameModeLabel.text", "" }, { "leftArenaWinLabel.text", "" }, { "rightArenaWinLabel.text", "" },
+			{ "leftArenaWinDisplayTransform.activeSelf", false }, { "noCollectionViewLabel.text", "" },
+		};
+	}
+
+	static JSONNode Post(string path, Dictionary<string, string> fields)
+	{
+		using (var client = new HttpClient())
+		{
+			var reply = client.PostAsync(ApiHostHelper.GetApiHost() + "/" + path, new FormUrlEncodedContent(fields)).Result;
+			var json = JSON.Parse(reply.Content.ReadAsStringAsync().Result);
+			if (!json["success"].AsBool) throw new Exception("the server refused " + path + ": " + reply.Content.ReadAsStringAsync().Result);
+			return json;
+		}
+	}
+}
