@@ -58,6 +58,7 @@ public static partial class SceneFiles
 		}
 		Wiring.Values["GameSceneRing.buttons"] = buttons;
 		Wiring.Roots[typeof(GameSceneMatchPanel)].gameObject.AddComponent<ReportEnteredGameSceneLoader>();
+		Wiring.Root<GameSceneGameManager>().GetComponent<NoteTouchDetector>().noteManager = Wiring.Root<GameSceneNoteManager>();
 
 		// Animation clips: the match panel's dismissal, the pause panel's dismissal, the countdown.
 		SceneAnimation.On(Wiring.Roots[typeof(GameSceneMatchPanel)], "is_visible", false, "OnDismissAnimationCompleted", 0.5f);
@@ -84,7 +85,8 @@ public static partial class SceneFiles
 	}
 
 	/// The arrays of sprites and components the scene's classes (names starting with `prefix`) hold:
-	/// ten blank sprites or ten objects with that component (digit sprites, digit renderers...).
+	/// sixteen blank sprites, empty texts, widths of 1, white colours or objects with that component
+	/// (digit and character sprites, their renderers and widths, difficulty names and colours...).
 	static void SceneArrays(string prefix)
 	{
 		foreach (var type in typeof(AbstractUI).Assembly.GetTypes())
@@ -93,12 +95,12 @@ public static partial class SceneFiles
 			foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
 			{
 				var element = field.FieldType.IsArray ? field.FieldType.GetElementType() : null;
-				if (element == null || !(element == typeof(Sprite) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
+				if (element == null || !(element == typeof(Sprite) || element == typeof(string) || element == typeof(float) || element == typeof(Color) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
 				Wiring.Values[type.Name + "." + field.Name] = (Func<object>)(() =>
 				{
-					var array = Array.CreateInstance(element, 10);
-					for (int i = 0; i < 10; i++)
-						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
+					var array = Array.CreateInstance(element, 16);
+					for (int i = 0; i < 16; i++)
+						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(string) ? "" : element == typeof(float) ? 1f : element == typeof(Color) ? (object)Color.white : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
 					return array;
 				});
 			}
