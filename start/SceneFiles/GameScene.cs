@@ -2,6 +2,7 @@
 // manager clones, the ring's eight buttons and the animation clips whose end events the code waits for.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using SimpleJSON;
 using UnityEngine;
@@ -18,6 +19,8 @@ public static partial class SceneFiles
 		Wiring.Values["GameSceneMatchPanelRepeativeAPICaller.intervalForReportEnteredGameScene"] = 1f;
 		Wiring.Values["GameSceneGameManager.countdownEffectObject"] = (Func<object>)(() => Wiring.Roots[typeof(GameSceneCountdownEffect)].gameObject);
 		Wiring.Values["GameScenePausePanel.animator"] = (Func<object>)(() => Wiring.Roots[typeof(GameScenePausePanel)].GetComponent<Animator>());
+		Wiring.Values["SceneDestroyer.objectsToDestroy"] = (Func<object>)(() => new[] { typeof(GameSceneGameManager), typeof(MusicManager), typeof(GameSceneNoteManager),
+			typeof(GameSceneRing), typeof(GameSceneEffectManager) }.Select(t => Wiring.Roots[t].gameObject).ToArray());
 		Wiring.Values["GameSceneNoteManager.noteContainer"] = (Func<object>)(() => Wiring.Roots[typeof(GameSceneRing)].gameObject);
 		SceneArrays("GameScene");
 

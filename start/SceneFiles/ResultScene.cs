@@ -12,7 +12,21 @@ public static partial class SceneFiles
 		Wiring.Values["ResultSceneProfitSummaryBar.currencyViewPrefab"] = GamePrefab("ResultScene/CurrencyView", typeof(ResultSceneProfitSummaryBarCurrencyView));
 		// One dismiss panel, shown by the animator manager and hidden by the UI when pressed.
 		Wiring.Values["ResultSceneAnimatorManager.dismissPanelObject"] = (Func<object>)(() => ((ResultSceneUI2)Wiring.Roots[typeof(ResultSceneUI2)]).dismissPanelObject);
+		Wiring.Values["SceneDestroyer.objectsToDestroy"] = (Func<object>)(() => new[] { Wiring.Roots[typeof(ResultSceneOwnPlayerPanel)].gameObject,
+			Wiring.Roots[typeof(ResultSceneFoePlayerPanel)].gameObject, Wiring.Roots[typeof(ResultSceneAnimatorManager)].gameObject });
 		SceneArrays("ResultScene");
+		// The result views: shown by the animator manager, their appear clip starts the ticker.
+		var view = GamePrefab("ResultScene/ResultView", typeof(ResultSceneResultViewTicker));
+		foreach (var side in new[] { "Own", "Foe" })
+		{
+			var ticker = UnityEngine.Object.Instantiate(view).GetComponent<ResultSceneResultViewTicker>();
+			ticker.isOwn = side == "Own";
+			ticker.duration = 1f;
+			ticker.gameObject.SetActive(false);
+			SceneAnimation.On(ticker, null, true, "StartPlaying", 0.3f);
+			Wiring.Values["ResultScene" + side + "PlayerPanel.ticker"] = ticker;
+			Wiring.Values["ResultSceneAnimatorManager." + (side == "Own" ? "left" : "right") + "ResultViewObject"] = ticker.gameObject;
+		}
 		Roots(typeof(ResultScene), typeof(ResultSceneUI2), typeof(ResultSceneAnimatorManager), typeof(ResultSceneOwnPlayerPanel),
 			typeof(ResultSceneFoePlayerPanel), typeof(ResultSceneGameModePanel), typeof(ResultSceneSongNamePanel), typeof(ResultSceneDifficultyPanel),
 			typeof(ResultSceneBackgroundPanel), typeof(ResultSceneProfitSummaryBar), typeof(ResultSceneFacebookManager), typeof(ResultSceneRankSpriteHolder),
