@@ -13,10 +13,9 @@ public class ExitingMask : MonoBehaviour
 
 	public float progress;
 
+	// The mask fades in from the moment it is shown.
 	private void OnEnable()
 	{
-		// The fade starts each time the mask is shown.
-		progress = 0f;
 		animating = true;
 	}
 

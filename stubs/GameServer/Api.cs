@@ -63,7 +63,7 @@ namespace GameServer
             On("mission_draw", "failure", false, DrawMission);                          // MissionPanelDrawMissionLoader
             // Shop.
             On("api/gacha", "success", true, Gacha);                                    // GachaLoader
-            On("api/gacha_for_collection_event", "failure", true, EventGacha);          // GachaForCollectionEventLoader (reads failure=true as success)
+            On("api/gacha_for_collection_event", "failure", false, EventGacha);         // GachaForCollectionEventLoader
             On("purchase_battle_point/v3", "is_created", true, PurchaseBattlePoint);    // PurchaseBattlePointLoader
             On("purchase_song_pack/v5", "is_created", true, PurchaseSongPack);          // PurchaseSongPackLoader
             On("api/claim_purchased_song", "success", true, ClaimPurchasedSong);        // ClaimPurchasedSongLoader
@@ -131,14 +131,13 @@ namespace GameServer
         static ApiError Fail(string message) { return new ApiError("Unspecified", "Dialog", message); }
 
         // The account the request's player id and access token name (the session account when the
-        // request carries no parameters, as signed requests do here), or a SessionExpired failure.
+        // request names none), or a SessionExpired failure.
         static Account Auth(Request r)
         {
-            if (r.Get("player_id", "playerId") == null) return S.FindAccount(S.SessionId) ?? throw new ApiError("SessionExpired", "Logout", "Session expired");
-            var a = S.FindAccount(r.Int("player_id", "playerId"));
-            if (a == null || a.AccessToken != r.Get("access_token", "accessToken"))
+            int id = r.Int("player_id", "playerId");
+            var a = S.FindAccount(id == 0 ? S.Session : id);
+            if (a == null || id != 0 && a.AccessToken != r.Get("access_token", "accessToken"))
                 throw new ApiError("SessionExpired", "Logout", "Session expired");
-            S.SessionId = a.Id;
             a.LastActive = Server.Now();
             Regen(a);
             return a;

@@ -8,10 +8,17 @@
 //                     gacha), items 1-3 owned, one mission, one mail with 100 coins, ad chest 1,
 //                     friend 1002, a friend request from 1003.
 //   id 1001 "Robot"   token "254222" (the hidden string RobotSceneAPIManager sends as the robot's
-//                     token), transfer code "TC1001", display id "701001", beginner steps done.
+//                     token), transfer code "TC1001", display id "701001", beginner steps done,
+//                     100000 coins (for its bets); its plays need no stamina or arena ticket.
 //   id 1002 "Friend"  token "token-1002"  transfer code "TC1002"  display id "701002", beginner done.
 //   id 1003 "Rival"   token "token-1003"  transfer code "TC1003"  display id "701003", beginner done.
 // New accounts (create_auto_account, first sign-in by Google/Facebook) start at beginner step 0.
+// The session: signed requests reach the server without their parameters (the game's param template
+// is a hidden string), so they are answered for the session account: the one created or signed in
+// last (auto account, login, transfer code, Google, Facebook); logout ends it. The seed starts with
+// 1000 signed in; env GAME_SERVER_SESSION gives another id, 0 for none (a new player on this device).
+// A transfer-code login that arrives without its code signs in the account whose code was issued
+// last (the seed's: 1000's TC1000; then whoever asked for a new one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +57,8 @@ namespace GameServer
         public Dictionary<int, string> Friends = new Dictionary<int, string>();
         public ArenaTicketState Ticket;
         public int Collectibles;
+        // The robot opponent's account: no stamina or arena ticket needed for its plays.
+        public bool IsRobot;
 
         [JsonIgnore]
         public int Level { get { return 1 + Exp / 100; } }
@@ -142,9 +151,8 @@ namespace GameServer
         public List<FriendEventState> FriendEvents = new List<FriendEventState>();
         public List<PlayState> Plays = new List<PlayState>();
         public long NextId = 5000;
-        // The account a signed request without parameters speaks for: the one last named with its
-        // id and token (the seed's player until then).
-        public int SessionId = 1000;
+        public int Session;
+        public int TransferCodeIssuedTo;
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
@@ -180,13 +188,17 @@ namespace GameServer
             player.Exp = 420;
             player.Progress.Add(new SongProgress { Id = s.NewId(), SongId = 2, Unlocked = true });
             player.Mails.Add(new MailState { Id = s.NewId(), Detail = "Welcome! Here are 100 coins.", AttachType = "Coin", AttachInt = 100 });
-            Seed(s, 1001, "Robot", "254222", 0, 0, 0, 80);
+            var robot = Seed(s, 1001, "Robot", "254222", 100000, 0, 0, 80);
+            robot.IsRobot = true;
             var friend = Seed(s, 1002, "Friend", "token-1002", 1000, 0, 0, 60);
             var rival = Seed(s, 1003, "Rival", "token-1003", 1000, 0, 0, 40);
             player.Friends[1002] = "Friend";
             friend.Friends[1000] = "Friend";
             player.Friends[1003] = "Pending";
             rival.Friends[1000] = "Added";
+            int session;
+            s.Session = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_SESSION"), out session) ? session : 1000;
+            s.TransferCodeIssuedTo = 1000;
             return s;
         }
 
