@@ -67,19 +67,7 @@ public static partial class SceneFiles
 		SceneAnimation.On(Wiring.Roots[typeof(GameSceneMatchPanel)], "is_visible", false, "OnDismissAnimationCompleted", 0.5f);
 		SceneAnimation.On(Wiring.Roots[typeof(GameScenePausePanel)], "Show", false, "OnDismissAnimationCompleted", 0.5f);
 		SceneAnimation.On(Wiring.Roots[typeof(GameSceneCountdownEffect)], null, true, "OnAnimationCompleted", 3f);
-		DialogClips();
 	});
-
-	/// The dialogs' dismiss clips (Dialog.Dismiss waits for their end event), on the shared dialog
-	/// prefabs this scene's code opens, until those prefabs carry their own (issue 5).
-	static void DialogClips()
-	{
-		foreach (var path in new[] { "Dialog/OkDialog", "Dialog/MinorLoadingDialog", "Dialog/ConfirmDialog", "Dialog/ProfitSummaryDialog" })
-		{
-			var dialog = Resources.Load(path) as GameObject;
-			if (dialog != null && dialog.GetComponent<SceneAnimation>() == null) SceneAnimation.On(dialog.GetComponent<Dialog>(), "show", false, "OnDismissAnimationCompleted", 0.3f);
-		}
-	}
 
 	static GameObject GamePrefab(string path, Type type)
 	{

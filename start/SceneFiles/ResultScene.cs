@@ -31,6 +31,5 @@ public static partial class SceneFiles
 			typeof(ResultSceneFoePlayerPanel), typeof(ResultSceneGameModePanel), typeof(ResultSceneSongNamePanel), typeof(ResultSceneDifficultyPanel),
 			typeof(ResultSceneBackgroundPanel), typeof(ResultSceneProfitSummaryBar), typeof(ResultSceneFacebookManager), typeof(ResultSceneRankSpriteHolder),
 			typeof(MenuSceneMusicPlayer), typeof(SceneDestroyer));
-		DialogClips();
 	});
 }
