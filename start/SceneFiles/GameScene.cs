@@ -76,7 +76,7 @@ public static partial class SceneFiles
 	}
 
 	/// The arrays of sprites and components the scene's classes (names starting with `prefix`) hold:
-	/// sixteen blank sprites, empty texts, widths of 1, white colours or objects with that component
+	/// sixteen blank sprites, empty texts, widths of 1, white colours, zero positions or objects with that component
 	/// (digit and character sprites, their renderers and widths, difficulty names and colours...).
 	static void SceneArrays(string prefix)
 	{
@@ -86,12 +86,12 @@ public static partial class SceneFiles
 			foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
 			{
 				var element = field.FieldType.IsArray ? field.FieldType.GetElementType() : null;
-				if (element == null || !(element == typeof(Sprite) || element == typeof(string) || element == typeof(float) || element == typeof(Color) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
+				if (element == null || !(element == typeof(Sprite) || element == typeof(string) || element == typeof(float) || element == typeof(Color) || element == typeof(Vector3) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
 				Wiring.Values[type.Name + "." + field.Name] = (Func<object>)(() =>
 				{
 					var array = Array.CreateInstance(element, 16);
 					for (int i = 0; i < 16; i++)
-						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(string) ? "" : element == typeof(float) ? 1f : element == typeof(Color) ? (object)Color.white : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
+						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(string) ? "" : element == typeof(float) ? 1f : element == typeof(Vector3) ? (object)Vector3.zero : element == typeof(Color) ? (object)Color.white : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
 					return array;
 				});
 			}
