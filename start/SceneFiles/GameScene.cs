@@ -76,8 +76,8 @@ public static partial class SceneFiles
 	}
 
 	/// The arrays of sprites and components the scene's classes (names starting with `prefix`) hold:
-	/// sixteen blank sprites, empty texts, widths of 1, white colours, zero positions or objects with that component
-	/// (digit and character sprites, their renderers and widths, difficulty names and colours...).
+	/// 32 blank sprites, empty texts, widths of 1, white colours, zero positions or objects with that component
+	/// (three sets of digit sprites, character sprites, their renderers and widths, difficulty names and colours...).
 	static void SceneArrays(string prefix)
 	{
 		foreach (var type in typeof(AbstractUI).Assembly.GetTypes())
@@ -89,8 +89,8 @@ public static partial class SceneFiles
 				if (element == null || !(element == typeof(Sprite) || element == typeof(string) || element == typeof(float) || element == typeof(Color) || element == typeof(Vector3) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)) continue;
 				Wiring.Values[type.Name + "." + field.Name] = (Func<object>)(() =>
 				{
-					var array = Array.CreateInstance(element, 16);
-					for (int i = 0; i < 16; i++)
+					var array = Array.CreateInstance(element, 32);
+					for (int i = 0; i < 32; i++)
 						array.SetValue(element == typeof(Sprite) ? (object)Blank() : element == typeof(string) ? "" : element == typeof(float) ? 1f : element == typeof(Vector3) ? (object)Vector3.zero : element == typeof(Color) ? (object)Color.white : element == typeof(Transform) ? new GameObject(field.Name).transform : new GameObject(field.Name).AddComponent(element), i);
 					return array;
 				});
