@@ -70,14 +70,9 @@ public static partial class SceneFiles
 			foreach (var clip in clips.Where(c => c.type.IsInstanceOfType(behaviour)))
 			{
 				if (clips.Any(c => c.type != clip.type && c.message == clip.message && c.type.IsInstanceOfType(behaviour) && clip.type.IsAssignableFrom(c.type))) continue;
-				var added = behaviour.gameObject.AddComponent<ClipEvent>();
-				added.receiver = behaviour;
-				added.parameter = clip.parameter;
-				added.mode = clip.parameter == null ? 0 : clip.value == null ? 1 : clip.value.Value ? 3 : 2;
-				added.message = clip.message;
-				added.duration = (float)Wiring.Values["ClipEvent.duration"];
 				string[] fields;
-				added.curves = curves.TryGetValue(behaviour.GetType(), out fields) ? fields : new string[0];
+				ClipEvent.On(behaviour, clip.parameter, clip.value, clip.message, (float)Wiring.Values["ClipEvent.duration"],
+					curves.TryGetValue(behaviour.GetType(), out fields) ? fields : null);
 			}
 		}
 		// The profit views and their holder start hidden; the dialog's animator shows them one by one.
@@ -88,41 +83,5 @@ public static partial class SceneFiles
 			dialog.animator.contentHolder.SetActive(false);
 		}
 		return go;
-	}
-}
-
-/// Stands in for an Animator clip of a prefab: once its parameter reaches the value (a trigger is
-/// fired; or, with no parameter, once the object is enabled), it runs for duration seconds of game
-/// time, moving its curves' fields from 0 to 1, then calls its event on the receiver.
-public class ClipEvent : MonoBehaviour
-{
-	public MonoBehaviour receiver;
-	public string parameter;
-	/// 0: the enter clip; 1: a trigger; 2: the bool set false; 3: the bool set true.
-	public int mode;
-	public string message;
-	public float duration;
-	public string[] curves;
-	float elapsed = -1f;
-
-	void OnEnable()
-	{
-		elapsed = -1f;
-	}
-
-	void Update()
-	{
-		if (elapsed < 0f)
-		{
-			var animator = GetComponent<Animator>();
-			bool on;
-			bool reached = mode == 0 || (mode == 1 ? animator.Triggers.ContainsKey(parameter) : animator.Bools.TryGetValue(parameter, out on) && on == (mode == 3));
-			if (!reached) return;
-			elapsed = 0f;
-		}
-		if (elapsed > duration) return;
-		elapsed += Time.deltaTime;
-		foreach (var curve in curves) receiver.GetType().GetField(curve).SetValue(receiver, Mathf.Clamp01(elapsed / duration));
-		if (elapsed > duration) receiver.Invoke(message, 0f);
 	}
 }

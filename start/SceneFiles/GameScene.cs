@@ -64,9 +64,9 @@ public static partial class SceneFiles
 		Wiring.Root<GameSceneGameManager>().GetComponent<NoteTouchDetector>().noteManager = Wiring.Root<GameSceneNoteManager>();
 
 		// Animation clips: the match panel's dismissal, the pause panel's dismissal, the countdown.
-		SceneAnimation.On(Wiring.Roots[typeof(GameSceneMatchPanel)], "is_visible", false, "OnDismissAnimationCompleted", 0.5f);
-		SceneAnimation.On(Wiring.Roots[typeof(GameScenePausePanel)], "Show", false, "OnDismissAnimationCompleted", 0.5f);
-		SceneAnimation.On(Wiring.Roots[typeof(GameSceneCountdownEffect)], null, true, "OnAnimationCompleted", 3f);
+		ClipEvent.On((MonoBehaviour)Wiring.Roots[typeof(GameSceneMatchPanel)], "is_visible", false, "OnDismissAnimationCompleted", 0.5f);
+		ClipEvent.On((MonoBehaviour)Wiring.Roots[typeof(GameScenePausePanel)], "Show", false, "OnDismissAnimationCompleted", 0.5f);
+		ClipEvent.On((MonoBehaviour)Wiring.Roots[typeof(GameSceneCountdownEffect)], null, null, "OnAnimationCompleted", 3f);
 	});
 
 	static GameObject GamePrefab(string path, Type type)
@@ -101,55 +101,6 @@ public static partial class SceneFiles
 	internal static Sprite Blank()
 	{
 		return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
-	}
-}
-
-/// Stand-in for an animation clip of the scene file: `seconds` after the clip starts (when the object
-/// is enabled, or when its Animator's bool `boolName` turns `value`) it sends the clip's end event.
-public class SceneAnimation : MonoBehaviour
-{
-	public string boolName;
-	public bool value;
-	public string message;
-	public float seconds;
-	float elapsed = -1f;
-	bool was;
-
-	public static void On(Component target, string boolName, bool value, string message, float seconds)
-	{
-		var clip = target.gameObject.AddComponent<SceneAnimation>();
-		clip.boolName = boolName;
-		clip.value = value;
-		clip.message = message;
-		clip.seconds = seconds;
-	}
-
-	void OnEnable()
-	{
-		elapsed = boolName == null ? 0f : -1f;
-		was = Turned();
-	}
-
-	bool Turned()
-	{
-		bool b;
-		return boolName != null && GetComponent<Animator>().Bools.TryGetValue(boolName, out b) && b == value;
-	}
-
-	void Update()
-	{
-		bool now = Turned();
-		if (now && !was) elapsed = 0f;
-		was = now;
-		if (elapsed < 0f) return;
-		elapsed += Time.deltaTime;
-		if (elapsed < seconds) return;
-		elapsed = -1f;
-		foreach (var target in GetComponentsInChildren<MonoBehaviour>())
-		{
-			var method = target.GetType().GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			if (method != null && target.gameObject == gameObject) method.Invoke(target, null);
-		}
 	}
 }
 

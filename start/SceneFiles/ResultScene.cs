@@ -23,7 +23,7 @@ public static partial class SceneFiles
 			ticker.isOwn = side == "Own";
 			ticker.duration = 1f;
 			ticker.gameObject.SetActive(false);
-			SceneAnimation.On(ticker, null, true, "StartPlaying", 0.3f);
+			ClipEvent.On(ticker, null, null, "StartPlaying", 0.3f);
 			Wiring.Values["ResultScene" + side + "PlayerPanel.ticker"] = ticker;
 			Wiring.Values["ResultSceneAnimatorManager." + (side == "Own" ? "left" : "right") + "ResultViewObject"] = ticker.gameObject;
 		}
