@@ -60,7 +60,8 @@ public static class Settings
 	}
 }
 
-/// The typed commands: press Class.Method [args], type Class.field text, touch x y, wait seconds,
+/// The typed commands: press Class.Method [args], type Class.field text, touch x y, drag x0 y0 x1 y1
+/// [x0 y0 x1 y1] (one finger, or two at once), wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
 {
@@ -83,6 +84,11 @@ public static class Commands
 				case "touch":
 					var xy = rest.Split(' ');
 					Engine.Touch(new Vector2(float.Parse(xy[0]), float.Parse(xy[1])));
+					Wait(0.1f);
+					return true;
+				case "drag":
+					var d = rest.Split(' ').Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					for (int i = 0; i + 3 < d.Length; i += 4) Engine.Drag(new Vector2(d[i], d[i + 1]), new Vector2(d[i + 2], d[i + 3]));
 					Wait(0.1f);
 					return true;
 				case "press": Press(rest); Wait(0.1f); return true;

@@ -74,7 +74,7 @@ public static class Wiring
 
 	static Component Find(GameObject go, Type type)
 	{
-		var found = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(go, null) as Component;
+		var found = go.GetComponent(type);
 		return found == null ? null : found;
 	}
 

@@ -393,6 +393,9 @@ namespace UnityEngine
 		// A touch that begins in the next frame and ends in the one after.
 		public static void Touch(Vector2 screenPoint) => Input.AddTouch(screenPoint);
 
+		// A touch that begins in the next frame, moves to the second point in the one after, then ends.
+		public static void Drag(Vector2 from, Vector2 to) => Input.AddTouch(from, to);
+
 		// Input.GetKeyDown(k) is true during the next frame.
 		public static void PressKey(KeyCode k) => Input.AddKey(k);
 

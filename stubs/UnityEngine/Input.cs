@@ -23,16 +23,18 @@ namespace UnityEngine
 		internal int fingerIdValue;
 		internal Vector2 positionValue;
 		internal TouchPhase phaseValue;
+		internal Vector2 deltaValue;
+		internal Vector2? moveTo;
 
 		public int fingerId => fingerIdValue;
 		public Vector2 position => positionValue;
-		public Vector2 deltaPosition => new Vector2(0f, 0f);
+		public Vector2 deltaPosition => deltaValue;
 		public TouchPhase phase => phaseValue;
 	}
 
 	public static class Input
 	{
-		static readonly List<Vector2> pendingTouches = new List<Vector2>();
+		static readonly List<Touch> pendingTouches = new List<Touch>();
 		static readonly List<KeyCode> pendingKeys = new List<KeyCode>();
 		static readonly List<Touch> current = new List<Touch>();
 		static readonly List<KeyCode> keysDown = new List<KeyCode>();
@@ -51,27 +53,33 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition => mouse;
 
-		internal static void AddTouch(Vector2 screenPoint) => pendingTouches.Add(screenPoint);
+		internal static void AddTouch(Vector2 screenPoint, Vector2? moveTo = null) => pendingTouches.Add(new Touch { positionValue = screenPoint, moveTo = moveTo });
 
 		internal static void AddKey(KeyCode key) => pendingKeys.Add(key);
 
-		// Touches that began last frame end now; pending ones begin.
+		// Touches that began last frame end now (or move first, if they drag); pending ones begin.
 		internal static void BeginFrame()
 		{
 			current.RemoveAll(t => t.phaseValue == TouchPhase.Ended);
 			for (int i = 0; i < current.Count; i++)
 			{
 				Touch t = current[i];
-				t.phaseValue = TouchPhase.Ended;
+				t.deltaValue = t.moveTo.HasValue ? t.moveTo.Value - t.positionValue : new Vector2(0f, 0f);
+				t.positionValue = t.moveTo ?? t.positionValue;
+				t.phaseValue = t.moveTo.HasValue ? TouchPhase.Moved : TouchPhase.Ended;
+				t.moveTo = null;
 				current[i] = t;
 			}
-			foreach (Vector2 p in pendingTouches)
+			foreach (Touch p in pendingTouches)
 			{
 				int id = 0;
 				while (current.Exists(t => t.fingerIdValue == id))
 					id++;
-				current.Add(new Touch { fingerIdValue = id, positionValue = p, phaseValue = TouchPhase.Began });
-				mouse = p;
+				Touch t = p;
+				t.fingerIdValue = id;
+				t.phaseValue = TouchPhase.Began;
+				current.Add(t);
+				mouse = p.positionValue;
 			}
 			pendingTouches.Clear();
 			keysDown.Clear();
