@@ -19,9 +19,8 @@ public class CalibrationSceneDelayPanel : MonoBehaviour
 
 	void UpdateLabels ()
 	{
-		// Stored seconds are shown negated with no unit conversion, so a stored -0.01 reads as
-		// "0ms" after rounding.
-		delayLabel.text = String.Format ("{0:0}ms", -calibrationTime);
+		// Stored seconds are shown negated in milliseconds, so a stored -0.01 reads as "10ms".
+		delayLabel.text = String.Format ("{0:0}ms", -calibrationTime * 1000f);
 	}
 
 	public void OnIncreaseDelayButtonPressed ()

@@ -1,0 +1,47 @@
+// The start program's stand-in for the play parts the calibration, tutorial and beginner scenes share
+// with the game scene's file: the ring with its eight buttons, the note prefabs of a note manager and
+// the effect prefabs.
+using System;
+using UnityEngine;
+
+public static partial class SceneFiles
+{
+	/// The ring's buttons (each with its touch collider) under the ring, and the note manager's prefabs.
+	static void RingParts(Type noteManager)
+	{
+		Wiring.Root<GameSceneRing>();
+		var buttonPrefab = NewPrefab("Ring/Button", typeof(GameSceneRingButton));
+		buttonPrefab.AddComponent<CircleCollider2D>();
+		var buttons = new GameSceneRingButton[8];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = ((GameObject)UnityEngine.Object.Instantiate(buttonPrefab)).GetComponent<GameSceneRingButton>();
+			buttons[i].transform.parent = Wiring.Root<GameSceneRing>().transform;
+		}
+		Wiring.Values["GameSceneRing.buttons"] = buttons;
+		string name = noteManager.Name;
+		Wiring.Values[name + ".tapNotePrefab"] = NewPrefab("Ring/TapNote", typeof(GameSceneTapNote));
+		Wiring.Values[name + ".longNotePrefab"] = NewPrefab("Ring/LongNote", typeof(GameSceneLongNote));
+		Wiring.Values[name + ".waypointNotePrefab"] = NewPrefab("Ring/WaypointNote", typeof(GameSceneWaypointNote));
+		Wiring.Values[name + ".guideLineNotePrefab"] = NewPrefab("Ring/GuideLineNote", typeof(GameSceneGuideLineNote));
+		Wiring.Values[name + ".rotateRingNotePrefab"] = NewPrefab("Ring/RotateRingNote", typeof(GameSceneRotateRingNote));
+		Wiring.Values[name + ".moveRingNotePrefab"] = NewPrefab("Ring/MoveRingNote", typeof(GameSceneMoveRingNote));
+		Wiring.Values[name + ".moveButtonNotePrefab"] = NewPrefab("Ring/MoveButtonNote", typeof(GameSceneMoveButtonNote));
+		Wiring.Values["GameSceneEffectManager.tapNoteEffectPrefab"] = NewPrefab("Ring/TapNoteEffect", typeof(GameSceneTapNoteEffect));
+		Wiring.Values["GameSceneEffectManager.waypointNoteEffectPrefab"] = NewPrefab("Ring/WaypointNoteEffect", typeof(GameSceneWaypointNoteEffect));
+		Wiring.Values["GameSceneEffectManager.pathNoteEffectPrefab"] = NewPrefab("Ring/PathNoteEffect", typeof(GameScenePathNoteEffect));
+		Wiring.Values["GameSceneEffectManager.gradeEffectPrefab"] = NewPrefab("Ring/GradeEffect", typeof(GameSceneGradeEffect));
+		Wiring.Values["GameSceneEffectManager.tapNoteEffectInitialCount"] = 4;
+		Wiring.Values["GameSceneEffectManager.waypointNoteEffectInitialCount"] = 4;
+		Wiring.Values["GameSceneEffectManager.gradeEffectInitialCount"] = 4;
+		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = Sprites(3);
+		Roots(typeof(GameSceneNoteSpriteHolder), typeof(GameSceneEffectManager), typeof(GameSceneAnswerSoundManager), typeof(MusicManager), noteManager, typeof(Camera));
+	}
+
+	static Sprite[] Sprites(int count)
+	{
+		var sprites = new Sprite[count];
+		for (int i = 0; i < count; i++) sprites[i] = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+		return sprites;
+	}
+}
