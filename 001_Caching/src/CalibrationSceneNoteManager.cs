@@ -1005,6 +1005,25 @@ public class CalibrationSceneNoteManager : AbstractNoteManager
 
     }
 
+    // As the game scene's: the most overdue tap note or the nearest long note of the channel within
+    // 0.275 × travel time.
+    public override GameSceneNote GetNearestNote(int channel)
+    {
+        GameSceneNote result = null;
+        double best = double.PositiveInfinity;
+        foreach (GameSceneTapNote note in tapNotePool)
+        {
+            double distance = note.model.time - MusicManager.instance.audioTime;
+            if (note.state != GameSceneTapNote.State.Idle && note.channel == channel && distance <= 0.275f * noteTravellingTime && distance < best) { best = distance; result = note; }
+        }
+        foreach (GameSceneLongNote note in longNotePool)
+        {
+            double distance = System.Math.Abs(note.model.time - MusicManager.instance.audioTime);
+            if (note.state != GameSceneLongNote.State.Idle && note.channel == channel && distance <= 0.275f * noteTravellingTime && distance < best) { best = distance; result = note; }
+        }
+        return result;
+    }
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override List<GameSceneWaypointNote> GetWaypointNotePool()
     {

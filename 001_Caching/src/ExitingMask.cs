@@ -13,6 +13,12 @@ public class ExitingMask : MonoBehaviour
 
 	public float progress;
 
+	// The mask fades in from the moment it is shown.
+	private void OnEnable()
+	{
+		animating = true;
+	}
+
 	private void Update()
 	{
 		if (!animating)

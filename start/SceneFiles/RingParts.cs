@@ -19,7 +19,7 @@ public static partial class SceneFiles
 			buttons[i].transform.parent = Wiring.Root<GameSceneRing>().transform;
 		}
 		Wiring.Values["GameSceneRing.buttons"] = buttons;
-		string name = noteManager.Name;
+		string name = noteManager.GetField("tapNotePrefab").DeclaringType.Name;
 		Wiring.Values[name + ".tapNotePrefab"] = NewPrefab("Ring/TapNote", typeof(GameSceneTapNote));
 		Wiring.Values[name + ".longNotePrefab"] = NewPrefab("Ring/LongNote", typeof(GameSceneLongNote));
 		Wiring.Values[name + ".waypointNotePrefab"] = NewPrefab("Ring/WaypointNote", typeof(GameSceneWaypointNote));
