@@ -7,7 +7,7 @@ public class CalibrationSceneUI : MonoBehaviour
     /// </summary>
     public static CalibrationSceneUI instance;
     
-    private int targetWidth, targetHeight;
+    private int targetWidth = 960, targetHeight = 640;
     
     public Camera worldCamera;
     public Camera uiCamera;
@@ -52,8 +52,6 @@ public class CalibrationSceneUI : MonoBehaviour
         referenceWidth = targetWidth * 1.0f / targetHeight;
 
         screenRatio = ScreenSizeHelper.GetBoundedScreenRatio();
-        // targetWidth and targetHeight are never assigned here, so both are 0 and the division
-        // does not yield a finite ratio.
         uiCamera.orthographicSize = referenceWidth / screenRatio;
 
         // Half of the ratio's deviation from 1 is added to the base size 11, e.g. a quotient of

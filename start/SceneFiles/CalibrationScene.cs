@@ -25,5 +25,14 @@ public static partial class SceneFiles
 			Wiring.Root(panel).GetComponent<CalibrationScenePanelAnimator>().ringTransform = Wiring.Root<GameSceneRing>().transform;
 		Wiring.Values["CalibrationSceneUI.subpanelAnimators"] = (System.Func<object>)(() => new[] { typeof(CalibrationSceneDelayPanel), typeof(CalibrationSceneInterfacePanel),
 			typeof(CalibrationSceneNotePanel), typeof(CalibrationSceneMiscPanel) }.Select(t => Wiring.Root(t).GetComponent<CalibrationScenePanelAnimator>()).ToArray());
+		// The calibrator screen's demo track runs past the last beat; its button takes taps on the AwardScreen layer.
+		var screen = ((GameObject)Resources.Load("UIScreen/CalibratorScreen")).GetComponent<CalibratorScreen>();
+		screen.calibrator.audio.source.clip = AudioClip.Create("Calibrator", 13f);
+		screen.calibrator.audio.calibrator.gameObject.SetActive(false); // a second one the wiring made for the audio's field
+		screen.calibrator.audio.calibrator = screen.calibrator;
+		var button = screen.calibrator.buttonCollider.gameObject;
+		button.layer = LayerMask.NameToLayer("AwardScreen");
+		screen.calibrator.buttonCollider = button.AddComponent<CircleCollider2D>();
+		((CircleCollider2D)screen.calibrator.buttonCollider).radius = 5f;
 	});
 }

@@ -17,11 +17,11 @@ public static partial class SceneFiles
 		Wiring.Values["EditorSceneBpmLineManager.worldTransform"] = world;
 		Wiring.Values["EditorSceneTouchDetector.worldTransform"] = world;
 		Wiring.Values["EditorSceneMusicPlayer.cameraTransform"] = Wiring.Root<Camera>().transform;
-		Wiring.Values["EditorSceneNoteManager.bpmNotePrefab"] = NewPrefab("Editor/BpmNote", typeof(EditorSceneBpmNote));
-		Wiring.Values["EditorSceneNoteManager.tapNotePrefab"] = NewPrefab("Editor/TapNote", typeof(EditorSceneTapNote));
-		Wiring.Values["EditorSceneNoteManager.longNotePrefab"] = NewPrefab("Editor/LongNote", typeof(EditorSceneLongNote));
-		Wiring.Values["EditorSceneBpmLineManager.bpmLinePrefab"] = NewPrefab("Editor/BpmLine", typeof(EditorSceneBpmLine));
-		Wiring.Values["EditorSceneTimeRuler.timeLabelPrefab"] = NewPrefab("Editor/TimeLabel", typeof(TextMesh));
+		Wiring.Values["EditorSceneNoteManager.bpmNotePrefab"] = Wiring.Prefab("Editor/BpmNote", typeof(EditorSceneBpmNote));
+		Wiring.Values["EditorSceneNoteManager.tapNotePrefab"] = Wiring.Prefab("Editor/TapNote", typeof(EditorSceneTapNote));
+		Wiring.Values["EditorSceneNoteManager.longNotePrefab"] = Wiring.Prefab("Editor/LongNote", typeof(EditorSceneLongNote));
+		Wiring.Values["EditorSceneBpmLineManager.bpmLinePrefab"] = Wiring.Prefab("Editor/BpmLine", typeof(EditorSceneBpmLine));
+		Wiring.Values["EditorSceneTimeRuler.timeLabelPrefab"] = Wiring.Prefab("Editor/TimeLabel", typeof(TextMesh));
 		Wiring.Values["EditorSceneTimeRuler.maxSecond"] = 180;
 		Wiring.Values["EditorSceneTimeRuler.labelInterval"] = 5f;
 	});
@@ -32,12 +32,5 @@ public static partial class SceneFiles
 		channel.transform.parent = world;
 		channel.transform.localPosition = new Vector3(0f, y, 0f);
 		return channel;
-	}
-
-	/// A prefab built as Wiring builds one, for a field that holds it.
-	static GameObject NewPrefab(string path, System.Type type)
-	{
-		Wiring.Prefab(path, type);
-		return (GameObject)Resources.Load(path);
 	}
 }

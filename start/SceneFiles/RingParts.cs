@@ -10,7 +10,7 @@ public static partial class SceneFiles
 	static void RingParts(Type noteManager)
 	{
 		Wiring.Root<GameSceneRing>();
-		var buttonPrefab = NewPrefab("Ring/Button", typeof(GameSceneRingButton));
+		var buttonPrefab = Wiring.Prefab("Ring/Button", typeof(GameSceneRingButton));
 		buttonPrefab.AddComponent<CircleCollider2D>();
 		var buttons = new GameSceneRingButton[8];
 		for (int i = 0; i < buttons.Length; i++)
@@ -20,17 +20,17 @@ public static partial class SceneFiles
 		}
 		Wiring.Values["GameSceneRing.buttons"] = buttons;
 		string name = noteManager.GetField("tapNotePrefab").DeclaringType.Name;
-		Wiring.Values[name + ".tapNotePrefab"] = NewPrefab("Ring/TapNote", typeof(GameSceneTapNote));
-		Wiring.Values[name + ".longNotePrefab"] = NewPrefab("Ring/LongNote", typeof(GameSceneLongNote));
-		Wiring.Values[name + ".waypointNotePrefab"] = NewPrefab("Ring/WaypointNote", typeof(GameSceneWaypointNote));
-		Wiring.Values[name + ".guideLineNotePrefab"] = NewPrefab("Ring/GuideLineNote", typeof(GameSceneGuideLineNote));
-		Wiring.Values[name + ".rotateRingNotePrefab"] = NewPrefab("Ring/RotateRingNote", typeof(GameSceneRotateRingNote));
-		Wiring.Values[name + ".moveRingNotePrefab"] = NewPrefab("Ring/MoveRingNote", typeof(GameSceneMoveRingNote));
-		Wiring.Values[name + ".moveButtonNotePrefab"] = NewPrefab("Ring/MoveButtonNote", typeof(GameSceneMoveButtonNote));
-		Wiring.Values["GameSceneEffectManager.tapNoteEffectPrefab"] = NewPrefab("Ring/TapNoteEffect", typeof(GameSceneTapNoteEffect));
-		Wiring.Values["GameSceneEffectManager.waypointNoteEffectPrefab"] = NewPrefab("Ring/WaypointNoteEffect", typeof(GameSceneWaypointNoteEffect));
-		Wiring.Values["GameSceneEffectManager.pathNoteEffectPrefab"] = NewPrefab("Ring/PathNoteEffect", typeof(GameScenePathNoteEffect));
-		Wiring.Values["GameSceneEffectManager.gradeEffectPrefab"] = NewPrefab("Ring/GradeEffect", typeof(GameSceneGradeEffect));
+		Wiring.Values[name + ".tapNotePrefab"] = Wiring.Prefab("Ring/TapNote", typeof(GameSceneTapNote));
+		Wiring.Values[name + ".longNotePrefab"] = Wiring.Prefab("Ring/LongNote", typeof(GameSceneLongNote));
+		Wiring.Values[name + ".waypointNotePrefab"] = Wiring.Prefab("Ring/WaypointNote", typeof(GameSceneWaypointNote));
+		Wiring.Values[name + ".guideLineNotePrefab"] = Wiring.Prefab("Ring/GuideLineNote", typeof(GameSceneGuideLineNote));
+		Wiring.Values[name + ".rotateRingNotePrefab"] = Wiring.Prefab("Ring/RotateRingNote", typeof(GameSceneRotateRingNote));
+		Wiring.Values[name + ".moveRingNotePrefab"] = Wiring.Prefab("Ring/MoveRingNote", typeof(GameSceneMoveRingNote));
+		Wiring.Values[name + ".moveButtonNotePrefab"] = Wiring.Prefab("Ring/MoveButtonNote", typeof(GameSceneMoveButtonNote));
+		Wiring.Values["GameSceneEffectManager.tapNoteEffectPrefab"] = Wiring.Prefab("Ring/TapNoteEffect", typeof(GameSceneTapNoteEffect));
+		Wiring.Values["GameSceneEffectManager.waypointNoteEffectPrefab"] = Wiring.Prefab("Ring/WaypointNoteEffect", typeof(GameSceneWaypointNoteEffect));
+		Wiring.Values["GameSceneEffectManager.pathNoteEffectPrefab"] = Wiring.Prefab("Ring/PathNoteEffect", typeof(GameScenePathNoteEffect));
+		Wiring.Values["GameSceneEffectManager.gradeEffectPrefab"] = Wiring.Prefab("Ring/GradeEffect", typeof(GameSceneGradeEffect));
 		Wiring.Values["GameSceneEffectManager.tapNoteEffectInitialCount"] = 4;
 		Wiring.Values["GameSceneEffectManager.waypointNoteEffectInitialCount"] = 4;
 		Wiring.Values["GameSceneEffectManager.gradeEffectInitialCount"] = 4;

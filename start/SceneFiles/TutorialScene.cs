@@ -18,7 +18,7 @@ public static partial class SceneFiles
 			typeof(TutorialSceneExitButton), typeof(ExitingMask), typeof(SceneDestroyer));
 		Wiring.Values["TutorialSceneGameManager.audio"] = AudioClip.Create("TutorialSong", 11f);
 		Wiring.Values["TutorialSceneHand.sprites"] = Sprites(2);
-		Wiring.Values["TutorialSceneHandManager.prefab"] = NewPrefab("Tutorial/Hand", typeof(TutorialSceneHand));
+		Wiring.Values["TutorialSceneHandManager.prefab"] = Wiring.Prefab("Tutorial/Hand", typeof(TutorialSceneHand));
 		Wiring.Root<TutorialSceneExitButton>().gameObject.AddComponent<CircleCollider2D>();
 	});
 }
