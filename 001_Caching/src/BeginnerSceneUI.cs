@@ -6,9 +6,9 @@ public class BeginnerSceneUI : AbstractUI
 	public static BeginnerSceneUI instance;
 
 	// The target width and height, i.e. the width and height of the UI when everything is resized to fit the device's screen
-	private int targetWidth;
+	private int targetWidth = 960;
 
-	private int targetHeight;
+	private int targetHeight = 640;
 
 	// Reference to world camera
 	public Camera worldCamera;

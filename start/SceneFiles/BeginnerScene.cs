@@ -1,8 +1,46 @@
-// The start program's stand-in for the beginner scene's file: its root objects (the beginner issue grows it).
+// The start program's stand-in for the beginner scene's file: the step manager with its UI (frame,
+// mascots, dialog box, hint and score views, name and avatar panels, card preview), the practice play on
+// the ring, the effects whose clips end in events, and the title's init manager that leads to the menu.
+using UnityEngine;
+
 public static partial class SceneFiles
 {
 	static readonly bool beginnerScene = Register(GameConstants.BEGINNER_SCENE_NAME, () =>
 	{
-		Roots(typeof(BeginnerSceneUI));
+		RingParts(typeof(BeginnerSceneNoteManager));
+		Roots(typeof(BeginnerSceneUI), typeof(BeginnerSceneStepManager), typeof(BeginnerSceneGameManager), typeof(BeginnerSceneScoreCounter),
+			typeof(BeginnerSceneDefaultSongEffect), typeof(GameSceneCountdownEffect), typeof(TitleSceneInitManager), typeof(TitleSceneLoadingPanel),
+			typeof(ExitingMask), typeof(SceneDestroyer));
+		Wiring.StartInactive.UnionWith(new[] { typeof(BeginnerSceneDefaultSongEffect), typeof(GameSceneCountdownEffect), typeof(TitleSceneLoadingPanel) });
+		foreach (var speed in new[] { "BeginnerSceneFrame", "BeginnerSceneMascot", "BeginnerSceneHintView", "BeginnerSceneScoreView", "BeginnerSceneNameInputPanel" })
+			Wiring.Values[speed + ".speed"] = 2f;
+		Wiring.Values["BeginnerSceneGameManager.audio"] = AudioClip.Create("Practice", 8f);
+		Wiring.Values["BeginnerSceneGameManager.audioForTrialPlay"] = AudioClip.Create("TrialPlay", 12f);
+		Wiring.Values["TutorialSceneHand.sprites"] = Sprites(2);
+		var hand = Wiring.Prefab(null, typeof(TutorialSceneHand));
+		new GameObject("OneFinger").transform.parent = hand.transform;
+		Wiring.Values["BeginnerSceneStepManager.handPrefab"] = hand;
+		Wiring.Values["BeginnerSceneStepManager.tapFakeNotePrefab"] = Wiring.Prefab(null, typeof(TapFakeNote));
+		Wiring.Values["BeginnerSceneStepManager.guideLineFakeNotePrefab"] = Wiring.Prefab(null, typeof(GuideLineFakeNote));
+		Wiring.Values["BeginnerSceneStepManager.longFakeNotePrefab"] = Wiring.Prefab(null, typeof(LongFakeNote));
+		Wiring.Values["BeginnerSceneStepManager.waypointFakeNoteSetPrefab"] = Wiring.Prefab(null, typeof(WaypointFakeNoteSet));
+		Wiring.Values["BeginnerSceneStepManager.yourTurnEffect"] = Clip(new GameObject("YourTurn").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");
+		Wiring.Values["BeginnerSceneStepManager.successEffect"] = Clip(new GameObject("Success").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");
+		Clip(Wiring.Root<BeginnerSceneDefaultSongEffect>(), "Dismiss", 2, "OnComplete");
+		Clip(Wiring.Root<GameSceneCountdownEffect>(), null, 0, "OnAnimationCompleted");
 	});
+
+	/// An Animator clip of the object that ends in the event (ClipEvent's modes); the object starts inactive.
+	static T Clip<T>(T receiver, string parameter, int mode, string message) where T : MonoBehaviour
+	{
+		var clip = receiver.gameObject.AddComponent<ClipEvent>();
+		clip.receiver = receiver;
+		clip.parameter = parameter;
+		clip.mode = mode;
+		clip.message = message;
+		clip.duration = 0.5f;
+		clip.curves = new string[0];
+		receiver.gameObject.SetActive(false);
+		return receiver;
+	}
 }
