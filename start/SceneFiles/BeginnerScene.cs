@@ -9,14 +9,22 @@ public static partial class SceneFiles
 	{
 		RingParts(typeof(BeginnerSceneNoteManager));
 		Roots(typeof(BeginnerSceneUI), typeof(BeginnerSceneStepManager), typeof(BeginnerSceneGameManager), typeof(BeginnerSceneScoreCounter),
-			typeof(BeginnerSceneDefaultSongEffect), typeof(GameSceneCountdownEffect), typeof(TitleSceneInitManager), typeof(TitleSceneLoadingPanel),
+			typeof(BeginnerSceneDefaultSongEffect), typeof(GameSceneCountdownEffect), typeof(TitleSceneInitManager), typeof(TitleSceneLoadingPanel), typeof(ItemImageCache),
 			typeof(ExitingMask), typeof(SceneDestroyer));
+		Wiring.Root<BeginnerSceneGameManager>().GetComponent<NoteTouchDetector>().noteManager = Wiring.Root<BeginnerSceneNoteManager>();
 		Wiring.StartInactive.UnionWith(new[] { typeof(BeginnerSceneDefaultSongEffect), typeof(GameSceneCountdownEffect), typeof(TitleSceneLoadingPanel) });
 		foreach (var speed in new[] { "BeginnerSceneFrame", "BeginnerSceneMascot", "BeginnerSceneHintView", "BeginnerSceneScoreView", "BeginnerSceneNameInputPanel" })
 			Wiring.Values[speed + ".speed"] = 2f;
 		Wiring.Values["BeginnerSceneGameManager.audio"] = AudioClip.Create("Practice", 8f);
 		Wiring.Values["BeginnerSceneGameManager.audioForTrialPlay"] = AudioClip.Create("TrialPlay", 12f);
 		Wiring.Values["TutorialSceneHand.sprites"] = Sprites(2);
+		var pointer1 = new GameObject("pointer1");
+		pointer1.AddComponent<UI2DSprite>();
+		pointer1.AddComponent<FlashingAnimator>();
+		var pointer2 = new GameObject("pointer2");
+		pointer2.AddComponent<UI2DSprite>();
+		Wiring.Values["BeginnerSceneScoreView.pointer1"] = pointer1;
+		Wiring.Values["BeginnerSceneScoreView.pointer2"] = pointer2;
 		var hand = Wiring.Prefab(null, typeof(TutorialSceneHand));
 		new GameObject("OneFinger").transform.parent = hand.transform;
 		Wiring.Values["BeginnerSceneStepManager.handPrefab"] = hand;

@@ -12,6 +12,7 @@ public static partial class SceneFiles
 		Wiring.Root<GameSceneRing>();
 		var buttonPrefab = Wiring.Prefab("Ring/Button", typeof(GameSceneRingButton));
 		buttonPrefab.AddComponent<CircleCollider2D>();
+		buttonPrefab.layer = LayerMask.NameToLayer("UnreadableLayerName246290"); // the ring's layer NoteTouchDetector tests
 		var buttons = new GameSceneRingButton[8];
 		for (int i = 0; i < buttons.Length; i++)
 		{

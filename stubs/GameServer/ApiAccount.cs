@@ -201,6 +201,7 @@ namespace GameServer
         static JsonObject EditCard(Request r)
         {
             var a = Auth(r);
+            a.Name = r.Get("name") ?? a.Name;
             SetCard(a, r, "card_avatar_template_id", "card_headgear_template_id", "card_background_template_id");
             return new JsonObject { ["player"] = PlayerJson(a, true) };
         }

@@ -1,0 +1,131 @@
+// J6-J9, J37: the beginner scene, the tutorial, calibration and play settings, and the chart editor,
+// from the program's start with typed commands against the game server's stand-in.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TrainingTests
+{
+	const string Tap1 = "touch 935 482"; // ring button 1 on the 1280x720 screen
+
+	[Fact]
+	public void J6_TapPracticePlayedByTouchesPassesAndCalibrates()
+	{
+		SceneParameters.Beginner.startFromStep = 0;
+		SceneParameters.Game.song = null;
+		using (var run = new GameRun("BeginnerScene"))
+		{
+			run.Do("wait 4");
+			for (int i = 0; i < 5; i++) run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 3");
+			run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 2.6", Tap1, "wait 0.9", Tap1, "wait 0.9", Tap1, "wait 0.9", Tap1, "wait 5");
+
+			Assert.Equal(4, run.Show("BeginnerSceneScoreCounter.perfectCount"));
+			Assert.Equal("[002BB0]Beginner_18[-]", ((UILabel)run.Show("BeginnerSceneDialogBox.contentLabel")).text);
+			Assert.Equal(PlayerPrefs.GetFloat(GlobalVariables.PlayerPrefs_Calibration), MusicManager.instance.calibrationTime);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J6_NameNeedsTheEulaThenAvatarCardIsSentAndTheMenuFollows()
+	{
+		using (var run = new GameRun())
+		{
+			SceneParameters.Beginner.startFromStep = 36;
+			SceneParameters.Game.song = null;
+			Engine.LoadScene("BeginnerScene");
+			run.Do("wait 4", "type BeginnerSceneNameInputPanel.nameInput Ann", "press BeginnerSceneNameInputPanel.OnNextButtonPressed", "wait 1");
+			Assert.Single(Engine.FindAll<OkDialog>());
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 1", "press BeginnerSceneNameInputPanel.OnEULACheckboxPressed",
+				"press BeginnerSceneNameInputPanel.OnNextButtonPressed", "wait 2", "press BeginnerSceneAvatarSelectionPanel.OnLeftButtonPressed", "wait 3");
+
+			var account = GameServer.Server.State.FindAccount(GameServer.Server.State.Session);
+			Assert.Equal("Ann", account.Name);
+			Assert.Equal(2, account.CardAvatar);
+			run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 2", "press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 2");
+			// The last OK starts the menu's loading, whose download dialog looks a host up (no DNS here): pressed in a frame.
+			Engine.Post(() => BeginnerSceneUI.instance.dialogBox.OnOKButtonPressed());
+			run.Do("wait 15");
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void J7_TutorialPlaysItselfAndReturnsToTheMenu()
+	{
+		SceneParameters.Game.song = null;
+		using (var run = new GameRun("TutorialScene"))
+		{
+			run.Do("wait 3.6");
+			Assert.Equal(GameState.Playing, TutorialSceneGameManager.instance.gameState);
+			Assert.True(TutorialSceneNoteManager.instance.modelsIndex > 0);
+			Assert.NotEmpty(Engine.FindAll<TutorialSceneHand>());
+			run.Do("wait 11");
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void J8_DelayByButtonsAndByTheCalibratorFromTapsIsWhatTheNextPlayUses()
+	{
+		using (var run = new GameRun("CalibrationScene"))
+		{
+			run.Do("wait 1", "press CalibrationSceneMenuPanel.OnDelayButtonPressedPressed", "wait 0.5", "press CalibrationSceneDelayPanel.OnIncreaseDelayButtonPressed",
+				"press CalibrationSceneDelayPanel.OnOKButtonPressed", "wait 0.5");
+			Assert.Equal(-0.01f, PlayerPrefs.GetFloat("CalibrationTime"), 4);
+
+			run.Do("press CalibrationSceneMenuPanel.OnDelayButtonPressedPressed", "wait 0.5", "press CalibrationSceneDelayPanel.OnAutoButtonPressed", "wait 17.3");
+			for (int i = 0; i < 8; i++) run.Do("touch 640 360", "wait 0.9");
+			run.Do("wait 2", "press ConfirmDialog.OnPositiveButtonPressed", "wait 1");
+			Assert.Equal(-0.1f, PlayerPrefs.GetFloat("CalibrationTime"), 2);
+			Assert.Equal("100ms", ((UILabel)run.Show("CalibrationSceneDelayPanel.delayLabel")).text);
+
+			Engine.LoadScene("TutorialScene");
+			Assert.Equal(PlayerPrefs.GetFloat("CalibrationTime"), MusicManager.instance.calibrationTime);
+		}
+	}
+
+	[Fact]
+	public void J9_InterfaceAndNoteSettingsAreTheOnesThePlayReads()
+	{
+		using (var run = new GameRun("CalibrationScene"))
+		{
+			run.Do("wait 1", "press CalibrationSceneMenuPanel.OnInterfaceButtonPressedPressed", "wait 0.5", "press CalibrationSceneInterfacePanel.OnDecreaseRingSizeButtonPressed",
+				"press CalibrationSceneInterfacePanel.OnDecreaseTouchAreaSizeButtonPressed", "press CalibrationSceneInterfacePanel.OnToggleComboDisplayButtonPressed",
+				"press CalibrationSceneInterfacePanel.OnOKButtonPressed", "wait 0.5", "press CalibrationSceneMenuPanel.OnNoteButtonPressed", "wait 0.5",
+				"press CalibrationSceneNotePanel.OnIncreaseSpeedButtonPressed", "press CalibrationSceneNotePanel.OnToggleNoteEffectButtonPressed",
+				"press CalibrationSceneNotePanel.OnOKButtonPressed", "wait 0.5");
+
+			Engine.LoadScene("TutorialScene");
+			run.Do("wait 0.5");
+			Assert.Equal(0.95f, GameSceneRing.instance.ringSize, 4);
+			Assert.Equal(0.95f, GameSceneRing.instance.touchAreaSize, 4);
+			Assert.Equal(0.5f, TutorialSceneNoteManager.instance.noteTravellingTime, 4);
+
+			Assert.False(GameSceneEffectManager.instance.enableNoteEffect);
+			Assert.Equal(0, PlayerPrefs.GetInt(LocalDataStorageKey.Setting.showComboCounter, 1));
+		}
+	}
+
+	[Fact]
+	public void J37_EditorLaysOutTheChartAndPansAndZoomsOnTouches()
+	{
+		using (var run = new GameRun("EditorScene"))
+		{
+			run.Do("wait 1");
+			var longNote = Engine.FindAll<EditorSceneLongNote>().First(n => n.model.time == 8f);
+			Assert.Equal(16, Engine.FindAll<EditorSceneNote>().Count());
+			Assert.Equal(new Vector3(8f, -2f, 0f), longNote.transform.localPosition);
+			Assert.Equal(1.5f, longNote.tailRenderer.transform.localPosition.x);
+			var lines = Engine.FindAll<EditorSceneBpmLineManager>().Single().lines;
+			Assert.Equal(65 + 860, lines.Count); // 8 s at 0.125 s, then 150 bpm in halves to 180 s
+
+			run.Do("drag 640 360 540 360");
+			Assert.Equal(100f / 72f, Camera.main.transform.position.x, 3);
+			run.Do("drag 600 360 500 360 680 360 780 360");
+			var world = Engine.FindAll<EditorSceneWorld>().Single().transform;
+			Assert.Equal(1f + 200f / 72f / 2f, world.localScale.x, 3);
+			Assert.Equal(0.5f / world.localScale.x, Engine.FindAll<EditorSceneTapNote>().First().renderer.transform.localScale.x, 3);
+		}
+	}
+}
