@@ -51,7 +51,7 @@ public class TitleFlowTests
 			Assert.Equal(GameConstants.BEGINNER_SCENE_NAME, Application.loadedLevelName);
 			Assert.Equal(account.Id, GlobalVariables.GetPlayerId());
 			Assert.Equal(account.AccessToken, GlobalVariables.GetAccessToken());
-			Assert.Equal(0, SceneParameters.Beginner.startFromStep);
+			Assert.Equal(1, SceneParameters.Beginner.startFromStep); // the step manager begins a new player at step 1
 		}
 	}
 
