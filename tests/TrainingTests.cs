@@ -4,15 +4,20 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TrainingTests
+public class TrainingTests : System.IDisposable
 {
+	// The scenes hand on their parameters in statics: each test leaves none behind.
+	public void Dispose()
+	{
+		SceneParameters.Beginner.startFromStep = 0;
+		SceneParameters.Game.song = null;
+	}
+
 	const string Tap1 = "touch 935 482"; // ring button 1 on the 1280x720 screen
 
 	[Fact]
 	public void J6_TapPracticePlayedByTouchesPassesAndCalibrates()
 	{
-		SceneParameters.Beginner.startFromStep = 0;
-		SceneParameters.Game.song = null;
 		using (var run = new GameRun("BeginnerScene"))
 		{
 			run.Do("wait 4");
@@ -32,7 +37,6 @@ public class TrainingTests
 		using (var run = new GameRun())
 		{
 			SceneParameters.Beginner.startFromStep = 36;
-			SceneParameters.Game.song = null;
 			Engine.LoadScene("BeginnerScene");
 			run.Do("wait 4", "type BeginnerSceneNameInputPanel.nameInput Ann", "press BeginnerSceneNameInputPanel.OnNextButtonPressed", "wait 1");
 			Assert.Single(Engine.FindAll<OkDialog>());
@@ -53,7 +57,6 @@ public class TrainingTests
 	[Fact]
 	public void J7_TutorialPlaysItselfAndReturnsToTheMenu()
 	{
-		SceneParameters.Game.song = null;
 		using (var run = new GameRun("TutorialScene"))
 		{
 			run.Do("wait 3.6");
