@@ -141,6 +141,7 @@ public class PlatformTests
 		using (new GameRun())
 		{
 			GlobalVariables.items[0] = new Item();
+			GlobalVariables.player = new Player { name = "Me", badge = "" };
 			Scene(typeof(GameSceneMatchingPanel), typeof(BadgeIconHolder), typeof(ItemImageCache), typeof(SoundEffectPlayer));
 			Engine.Frame();
 			var panel = Engine.FindAll<GameSceneMatchingPanel>().Single();
