@@ -1,7 +1,7 @@
 // The start program's stand-in for an Animator clip of a scene or prefab file, whose event the
 // game's code waits for: once its parameter reaches the value (a trigger is fired; or, with no
 // parameter, once the object is enabled), it runs for duration seconds of game time, moving its
-// curves' fields from 0 to 1, then calls its event on the receiver.
+// curves' fields from 0 to 1, then calls its event (if it has one) on the receiver.
 using UnityEngine;
 
 public class ClipEvent : MonoBehaviour
@@ -64,6 +64,6 @@ public class ClipEvent : MonoBehaviour
 		foreach (var curve in curves) receiver.GetType().GetField(curve).SetValue(receiver, Mathf.Clamp01(elapsed / duration));
 		if (elapsed < duration) return;
 		elapsed = -1f;
-		receiver.Invoke(message, 0f);
+		if (!string.IsNullOrEmpty(message)) receiver.Invoke(message, 0f);
 	}
 }

@@ -1,4 +1,5 @@
-// J20 (a play), J22 (resign) and J23 (the result shown): GameScene and ResultScene started through the
+// J20 (a play), J22 (resign, and a match cancelled when the opponent never enters) and J23 (the
+// result shown and dismissed through the profit summary): GameScene and ResultScene started through the
 // engine stand-in with the game server's stand-in, the play created as the menu would.
 using System.Linq;
 using SimpleJSON;
@@ -36,6 +37,14 @@ public class GameSceneTests
 			Assert.True(play.Submitted);
 			Assert.Equal(1, SceneParameters.Result.verdict.songId);
 			Assert.NotEmpty(SceneParameters.Result.profitSummaries);
+
+			// Dismissed as the user would: the exp and mission views of the summary, then an interstitial, then the menu.
+			int ads = GoogleMobileAds.Api.InterstitialAd.Shown.Count;
+			run.Do("wait 8", "press ResultSceneUI2.OnDismissPanelPressed", "wait 2");
+			for (int i = 0; i < 3; i++) run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
+			Assert.Equal(ads + 1, GoogleMobileAds.Api.InterstitialAd.Shown.Count);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
@@ -53,6 +62,27 @@ public class GameSceneTests
 			Assert.True(play.Abandoned);
 			Assert.False(play.Submitted);
 			Assert.Null(SceneParameters.Game.audioClip);
+		}
+	}
+
+	[Fact]
+	public void AMatchWhoseOpponentHasNotEnteredIn15SecondsIsCancelledAndGoesBackToTheMenu()
+	{
+		using (var run = new GameRun())
+		{
+			MenuStartedAPlay.Start(1, Song.Difficulty.Easy, 1001);
+			var account = GameServer.Server.State.FindAccount(1000);
+			int stamina = account.Stamina;
+			Engine.LoadScene("GameScene");
+			run.Do("wait 3");
+			var play = GameServer.Server.State.Plays.Last();
+			Assert.Empty(Engine.FindAll<OkDialog>());
+			play.Entered -= 15;
+			run.Do("wait 2", "press OkDialog.OnDismissButtonPressed");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
+			Assert.True(play.Cancelled);
+			Assert.Equal(stamina + 1, account.Stamina);
+			SceneParameters.Game.song = null;
 		}
 	}
 

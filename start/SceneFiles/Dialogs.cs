@@ -37,13 +37,20 @@ public static partial class SceneFiles
 		(typeof(CalibratorScreen), "isTransparent", false, "OnDismissAnimationCompletedDelayed"),
 		(typeof(ProfitSummaryDialogCurrencyView), "coin_gained", true, "OnAnimationCompleted"),
 		(typeof(ProfitSummaryDialogCoinView), "coin_gained", true, "OnAnimationCompleted"),
+		(typeof(ProfitSummaryDialogExpView), "level_up_appear", false, null),
+		(typeof(ProfitSummaryDialogExpView), "level_up_appear", true, "OnLevelUpAnimationStarted"),
+		(typeof(ProfitSummaryDialogExpView), "level_up_appear", true, "OnLevelUpAnimationEnded"),
+		(typeof(ProfitSummaryDialogMissionView), "animationStarted", true, null),
 	};
 
-	/// Fields a view's clip moves from 0 to 1 while it plays.
-	static readonly Dictionary<Type, string[]> curves = new Dictionary<Type, string[]>
+	/// Fields a view's clip (type.parameter=value) moves from 0 to 1 while it plays: the exp bar fills
+	/// whenever no level-up shows (again after each level-up), the mission counter once.
+	static readonly Dictionary<string, string[]> curves = new Dictionary<string, string[]>
 	{
-		{ typeof(ProfitSummaryDialogCurrencyView), new[] { "mainTickProgress", "incrementTickProgress" } },
-		{ typeof(ProfitSummaryDialogCoinView), new[] { "coinTickProgress", "incrementTickProgress" } },
+		{ "ProfitSummaryDialogCurrencyView.coin_gained=True", new[] { "mainTickProgress", "incrementTickProgress" } },
+		{ "ProfitSummaryDialogCoinView.coin_gained=True", new[] { "coinTickProgress", "incrementTickProgress" } },
+		{ "ProfitSummaryDialogExpView.level_up_appear=False", new[] { "playProgress" } },
+		{ "ProfitSummaryDialogMissionView.animationStarted=True", new[] { "playProgress" } },
 	};
 
 	static void DialogValues()
@@ -72,7 +79,7 @@ public static partial class SceneFiles
 				if (clips.Any(c => c.type != clip.type && c.message == clip.message && c.type.IsInstanceOfType(behaviour) && clip.type.IsAssignableFrom(c.type))) continue;
 				string[] fields;
 				ClipEvent.On(behaviour, clip.parameter, clip.value, clip.message, (float)Wiring.Values["ClipEvent.duration"],
-					curves.TryGetValue(behaviour.GetType(), out fields) ? fields : null);
+					curves.TryGetValue(behaviour.GetType().Name + "." + clip.parameter + "=" + clip.value, out fields) ? fields : null);
 			}
 		}
 		// The profit views and their holder start hidden; the dialog's animator shows them one by one.

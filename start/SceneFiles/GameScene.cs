@@ -11,7 +11,7 @@ public static partial class SceneFiles
 {
 	static readonly bool gameScene = Register("GameScene", () =>
 	{
-		if (SceneParameters.Game.song == null) MenuStartedAPlay.Start(1, Song.Difficulty.Easy);
+		if (SceneParameters.Game.song == null) MenuStartedAPlay.Start(1, Song.Difficulty.Easy, int.Parse(Environment.GetEnvironmentVariable("GAME_MATCH_OPPONENT") ?? "0"));
 
 		Wiring.Root<Camera>();
 		Wiring.Values["GameSceneUI.uiCamera"] = (Func<object>)(() => new GameObject("UICamera").AddComponent<Camera>());
@@ -30,7 +30,7 @@ public static partial class SceneFiles
 			typeof(GameSceneRing), typeof(GameSceneScoreCounter), typeof(GameSceneUI), typeof(GameScenePausePanel), typeof(GameSceneMatchPanel),
 			typeof(GameSceneCountdownEffect), typeof(GameSceneEffectManager), typeof(GameSceneMultiplayerManager), typeof(GameScenePhotonManager),
 			typeof(GameSceneNoteSpriteHolder), typeof(GameSceneAnswerSoundManager), typeof(GameSceneComboDisplay), typeof(GameSceneScoreDisplay),
-			typeof(ExitingMask), typeof(SceneDestroyer));
+			typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache));
 
 		// Prefabs, made once the roots exist so that their references to the scene's objects go there.
 		var prefabs = new Dictionary<string, Type>
@@ -106,11 +106,13 @@ public static partial class SceneFiles
 
 /// Stand-in for "the menu started a play", used when GameScene is started without the menu: it asks
 /// the game server to create and start a play of the song (as CreatePlay/StartPlay do) for the saved
-/// player (or the seed's player 1000), and sets GlobalVariables.play and SceneParameters.Game as
-/// MenuSceneMatchPanel and MenuSceneGameStarter would.
+/// player (or the seed's player 1000), and sets GlobalVariables.items (as the title scene would),
+/// GlobalVariables.play and SceneParameters.Game as MenuSceneMatchPanel and MenuSceneGameStarter would.
+/// With an opponent's player id (GAME_MATCH_OPPONENT when GameScene is started directly) the play is a
+/// match against that player, who never enters the game scene.
 public static class MenuStartedAPlay
 {
-	public static void Start(int songId, Song.Difficulty difficulty)
+	public static void Start(int songId, Song.Difficulty difficulty, int opponentId = 0)
 	{
 		if (GlobalVariables.GetPlayerId() == 0)
 		{
@@ -121,7 +123,11 @@ public static class MenuStartedAPlay
 		{
 			{ "player_id", "" + GlobalVariables.GetPlayerId() }, { "access_token", GlobalVariables.GetAccessToken() },
 			{ "song_id", "" + songId }, { "difficulty", "" + (int)difficulty }, { "bet", "0" },
+			{ "is_multiplayer", opponentId != 0 ? "1" : "0" }, { "opponent_player_id", "" + opponentId }, { "multiplayer_match_token", opponentId != 0 ? "4242" : "" },
 		};
+		var items = Post("player/init", fields)["items"].AsArray;
+		GlobalVariables.items = new Dictionary<int, Item>();
+		for (int i = 0; i < items.Count; i++) GlobalVariables.items[items[i]["id"].AsInt] = Item.CreateFromJson(items[i]);
 		fields["play_id"] = Post("plays/create", fields)["play_id"];
 		var started = Post("plays/start", fields);
 		GlobalVariables.player = Player.CreateFromJson(started["player"]);
@@ -133,7 +139,7 @@ public static class MenuStartedAPlay
 		SceneParameters.Game.backgroundSprites = new[] { SceneFiles.Blank(), SceneFiles.Blank(), SceneFiles.Blank() };
 		SceneParameters.Game.matchPanelStates = new Dictionary<string, object>
 		{
-			{ "isMultiplayer", false }, { "leftCard.player", GlobalVariables.player }, { "rightCard.player", null },
+			{ "isMultiplayer", opponentId != 0 }, { "leftCard.player", GlobalVariables.player }, { "rightCard.player", opponentId != 0 ? new Player { id = opponentId, badge = "" } : null },
 			{ "coverRenderer.sprite2D", SceneFiles.Blank() }, { "difficultyRenderer.sprite2D", SceneFiles.Blank() },
 			{ "coverCasualIconRenderer.gameObject.activeInHierarchy", true }, { "coverArenaIconRenderer.gameObject.activeInHierarchy", false },
 			{ "coverGameModeLabel.text", "" }, { "leftArenaWinLabel.text", "" }, { "rightArenaWinLabel.text", "" },

@@ -1,4 +1,5 @@
-// The start program's stand-in for the result scene's file: its root objects and the exit mask prefab.
+// The start program's stand-in for the result scene's file: its root objects (with the item image
+// cache the player cards read) and the exit mask prefab.
 using System;
 using UnityEngine;
 
@@ -30,6 +31,6 @@ public static partial class SceneFiles
 		Roots(typeof(ResultScene), typeof(ResultSceneUI2), typeof(ResultSceneAnimatorManager), typeof(ResultSceneOwnPlayerPanel),
 			typeof(ResultSceneFoePlayerPanel), typeof(ResultSceneGameModePanel), typeof(ResultSceneSongNamePanel), typeof(ResultSceneDifficultyPanel),
 			typeof(ResultSceneBackgroundPanel), typeof(ResultSceneProfitSummaryBar), typeof(ResultSceneFacebookManager), typeof(ResultSceneRankSpriteHolder),
-			typeof(MenuSceneMusicPlayer), typeof(SceneDestroyer));
+			typeof(MenuSceneMusicPlayer), typeof(SceneDestroyer), typeof(ItemImageCache));
 	});
 }

@@ -213,7 +213,11 @@ namespace GameServer
 
         static JsonObject MissionSummary(MissionState m, int before)
         {
-            return new JsonObject { ["type"] = "Mission", ["progressInitial"] = before, ["progressFinal"] = m.Progress, ["target"] = m.Target };
+            return new JsonObject
+            {
+                ["type"] = "Mission", ["progressInitial"] = before, ["progressFinal"] = m.Progress, ["target"] = m.Target,
+                ["description" + Catalog.Ml] = "Play " + Catalog.FindSong(m.SongId).Name + " " + m.Target + " times",
+            };
         }
 
         static JsonObject ExtremeUnlockSummary(SongProgress p, int before)

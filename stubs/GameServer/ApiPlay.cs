@@ -88,16 +88,18 @@ namespace GameServer
             return S.Plays.Find(x => x.PlayerId != p.PlayerId && x.MatchToken == p.MatchToken && (p.OpponentId == 0 || x.PlayerId == p.OpponentId));
         }
 
-        // Both players may start once both have entered the game scene (or the opponent has made no
-        // play 15 s after this one entered); a cancelled play on either side cancels the match.
+        // Both players may start once both have entered the game scene; a cancelled play on either side,
+        // or an opponent who has not entered 15 s after this one did, cancels the match.
         static JsonObject ReportEntered(Request r)
         {
             var a = Auth(r);
             var p = OwnPlay(a, r.Long("play_id"));
             if (p.Entered == 0) p.Entered = Server.Now();
             var opponent = OpponentPlay(p);
-            bool cancelled = p.Cancelled || (opponent != null && (opponent.Cancelled || opponent.Abandoned));
-            bool canStart = !cancelled && (!p.Multiplayer || (opponent != null ? opponent.Entered != 0 : Server.Now() - p.Entered >= 15));
+            bool opponentEntered = opponent != null && opponent.Entered != 0;
+            bool cancelled = p.Cancelled || (opponent != null && (opponent.Cancelled || opponent.Abandoned))
+                || (p.Multiplayer && !opponentEntered && Server.Now() - p.Entered >= 15);
+            bool canStart = !cancelled && (!p.Multiplayer || opponentEntered);
             return new JsonObject { ["battlePoint"] = a.BattlePoint, ["canStart"] = canStart, ["matchCancelled"] = cancelled };
         }
 
@@ -149,12 +151,13 @@ namespace GameServer
             var foeAccount = S.FindAccount(verdict["foe"]["id"].GetValue<int>());
             string friendship;
             a.Friends.TryGetValue(foeAccount.Id, out friendship);
+            // A casual play ends with an interstitial (showAd); an arena play doesn't.
             return new JsonObject
             {
                 ["verdict"] = verdict, ["player"] = PlayerJson(a, true), ["arenaTicket"] = TicketJson(a),
                 ["playerCollectionEvent"] = PlayerEventJson(a), ["progressObject"] = ProgressJson(Progress(a, p.SongId)),
                 ["playerItemArray"] = ItemArray(a), ["missionArray"] = MissionArray(a), ["profitSummaryArray"] = JsonNode.Parse(p.Rewards),
-                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = false, ["recommendation"] = null,
+                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = p.GameMode != "arena", ["recommendation"] = null,
             };
         }
 
