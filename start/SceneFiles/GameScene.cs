@@ -17,6 +17,8 @@ public static partial class SceneFiles
 		Wiring.Values["GameSceneUI.uiCamera"] = (Func<object>)(() => new GameObject("UICamera").AddComponent<Camera>());
 		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = (Func<object>)(() => new[] { Blank(), Blank(), Blank() });
 		Wiring.Values["GameSceneMatchPanelRepeativeAPICaller.intervalForReportEnteredGameScene"] = 1f;
+		// Set by the code when a match waits for the opponent's score; none in the scene file.
+		Wiring.Values["GameScene.waitForOpponentFinishDialog"] = null;
 		Wiring.Values["GameSceneGameManager.countdownEffectObject"] = (Func<object>)(() => Wiring.Roots[typeof(GameSceneCountdownEffect)].gameObject);
 		Wiring.Values["GameScenePausePanel.animator"] = (Func<object>)(() => Wiring.Roots[typeof(GameScenePausePanel)].GetComponent<Animator>());
 		Wiring.Values["SceneDestroyer.objectsToDestroy"] = (Func<object>)(() => new[] { typeof(GameSceneGameManager), typeof(MusicManager), typeof(GameSceneNoteManager),

@@ -107,6 +107,7 @@ namespace GameServer
         {
             if (p.Submitted) return;
             p.Submitted = true;
+            p.SubmittedAt = Server.Now();
             p.Perfect = r.Int(perfect);
             p.Great = r.Int(great);
             p.Good = r.Int(good);
@@ -139,7 +140,9 @@ namespace GameServer
                 var foe = p.Multiplayer && foeId != 0 ? S.FindAccount(foeId) : null;
                 if (foe != null && (opponent == null || !opponent.Submitted))
                 {
-                    if (!r.Bool("waitingExpired", "waiting_expired")) return new JsonObject { ["verdict"] = false };
+                    // The client's "waiting expired" flag is lost in a signed request, so the wait also
+                    // expires 30 s (the client's countdown) after the submission.
+                    if (!r.Bool("waitingExpired", "waiting_expired") && Server.Now() - p.SubmittedAt < 30) return new JsonObject { ["verdict"] = false };
                     Judge(a, p, foe, null, true);
                 }
                 else if (foe != null)

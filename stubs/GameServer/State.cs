@@ -132,6 +132,7 @@ namespace GameServer
         public bool Cancelled;
         public bool Abandoned;
         public bool Submitted;
+        public long SubmittedAt;
         public int Perfect;
         public int Great;
         public int Good;
