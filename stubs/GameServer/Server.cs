@@ -31,7 +31,8 @@ namespace GameServer
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public JsonObject Param = new JsonObject();
 
-        // The first of the keys found, in the param JSON first, then in the form fields.
+        // The first of the keys found, in the param JSON first, then in the form fields, then in the
+        // values the state gives the parameters signed requests leave out.
         public string Get(params string[] keys)
         {
             foreach (var k in keys)
@@ -44,6 +45,11 @@ namespace GameServer
             {
                 string v;
                 if (Form.TryGetValue(k, out v)) return v;
+            }
+            foreach (var k in keys)
+            {
+                string v;
+                if (Server.State.MissingParams.TryGetValue(k, out v)) return v;
             }
             return null;
         }

@@ -19,6 +19,8 @@
 // 1000 signed in; env GAME_SERVER_SESSION gives another id, 0 for none (a new player on this device).
 // A transfer-code login that arrives without its code signs in the account whose code was issued
 // last (the seed's: 1000's TC1000; then whoever asked for a new one).
+// The other parameters a signed request leaves out (display ids, item ids, currencies, multipliers)
+// take the values of MissingParams: a test's seed, or env GAME_SERVER_PARAMS ("key=value,key=value").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -153,6 +155,8 @@ namespace GameServer
         public long NextId = 5000;
         public int Session;
         public int TransferCodeIssuedTo;
+        [JsonIgnore]
+        public Dictionary<string, string> MissingParams = new Dictionary<string, string>();
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
@@ -219,9 +223,10 @@ namespace GameServer
 
         public static GameState Load(string path)
         {
-            if (!string.IsNullOrEmpty(path) && File.Exists(path))
-                return JsonSerializer.Deserialize<GameState>(File.ReadAllText(path), Options);
-            return CreateSeed();
+            var s = !string.IsNullOrEmpty(path) && File.Exists(path) ? JsonSerializer.Deserialize<GameState>(File.ReadAllText(path), Options) : CreateSeed();
+            foreach (var pair in (Environment.GetEnvironmentVariable("GAME_SERVER_PARAMS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                s.MissingParams[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
+            return s;
         }
 
         public void Save(string path)
