@@ -57,9 +57,11 @@ public class MenuSceneMissionPanelButton : MonoBehaviour {
     }
 
     public void OnButtonPressed() {
-        // Empty slots ignore presses.
+        // An empty slot draws a new mission.
         if (mission != null) {
             panel.OnButtonPressed(mission);
+        } else {
+            panel.DrawMission();
         }
     }
 }

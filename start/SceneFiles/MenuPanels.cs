@@ -23,11 +23,26 @@ public static partial class SceneFiles
 		Wiring.Prefab("Prefabs/UI/ShopSceneV2/Pivot_ShopPanel", typeof(MenuSceneShopPanel));
 		Wiring.Prefab("Prefabs/UI/CardEditSceneV2/Pivot_CardEditPanel", typeof(MenuSceneProfilePanel));
 		Wiring.Prefab("Prefabs/UI/RouletteScene/Pivot_RoulettePanel", typeof(MenuSceneGachaPanel));
-		Wiring.Prefab("Prefabs/UI/MissionScene/Pivot_MissionPanel", typeof(MenuSceneMissionPanel));
+		Wiring.Values["MenuSceneMissionPanelButton.panel"] = null;
+		var missionPanel = PanelPrefab("Prefabs/UI/MissionScene/Pivot_MissionPanel", typeof(MenuSceneMissionPanel), "show", "OnDismissAnimationCompleted");
+		missionPanel.GetComponent<MenuSceneMissionPanel>().buttons = Children<MenuSceneMissionPanelButton>(missionPanel, 3);
 		PanelPrefab("Prefabs/UI/Menu/FriendDetailPanel", typeof(FriendDetailPanel), "transition", "OnDismissAnimationCompleted");
 		Wiring.Prefab("Prefabs/UI/MessageScene/Pivot_MessagePanel", typeof(MenuSceneCollectionEventPanel));
 		Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2));
 	});
+
+	/// Prefab children holding a component each, as a list field of the prefab holds them.
+	static T[] Children<T>(GameObject parent, int count) where T : Component
+	{
+		var children = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			var child = Wiring.Prefab(null, typeof(T));
+			child.transform.parent = parent.transform;
+			children[i] = child.GetComponent<T>();
+		}
+		return children;
+	}
 
 	/// A panel's prefab whose clip calls its event once the panel's Animator bool turns false.
 	static GameObject PanelPrefab(string path, System.Type type, string parameter, string message)

@@ -123,8 +123,8 @@ namespace GameServer
         static JsonObject AbandonMission(Request r)
         {
             var a = Auth(r);
+            // The slot stays empty until a mission is drawn into it.
             if (a.Missions.RemoveAll(m => m.Id == r.Long("mission_id")) == 0) throw Fail("No such mission");
-            a.Missions.Add(NewMission(a));
             return new JsonObject { ["player"] = PlayerJson(a, true), ["missions"] = MissionArray(a) };
         }
 
