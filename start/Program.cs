@@ -60,7 +60,7 @@ public static class Settings
 	}
 }
 
-/// The typed commands: press Class.Method [args], type Class.field text, touch x y, wait seconds,
+/// The typed commands: press Class[.member[i]...].Method [args], type Class.field text, touch x y, wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
 {
@@ -116,7 +116,9 @@ public static class Commands
 	{
 		string[] words = rest.Split(' ');
 		int dot = words[0].LastIndexOf('.');
-		var target = Live(words[0].Substring(0, dot));
+		// Class.Method on the live component, or a path to the object (e.g. CostDialog2.buttons[2].OnPressed).
+		string path = words[0].Substring(0, dot);
+		object target = path.Contains('.') ? Read(path) : Live(path);
 		string name = words[0].Substring(dot + 1);
 		var method = target.GetType().GetMethods(Members).First(m => m.Name == name && m.GetParameters().Length == words.Length - 1);
 		var args = method.GetParameters().Select((p, i) => Convert(words[i + 1], p.ParameterType)).ToArray();
@@ -155,6 +157,9 @@ public static class Commands
 	{
 		string[] words = line.Split(' ');
 		string[] parts = words[0].Split('.');
+		// member[i]: that element of a list or array.
+		int[] index = parts.Select(p => p.EndsWith("]") ? int.Parse(p.Substring(p.IndexOf('[') + 1).TrimEnd(']')) : -1).ToArray();
+		parts = parts.Select(p => p.EndsWith("]") ? p.Substring(0, p.IndexOf('[')) : p).ToArray();
 		var type = Wiring.GameType(parts[0]) ?? throw new Exception("no class " + parts[0]);
 		object value = null;
 		var first = type.GetMember(parts[1], Members).FirstOrDefault();
@@ -171,6 +176,7 @@ public static class Commands
 				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0));
 				value = method.Invoke(value, method.GetParameters().Select((p, k) => Convert(words[k + 1], p.ParameterType)).ToArray());
 			}
+			if (index[i] >= 0) value = ((System.Collections.IList)value)[index[i]];
 		}
 		return value;
 	}

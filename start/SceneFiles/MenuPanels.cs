@@ -22,7 +22,31 @@ public static partial class SceneFiles
 		Wiring.Values["FriendPanel.listItemPrefab"] = Wiring.Prefab(null, typeof(FriendListItem));
 		Wiring.Prefab("Prefabs/UI/ShopSceneV2/Pivot_ShopPanel", typeof(MenuSceneShopPanel));
 		Wiring.Prefab("Prefabs/UI/CardEditSceneV2/Pivot_CardEditPanel", typeof(MenuSceneProfilePanel));
-		Wiring.Prefab("Prefabs/UI/RouletteScene/Pivot_RoulettePanel", typeof(MenuSceneGachaPanel));
+		// The song list the draws refill (the menu's file holds it once it lands).
+		if (!Wiring.Values.ContainsKey("MenuSceneCasualUISet.songItemPrefab"))
+			Wiring.Values["MenuSceneCasualUISet.songItemPrefab"] = Wiring.Prefab(null, typeof(MenuSceneSongItem));
+		// The cost dialog's buttons: the cancel slot and one per cost, each with a view per currency.
+		Wiring.Values["CostDialog2Button.dialog"] = null;
+		var costDialog = (GameObject)Resources.Load("Dialog/CostDialog2");
+		var costButtons = Children<CostDialog2Button>(costDialog, 3);
+		costDialog.GetComponent<CostDialog2>().buttons = costButtons;
+		foreach (var button in costButtons)
+		{
+			var views = Children<UILabel>(button.gameObject, 2);
+			foreach (var view in views) view.gameObject.AddComponent<UI2DSprite>();
+			button.currencyViewObjects = System.Array.ConvertAll(views, v => v.gameObject);
+		}
+		// The award screens: a hint per language; a tap charges the ring at once (no hold in the input stand-in).
+		var award = ((GameObject)Resources.Load("UIScreen/AwardScreen")).GetComponent<AwardScreen>();
+		award.holdHintSprite = new Sprite[9];
+		award.chargeSpeed = 60f;
+		var empty = ((GameObject)Resources.Load("UIScreen/EmptyGachaScreen")).GetComponent<EmptyGachaScreen>();
+		empty.holdHintSprite = new Sprite[9];
+		empty.chargeSpeed = 60f;
+		// The gacha panel pops in (is_popping); its draw clip (is_clicking) leads to the award screen.
+		var gachaPanel = PanelPrefab("Prefabs/UI/RouletteScene/Pivot_RoulettePanel", typeof(MenuSceneGachaPanel), "is_popping", "OnDismissAnimationCompleted");
+		gachaPanel.GetComponent<Animator>().SetBool("is_popping", true);
+		Clip(gachaPanel, typeof(MenuSceneGachaPanel), "is_clicking", true, "OnReadyForAwardScreen");
 		Wiring.Values["MenuSceneMissionPanelButton.panel"] = null;
 		var missionPanel = PanelPrefab("Prefabs/UI/MissionScene/Pivot_MissionPanel", typeof(MenuSceneMissionPanel), "show", "OnDismissAnimationCompleted");
 		missionPanel.GetComponent<MenuSceneMissionPanel>().buttons = Children<MenuSceneMissionPanelButton>(missionPanel, 3);
@@ -48,13 +72,19 @@ public static partial class SceneFiles
 	static GameObject PanelPrefab(string path, System.Type type, string parameter, string message)
 	{
 		var go = Wiring.Prefab(path, type);
+		Clip(go, type, parameter, false, message);
+		return go;
+	}
+
+	/// A clip of the object's Animator: once the bool reaches the value, its event is called on the component.
+	static void Clip(GameObject go, System.Type type, string parameter, bool value, string message)
+	{
 		var clip = go.AddComponent<ClipEvent>();
 		clip.receiver = (MonoBehaviour)go.GetComponent(type);
 		clip.parameter = parameter;
-		clip.mode = 2;
+		clip.mode = value ? 3 : 2;
 		clip.message = message;
 		clip.duration = (float)Wiring.Values["ClipEvent.duration"];
 		clip.curves = new string[0];
-		return go;
 	}
 }
