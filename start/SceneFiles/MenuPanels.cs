@@ -17,6 +17,8 @@ public static partial class SceneFiles
 		Wiring.Values["MenuSceneUISetManager.arenaUISet"] = null;
 		Wiring.Values["MenuSceneGameStarter.matchingDialog"] = null;
 		Wiring.Values["MenuSceneLeftPanel.tabSprites"] = new Sprite[2];
+		// The mode set's closing clip leads to the arena set (or the casual one).
+		Clip(Wiring.Roots[typeof(MenuSceneModeUISet)].gameObject, typeof(MenuSceneModeUISet), "is_open", false, "OnReadyForContentPanel");
 		// The left panel's friend tab is the friend panel; its rows come from a prefab.
 		Wiring.Values["MenuSceneLeftPanel.friendListView"] = (System.Func<object>)(() => Wiring.Roots[typeof(FriendPanel)].gameObject);
 		Wiring.Values["FriendPanel.listItemPrefab"] = Wiring.Prefab(null, typeof(FriendListItem));
@@ -52,7 +54,12 @@ public static partial class SceneFiles
 		missionPanel.GetComponent<MenuSceneMissionPanel>().buttons = Children<MenuSceneMissionPanelButton>(missionPanel, 3);
 		PanelPrefab("Prefabs/UI/Menu/FriendDetailPanel", typeof(FriendDetailPanel), "transition", "OnDismissAnimationCompleted");
 		Wiring.Prefab("Prefabs/UI/MessageScene/Pivot_MessagePanel", typeof(MenuSceneCollectionEventPanel));
-		Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2));
+		// The arena set's progress bar: a label, icon and mark per reward step.
+		var arenaSet = Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2)).GetComponent<MenuSceneArenaUISet2>();
+		var bar = arenaSet.progressBar;
+		bar.rewardableWinCountLabels = Children<UILabel>(bar.gameObject, 3);
+		bar.rewardIcons = Children<UI2DSprite>(bar.gameObject, 3);
+		bar.gotObjects = System.Array.ConvertAll(Children<UILabel>(bar.gameObject, 3), l => l.gameObject);
 	});
 
 	/// Prefab children holding a component each, as a list field of the prefab holds them.
