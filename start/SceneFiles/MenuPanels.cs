@@ -16,13 +16,19 @@ public static partial class SceneFiles
 			Wiring.Values["MenuScenePanelManager." + panel] = null;
 		Wiring.Values["MenuSceneUISetManager.arenaUISet"] = null;
 		Wiring.Values["MenuSceneGameStarter.matchingDialog"] = null;
+		Wiring.Values["MenuSceneAdChestManager.claimAdChestRewardLoadingDialog"] = null;
 		Wiring.Values["MenuSceneLeftPanel.tabSprites"] = new Sprite[2];
 		// The mode set's closing clip leads to the arena set (or the casual one).
 		Clip(Wiring.Roots[typeof(MenuSceneModeUISet)].gameObject, typeof(MenuSceneModeUISet), "is_open", false, "OnReadyForContentPanel");
 		// The left panel's friend tab is the friend panel; its rows come from a prefab.
 		Wiring.Values["MenuSceneLeftPanel.friendListView"] = (System.Func<object>)(() => Wiring.Roots[typeof(FriendPanel)].gameObject);
 		Wiring.Values["FriendPanel.listItemPrefab"] = Wiring.Prefab(null, typeof(FriendListItem));
-		Wiring.Prefab("Prefabs/UI/ShopSceneV2/Pivot_ShopPanel", typeof(MenuSceneShopPanel));
+		// The shop opens (panel_opened) with a button per coin pack and its offers from a prefab.
+		Wiring.Values["MenuSceneShopPanelButton.shopPanel"] = null;
+		Wiring.Values["MenuSceneShopPanel.offerItemPrefab"] = Wiring.Prefab(null, typeof(MenuSceneShopPanelOfferItem), typeof(UIDragScrollView));
+		var shop = PanelPrefab("Prefabs/UI/ShopSceneV2/Pivot_ShopPanel", typeof(MenuSceneShopPanel), "panel_opened", "OnDismissAnimationCompleted");
+		shop.GetComponent<Animator>().SetBool("panel_opened", true);
+		shop.GetComponent<MenuSceneShopPanel>().buttons = Children<MenuSceneShopPanelButton>(shop, 4);
 		Wiring.Prefab("Prefabs/UI/CardEditSceneV2/Pivot_CardEditPanel", typeof(MenuSceneProfilePanel));
 		// The song list the draws refill (the menu's file holds it once it lands).
 		if (!Wiring.Values.ContainsKey("MenuSceneCasualUISet.songItemPrefab"))
