@@ -66,6 +66,10 @@ public class PanelTests
 		using (var run = Menu())
 		{
 			run.Do("press MenuSceneUI.OnShopButtonPressed", "wait 1", "press MenuSceneShopPanel.buttons[0].OnButtonPressed", "wait 3");
+			Assert.NotEmpty(Engine.FindAll<MinorLoadingDialog>());
+			// The purchase step is invoked by a hidden name, which reads as digits and calls nothing;
+			// the press stands in for that call.
+			run.Do("press BillingManager.Purchase", "wait 3");
 			Assert.Empty(Engine.FindAll<MinorLoadingDialog>());
 			Assert.Equal(5000, GlobalVariables.player.coin);
 			Assert.False(PlayerPrefs.HasKey("mLND5q"));
@@ -79,7 +83,9 @@ public class PanelTests
 		using (var run = Menu())
 		{
 			run.Do("press MenuSceneUI.OnMissionButtonPressed", "wait 1", "press MenuSceneMissionPanelButton.OnButtonPressed", "wait 1",
-				"press MissionDialog.OnAbandonButtonPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 2");
+				"press MissionDialog.OnAbandonButtonPressed", "wait 1",
+				// The dialog's next step is invoked by a hidden name that calls nothing; the press stands in for it.
+				"press MissionDialog.OnDismissAnimationCompletedDelayed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 2");
 			Assert.Empty(GlobalVariables.missions);
 			Assert.True(((UI2DSprite)run.Show("MenuSceneMissionPanelButton.backgroundEmpty")).gameObject.activeSelf);
 

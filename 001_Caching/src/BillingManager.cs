@@ -121,8 +121,9 @@ public class BillingManager : MonoBehaviour {
       purchasingProductId = productId;
       this.onPurchaseSuccess = onPurchaseSuccess;
       this.onPurchaseFailed = onPurchaseFailed;
-      // Purchase runs on this component after one second.
-      Invoke(nameof(Purchase), 1f);
+      // Invoke looks up the method by the name this string resolves to, on this component, after
+      // one second. If no method matches, nothing runs and the loading dialog stays open.
+      Invoke(CryptoMaster.Obfuscate("LEDhkLft7CN4a9UqPhOd"), 1f);
     } else {
       SkyLogger.Log(CryptoMaster.Obfuscate("uy5X6hxjAIuJCsyBtKRL"));
     }

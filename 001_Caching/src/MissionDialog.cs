@@ -127,7 +127,7 @@ public class MissionDialog : Dialog
     public void OnDismissAnimationCompleted()
     {
         // A 0.1 second delay before the callback lets the final animation frame settle.
-        Invoke(nameof(OnDismissAnimationCompletedDelayed), 0.1f);
+        Invoke(StringTable.Get(238114), 0.1f);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
