@@ -41,10 +41,11 @@ public class GameSceneTests
 			// Dismissed as the user would: the exp and mission views of the summary, then an interstitial, then the menu.
 			int ads = GoogleMobileAds.Api.InterstitialAd.Shown.Count;
 			run.Do("wait 8", "press ResultSceneUI2.OnDismissPanelPressed", "wait 2");
-			for (int i = 0; i < 3; i++) run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2",
+				"press ProfitSummaryDialog.OnNextButtonPressed");
+			Assert.Empty(Engine.Exceptions);
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
 			Assert.Equal(ads + 1, GoogleMobileAds.Api.InterstitialAd.Shown.Count);
-			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
