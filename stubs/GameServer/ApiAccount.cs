@@ -47,7 +47,6 @@ namespace GameServer
                 return json;
             }
             var a = Auth(r);
-            json["player"] = PlayerJson(a, true);
             json["arena_ticket"] = TicketJson(a);
             json["player_collection_event"] = PlayerEventJson(a);
             json["missions"] = MissionArray(a);
@@ -55,7 +54,16 @@ namespace GameServer
             json["player_items"] = ItemArray(a);
             json["mails"] = MailArray(a);
             json["beginner_scene_progress_step"] = a.BeginnerStep;
-            json["recommendation"] = null;
+            // The first start of a day gives a daily bonus of 100 coins, shown as the menu opens.
+            if (a.BonusDay != Server.Now() / 86400)
+            {
+                a.BonusDay = Server.Now() / 86400;
+                json["profits_summaries"] = Arr(CurrencySummary("coin", a.Coin, a.Coin + 100));
+                a.Coin += 100;
+            }
+            // With no stamina left the menu is told to offer a refill.
+            json["recommendation"] = a.Stamina > 0 ? null : new JsonObject { ["id"] = S.NewId(), ["type"] = "Time to replenisht" };
+            json["player"] = PlayerJson(a, true);
             return json;
         }
 
