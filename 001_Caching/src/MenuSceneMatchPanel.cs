@@ -168,7 +168,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
             }
             else if (state == State.EnteringGameScene)
             {
-                Invoke("UpdateCancelButtonCaption", 1f);
+                Invoke("OnEnteringGameSceneAnimationCompleted", 1f);
             }
             else if (state == State.Cancelling)
             {

@@ -8,7 +8,7 @@ public class MenuSceneUISet : MonoBehaviour {
   /// Collider enabled states captured when interaction is turned off, restored and cleared when
   /// turned back on.
   /// </summary>
-  public Dictionary<Collider, bool> savedColliderStates;
+  public Dictionary<Collider, bool> savedColliderStates = new Dictionary<Collider, bool>();
 
   /// <summary>
   /// No-op when the state is unchanged, so repeated calls never overwrite saved states with

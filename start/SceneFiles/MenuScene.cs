@@ -20,13 +20,24 @@ public static partial class SceneFiles
 			typeof(MenuSceneFadingBackground), typeof(BillingManager), typeof(MenuSceneAdChestManager), typeof(ExitingMask),
 			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel));
 
+		// The casual set's animator is on its object, its references filled like the roots'.
+		Wiring.Roots[typeof(MenuSceneCasualUISetAnimator)] = Wiring.Roots[typeof(MenuSceneCasualUISet)].GetComponent<MenuSceneCasualUISetAnimator>();
+
+		// The mode set's closing clip: it asks for the chosen set, and the set goes out.
+		var modeSet = Wiring.Roots[typeof(MenuSceneModeUISet)];
+		modeSet.gameObject.AddComponent<AnimatorDefault>().Set("is_open", true);
+		Clip(modeSet, "is_open", false, "OnReadyForContentPanel");
+		Clip(modeSet, "is_open", false, "OnDismissAnimationCompleted");
+		Wiring.Values["MenuSceneModeUISet.casualPanelObject"] = (Func<object>)(() => Wiring.Roots[typeof(MenuSceneCasualUISet)].gameObject);
+
 		// Loaded from Resources on first use, or held by other parts of the scene file.
 		foreach (var field in new[] { "MenuScenePanelManager.shopPanel", "MenuScenePanelManager.difficultyPanel",
 			"MenuScenePanelManager.profilePanel", "MenuScenePanelManager.gachaPanel", "MenuScenePanelManager.missionPanel",
 			"MenuScenePanelManager.matchPanel", "MenuScenePanelManager.settingsPanel", "MenuScenePanelManager.collectionEventPanel",
 			"MenuScenePanelManager.friendDetailPanel", "MenuSceneUISetManager.arenaUISet", "MenuScene.arenaPanel",
 			"MenuSceneGameStarter.matchingDialog", "MenuSceneHeartbeatManager.friendPanel",
-			"MenuSceneHeartbeatManager.friendEventViewManager", "MenuSceneIntentManager.friendPanel" })
+			"MenuSceneHeartbeatManager.friendEventViewManager", "MenuSceneIntentManager.friendPanel",
+			"MenuSceneDifficultyPanelButton.difficultyPanel" })
 			Wiring.Values[field] = null;
 
 		Wiring.Values["MenuScene.remainingArenaFileTasks"] = (Func<object>)(() => new System.Collections.Generic.List<FileDownloader.Task>());
@@ -41,7 +52,60 @@ public static partial class SceneFiles
 		Wiring.Values["MenuSceneUI.collectionEventButton"] = Made<UIButton>(typeof(UIButton), typeof(UI2DSprite));
 		Wiring.Values["StaminaDisplay.fiveSlotFills"] = Enumerable.Range(0, 6).Select(i => i / 5f).ToArray();
 		Wiring.Values["StaminaDisplay.sixSlotFills"] = Enumerable.Range(0, 7).Select(i => i / 6f).ToArray();
+
+		DifficultyPanel();
+		MatchPanel();
 	});
+
+	/// The song's difficulty panel: four difficulty buttons, the preview downloader and its view.
+	static void DifficultyPanel()
+	{
+		var go = Wiring.Prefab("Prefabs/UI/DifficultySceneV2/Pivot_DifficultyPanel", typeof(MenuSceneDifficultyPanel), typeof(ResultSceneRankSpriteHolder));
+		var panel = go.GetComponent<MenuSceneDifficultyPanel>();
+		panel.buttons = Children<MenuSceneDifficultyPanelButton>(go, 4);
+		foreach (var button in panel.buttons) button.difficultyColors = new[] { Color.white, Color.white, Color.white, Color.white };
+		panel.previewDownloader.viewObject.AddComponent<Animator>();
+		Clip(panel, null, null, "OnReady");
+		Clip(panel, "dismiss", false, "OnDismissAnimationCompleted");
+	}
+
+	/// The matching panel with its animators (enabled by the panel as its state moves on) and the
+	/// alpha changers of its views.
+	static void MatchPanel()
+	{
+		var animators = new[] { typeof(MenuSceneMatchPanelAppearingAnimator), typeof(MenuSceneMatchPanelSongSpinningAnimator),
+			typeof(MenuSceneMatchPanelBettingAnimator), typeof(MenuSceneMatchPanelLoadingAnimator), typeof(MenuSceneMatchPanelCancelAnimator) };
+		var go = Wiring.Prefab("Prefabs/UI/MatchingSceneV2/Pivot_MatchingPanel", new[] { typeof(MenuSceneMatchPanel) }.Concat(animators).ToArray());
+		foreach (var animator in animators) ((MonoBehaviour)go.GetComponent(animator)).enabled = false;
+		var panel = go.GetComponent<MenuSceneMatchPanel>();
+		go.GetComponent<MenuSceneMatchPanelSongSpinningAnimator>().diffSprite = Sprites(4);
+		foreach (var view in new[] { panel.searchingBarTransform, panel.speedViewTransform, panel.collectionToggleViewTransform })
+			view.gameObject.AddComponent<MenuSceneMatchPanelChildrenAlphaChanger>();
+	}
+
+	/// n children of a prefab, each holding a T whose references are filled.
+	static T[] Children<T>(GameObject owner, int n) where T : Component
+	{
+		return Enumerable.Range(0, n).Select(i =>
+		{
+			var child = Wiring.Prefab(null, typeof(T));
+			child.transform.parent = owner.transform;
+			return child.GetComponent<T>();
+		}).ToArray();
+	}
+
+	/// A clip of the object's Animator that calls message on receiver once the bool parameter has
+	/// the value (a null value: once the trigger is set; a null parameter: once the object is enabled).
+	static void Clip(Component receiver, string parameter, bool? value, string message)
+	{
+		var clip = receiver.gameObject.AddComponent<ClipEvent>();
+		clip.receiver = (MonoBehaviour)receiver;
+		clip.parameter = parameter;
+		clip.mode = parameter == null ? 0 : value == null ? 1 : value.Value ? 3 : 2;
+		clip.message = message;
+		clip.duration = (float)Wiring.Values["ClipEvent.duration"];
+		clip.curves = new string[0];
+	}
 
 	/// n objects, each holding a T whose references are filled, made when the field is filled.
 	static Func<object> Many<T>(int n) where T : Component
@@ -66,5 +130,24 @@ public static partial class SceneFiles
 	static Sprite[] Sprites(int n)
 	{
 		return Enumerable.Range(0, n).Select(i => Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f))).ToArray();
+	}
+}
+
+/// Stands in for an Animator controller's default parameter value, which the engine restores each
+/// time the object is enabled.
+public class AnimatorDefault : MonoBehaviour
+{
+	public string parameter;
+	public bool value;
+
+	public void Set(string parameter, bool value)
+	{
+		this.parameter = parameter;
+		this.value = value;
+	}
+
+	void OnEnable()
+	{
+		GetComponent<Animator>().SetBool(parameter, value);
 	}
 }

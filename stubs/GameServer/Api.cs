@@ -27,7 +27,7 @@ namespace GameServer
 
         static GameState S { get { return Server.State; } }
 
-        static string baseUrl;
+        internal static string baseUrl;
 
         static Api()
         {

@@ -157,7 +157,7 @@ namespace GameServer
             {
                 ["id"] = s.Id, ["name"] = s.Name,
                 ["required_extreme_unlock_point"] = 3, ["required_unlock_point_for_random_mode"] = 5,
-                ["visibility"] = 1, ["compulsory_download"] = 1, ["open_for_drawing"] = 1, ["open_for_arena"] = 1,
+                ["visibility"] = 1, ["compulsory_download"] = s.Id == 1 ? 1 : 0, ["open_for_drawing"] = 1, ["open_for_arena"] = 1,
                 ["open_for_billing"] = 0, ["billing_product_name"] = "", ["description"] = s.Name,
                 ["unlock_show_gotcha"] = 0, ["unlock_show_arena"] = 0, ["unlock_message" + Ml] = s.Name + " unlocked",
             };
@@ -174,7 +174,9 @@ namespace GameServer
             json["song_audio_url"] = audio;
             json["song_audio_md5"] = Md5(audio);
             json["song_audio_file_size"] = Bytes(audio).Length;
-            json["demo_song_audio_url"] = demo;
+            // The menu fetches the demo and the preview art itself (not through the download dialog,
+            // which adds the files' address to a bare name), so these are sent as full addresses.
+            json["demo_song_audio_url"] = Api.baseUrl + "/files/" + demo;
             json["demo_song_audio_md5"] = Md5(demo);
             json["demo_song_audio_file_size"] = Bytes(demo).Length;
             return json;
@@ -208,7 +210,7 @@ namespace GameServer
             foreach (var f in ArtFields)
             {
                 string name = s.Id + "_" + f + ".png";
-                json[f + "_url"] = name;
+                json[f + "_url"] = f == "preview" ? Api.baseUrl + "/files/" + name : name;
                 json[f + "_md5"] = Md5(name);
                 json[f + "_size"] = Bytes(name).Length;
             }
