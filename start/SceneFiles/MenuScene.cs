@@ -18,7 +18,7 @@ public static partial class SceneFiles
 			typeof(MenuScenePhotonManager2), typeof(MenuSceneGameStarter), typeof(MenuSceneMusicPlayer),
 			typeof(MenuSceneNewsImageManager), typeof(MenuSceneNewsBar), typeof(RankingPanel), typeof(MenuSceneNoteManager),
 			typeof(MenuSceneFadingBackground), typeof(BillingManager), typeof(MenuSceneAdChestManager), typeof(ExitingMask),
-			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel));
+			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel), typeof(ItemImageCache));
 
 		// The casual set's animator is on its object, its references filled like the roots'.
 		Wiring.Roots[typeof(MenuSceneCasualUISetAnimator)] = Wiring.Roots[typeof(MenuSceneCasualUISet)].GetComponent<MenuSceneCasualUISetAnimator>();
@@ -94,17 +94,9 @@ public static partial class SceneFiles
 		}).ToArray();
 	}
 
-	/// A clip of the object's Animator that calls message on receiver once the bool parameter has
-	/// the value (a null value: once the trigger is set; a null parameter: once the object is enabled).
 	static void Clip(Component receiver, string parameter, bool? value, string message)
 	{
-		var clip = receiver.gameObject.AddComponent<ClipEvent>();
-		clip.receiver = (MonoBehaviour)receiver;
-		clip.parameter = parameter;
-		clip.mode = parameter == null ? 0 : value == null ? 1 : value.Value ? 3 : 2;
-		clip.message = message;
-		clip.duration = (float)Wiring.Values["ClipEvent.duration"];
-		clip.curves = new string[0];
+		ClipEvent.On((MonoBehaviour)receiver, parameter, value, message, (float)Wiring.Values["ClipEvent.duration"]);
 	}
 
 	/// n objects, each holding a T whose references are filled, made when the field is filled.
