@@ -6,7 +6,7 @@ public class SpriteHelper : MonoBehaviour
 {
 	public static SpriteHelper instance;
 
-	public Dictionary<string, Sprite> cache;
+	public Dictionary<string, Sprite> cache = new Dictionary<string, Sprite>();
 	public List<string> keys;
 
 	public void Awake()

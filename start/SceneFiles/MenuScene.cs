@@ -18,7 +18,7 @@ public static partial class SceneFiles
 			typeof(MenuScenePhotonManager2), typeof(MenuSceneGameStarter), typeof(MenuSceneMusicPlayer),
 			typeof(MenuSceneNewsImageManager), typeof(MenuSceneNewsBar), typeof(RankingPanel), typeof(MenuSceneNoteManager),
 			typeof(MenuSceneFadingBackground), typeof(BillingManager), typeof(MenuSceneAdChestManager), typeof(ExitingMask),
-			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel), typeof(ItemImageCache));
+			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel), typeof(ItemImageCache), typeof(SpriteHelper));
 
 		// The casual set's animator is on its object, its references filled like the roots'.
 		Wiring.Roots[typeof(MenuSceneCasualUISetAnimator)] = Wiring.Roots[typeof(MenuSceneCasualUISet)].GetComponent<MenuSceneCasualUISetAnimator>();
@@ -26,8 +26,8 @@ public static partial class SceneFiles
 		// The mode set's closing clip: it asks for the chosen set, and the set goes out.
 		var modeSet = Wiring.Roots[typeof(MenuSceneModeUISet)];
 		modeSet.gameObject.AddComponent<AnimatorDefault>().Set("is_open", true);
-		Clip(modeSet, "is_open", false, "OnReadyForContentPanel");
-		Clip(modeSet, "is_open", false, "OnDismissAnimationCompleted");
+		MenuClip(modeSet, "is_open", false, "OnReadyForContentPanel");
+		MenuClip(modeSet, "is_open", false, "OnDismissAnimationCompleted");
 		Wiring.Values["MenuSceneModeUISet.casualPanelObject"] = (Func<object>)(() => Wiring.Roots[typeof(MenuSceneCasualUISet)].gameObject);
 
 		// Loaded from Resources on first use, or held by other parts of the scene file.
@@ -65,8 +65,8 @@ public static partial class SceneFiles
 		panel.buttons = Children<MenuSceneDifficultyPanelButton>(go, 4);
 		foreach (var button in panel.buttons) button.difficultyColors = new[] { Color.white, Color.white, Color.white, Color.white };
 		panel.previewDownloader.viewObject.AddComponent<Animator>();
-		Clip(panel, null, null, "OnReady");
-		Clip(panel, "dismiss", false, "OnDismissAnimationCompleted");
+		MenuClip(panel, null, null, "OnReady");
+		MenuClip(panel, "dismiss", false, "OnDismissAnimationCompleted");
 	}
 
 	/// The matching panel with its animators (enabled by the panel as its state moves on) and the
@@ -94,7 +94,7 @@ public static partial class SceneFiles
 		}).ToArray();
 	}
 
-	static void Clip(Component receiver, string parameter, bool? value, string message)
+	static void MenuClip(Component receiver, string parameter, bool? value, string message)
 	{
 		ClipEvent.On((MonoBehaviour)receiver, parameter, value, message, (float)Wiring.Values["ClipEvent.duration"]);
 	}
@@ -119,10 +119,6 @@ public static partial class SceneFiles
 		return () => UnityEngine.Object.Instantiate(prefab).GetComponent<T>();
 	}
 
-	static Sprite[] Sprites(int n)
-	{
-		return Enumerable.Range(0, n).Select(i => Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f))).ToArray();
-	}
 }
 
 /// Stands in for an Animator controller's default parameter value, which the engine restores each

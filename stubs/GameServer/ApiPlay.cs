@@ -34,6 +34,8 @@ namespace GameServer
         {
             var a = Auth(r);
             int songId = r.Int("song_id"), difficulty = r.Int("difficulty");
+            // A signed request carries no song here: the account's newest unlocked song (the top of the menu's list).
+            if (songId == 0) songId = a.Progress.Where(x => x.Unlocked).OrderBy(x => x.Id).Last().SongId;
             string mode = r.Get("game_mode") ?? "casual";
             if (Catalog.FindSong(songId) == null || !a.Progress.Any(x => x.SongId == songId && x.Unlocked)) throw Fail("The song is locked");
             if (difficulty < 0 || difficulty > 3) throw Fail("No such difficulty");
