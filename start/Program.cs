@@ -60,7 +60,7 @@ public static class Settings
 	}
 }
 
-/// The typed commands: press Class.Method [args], type Class.field text, touch x y, drag x0 y0 x1 y1
+/// The typed commands: press Class.Method [args], type Class.field text, slide Class.field value, touch x y, drag x0 y0 x1 y1
 /// [x0 y0 x1 y1] (one finger, or two at once), wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
@@ -93,6 +93,7 @@ public static class Commands
 					return true;
 				case "press": Press(rest); Wait(0.1f); return true;
 				case "type": Type(rest); Wait(0.1f); return true;
+				case "slide": Slide(rest); Wait(0.1f); return true;
 				case "show": Out.WriteLine(rest + " = " + Describe(Read(rest))); return true;
 				default: Out.WriteLine("unknown command: " + words[0]); return true;
 			}
@@ -153,6 +154,15 @@ public static class Commands
 		string[] words = rest.Split(new[] { ' ' }, 2);
 		var input = Read(words[0]) as UIInput ?? throw new Exception(words[0] + " is no UIInput");
 		input.value = words.Length > 1 ? words[1] : "";
+	}
+
+	/// Moves the slider held in that field to a value (0 to 1); its handler is pressed next, as NGUI's
+	/// value-change event calls it.
+	static void Slide(string rest)
+	{
+		string[] words = rest.Split(' ');
+		var slider = Read(words[0]) as UIProgressBar ?? throw new Exception(words[0] + " is no UISlider");
+		slider.value = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// Reads Class.member.member... [args]: a live component's (or a class's static) field, property

@@ -55,6 +55,7 @@ public static partial class SceneFiles
 
 		DifficultyPanel();
 		MatchPanel();
+		SettingsPanel();
 	});
 
 	/// The song's difficulty panel: four difficulty buttons, the preview downloader and its view.
@@ -81,6 +82,17 @@ public static partial class SceneFiles
 		go.GetComponent<MenuSceneMatchPanelSongSpinningAnimator>().diffSprite = Sprites(4);
 		foreach (var view in new[] { panel.searchingBarTransform, panel.speedViewTransform, panel.collectionToggleViewTransform })
 			view.gameObject.AddComponent<MenuSceneMatchPanelChildrenAlphaChanger>();
+	}
+
+	/// The settings panel: five tab buttons, a button per language (in GlobalVariables.Language
+	/// order) and the dismiss clip.
+	static void SettingsPanel()
+	{
+		var go = Wiring.Prefab("Prefabs/UI/SettingsScene/Pivot_SettingsPanel", typeof(MenuSceneSettingsPanel));
+		var panel = go.GetComponent<MenuSceneSettingsPanel>();
+		panel.tabButtons = Children<MenuSceneTabButton>(go, 5);
+		panel.languageButtons = Children<MenuSceneTabButton>(go, Enum.GetValues(typeof(GlobalVariables.Language)).Length);
+		MenuClip(panel, Keys.toDismiss, null, "OnDismissAnimationCompleted");
 	}
 
 	/// n children of a prefab, each holding a T whose references are filled.
