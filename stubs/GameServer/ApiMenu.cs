@@ -96,7 +96,8 @@ namespace GameServer
         static JsonObject GetRanking(Request r)
         {
             Auth(r);
-            int count = Math.Max(1, r.Int("count"));
+            // A signed request carries no count here: the top three the menu's ranking panel shows.
+            int count = r.Int("count") > 0 ? r.Int("count") : 3;
             var top = S.Accounts.OrderByDescending(x => x.BattlePoint).Take(count);
             return new JsonObject { ["players"] = new JsonArray(top.Select(x => (JsonNode)PlayerJson(x, false)).ToArray()) };
         }

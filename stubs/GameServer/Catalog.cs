@@ -102,7 +102,8 @@ namespace GameServer
 
         public static JsonObject NewsConfig()
         {
-            var json = new JsonObject { ["270362" + Ml] = "Welcome to the stand-in server.", ["270390"] = 0, ["270412" + Ml] = "" };
+            // A news page, shown once as the menu opens and from its news button.
+            var json = new JsonObject { ["270362" + Ml] = "Welcome to the stand-in server.", ["270390"] = 1, ["270412" + Ml] = Api.baseUrl + "/news" };
             foreach (var art in new[] { "259174", "259232", "259290", "259348", "259406" })
                 File(json, art, "news_" + art + ".png");
             return json;
