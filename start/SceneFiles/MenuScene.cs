@@ -56,6 +56,8 @@ public static partial class SceneFiles
 		DifficultyPanel();
 		MatchPanel();
 		SettingsPanel();
+		// The arena set, its own animator beside it.
+		Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2), typeof(MenuSceneArenaUISet2Animator));
 	});
 
 	/// The song's difficulty panel: four difficulty buttons, the preview downloader and its view.
