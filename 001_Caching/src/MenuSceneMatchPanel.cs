@@ -367,7 +367,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
         var songId = playJson["song_"].AsInt;
         var play = Play.CreateFromJson(playJson);
         GlobalVariables.play = play;
-        var song = Song.CreateFromJSON(songJson, (Song.Difficulty)songId);
+        var song = Song.CreateFromJSON(songJson, (Song.Difficulty)play.difficulty);
         SceneParameters.Game.song = song;
 
         // The difficulty panel is removed before the scene load starts.

@@ -1,0 +1,248 @@
+// J10-J13, J15-J19: the menu from the program's start, entered as the title flow does, with typed
+// commands against the game server's stand-in (signed requests are answered for its session account).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	/// Taps through the title into the menu and through the on-enter chain (news page, the init
+	/// reply's profit summaries, the calibration prompt refused).
+	static GameRun EnterMenu(Action<GameServer.GameState> seed = null)
+	{
+		MenuSceneDialogChainOnEnter.shownNewsPopup = false;
+		SceneParameters.Menu.state = MenuScene.State.Mode;
+		UniWebView.LoadedUrls.Clear();
+		var run = new GameRun("TitleScene", seed);
+		run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10");
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		run.Do("press WebViewScreen.OnCloseButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+		return run;
+	}
+
+	static void CloseChain(GameRun run)
+	{
+		run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ConfirmDialog.OnNegativeButtonPressed", "wait 2");
+	}
+
+	static GameServer.Account Account() { return GameServer.Server.State.FindAccount(1000); }
+
+	static List<int> ShownSongs()
+	{
+		return Engine.FindAll<MenuSceneSongItem>().OrderBy(i => -i.transform.localPosition.y * 10 + i.transform.localPosition.x).Select(i => i.songMetaData.id).ToList();
+	}
+
+	static void OpenSong(GameRun run, int songId)
+	{
+		Engine.FindAll<MenuSceneSongItem>().Single(i => i.songMetaData.id == songId).OnButtonPressed();
+		run.Do("wait 3");
+	}
+
+	[Fact]
+	public void J11_EnteringShowsNewsAndTheInitProfitsThenTheModeSetLeadsToTheCasualSetAndBack()
+	{
+		using (var run = EnterMenu())
+		{
+			Assert.EndsWith("/news", UniWebView.LoadedUrls.Single());
+			Assert.Equal("+100", ((UILabel)run.Show("ProfitSummaryDialog.currencyView.incrementLabel")).text);
+			Assert.False(MenuSceneDialogChainOnEnter.completed);
+			CloseChain(run);
+			Assert.True(MenuSceneDialogChainOnEnter.completed);
+			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
+
+			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			Assert.Equal(MenuScene.State.Casual, MenuScene.instance.state);
+			Assert.False(MenuSceneUI.instance.modeUISet.gameObject.activeSelf);
+			Assert.Equal("setting_casual_player_top_title_description", ((UILabel)run.Show("MenuSceneUISetManager.uiSetTitleLabel")).text);
+
+			run.Do("press MenuSceneUI.OnBackButtonPressed", "wait 3");
+			Assert.Equal(MenuScene.State.Mode, MenuScene.instance.state);
+			Assert.True(MenuSceneUI.instance.modeUISet.gameObject.activeSelf);
+			Assert.False(MenuSceneUI.instance.casualUISet.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J12_HeartbeatBringsTheServersPlayerAndMail()
+	{
+		using (var run = EnterMenu(s => s.FindAccount(1000).Mails.Clear()))
+		{
+			CloseChain(run);
+			Assert.False((bool)run.Show("MenuSceneMailButtonHolder.hasMail"));
+			Account().Coin = 777;
+			Account().Mails.Add(new GameServer.MailState { Id = 1, Detail = "news", AttachType = "Coin", AttachInt = 5 });
+
+			run.Do("wait 31");
+
+			Assert.Equal(777, GlobalVariables.player.coin);
+			Assert.Equal("news", GlobalVariables.mails.Single().content);
+			Assert.True((bool)run.Show("MenuSceneMailButtonHolder.hasMail"));
+			Assert.Equal("#1", ((UILabel)run.Show("MenuSceneUI.rankingLabel")).text);
+		}
+	}
+
+	[Fact]
+	public void J13_ReadingTheMailClosesItAndCountsItsCoins()
+	{
+		using (var run = EnterMenu())
+		{
+			CloseChain(run);
+			int coin = Account().Coin;
+			run.Do("press MenuSceneMailButtonHolder.OnMailButtonPressed", "wait 1");
+			Assert.Equal("Welcome! Here are 100 coins.", ((UILabel)run.Show("OkDialog.label")).text);
+
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 3", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("+100", ((UILabel)run.Show("ProfitSummaryDialog.currencyView.incrementLabel")).text);
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+
+			Assert.Empty(Account().Mails);
+			Assert.Equal(coin + 100, Account().Coin);
+			Assert.Equal(coin + 100, GlobalVariables.player.coin);
+			Assert.Empty(GlobalVariables.mails);
+			Assert.False((bool)run.Show("MenuSceneMailButtonHolder.hasMail"));
+			Assert.Equal("" + (coin + 100), ((UILabel)run.Show("MenuSceneBottomPanel.coinLabel")).text);
+		}
+	}
+
+	[Fact]
+	public void J15_TheInitRecommendationToReplenishIsAcceptedAndFillsStamina()
+	{
+		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))
+		{
+			CloseChain(run);
+			Assert.Equal("Time to replenisht", Engine.FindAll<ReplenishStaminaRecommendationDialog>().Single().recommendation.type);
+			int diamond = Account().Diamond;
+
+			run.Do("press ReplenishStaminaRecommendationDialog.OnPositiveButtonPressed", "wait 3");
+
+			Assert.Equal(10, Account().Stamina);
+			Assert.Equal(diamond - 10, Account().Diamond);
+			Assert.Equal(10, GlobalVariables.player.Stamina);
+			Assert.Single(Engine.FindAll<ProfitSummaryDialog>());
+		}
+	}
+
+	[Fact]
+	public void J16_ADifficultyChosenWithoutStaminaOffersTheRefillInstead()
+	{
+		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))
+		{
+			CloseChain(run);
+			run.Do("press ReplenishStaminaRecommendationDialog.OnNegativeButtonPressed", "wait 2",
+				"press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			OpenSong(run, 1);
+			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1");
+			Assert.Empty(Engine.FindAll<MenuSceneMatchPanel>());
+			Assert.Equal("stamina", Engine.FindAll<ReplenishStaminaRecommendationDialog>().Single().recommendation.type);
+
+			run.Do("press ReplenishStaminaRecommendationDialog.OnPositiveButtonPressed", "wait 3");
+
+			Assert.Equal(10, Account().Stamina);
+			Assert.Equal(10, GlobalVariables.player.Stamina);
+			Assert.Single(Engine.FindAll<ProfitSummaryDialog>().Single().profits.OfType<StaminaProfitSummary>());
+		}
+	}
+
+	[Fact]
+	public void J17_NewsAndRankingOpenTheirPagesAndThePanelShowsTheTopThree()
+	{
+		using (var run = EnterMenu())
+		{
+			CloseChain(run);
+			Assert.Equal(new[] { "Player", "Robot", "Friend" }, Engine.FindAll<RankingPanelItem>().Select(i => i.nameLabel.text));
+
+			run.Do("press MenuSceneUI.OnRankingPressed", "wait 1", "press WebViewScreen.OnCloseButtonPressed", "wait 1",
+				"press MenuSceneUI.OnNewsButtonPressed", "wait 1", "press WebViewScreen.OnCloseButtonPressed", "wait 1");
+
+			Assert.Equal(new[] { "news", "ranking", "news" }, UniWebView.LoadedUrls.Select(u => u.Substring(u.LastIndexOf('/') + 1)));
+			Assert.Empty(Engine.FindAll<WebViewScreen>());
+		}
+	}
+
+	[Fact]
+	public void J18_SongsSortedBookmarkedFirstAndTheDifficultyPanelFetchesAndPlaysThePreview()
+	{
+		using (var run = EnterMenu())
+		{
+			CloseChain(run);
+			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			Assert.Equal(new[] { 2, 1, 3 }, ShownSongs());
+
+			OpenSong(run, 1);
+			run.Do("press MenuSceneDifficultyPanel.ToggleBookmark", "press MenuSceneDifficultyPanel.HandleBackButton", "wait 2");
+			Assert.True(GlobalVariables.IsSongBookmarked(1));
+			Assert.Equal(new[] { 1, 2, 3 }, ShownSongs());
+			Assert.Equal(ShownSongs(), SongSortingHelper.EvaluateSortedSongMetaList().Select(m => m.id));
+
+			var song = GlobalVariables.GetSongMetaData(2);
+			Assert.False(FileDownloader.IsFileUpToDate(song.demoAudioProfile));
+			OpenSong(run, 2);
+			Assert.True(FileDownloader.IsFileUpToDate(song.demoAudioProfile));
+			Assert.Equal("song_2_demo_audio", MenuSceneMusicPlayer.instance.source.clip.name);
+			Assert.True(MenuSceneMusicPlayer.instance.source.isPlaying);
+
+			Assert.NotEmpty(song.GetIncompletedDownloadTasks());
+			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 6");
+			Assert.Empty(song.GetIncompletedDownloadTasks());
+			Assert.Empty(Engine.FindAll<MenuSceneMatchPanel>());
+		}
+	}
+
+	[Fact]
+	public void J19_ADifficultyWithStaminaLeftCreatesAndStartsAPlaySkipsMatchingAndLoadsTheGameScene()
+	{
+		using (var run = EnterMenu())
+		{
+			CloseChain(run);
+			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			OpenSong(run, 2);
+			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 6",
+				"press MenuSceneDifficultyPanelButton.OnPressed", "wait 3");
+			Assert.Equal(MenuSceneMatchPanel.State.Waiting, run.Show("MenuSceneMatchPanel.state"));
+			Assert.True(PhotonNetwork.connected);
+
+			run.Do("press MenuSceneMatchPanel.OnSkipButtonPressed", "wait 12");
+
+			var play = GameServer.Server.State.Plays.Last();
+			Assert.Equal("GameScene", Application.loadedLevelName);
+			Assert.Equal(play.Id, GlobalVariables.play.id);
+			Assert.Equal((2, 0, "casual", true), (play.SongId, play.Difficulty, play.GameMode, play.Started));
+			Assert.Equal(9, Account().Stamina);
+			Assert.Equal((2, Song.Difficulty.Easy), (SceneParameters.Game.song.metaData.id, SceneParameters.Game.song.difficulty));
+			Assert.Equal("song_2_audio", SceneParameters.Game.audioClip.name);
+			Assert.Equal(3, SceneParameters.Game.backgroundSprites.Length);
+			Assert.Equal(false, SceneParameters.Game.matchPanelStates["isMultiplayer"]);
+			Assert.Equal(MenuScene.State.Casual, SceneParameters.Menu.state);
+		}
+	}
+
+	[Fact]
+	public void J10_SettingsChangeMusicAndEffectVolumeAndLanguageAndTheGameReadsThemBack()
+	{
+		using (var run = EnterMenu())
+		{
+			CloseChain(run);
+			run.Do("press MenuSceneUI.OnSettingsButtonPressed", "wait 1", "press MenuSceneSettingsPanel.OnVolumeButtonPressed",
+				"slide MenuSceneSettingsPanel.musicVolumeSlider 0.3", "press MenuSceneSettingsPanel.OnMusicVolumeSliderValueChanged",
+				"slide MenuSceneSettingsPanel.soundVolumeSlider 0.45", "press MenuSceneSettingsPanel.OnSoundVolumeSliderValueChanged",
+				"press MenuSceneSettingsPanel.OnLanguageButtonPressed", "press MenuSceneSettingsPanel.OnJapaneseButtonPressed",
+				"press MenuSceneSettingsPanel.OnDismissButtonPressed", "press MenuSceneSettingsPanel.OnDismissButtonPressed", "wait 1");
+			Assert.True(MenuSceneUI.instance.panelManager.settingsPanel == null);
+			Assert.Equal(0.3f, MenuSceneMusicPlayer.instance.source.volume, 3);
+			Assert.Equal(0.45f, SoundEffectPlayer.instance.GetComponent<AudioSource>().volume, 3);
+			Assert.Equal(GlobalVariables.Language.Jpn, GlobalVariables.language);
+
+			// The game reads them back as it starts again.
+			GlobalVariables.language = GlobalVariables.Language.Eng;
+			Engine.LoadScene("MenuScene");
+			GlobalVariables.ReadPerferedLanguage();
+			run.Do("wait 1", "press MenuSceneUI.OnSettingsButtonPressed", "wait 1");
+			Assert.Equal(GlobalVariables.Language.Jpn, GlobalVariables.language);
+			Assert.Equal(0.3f, MenuSceneMusicPlayer.instance.source.volume, 3);
+			Assert.Equal(0.45f, SoundEffectPlayer.instance.GetComponent<AudioSource>().volume, 3);
+			Assert.Equal("30%", ((UILabel)run.Show("MenuSceneSettingsPanel.musicLabel")).text);
+		}
+	}
+}
