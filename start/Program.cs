@@ -60,7 +60,7 @@ public static class Settings
 	}
 }
 
-/// The typed commands: press Class.Method [args], type Class.field text, slide Class.field value, touch x y, drag x0 y0 x1 y1
+/// The typed commands: press Class[.member[i]...].Method [args], type Class.field text, slide Class.field value, touch x y, drag x0 y0 x1 y1
 /// [x0 y0 x1 y1] (one finger, or two at once), wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
@@ -123,7 +123,9 @@ public static class Commands
 	{
 		string[] words = rest.Split(' ');
 		int dot = words[0].LastIndexOf('.');
-		var target = Live(words[0].Substring(0, dot));
+		// Class.Method on the live component, or a path to the object (e.g. CostDialog2.buttons[2].OnPressed).
+		string path = words[0].Substring(0, dot);
+		object target = path.Contains('.') ? Read(path) : Live(path);
 		string name = words[0].Substring(dot + 1);
 		var method = target.GetType().GetMethods(Members).First(m => m.Name == name && m.GetParameters().Length == words.Length - 1);
 		var args = method.GetParameters().Select((p, i) => Convert(words[i + 1], p.ParameterType)).ToArray();
@@ -171,6 +173,9 @@ public static class Commands
 	{
 		string[] words = line.Split(' ');
 		string[] parts = words[0].Split('.');
+		// member[i]: that element of a list or array.
+		int[] index = parts.Select(p => p.EndsWith("]") ? int.Parse(p.Substring(p.IndexOf('[') + 1).TrimEnd(']')) : -1).ToArray();
+		parts = parts.Select(p => p.EndsWith("]") ? p.Substring(0, p.IndexOf('[')) : p).ToArray();
 		var type = Wiring.GameType(parts[0]) ?? throw new Exception("no class " + parts[0]);
 		object value = null;
 		var first = type.GetMember(parts[1], Members).FirstOrDefault();
@@ -187,6 +192,7 @@ public static class Commands
 				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0));
 				value = method.Invoke(value, method.GetParameters().Select((p, k) => Convert(words[k + 1], p.ParameterType)).ToArray());
 			}
+			if (index[i] >= 0) value = ((System.Collections.IList)value)[index[i]];
 		}
 		return value;
 	}
