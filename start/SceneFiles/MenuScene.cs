@@ -23,10 +23,10 @@ public static partial class SceneFiles
 		// The casual set's animator is on its object, its references filled like the roots'.
 		Wiring.Roots[typeof(MenuSceneCasualUISetAnimator)] = Wiring.Roots[typeof(MenuSceneCasualUISet)].GetComponent<MenuSceneCasualUISetAnimator>();
 
-		// The mode set's closing clip: it asks for the chosen set, and the set goes out.
+		// The mode set opens each time it is shown; its closing clip (which asks for the chosen set:
+		// MenuPanels.cs) ends with the set going out.
 		var modeSet = Wiring.Roots[typeof(MenuSceneModeUISet)];
 		modeSet.gameObject.AddComponent<AnimatorDefault>().Set("is_open", true);
-		MenuClip(modeSet, "is_open", false, "OnReadyForContentPanel");
 		MenuClip(modeSet, "is_open", false, "OnDismissAnimationCompleted");
 		Wiring.Values["MenuSceneModeUISet.casualPanelObject"] = (Func<object>)(() => Wiring.Roots[typeof(MenuSceneCasualUISet)].gameObject);
 
@@ -35,18 +35,16 @@ public static partial class SceneFiles
 			"MenuScenePanelManager.profilePanel", "MenuScenePanelManager.gachaPanel", "MenuScenePanelManager.missionPanel",
 			"MenuScenePanelManager.matchPanel", "MenuScenePanelManager.settingsPanel", "MenuScenePanelManager.collectionEventPanel",
 			"MenuScenePanelManager.friendDetailPanel", "MenuSceneUISetManager.arenaUISet", "MenuScene.arenaPanel",
-			"MenuSceneGameStarter.matchingDialog", "MenuSceneHeartbeatManager.friendPanel",
-			"MenuSceneHeartbeatManager.friendEventViewManager", "MenuSceneIntentManager.friendPanel",
-			"MenuSceneDifficultyPanelButton.difficultyPanel" })
+			"MenuSceneGameStarter.matchingDialog", "MenuSceneDifficultyPanelButton.difficultyPanel" })
 			Wiring.Values[field] = null;
 
 		Wiring.Values["MenuScene.remainingArenaFileTasks"] = (Func<object>)(() => new System.Collections.Generic.List<FileDownloader.Task>());
-		Wiring.Values["MenuSceneCasualUISet.songItemPrefab"] = Wiring.Prefab(null, typeof(MenuSceneSongItem));
-		Wiring.Values["MenuSceneSongItem.signalLights"] = Many<UI2DSprite>(4);
+		var songItem = Wiring.Prefab(null, typeof(MenuSceneSongItem));
+		songItem.GetComponent<MenuSceneSongItem>().signalLights = Children<UI2DSprite>(songItem, 4);
+		Wiring.Values["MenuSceneCasualUISet.songItemPrefab"] = songItem;
 		Wiring.Values["MenuSceneCreditList.categoryTemplate"] = Wiring.Prefab(null, typeof(UILabel));
 		Wiring.Values["MenuSceneCreditList.contentTemplate"] = Wiring.Prefab(null, typeof(UILabel));
 		Wiring.Values["RankingPanel.items"] = Many<RankingPanelItem>(3);
-		Wiring.Values["MenuSceneLeftPanel.tabSprites"] = Sprites(2);
 		Wiring.Values["MenuSceneFadingBackground.sprites"] = Sprites(4);
 		Wiring.Values["MenuSceneUI.nameCardObject"] = Made(typeof(UICard), typeof(Collider));
 		Wiring.Values["MenuSceneUI.collectionEventButton"] = Made<UIButton>(typeof(UIButton), typeof(UI2DSprite));
@@ -56,8 +54,6 @@ public static partial class SceneFiles
 		DifficultyPanel();
 		MatchPanel();
 		SettingsPanel();
-		// The arena set, its own animator beside it.
-		Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2), typeof(MenuSceneArenaUISet2Animator));
 	});
 
 	/// The song's difficulty panel: four difficulty buttons, the preview downloader and its view.
@@ -95,17 +91,6 @@ public static partial class SceneFiles
 		panel.tabButtons = Children<MenuSceneTabButton>(go, 5);
 		panel.languageButtons = Children<MenuSceneTabButton>(go, Enum.GetValues(typeof(GlobalVariables.Language)).Length);
 		MenuClip(panel, Keys.toDismiss, null, "OnDismissAnimationCompleted");
-	}
-
-	/// n children of a prefab, each holding a T whose references are filled.
-	static T[] Children<T>(GameObject owner, int n) where T : Component
-	{
-		return Enumerable.Range(0, n).Select(i =>
-		{
-			var child = Wiring.Prefab(null, typeof(T));
-			child.transform.parent = owner.transform;
-			return child.GetComponent<T>();
-		}).ToArray();
 	}
 
 	static void MenuClip(Component receiver, string parameter, bool? value, string message)
