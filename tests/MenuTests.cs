@@ -46,7 +46,7 @@ public class MenuTests
 		using (var run = EnterMenu())
 		{
 			Assert.EndsWith("/news", UniWebView.LoadedUrls.Single());
-			Assert.Equal("+100", ((UILabel)run.Show("ProfitSummaryDialog.currencyView.incrementLabel")).text);
+			Assert.Equal("Welcome back, Player!", ((UILabel)run.Show("ProfitSummaryDialog.textView.label")).text);
 			Assert.False(MenuSceneDialogChainOnEnter.completed);
 			CloseChain(run);
 			Assert.True(MenuSceneDialogChainOnEnter.completed);

@@ -54,12 +54,11 @@ namespace GameServer
             json["player_items"] = ItemArray(a);
             json["mails"] = MailArray(a);
             json["beginner_scene_progress_step"] = a.BeginnerStep;
-            // The first start of a day gives a daily bonus of 100 coins, shown as the menu opens.
-            if (a.BonusDay != Server.Now() / 86400)
+            // The first start of a day greets the player, shown as the menu opens.
+            if (a.GreetingDay != Server.Now() / 86400)
             {
-                a.BonusDay = Server.Now() / 86400;
-                json["profits_summaries"] = Arr(CurrencySummary("coin", a.Coin, a.Coin + 100));
-                a.Coin += 100;
+                a.GreetingDay = Server.Now() / 86400;
+                json["profits_summaries"] = Arr(TextSummary("Welcome back, " + a.Name + "!"));
             }
             // With no stamina left the menu is told to offer a refill.
             json["recommendation"] = a.Stamina > 0 ? null : new JsonObject { ["id"] = S.NewId(), ["type"] = "Time to replenisht" };

@@ -52,8 +52,8 @@ namespace GameServer
         public string FacebookId;
         public long AdChestId;
         public long LastActive;
-        // The day (days since 1970, UTC) of the last daily bonus, given by the first init of a day.
-        public long BonusDay;
+        // The day (days since 1970, UTC) of the last greeting, given by the first init of a day.
+        public long GreetingDay;
         public List<int> Items = new List<int>();
         public List<SongProgress> Progress = new List<SongProgress>();
         public List<MissionState> Missions = new List<MissionState>();
