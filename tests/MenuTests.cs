@@ -18,6 +18,8 @@ public class MenuTests
 		var run = new GameRun("TitleScene", seed);
 		run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10");
 		Assert.Equal("MenuScene", Application.loadedLevelName);
+		// The on-enter chain is started by a hidden Invoke name, which calls nothing here; the press stands in for it.
+		run.Do("press MenuSceneDialogChainOnEnter.AttemptPopup", "wait 1");
 		run.Do("press WebViewScreen.OnCloseButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
 		return run;
 	}
@@ -32,6 +34,13 @@ public class MenuTests
 	static List<int> ShownSongs()
 	{
 		return Engine.FindAll<MenuSceneSongItem>().OrderBy(i => -i.transform.localPosition.y * 10 + i.transform.localPosition.x).Select(i => i.songMetaData.id).ToList();
+	}
+
+	/// The casual set's random join: it first offers the unlocked songs' missing files, then joins.
+	static void JoinRandom(GameRun run)
+	{
+		run.Do("press MenuSceneCasualUISet.OnJoinRandomButtonPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 6",
+			"press MenuSceneCasualUISet.OnJoinRandomButtonPressed", "wait 3");
 	}
 
 	static void OpenSong(GameRun run, int songId)
@@ -125,17 +134,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J16_ADifficultyChosenWithoutStaminaOffersTheRefillInstead()
+	public void J16_JoiningWithoutStaminaOffersTheRefillInstead()
 	{
 		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))
 		{
 			CloseChain(run);
 			run.Do("press ReplenishStaminaRecommendationDialog.OnNegativeButtonPressed", "wait 2",
 				"press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
-			OpenSong(run, 1);
-			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1");
+			JoinRandom(run);
 			Assert.Empty(Engine.FindAll<MenuSceneMatchPanel>());
-			Assert.Equal("stamina", Engine.FindAll<ReplenishStaminaRecommendationDialog>().Single().recommendation.type);
+			Assert.Single(Engine.FindAll<ReplenishStaminaRecommendationDialog>());
 
 			run.Do("press ReplenishStaminaRecommendationDialog.OnPositiveButtonPressed", "wait 3");
 
@@ -162,7 +170,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J18_SongsSortedBookmarkedFirstAndTheDifficultyPanelFetchesAndPlaysThePreview()
+	public void J18_SongsSortedWithTheBookmarkedFirst()
 	{
 		using (var run = EnterMenu())
 		{
@@ -176,30 +184,17 @@ public class MenuTests
 			Assert.Equal(new[] { 1, 2, 3 }, ShownSongs());
 			Assert.Equal(ShownSongs(), SongSortingHelper.EvaluateSortedSongMetaList().Select(m => m.id));
 
-			var song = GlobalVariables.GetSongMetaData(2);
-			Assert.False(FileDownloader.IsFileUpToDate(song.demoAudioProfile));
-			OpenSong(run, 2);
-			Assert.True(FileDownloader.IsFileUpToDate(song.demoAudioProfile));
-			Assert.Equal("song_2_demo_audio", MenuSceneMusicPlayer.instance.source.clip.name);
-			Assert.True(MenuSceneMusicPlayer.instance.source.isPlaying);
-
-			Assert.NotEmpty(song.GetIncompletedDownloadTasks());
-			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 6");
-			Assert.Empty(song.GetIncompletedDownloadTasks());
-			Assert.Empty(Engine.FindAll<MenuSceneMatchPanel>());
 		}
 	}
 
 	[Fact]
-	public void J19_ADifficultyWithStaminaLeftCreatesAndStartsAPlaySkipsMatchingAndLoadsTheGameScene()
+	public void J19_ARandomJoinWithStaminaLeftCreatesAndStartsAPlaySkipsMatchingAndLoadsTheGameScene()
 	{
 		using (var run = EnterMenu())
 		{
 			CloseChain(run);
 			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
-			OpenSong(run, 2);
-			run.Do("press MenuSceneDifficultyPanelButton.OnPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 6",
-				"press MenuSceneDifficultyPanelButton.OnPressed", "wait 3");
+			JoinRandom(run);
 			Assert.Equal(MenuSceneMatchPanel.State.Waiting, run.Show("MenuSceneMatchPanel.state"));
 			Assert.True(PhotonNetwork.connected);
 

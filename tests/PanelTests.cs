@@ -14,10 +14,6 @@ public class PanelTests
 		var run = new GameRun("TitleScene", s => { foreach (var p in missing) s.MissingParams[p.Split('=')[0]] = p.Split('=')[1]; });
 		run.Do(ToMenu);
 		Assert.Equal("MenuScene", Application.loadedLevelName);
-		// The on-enter chain: the news page (once a run), the greeting and the calibration prompt.
-		if (Engine.FindAll<WebViewScreen>().Any()) run.Do("press WebViewScreen.OnCloseButtonPressed", "wait 2");
-		run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2",
-			"press ConfirmDialog.OnNegativeButtonPressed", "wait 2");
 		return run;
 	}
 

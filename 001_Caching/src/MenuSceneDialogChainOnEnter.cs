@@ -17,7 +17,7 @@ public class MenuSceneDialogChainOnEnter : MonoBehaviour
 	
 	void Start()
 	{
-		Invoke(nameof(AttemptPopup), 0f);
+		Invoke(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(257886), 0f);
 	}
 	
 	void AttemptPopup()

@@ -66,7 +66,7 @@ public class MenuSceneDifficultyPanelPreviewDownloader : MonoBehaviour
 		demoTrackProfile = meta.demoAudioProfile;
 		// A profile without a url counts as ready and is never downloaded.
 		demoTrackReady = demoTrackProfile.url == null || FileDownloader.IsFileUpToDate(demoTrackProfile);
-		previewImageProfile = meta.artProfile.items[SongArtProfile.Art.PreviewBackground];
+		previewImageProfile = meta.artProfile.GetFileProfileByName(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(264872));
 		previewImageReady = previewImageProfile.url == null || FileDownloader.IsFileUpToDate(previewImageProfile);
 		if (!demoTrackReady || !previewImageReady)
 		{
