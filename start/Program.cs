@@ -60,8 +60,9 @@ public static class Settings
 	}
 }
 
-/// The typed commands: press Class.Method [args], type Class.field text, touch x y, drag x0 y0 x1 y1
-/// [x0 y0 x1 y1] (one finger, or two at once), wait seconds,
+/// The typed commands: press Class.Method [args], type Class.field text, touch x y [x y] (one finger,
+/// or two at once), drag x0 y0 x1 y1 [x0 y0 x1 y1], hold x y seconds [x1 y1] (a touch kept that long,
+/// moving evenly to x1 y1 if given), wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
 {
@@ -82,12 +83,17 @@ public static class Commands
 				case "quit": return false;
 				case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return true;
 				case "touch":
-					var xy = rest.Split(' ');
-					Engine.Touch(new Vector2(float.Parse(xy[0]), float.Parse(xy[1])));
+					var xy = Numbers(rest);
+					for (int i = 0; i + 1 < xy.Length; i += 2) Engine.Touch(new Vector2(xy[i], xy[i + 1]));
 					Wait(0.1f);
 					return true;
+				case "hold":
+					var h = Numbers(rest);
+					Engine.Hold(new Vector2(h[0], h[1]), h[2], h.Length > 4 ? new Vector2(h[3], h[4]) : (Vector2?)null);
+					Wait(h[2] + 0.1f);
+					return true;
 				case "drag":
-					var d = rest.Split(' ').Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					var d = Numbers(rest);
 					for (int i = 0; i + 3 < d.Length; i += 4) Engine.Drag(new Vector2(d[i], d[i + 1]), new Vector2(d[i + 2], d[i + 3]));
 					Wait(0.1f);
 					return true;
@@ -103,6 +109,8 @@ public static class Commands
 			return true;
 		}
 	}
+
+	static float[] Numbers(string rest) => rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 
 	/// Runs that much game time (the engine lets answers from servers arrive between frames).
 	public static void Wait(float seconds)

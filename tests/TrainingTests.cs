@@ -31,6 +31,39 @@ public class TrainingTests : System.IDisposable
 		}
 	}
 
+	const string OK = "press BeginnerSceneDialogBox.OnOKButtonPressed";
+
+	[Fact]
+	public void J6_LongNotesPassOnlyWhenHeldToTheirTail()
+	{
+		using (var run = new GameRun())
+		{
+			SceneParameters.Beginner.startFromStep = 22; // the long round's explanation, then the round
+			Engine.LoadScene("BeginnerScene");
+			run.Do("wait 3", OK, "wait 2.6", Tap1, "wait 2.4", Tap1, "wait 5");
+			Assert.Equal(2, run.Show("BeginnerSceneScoreCounter.missCount")); // released at once: each tail missed
+			Assert.Equal("[002BB0]Beginner_28[-]", ((UILabel)run.Show("BeginnerSceneDialogBox.contentLabel")).text);
+
+			run.Do(OK, "wait 2.6", "hold 935 482 1", "wait 1.4", "hold 935 482 1", "wait 5");
+			Assert.Equal(4, run.Show("BeginnerSceneScoreCounter.perfectCount"));
+			Assert.Equal("[002BB0]Beginner_32[-]", ((UILabel)run.Show("BeginnerSceneDialogBox.contentLabel")).text);
+		}
+	}
+
+	[Fact]
+	public void J6_SlidePassesByAFingerMovedAlongItsWaypoints()
+	{
+		using (var run = new GameRun())
+		{
+			SceneParameters.Beginner.startFromStep = 29; // the slide round's explanation, then the round
+			Engine.LoadScene("BeginnerScene");
+			run.Do("wait 3", OK, "wait 3.1", "hold 345 482 1.6 935 482", "wait 5");
+			Assert.Equal(1, run.Show("BeginnerSceneScoreCounter.perfectCount"));
+			Assert.Equal("[002BB0]Beginner_44[-]", ((UILabel)run.Show("BeginnerSceneDialogBox.contentLabel")).text);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void J6_NameNeedsTheEulaThenAvatarCardIsSentAndTheMenuFollows()
 	{

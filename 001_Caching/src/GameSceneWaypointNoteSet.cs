@@ -13,18 +13,18 @@ public class GameSceneWaypointNoteSet
 
     public int id;
 
-    public List<GameSceneWaypointNote> notes;
+    public List<GameSceneWaypointNote> notes = new List<GameSceneWaypointNote>();
 
     /// <summary>
     /// Keyed by model.index; indexes never joined count as not pressed.
     /// </summary>
-    public Dictionary<int, bool> bodyNotePressed;
+    public Dictionary<int, bool> bodyNotePressed = new Dictionary<int, bool>();
 
     /// <summary>
     /// Smallest seconds-before-beat of a press on the last note; OnNoteOnTime treats float.MaxValue
     /// as no press.
     /// </summary>
-    public float bestArrivalTimeDiff;
+    public float bestArrivalTimeDiff = float.MaxValue;
 
     public void OnNoteJoined(GameSceneWaypointNote note)
     {

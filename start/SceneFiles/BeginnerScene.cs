@@ -31,6 +31,7 @@ public static partial class SceneFiles
 		Wiring.Values["BeginnerSceneStepManager.tapFakeNotePrefab"] = Wiring.Prefab(null, typeof(TapFakeNote));
 		Wiring.Values["BeginnerSceneStepManager.guideLineFakeNotePrefab"] = Wiring.Prefab(null, typeof(GuideLineFakeNote));
 		Wiring.Values["BeginnerSceneStepManager.longFakeNotePrefab"] = Wiring.Prefab(null, typeof(LongFakeNote));
+		Wiring.Values["WaypointFakeNoteSet.notePrefab"] = Wiring.Prefab(null, typeof(WaypointFakeNote));
 		Wiring.Values["BeginnerSceneStepManager.waypointFakeNoteSetPrefab"] = Wiring.Prefab(null, typeof(WaypointFakeNoteSet));
 		Wiring.Values["BeginnerSceneStepManager.yourTurnEffect"] = Clip(new GameObject("YourTurn").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");
 		Wiring.Values["BeginnerSceneStepManager.successEffect"] = Clip(new GameObject("Success").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");

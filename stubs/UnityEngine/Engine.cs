@@ -396,6 +396,10 @@ namespace UnityEngine
 		// A touch that begins in the next frame, moves to the second point in the one after, then ends.
 		public static void Drag(Vector2 from, Vector2 to) => Input.AddTouch(from, to);
 
+		// A touch that begins in the next frame and stays for that game time (moving evenly to the end point, if
+		// one is given), then ends.
+		public static void Hold(Vector2 at, float seconds, Vector2? to = null) => Input.AddTouch(at, to, seconds);
+
 		// Input.GetKeyDown(k) is true during the next frame.
 		public static void PressKey(KeyCode k) => Input.AddKey(k);
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Input, Touch, TouchPhase and KeyCode, fed by Engine.Touch and Engine.PressKey.
+// Stand-in for Unity's engine (UnityEngine): Input, Touch, TouchPhase and KeyCode, fed by Engine.Touch, Drag, Hold and PressKey.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,6 +25,9 @@ namespace UnityEngine
 		internal TouchPhase phaseValue;
 		internal Vector2 deltaValue;
 		internal Vector2? moveTo;
+		internal Vector2 holdFrom;
+		internal float holdSeconds;
+		internal float heldFor;
 
 		public int fingerId => fingerIdValue;
 		public Vector2 position => positionValue;
@@ -53,21 +56,34 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition => mouse;
 
-		internal static void AddTouch(Vector2 screenPoint, Vector2? moveTo = null) => pendingTouches.Add(new Touch { positionValue = screenPoint, moveTo = moveTo });
+		internal static void AddTouch(Vector2 screenPoint, Vector2? moveTo = null, float holdSeconds = 0f) =>
+			pendingTouches.Add(new Touch { positionValue = screenPoint, moveTo = moveTo, holdFrom = screenPoint, holdSeconds = holdSeconds });
 
 		internal static void AddKey(KeyCode key) => pendingKeys.Add(key);
 
-		// Touches that began last frame end now (or move first, if they drag); pending ones begin.
+		// Touches that began last frame end now (or move first, if they drag); held ones stay (moving
+		// evenly towards their end point, if any) until their game time has passed; pending ones begin.
 		internal static void BeginFrame()
 		{
 			current.RemoveAll(t => t.phaseValue == TouchPhase.Ended);
 			for (int i = 0; i < current.Count; i++)
 			{
 				Touch t = current[i];
-				t.deltaValue = t.moveTo.HasValue ? t.moveTo.Value - t.positionValue : new Vector2(0f, 0f);
-				t.positionValue = t.moveTo ?? t.positionValue;
-				t.phaseValue = t.moveTo.HasValue ? TouchPhase.Moved : TouchPhase.Ended;
-				t.moveTo = null;
+				Vector2 was = t.positionValue;
+				t.heldFor += Time.deltaTime;
+				if (t.heldFor < t.holdSeconds - 1e-4f)
+				{
+					if (t.moveTo.HasValue)
+						t.positionValue = t.holdFrom + (t.moveTo.Value - t.holdFrom) * (t.heldFor / t.holdSeconds);
+					t.phaseValue = t.moveTo.HasValue ? TouchPhase.Moved : TouchPhase.Stationary;
+				}
+				else
+				{
+					t.positionValue = t.moveTo ?? t.positionValue;
+					t.phaseValue = t.moveTo.HasValue && t.holdSeconds == 0f ? TouchPhase.Moved : TouchPhase.Ended;
+					t.moveTo = null;
+				}
+				t.deltaValue = t.positionValue - was;
 				current[i] = t;
 			}
 			foreach (Touch p in pendingTouches)
