@@ -168,7 +168,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
             }
             else if (state == State.EnteringGameScene)
             {
-                Invoke("UpdateCancelButtonCaption", 1f);
+                Invoke("OnEnteringGameSceneAnimationCompleted", 1f);
             }
             else if (state == State.Cancelling)
             {
@@ -367,7 +367,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
         var songId = playJson["song_"].AsInt;
         var play = Play.CreateFromJson(playJson);
         GlobalVariables.play = play;
-        var song = Song.CreateFromJSON(songJson, (Song.Difficulty)songId);
+        var song = Song.CreateFromJSON(songJson, (Song.Difficulty)play.difficulty);
         SceneParameters.Game.song = song;
 
         // The difficulty panel is removed before the scene load starts.

@@ -34,6 +34,8 @@ namespace GameServer
         {
             var a = Auth(r);
             int songId = r.Int("song_id"), difficulty = r.Int("difficulty");
+            // A signed request carries no song here: the account's newest unlocked song (the top of the menu's list).
+            if (songId == 0) songId = a.Progress.Where(x => x.Unlocked).OrderBy(x => x.Id).Last().SongId;
             string mode = r.Get("game_mode") ?? "casual";
             if (Catalog.FindSong(songId) == null || !a.Progress.Any(x => x.SongId == songId && x.Unlocked)) throw Fail("The song is locked");
             if (difficulty < 0 || difficulty > 3) throw Fail("No such difficulty");
@@ -88,16 +90,18 @@ namespace GameServer
             return S.Plays.Find(x => x.PlayerId != p.PlayerId && x.MatchToken == p.MatchToken && (p.OpponentId == 0 || x.PlayerId == p.OpponentId));
         }
 
-        // Both players may start once both have entered the game scene (or the opponent has made no
-        // play 15 s after this one entered); a cancelled play on either side cancels the match.
+        // Both players may start once both have entered the game scene; a cancelled play on either side,
+        // or an opponent who has not entered 15 s after this one did, cancels the match.
         static JsonObject ReportEntered(Request r)
         {
             var a = Auth(r);
             var p = OwnPlay(a, r.Long("play_id"));
             if (p.Entered == 0) p.Entered = Server.Now();
             var opponent = OpponentPlay(p);
-            bool cancelled = p.Cancelled || (opponent != null && (opponent.Cancelled || opponent.Abandoned));
-            bool canStart = !cancelled && (!p.Multiplayer || (opponent != null ? opponent.Entered != 0 : Server.Now() - p.Entered >= 15));
+            bool opponentEntered = opponent != null && opponent.Entered != 0;
+            bool cancelled = p.Cancelled || (opponent != null && (opponent.Cancelled || opponent.Abandoned))
+                || (p.Multiplayer && !opponentEntered && Server.Now() - p.Entered >= 15);
+            bool canStart = !cancelled && (!p.Multiplayer || opponentEntered);
             return new JsonObject { ["battlePoint"] = a.BattlePoint, ["canStart"] = canStart, ["matchCancelled"] = cancelled };
         }
 
@@ -105,6 +109,7 @@ namespace GameServer
         {
             if (p.Submitted) return;
             p.Submitted = true;
+            p.SubmittedAt = Server.Now();
             p.Perfect = r.Int(perfect);
             p.Great = r.Int(great);
             p.Good = r.Int(good);
@@ -137,7 +142,9 @@ namespace GameServer
                 var foe = p.Multiplayer && foeId != 0 ? S.FindAccount(foeId) : null;
                 if (foe != null && (opponent == null || !opponent.Submitted))
                 {
-                    if (!r.Bool("waitingExpired", "waiting_expired")) return new JsonObject { ["verdict"] = false };
+                    // The client's "waiting expired" flag is lost in a signed request, so the wait also
+                    // expires 30 s (the client's countdown) after the submission.
+                    if (!r.Bool("waitingExpired", "waiting_expired") && Server.Now() - p.SubmittedAt < 30) return new JsonObject { ["verdict"] = false };
                     Judge(a, p, foe, null, true);
                 }
                 else if (foe != null)
@@ -149,12 +156,13 @@ namespace GameServer
             var foeAccount = S.FindAccount(verdict["foe"]["id"].GetValue<int>());
             string friendship;
             a.Friends.TryGetValue(foeAccount.Id, out friendship);
+            // A casual play ends with an interstitial (showAd); an arena play doesn't.
             return new JsonObject
             {
                 ["verdict"] = verdict, ["player"] = PlayerJson(a, true), ["arenaTicket"] = TicketJson(a),
                 ["playerCollectionEvent"] = PlayerEventJson(a), ["progressObject"] = ProgressJson(Progress(a, p.SongId)),
                 ["playerItemArray"] = ItemArray(a), ["missionArray"] = MissionArray(a), ["profitSummaryArray"] = JsonNode.Parse(p.Rewards),
-                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = false, ["recommendation"] = null,
+                ["showAddFriendButton"] = foeAccount != Robot() && friendship == null, ["showAd"] = p.GameMode != "arena", ["recommendation"] = null,
             };
         }
 
