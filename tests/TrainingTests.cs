@@ -90,8 +90,11 @@ public class TrainingTests : System.IDisposable
 	[Fact]
 	public void J7_TutorialPlaysItselfAndReturnsToTheMenu()
 	{
-		using (var run = new GameRun("TutorialScene"))
+		using (var run = new GameRun())
 		{
+			// The tutorial is replayed from the menu, by a signed-in player.
+			GlobalVariables.player = new Player { name = "Player", badge = "" };
+			Engine.LoadScene("TutorialScene");
 			run.Do("wait 3.6");
 			Assert.Equal(GameState.Playing, TutorialSceneGameManager.instance.gameState);
 			Assert.True(TutorialSceneNoteManager.instance.modelsIndex > 0);
