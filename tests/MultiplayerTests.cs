@@ -280,6 +280,48 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void InAGameSceneMatchScoresCrossByRpcAndAnOpponentLeavingMidSongEndsThePlaySubmittedWithTheFoeDisconnected()
+	{
+		using (var run = new GameRun())
+		using (var other = new OtherPlayer())
+		{
+			other.CreateRoom("match", NormalRoom("1", "0", 5, ""), Human());
+			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
+			Engine.RunUntil(() => PhotonNetwork.connected, 5f);
+			Engine.Run(0.2f);
+			PhotonNetwork.JoinRoom("match");
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			MenuStartedAPlay.Start(1, Song.Difficulty.Easy, 1001);
+			GameServer.Server.State.Plays.Add(new GameServer.PlayState { PlayerId = 1001, SongId = 1, Multiplayer = true, MatchToken = "4242", OpponentId = 1000, Entered = GameServer.Server.Now() });
+			Engine.LoadScene("GameScene");
+
+			other.AwaitRpc("OnOpponentEnteredGameScene");
+			other.Rpc("OnOpponentEnteredGameScene");
+			other.AwaitRpc("OnStartGameOrdered");
+			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Playing, 10f));
+			Assert.Equal(1000, GameSceneMultiplayerManager.instance.GetOpponentPlayerId());
+			run.Do("press GameSceneUI.OnAutoButtonPressed");
+			Assert.NotEqual("0", (string)other.AwaitRpc("OnOpponentScoreUpdated")["args"][0]);
+			other.Rpc("OnOpponentScoreUpdated", "100", "2");
+			var counter = GameSceneGameManager.instance.scoreCounter;
+			Assert.True(Engine.RunUntil(() => counter.foeCombo == 2, 5f));
+
+			other.Dispose();
+			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Finished, 5f));
+			Assert.True(counter.foeDisconnected);
+			var play = GameServer.Server.State.Plays.Last(p => p.PlayerId == 1000);
+			Assert.True(Engine.RunUntil(() => play.Submitted, 5f));
+			Assert.True(play.Score < counter.maxScore);
+			play.SubmittedAt -= 30;
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 10f));
+			Assert.True(SceneParameters.Result.verdict.foeDisconnected);
+			Assert.True(SceneParameters.Result.verdict.ownWin);
+			Assert.Empty(Engine.Exceptions);
+			SceneParameters.Game.song = null;
+		}
+	}
+
+	[Fact]
 	public void ChatPeerAuthenticatesWithTheAppItsVersionRegionUserAndEitherSecretOrCustomParameters()
 	{
 		var type = typeof(AbstractUI).Assembly.GetType("ExitGames.Client.Photon.Chat.ChatPeer");
