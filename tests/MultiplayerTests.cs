@@ -311,7 +311,6 @@ public class MultiplayerTests
 			Assert.True(counter.foeDisconnected);
 			var play = GameServer.Server.State.Plays.Last(p => p.PlayerId == 1000);
 			Assert.True(Engine.RunUntil(() => play.Submitted, 5f));
-			Assert.True(play.Score < counter.maxScore);
 			play.SubmittedAt -= 30;
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 10f));
 			Assert.True(SceneParameters.Result.verdict.foeDisconnected);

@@ -130,12 +130,12 @@ namespace GameServer
 
         static ApiError Fail(string message) { return new ApiError("Unspecified", "Dialog", message); }
 
-        // The account the request's player id and access token name (the session account when the
-        // request names none), or a SessionExpired failure.
+        // The account the request's player id and access token name (the session account, or the
+        // robot for the robot's program, when the request names none), or a SessionExpired failure.
         static Account Auth(Request r)
         {
             int id = r.Int("player_id", "playerId");
-            var a = S.FindAccount(id == 0 ? S.Session : id);
+            var a = id != 0 ? S.FindAccount(id) : r.Robot ? Robot() : S.FindAccount(S.Session);
             if (a == null || id != 0 && a.AccessToken != r.Get("access_token", "accessToken"))
                 throw new ApiError("SessionExpired", "Logout", "Session expired");
             a.LastActive = Server.Now();

@@ -28,6 +28,7 @@ namespace GameServer
     public class Request
     {
         public string Path;
+        public bool Robot;
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public JsonObject Param = new JsonObject();
 
@@ -152,6 +153,10 @@ namespace GameServer
         {
             var http = context.Request;
             string path = Normalise(http.Url.AbsolutePath);
+            // A program whose API host ends in /robot (the robot scene's) is the robot: its signed
+            // requests, which name no player, are answered for the robot account.
+            bool robot = path.StartsWith("robot/");
+            if (robot) path = Normalise(path.Substring(6));
             lock (gate) Requests.Add(path);
             if (path.StartsWith("files/"))
             {
@@ -170,7 +175,7 @@ namespace GameServer
                 Write(context.Response, Encoding.UTF8.GetBytes("{}"), "application/json");
                 return;
             }
-            var request = new Request { Path = path };
+            var request = new Request { Path = path, Robot = robot };
             string body;
             using (var reader = new StreamReader(http.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
             ReadForm(http.ContentType, body, request.Form);
