@@ -8,8 +8,10 @@ public class ClipEvent : MonoBehaviour
 {
 	public MonoBehaviour receiver;
 	public string parameter;
-	/// 0: the enter clip; 1: a trigger; 2: the bool set false; 3: the bool set true.
+	/// 0: the enter clip; 1: a trigger; 2: the bool set false; 3: the bool set true; 4: the state
+	/// the receiver's field named parameter reads as `state` (a clip its own state machine plays).
 	public int mode;
+	public string state;
 	public string message;
 	public float duration;
 	public string[] curves;
@@ -26,6 +28,14 @@ public class ClipEvent : MonoBehaviour
 		clip.message = message;
 		clip.duration = duration;
 		clip.curves = curves ?? new string[0];
+		return clip;
+	}
+
+	public static ClipEvent OnState(MonoBehaviour receiver, string field, object state, string message, float duration)
+	{
+		var clip = On(receiver, field, true, message, duration);
+		clip.mode = 4;
+		clip.state = state.ToString();
 		return clip;
 	}
 
@@ -47,6 +57,7 @@ public class ClipEvent : MonoBehaviour
 			fired = count;
 			return more;
 		}
+		if (mode == 4) return receiver.GetType().GetField(parameter).GetValue(receiver).ToString() == state;
 		bool on;
 		return mode > 1 && animator.Bools.TryGetValue(parameter, out on) && on == (mode == 3);
 	}

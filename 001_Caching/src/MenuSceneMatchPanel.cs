@@ -168,7 +168,7 @@ public class MenuSceneMatchPanel : MenuScenePanel
             }
             else if (state == State.EnteringGameScene)
             {
-                Invoke("OnEnteringGameSceneAnimationCompleted", 1f);
+                Invoke("UpdateCancelButtonCaption", 1f);
             }
             else if (state == State.Cancelling)
             {

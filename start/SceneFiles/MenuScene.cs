@@ -77,6 +77,8 @@ public static partial class SceneFiles
 		var go = Wiring.Prefab("Prefabs/UI/MatchingSceneV2/Pivot_MatchingPanel", new[] { typeof(MenuSceneMatchPanel) }.Concat(animators).ToArray());
 		foreach (var animator in animators) ((MonoBehaviour)go.GetComponent(animator)).enabled = false;
 		var panel = go.GetComponent<MenuSceneMatchPanel>();
+		// The entering clip the panel plays once its state is EnteringGameScene.
+		ClipEvent.OnState(panel, "state", MenuSceneMatchPanel.State.EnteringGameScene, "OnEnteringGameSceneAnimationCompleted", 1f);
 		go.GetComponent<MenuSceneMatchPanelSongSpinningAnimator>().diffSprite = Sprites(4);
 		foreach (var view in new[] { panel.searchingBarTransform, panel.speedViewTransform, panel.collectionToggleViewTransform })
 			view.gameObject.AddComponent<MenuSceneMatchPanelChildrenAlphaChanger>();
