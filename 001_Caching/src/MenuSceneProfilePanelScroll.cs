@@ -17,9 +17,9 @@ public class MenuSceneProfilePanelScroll : MonoBehaviour
 
 	public List<MenuSceneItemButton> itemButtonPool;
 
-	public Dictionary<int, MenuSceneItemButton> itemButtonByIndex;
+	public Dictionary<int, MenuSceneItemButton> itemButtonByIndex = new Dictionary<int, MenuSceneItemButton>();
 
-	public List<Item> itemsToList;
+	public List<Item> itemsToList = new List<Item>();
 
 	public int itemsToListCount;
 

@@ -29,6 +29,9 @@ public static partial class SceneFiles
 		var shop = PanelPrefab("Prefabs/UI/ShopSceneV2/Pivot_ShopPanel", typeof(MenuSceneShopPanel), "panel_opened", "OnDismissAnimationCompleted");
 		shop.GetComponent<Animator>().SetBool("panel_opened", true);
 		shop.GetComponent<MenuSceneShopPanel>().buttons = Children<MenuSceneShopPanelButton>(shop, 4);
+		// The card edit panel's item list: a scroll prefab whose buttons come from a prefab.
+		Wiring.Values["MenuSceneProfilePanelScroll.itemButtonPrefab"] = Wiring.Prefab(null, typeof(MenuSceneItemButton));
+		Wiring.Values["MenuSceneProfilePanel.scrollPrefab"] = Wiring.Prefab(null, typeof(MenuSceneProfilePanelScroll));
 		Wiring.Prefab("Prefabs/UI/CardEditSceneV2/Pivot_CardEditPanel", typeof(MenuSceneProfilePanel));
 		// The song list the draws refill (the menu's file holds it once it lands).
 		if (!Wiring.Values.ContainsKey("MenuSceneCasualUISet.songItemPrefab"))
@@ -51,6 +54,9 @@ public static partial class SceneFiles
 		var empty = ((GameObject)Resources.Load("UIScreen/EmptyGachaScreen")).GetComponent<EmptyGachaScreen>();
 		empty.holdHintSprite = new Sprite[9];
 		empty.chargeSpeed = 60f;
+		var eventAward = ((GameObject)Resources.Load("UIScreen/CollectionEventAwardScreen")).GetComponent<CollectionEventAwardScreen>();
+		eventAward.holdHintSprite = new Sprite[9];
+		eventAward.chargeSpeed = 60f;
 		// The gacha panel pops in (is_popping); its draw clip (is_clicking) leads to the award screen.
 		var gachaPanel = PanelPrefab("Prefabs/UI/RouletteScene/Pivot_RoulettePanel", typeof(MenuSceneGachaPanel), "is_popping", "OnDismissAnimationCompleted");
 		gachaPanel.GetComponent<Animator>().SetBool("is_popping", true);
@@ -59,7 +65,13 @@ public static partial class SceneFiles
 		var missionPanel = PanelPrefab("Prefabs/UI/MissionScene/Pivot_MissionPanel", typeof(MenuSceneMissionPanel), "show", "OnDismissAnimationCompleted");
 		missionPanel.GetComponent<MenuSceneMissionPanel>().buttons = Children<MenuSceneMissionPanelButton>(missionPanel, 3);
 		PanelPrefab("Prefabs/UI/Menu/FriendDetailPanel", typeof(FriendDetailPanel), "transition", "OnDismissAnimationCompleted");
-		Wiring.Prefab("Prefabs/UI/MessageScene/Pivot_MessagePanel", typeof(MenuSceneCollectionEventPanel));
+		// The collection event panel: a reward item per prize and its switch, whose line animator sits on the switch's object.
+		Wiring.Values["MenuSceneCollectionEventPanel.onOffSwitch"] = null;
+		var eventPanel = Wiring.Prefab("Prefabs/UI/MessageScene/Pivot_MessagePanel", typeof(MenuSceneCollectionEventPanel)).GetComponent<MenuSceneCollectionEventPanel>();
+		eventPanel.rewardItems = Children<MenuSceneCollectionEventPanelRewardItem>(eventPanel.gameObject, 3);
+		var onOffSwitch = Wiring.Prefab(null, typeof(MenuSceneCollectionEventPanelOnOffSwitch), typeof(MenuSceneCollectionEventPanelOnOffSwitchLineAnimator));
+		onOffSwitch.transform.parent = eventPanel.transform;
+		eventPanel.onOffSwitch = onOffSwitch.GetComponent<MenuSceneCollectionEventPanelOnOffSwitch>();
 		// The arena set's progress bar: a label, icon and mark per reward step.
 		var arenaSet = Wiring.Prefab("Prefabs/UI/Scene/MenuScene/ArenaUISet", typeof(MenuSceneArenaUISet2)).GetComponent<MenuSceneArenaUISet2>();
 		var bar = arenaSet.progressBar;

@@ -24,7 +24,7 @@ namespace GameServer
                 ["image_profiles"] = Catalog.ImageProfiles(),
                 ["news_config"] = Catalog.NewsConfig(),
                 ["current_arena_week"] = Catalog.ArenaWeek(),
-                ["collection_events"] = new JsonArray { Catalog.CollectionEvent() },
+                ["collection_events"] = new JsonArray { Catalog.CollectionEvent(baseUrl) },
                 ["songs"] = new JsonArray(Catalog.Songs.Select(s => (JsonNode)Catalog.SongMeta(s)).ToArray()),
                 ["song_art_profiles"] = new JsonArray(Catalog.Songs.Select(s => (JsonNode)Catalog.ArtProfile(s)).ToArray()),
                 ["items"] = new JsonArray(Catalog.Items.Select(i => (JsonNode)Catalog.Item(i)).ToArray()),
@@ -201,7 +201,7 @@ namespace GameServer
         static JsonObject EditCard(Request r)
         {
             var a = Auth(r);
-            a.Name = r.Get("name") ?? a.Name;
+            if (r.Get("name") == "") throw Fail("The name is empty");
             SetCard(a, r, "card_avatar_template_id", "card_headgear_template_id", "card_background_template_id");
             return new JsonObject { ["player"] = PlayerJson(a, true) };
         }

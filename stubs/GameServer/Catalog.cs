@@ -126,18 +126,21 @@ namespace GameServer
             return json;
         }
 
-        public static JsonObject CollectionEvent()
+        public static JsonObject CollectionEvent(string baseUrl)
         {
             var json = new JsonObject
             {
-                [K_Id] = EventId, [K_Name + Ml] = "Collection Event", ["267308"] = "",
+                [K_Id] = EventId, [K_Name + Ml] = "Collection Event", ["267308"] = "0,Song,2|5,Item,5",
                 ["266818"] = 3, ["266848"] = 4, ["266892"] = 5, ["266940"] = 3,
                 ["267350"] = new JsonObject { ["267414" + Ml] = "Collection on", ["267422" + Ml] = "Collection off" }.ToJsonString(Server.Plain),
                 ["267432"] = 1, ["267454"] = EventGachaCost, ["267478"] = 1, ["267524"] = EventGachaCostCoin,
                 ["267558" + Ml] = "Event Gacha", ["267582" + Ml] = "Draw a prize", ["267610" + Ml] = "Collector reward",
                 ["267662"] = "x1,0|x2,100|x3,200",
                 ["267726" + Ml] = "Star",
-                ["268038"] = 7 * 86400, ["268070"] = 0, ["268248"] = 0,
+                ["268038"] = 7 * 86400, ["268070"] = 1, ["268114"] = "", ["268248"] = 1,
+                // The boost offer (no product of its own: it leads to the shop) and the event's web page.
+                ["268188"] = new JsonObject { ["157090" + Ml] = "Boost", ["157382" + Ml] = "Collect more {0}" }.ToJsonString(Server.Plain),
+                ["268280"] = new JsonObject { ["268314" + Ml] = "", ["157364" + Ml] = "Event page", ["268326" + Ml] = baseUrl + "/event", ["268344" + Ml] = baseUrl + "/event" }.ToJsonString(Server.Plain),
             };
             File(json, "267762", "collectible_1.png");
             File(json, "267926", "collectible_icon_1.png");
