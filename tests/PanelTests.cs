@@ -128,4 +128,123 @@ public class PanelTests
 			Assert.Equal("1FRIEND_PANEL_LABEL50", Label(run, "FriendPanel.countLabel"));
 		}
 	}
+
+	[Fact]
+	public void J4_TransferCodeRequestedThenBoundToFacebookAndGoogle()
+	{
+		using (var run = Menu("login_id=" + FB.StandInUserId))
+		{
+			run.Do("press MenuSceneProfilePanel.OnTransferCodePressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.NotEqual("TC1000", Me.TransferCode);
+			Assert.NotEmpty(Engine.FindAll<ProfitSummaryDialog>());
+
+			run.Do("press MenuSceneProfilePanel.OnFacebookButtonPressed", "wait 2", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.Equal("MENUSCENE_BIND_TO_FACEBOOK_SUCCESS_MESSAGE", Label(run, "OkDialog.label"));
+			Assert.True(GlobalVariables.playerBoundToFacebook);
+			Assert.Equal(FB.StandInUserId, Me.FacebookId);
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 2");
+			Assert.Equal("TitleScene", Application.loadedLevelName);
+
+			GameServer.Server.State.MissingParams["login_id"] = GooglePlayGames.PlayGamesPlatform.StandInUserId;
+			run.Do("press TitleSceneTapToPlayPanel.OnPressed", "wait 10", "press MenuSceneProfilePanel.OnGoogleButtonPressed", "wait 2",
+				"press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.True(GlobalVariables.playerBoundToGoogle);
+			Assert.Equal(GooglePlayGames.PlayGamesPlatform.StandInUserId, Me.GoogleId);
+		}
+	}
+
+	[Fact]
+	public void J14_AdChestWatchedAndItsRewardClaimedThenTheNextAdLoads()
+	{
+		using (var run = Menu("ad_chest_id=1"))
+		{
+			Assert.True((bool)run.Show("MenuSceneAdChestManager.adReady"));
+			// The chest button's click (its wiring is in the prefab) calls RequestShowAd.
+			run.Do("press MenuSceneAdChestManager.RequestShowAd", "wait 3");
+			Assert.Equal(5050, GlobalVariables.player.coin);
+			Assert.Equal(2, GlobalVariables.adChestId);
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
+			Assert.True((bool)run.Show("MenuSceneAdChestManager.adReady"));
+		}
+	}
+
+	[Fact]
+	public void J29_CollectionEventSwitchedOnAtX2ThenEventGachaWithCoinsDirectLinkBoostOfferAndMatchingToggle()
+	{
+		using (var run = Menu("event_id=1", "currency=Coin", "multiplier=1"))
+		{
+			run.Do("press MenuSceneUI.OnCollectionEventButtonPressed", "wait 2", "press MenuSceneCollectionEventPanelOnOffSwitch.OnPressed", "wait 1",
+				"press ConfirmDialog.OnPositiveButtonPressed", "wait 1", "press CollectionMultiplierDialog.OnUpButtonPressed",
+				"press CollectionMultiplierDialog.OnEnterButtonPressed", "wait 2");
+			Assert.True(GlobalVariables.IsCollectionEnabled());
+			Assert.Equal(1, GlobalVariables.GetCollectionMultiplierIndex());
+			Assert.Equal("[Bttn_Collection_On", Label(run, "MenuSceneCollectionEventPanelOnOffSwitch.captionLabel"));
+
+			run.Do("press MenuSceneCollectionEventPanel.OnGachaButtonPressed", "wait 1", "press CostDialog2.buttons[2].OnPressed", "wait 3");
+			Assert.NotEmpty(Engine.FindAll<CollectionEventAwardScreen>());
+			Assert.True(GlobalVariables.IsSongUnlocked(3));
+			Assert.Equal(4500, GlobalVariables.player.coin);
+			run.Do("touch 0 0", "wait 2", "touch 0 0", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+
+			run.Do("press MenuSceneCollectionEventPanelDirectButton.OnButtonPressed", "press MenuSceneCollectionEventBoostOfferView.OnOfferPressed", "wait 2");
+			Assert.EndsWith("/event", Engine.OpenedUrls.Last());
+			Assert.NotEmpty(Engine.FindAll<MenuSceneShopPanel>());
+
+			run.Do("press MenuSceneCasualMatchingPanelCollectionToggleView.OnToggle");
+			Assert.False(GlobalVariables.IsCollectionEnabled());
+			Assert.Equal("ENTER!", Label(run, "MenuSceneCasualMatchingPanelCollectionToggleView.label"));
+		}
+	}
+
+	[Fact]
+	public void J31_BattlePointsBoughtWithCoinsAndTooFewCoinsLeadToAnUnpaidCoinPurchase()
+	{
+		string[] buy = { "press MenuSceneBottomPanel.OnBattlePointButtonPressed", "wait 1", "press CostDialog2.buttons[1].OnPressed", "wait 3" };
+		using (var run = Menu())
+		{
+			run.Do(buy);
+			Assert.Equal(110, GlobalVariables.player.battlePoint);
+			Assert.Equal(4900, GlobalVariables.player.coin);
+			Assert.Equal("110", Label(run, "MenuSceneBottomPanel.battlePointLabel"));
+		}
+		using (var run = new GameRun("TitleScene", s => s.FindAccount(1000).Coin = 50))
+		{
+			run.Do(ToMenu);
+			int bought = GameServer.Server.Requests.Count(r => r == "purchase_battle_point/v3");
+			run.Do(buy);
+			// Short of coins, the cost dialog starts a coin pack purchase instead; billing refuses it.
+			Assert.NotEmpty(Engine.FindAll<MinorLoadingDialog>());
+			run.Do("press BillingManager.Purchase", "wait 3");
+			Assert.Empty(Engine.FindAll<MinorLoadingDialog>());
+			Assert.Equal(100, GlobalVariables.player.battlePoint);
+			Assert.Equal(50, Me.Coin);
+			Assert.Equal(bought, GameServer.Server.Requests.Count(r => r == "purchase_battle_point/v3"));
+		}
+	}
+
+	[Fact]
+	public void J32_CardItemBoughtThenNameAndAvatarSavedAndAnEmptyNameRefused()
+	{
+		const string panel = "MenuScenePanelManager.profilePanel.";
+		using (var run = Menu("item_id=4"))
+		{
+			run.Do("press MenuSceneUI.OnNameCardPressed", "wait 1", "press " + panel + "OnAvatarButtonPressed", "wait 1");
+			Assert.Equal(4, run.Show(panel + "scroll.itemButtonPool[1].model.id"));
+			run.Do("press " + panel + "scroll.itemButtonPool[1].OnButtonPressed", "wait 1", "press CostDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.True(GlobalVariables.IsItemUnlocked(4));
+			Assert.Equal(4700, Me.Coin);
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2",
+				"press " + panel + "scroll.itemButtonPool[1].OnButtonPressed", "press " + panel + "OnDismissButtonPressed",
+				"press " + panel + "OnEditNameButtonPressed", "type " + panel + "nameInput Neo|", "press " + panel + "OnNameEdited",
+				"press " + panel + "OnDismissButtonPressed", "press " + panel + "OnDismissButtonPressed", "wait 2");
+			Assert.Equal(("Neo", 4, 4700), (GlobalVariables.player.name, GlobalVariables.player.cardAvatarTemplateId, GlobalVariables.player.coin));
+			Assert.Equal(("Neo", 4), (Me.Name, Me.CardAvatar));
+
+			run.Do("press " + panel + "OnEditNameButtonPressed", "type " + panel + "nameInput", "press " + panel + "OnNameEdited",
+				"press " + panel + "OnDismissButtonPressed", "press " + panel + "OnDismissButtonPressed", "wait 2");
+			Assert.Equal("Neo", Me.Name);
+			Assert.Equal("Neo", GlobalVariables.player.name);
+		}
+	}
 }

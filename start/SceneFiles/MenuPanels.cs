@@ -10,7 +10,8 @@ public static partial class SceneFiles
 		Roots(typeof(MenuScene), typeof(MenuSceneUI), typeof(MenuScenePanelManager), typeof(MenuSceneUISetManager), typeof(MenuSceneModeUISet),
 			typeof(MenuSceneBottomPanel), typeof(BillingManager), typeof(MenuSceneHeartbeatManager), typeof(MenuSceneAdChestManager),
 			typeof(MenuSceneLeftPanel), typeof(FriendPanel), typeof(FriendEventViewManager), typeof(MenuSceneMusicPlayer), typeof(SceneDestroyer), typeof(ExitingMask),
-			typeof(ItemIconCache), typeof(ItemImageCache), typeof(CollectibleIconCache), typeof(CollectibleImageCache));
+			typeof(ItemIconCache), typeof(ItemImageCache), typeof(CollectibleIconCache), typeof(CollectibleImageCache),
+			typeof(MenuSceneCasualMatchingPanelCollectionToggleView));
 		// The panels and the arena set load from Resources on first use: no scene object holds them.
 		foreach (var panel in new[] { "shopPanel", "difficultyPanel", "profilePanel", "gachaPanel", "missionPanel", "matchPanel", "settingsPanel", "collectionEventPanel", "friendDetailPanel" })
 			Wiring.Values["MenuScenePanelManager." + panel] = null;
