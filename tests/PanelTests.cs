@@ -136,7 +136,9 @@ public class PanelTests
 		{
 			run.Do("press MenuSceneProfilePanel.OnTransferCodePressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
 			Assert.NotEqual("TC1000", Me.TransferCode);
-			Assert.NotEmpty(Engine.FindAll<ProfitSummaryDialog>());
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("ID 701000 / transfer code " + Me.TransferCode, Label(run, "ProfitSummaryDialog.textView.label"));
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
 
 			run.Do("press MenuSceneProfilePanel.OnFacebookButtonPressed", "wait 2", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
 			Assert.Equal("MENUSCENE_BIND_TO_FACEBOOK_SUCCESS_MESSAGE", Label(run, "OkDialog.label"));
