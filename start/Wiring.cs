@@ -21,9 +21,12 @@ public static class Wiring
 	/// Types whose objects start inactive, as they do in the scene files.
 	public static readonly HashSet<Type> StartInactive = new HashSet<Type>();
 
+	/// A game class, or an engine or library class of the stand-ins; never the billing service's
+	/// stand-in, which answers unpaid whatever is typed.
 	public static Type GameType(string name)
 	{
-		return typeof(AbstractUI).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType("UnityEngine." + name);
+		var type = typeof(AbstractUI).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType("UnityEngine." + name);
+		return type == typeof(Unibiller) || type == typeof(PurchasableItem) ? null : type;
 	}
 
 	/// Builds a root object holding the given component, registered for the scene's references.
@@ -101,7 +104,7 @@ public static class Wiring
 	{
 		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
 		if (type == typeof(Transform)) return Child(owner, name);
-		if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+		if (type == typeof(Sprite)) return SceneFiles.Blank();
 		if (type == typeof(AudioClip)) return AudioClip.Create(name, 1f);
 		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 		{

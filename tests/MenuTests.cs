@@ -13,11 +13,8 @@ public class MenuTests
 	static GameRun EnterMenu(Action<GameServer.GameState> seed = null)
 	{
 		MenuSceneDialogChainOnEnter.shownNewsPopup = false;
-		SceneParameters.Menu.state = MenuScene.State.Mode;
 		UniWebView.LoadedUrls.Clear();
-		var run = new GameRun("TitleScene", seed);
-		run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10");
-		Assert.Equal("MenuScene", Application.loadedLevelName);
+		var run = GameRun.IntoMenu(seed);
 		// The on-enter chain is started by a hidden Invoke name, which calls nothing here; the press stands in for it.
 		run.Do("press MenuSceneDialogChainOnEnter.AttemptPopup", "wait 1");
 		run.Do("press WebViewScreen.OnCloseButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");

@@ -7,14 +7,9 @@ using Xunit;
 
 public class PanelTests
 {
-	static readonly string[] ToMenu = { "wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10" };
-
 	static GameRun Menu(params string[] missing)
 	{
-		var run = new GameRun("TitleScene", s => { foreach (var p in missing) s.MissingParams[p.Split('=')[0]] = p.Split('=')[1]; });
-		run.Do(ToMenu);
-		Assert.Equal("MenuScene", Application.loadedLevelName);
-		return run;
+		return GameRun.IntoMenu(s => { foreach (var p in missing) s.MissingParams[p.Split('=')[0]] = p.Split('=')[1]; });
 	}
 
 	static GameServer.Account Me { get { return GameServer.Server.State.FindAccount(1000); } }
@@ -89,7 +84,8 @@ public class PanelTests
 			Assert.Empty(GlobalVariables.missions);
 			Assert.True(((UI2DSprite)run.Show("MenuSceneMissionPanelButton.backgroundEmpty")).gameObject.activeSelf);
 
-			run.Do("press MenuSceneMissionPanelButton.OnButtonPressed", "wait 2");
+			// Nothing in the game calls the panel's DrawMission (no button reaches it); the press stands in.
+			run.Do("press MenuSceneMissionPanel.DrawMission", "wait 2");
 			Assert.Equal(Me.Missions.Select(m => m.Id), GlobalVariables.missions.Select(m => m.id));
 			Assert.Contains("Second", Label(run, "MenuSceneMissionPanelButton.descLabel"));
 		}
@@ -210,9 +206,8 @@ public class PanelTests
 			Assert.Equal(4900, GlobalVariables.player.coin);
 			Assert.Equal("110", Label(run, "MenuSceneBottomPanel.battlePointLabel"));
 		}
-		using (var run = new GameRun("TitleScene", s => s.FindAccount(1000).Coin = 50))
+		using (var run = GameRun.IntoMenu(s => s.FindAccount(1000).Coin = 50))
 		{
-			run.Do(ToMenu);
 			int bought = GameServer.Server.Requests.Count(r => r == "purchase_battle_point/v3");
 			run.Do(buy);
 			// Short of coins, the cost dialog starts a coin pack purchase instead; billing refuses it.

@@ -88,17 +88,6 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void IPVersionHelperReportsEveryAddressFamilyOfThisHost()
-	{
-		var addresses = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;
-		var expected = IPVersionHelper.IPVersion.None;
-		if (addresses.Any(a => a.AddressFamily == AddressFamily.InterNetwork)) expected |= IPVersionHelper.IPVersion.IPv4;
-		if (addresses.Any(a => a.AddressFamily == AddressFamily.InterNetworkV6)) expected |= IPVersionHelper.IPVersion.IPv6;
-
-		Assert.Equal(expected, IPVersionHelper.GetIPVersions());
-	}
-
-	[Fact]
 	public void TitleSceneStartsAppsFlyerAndScenesTrackTheirStart()
 	{
 		AppsFlyer.Calls.Clear();

@@ -11,7 +11,7 @@ public class CalibrationSceneInterfacePanel : MonoBehaviour
 	void Start () 
 	{
 		// Combo display defaults to on when never saved.
-		enableComboDisplay = PlayerPrefs.GetInt (LocalDataStorageKey.Setting.showComboCounter, 1) != 0;
+		enableComboDisplay = PlayerPrefs.GetInt ("EnableComboDisplay", 1) != 0;
 		ringSizeLabel.text = string.Format ("{0:0}%", GameSceneRing.instance.ringSize * 100f);
 		touchAreaLabel.text = string.Format ("{0:0}%", GameSceneRing.instance.touchAreaSize * 100f);
 		comboDisplayLabel.text = Localization.Get(enableComboDisplay ? "$enabled" : "$disabled");
@@ -83,7 +83,7 @@ public class CalibrationSceneInterfacePanel : MonoBehaviour
 		SoundEffectPlayer.instance.PlayPositiveButtonSfx ();
 		PlayerPrefs.SetFloat ("Settings/OutputRingSize", GameSceneRing.instance.ringSize);
 		PlayerPrefs.SetFloat ("Settings/TouchAreaSize", GameSceneRing.instance.touchAreaSize);
-		PlayerPrefs.SetInt (LocalDataStorageKey.Setting.showComboCounter, enableComboDisplay ? 1 : 0);
+		PlayerPrefs.SetInt ("EnableComboDisplay", enableComboDisplay ? 1 : 0);
 		PlayerPrefs.Save ();
 		GetComponent<CalibrationScenePanelAnimator>().Dismiss(ActivateMenuPanel);
 	}

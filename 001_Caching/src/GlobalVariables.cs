@@ -326,9 +326,6 @@ public class GlobalVariables {
         Rus, //Russian
     }
 
-    /// <summary>
-    /// Returns whole seconds since the Unix epoch in UTC. The cast truncates, so 90.9 s becomes 90.
-    /// </summary>
     public static long CurrentTime {
         get {
             return GetCurrentTime();
@@ -339,6 +336,9 @@ public class GlobalVariables {
         return "file://" + path;
     }
 
+    /// <summary>
+    /// Returns whole seconds since the Unix epoch in UTC. The cast truncates, so 90.9 s becomes 90.
+    /// </summary>
     public static long GetCurrentTime() {
         DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         DateTime now = DateTime.UtcNow;

@@ -143,7 +143,7 @@ public class MenuSceneMissionPanel : MenuScenePanel {
         AbandonMission(missionToAbandon);
     }
 
-    public void DrawMission() {
+    void DrawMission() {
         Dialog dialog = DialogCreator.instance.CreateMinorLoadingDialog();
         MissionPanelDrawMissionLoader loader = GetComponent<MissionPanelDrawMissionLoader>();
         loader.StartLoading(GlobalVariables.GetPlayerId(), GlobalVariables.GetAccessToken(), OnDrawMissionSuccess, OnDrawMissionFailed, dialog);

@@ -57,11 +57,9 @@ public class MenuSceneMissionPanelButton : MonoBehaviour {
     }
 
     public void OnButtonPressed() {
-        // An empty slot draws a new mission.
+        // Empty slots ignore presses.
         if (mission != null) {
             panel.OnButtonPressed(mission);
-        } else {
-            panel.DrawMission();
         }
     }
 }

@@ -25,10 +25,10 @@ public static class Strings
 	public static readonly string chineseSimplifiedLocalization = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246710);
 	public static readonly string japaneseLocalization = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246748);
 	public static readonly string koreanLocalization = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246768);
-	public const string latinAmericaSpanishLocalization = "Spanish";
-	public const string brazilianPortugueseLocalization = "Portuguese";
-	public const string germanLocalization = "German";
-	public const string russianLocalization = "Russian";
+	public const string latinAmericaSpanishLocalization = nameof(GlobalVariables.Language.Eso);
+	public const string brazilianPortugueseLocalization = nameof(GlobalVariables.Language.Ptb);
+	public const string germanLocalization = nameof(GlobalVariables.Language.Deu);
+	public const string russianLocalization = nameof(GlobalVariables.Language.Rus);
 
 	public const string percentSymbol = "%";
 	public const string version = GlobalVariables.versionName;

@@ -42,13 +42,7 @@ public static partial class SceneFiles
 	/// An Animator clip of the object that ends in the event (ClipEvent's modes); the object starts inactive.
 	static T Clip<T>(T receiver, string parameter, int mode, string message) where T : MonoBehaviour
 	{
-		var clip = receiver.gameObject.AddComponent<ClipEvent>();
-		clip.receiver = receiver;
-		clip.parameter = parameter;
-		clip.mode = mode;
-		clip.message = message;
-		clip.duration = 0.5f;
-		clip.curves = new string[0];
+		ClipEvent.On(receiver, parameter, mode == 0 ? (bool?)null : mode == 3, message, 0.5f);
 		receiver.gameObject.SetActive(false);
 		return receiver;
 	}

@@ -105,12 +105,6 @@ public static partial class SceneFiles
 	/// A clip of the object's Animator: once the bool reaches the value, its event is called on the component.
 	static void Clip(GameObject go, System.Type type, string parameter, bool value, string message)
 	{
-		var clip = go.AddComponent<ClipEvent>();
-		clip.receiver = (MonoBehaviour)go.GetComponent(type);
-		clip.parameter = parameter;
-		clip.mode = value ? 3 : 2;
-		clip.message = message;
-		clip.duration = (float)Wiring.Values["ClipEvent.duration"];
-		clip.curves = new string[0];
+		ClipEvent.On((MonoBehaviour)go.GetComponent(type), parameter, value, message, (float)Wiring.Values["ClipEvent.duration"]);
 	}
 }

@@ -42,7 +42,7 @@ public static partial class SceneFiles
 	static Sprite[] Sprites(int count)
 	{
 		var sprites = new Sprite[count];
-		for (int i = 0; i < count; i++) sprites[i] = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+		for (int i = 0; i < count; i++) sprites[i] = Blank();
 		return sprites;
 	}
 }

@@ -309,54 +309,13 @@ namespace GameServer
             return ms.ToArray();
         }
 
+        // A blank (white) placeholder image, encoded by the engine stand-in's texture.
         static byte[] Png(int width, int height)
         {
-            var raw = new MemoryStream();
+            var texture = new UnityEngine.Texture2D(width, height);
             for (int y = 0; y < height; y++)
-            {
-                raw.WriteByte(0);
-                for (int x = 0; x < width * 4; x++) raw.WriteByte(255);
-            }
-            var z = new MemoryStream();
-            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
-            var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            var ihdr = new byte[13];
-            BigEndian(ihdr, 0, width); BigEndian(ihdr, 4, height);
-            ihdr[8] = 8; ihdr[9] = 6;
-            Chunk(png, "IHDR", ihdr);
-            Chunk(png, "IDAT", z.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            var head = new byte[4];
-            BigEndian(head, 0, data.Length);
-            s.Write(head);
-            var body = new byte[4 + data.Length];
-            Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
-            data.CopyTo(body, 4);
-            s.Write(body);
-            BigEndian(head, 0, (int)Crc32(body));
-            s.Write(head);
-        }
-
-        static void BigEndian(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-        }
-
-        static uint Crc32(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return ~crc;
+                for (int x = 0; x < width; x++) texture.SetPixel(x, y, UnityEngine.Color.white);
+            return texture.EncodeToPNG();
         }
     }
 }

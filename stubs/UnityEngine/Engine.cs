@@ -135,9 +135,6 @@ namespace UnityEngine
 		// An asset GameObject: not in the scene, so neither it nor anything under it gets messages.
 		public static GameObject NewPrefab(string name) => new GameObject(name) { isAsset = true };
 
-		// True for a prefab asset and anything under one.
-		public static bool IsAsset(this GameObject go) => go.transform.Root().gameObject.isAsset;
-
 		// ---- the frame loop ----
 
 		// One frame: main-thread posts; Start; FixedUpdate; Update; coroutines; Invoke and Destroy timers;
@@ -242,9 +239,6 @@ namespace UnityEngine
 					return posts.Count;
 			}
 		}
-
-		// Outside work started through Background and not yet finished.
-		public static int InFlight => Volatile.Read(ref outsideWork);
 
 		// Runs outside work (network, files) off the main thread; it answers through Post. While any is
 		// in flight and nothing is posted, Run/RunUntil let up to one frame of real time pass per frame.

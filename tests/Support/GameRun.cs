@@ -23,6 +23,16 @@ public sealed class GameRun : IDisposable
 		if (scene != null) Engine.LoadScene(scene);
 	}
 
+	/// The title's tap to play, into the menu as the server's session player (the seed's 1000).
+	public static GameRun IntoMenu(Action<GameServer.GameState> seed = null)
+	{
+		SceneParameters.Menu.state = MenuScene.State.Mode;
+		var run = new GameRun("TitleScene", seed);
+		run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10");
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		return run;
+	}
+
 	/// Runs typed commands as the start program does; a command that fails fails the test.
 	public void Do(params string[] commands)
 	{
