@@ -127,18 +127,21 @@ namespace GameServer
             return json;
         }
 
-        public static JsonObject CollectionEvent()
+        public static JsonObject CollectionEvent(string baseUrl)
         {
             var json = new JsonObject
             {
-                [K_Id] = EventId, [K_Name + Ml] = "Collection Event", ["267308"] = "",
+                [K_Id] = EventId, [K_Name + Ml] = "Collection Event", ["267308"] = "0,Song,2|5,Item,5",
                 ["266818"] = 3, ["266848"] = 4, ["266892"] = 5, ["266940"] = 3,
                 ["267350"] = new JsonObject { ["267414" + Ml] = "Collection on", ["267422" + Ml] = "Collection off" }.ToJsonString(Server.Plain),
                 ["267432"] = 1, ["267454"] = EventGachaCost, ["267478"] = 1, ["267524"] = EventGachaCostCoin,
                 ["267558" + Ml] = "Event Gacha", ["267582" + Ml] = "Draw a prize", ["267610" + Ml] = "Collector reward",
                 ["267662"] = "x1,0|x2,100|x3,200",
                 ["267726" + Ml] = "Star",
-                ["268038"] = 7 * 86400, ["268070"] = 0, ["268248"] = 0,
+                ["268038"] = 7 * 86400, ["268070"] = 1, ["268114"] = "", ["268248"] = 1,
+                // The boost offer (no product of its own: it leads to the shop) and the event's web page.
+                ["268188"] = new JsonObject { ["157090" + Ml] = "Boost", ["157382" + Ml] = "Collect more {0}" }.ToJsonString(Server.Plain),
+                ["268280"] = new JsonObject { ["268314" + Ml] = "", ["157364" + Ml] = "Event page", ["268326" + Ml] = baseUrl + "/event", ["268344" + Ml] = baseUrl + "/event" }.ToJsonString(Server.Plain),
             };
             File(json, "267762", "collectible_1.png");
             File(json, "267926", "collectible_icon_1.png");
@@ -306,54 +309,13 @@ namespace GameServer
             return ms.ToArray();
         }
 
+        // A blank (white) placeholder image, encoded by the engine stand-in's texture.
         static byte[] Png(int width, int height)
         {
-            var raw = new MemoryStream();
+            var texture = new UnityEngine.Texture2D(width, height);
             for (int y = 0; y < height; y++)
-            {
-                raw.WriteByte(0);
-                for (int x = 0; x < width * 4; x++) raw.WriteByte(255);
-            }
-            var z = new MemoryStream();
-            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
-            var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            var ihdr = new byte[13];
-            BigEndian(ihdr, 0, width); BigEndian(ihdr, 4, height);
-            ihdr[8] = 8; ihdr[9] = 6;
-            Chunk(png, "IHDR", ihdr);
-            Chunk(png, "IDAT", z.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            var head = new byte[4];
-            BigEndian(head, 0, data.Length);
-            s.Write(head);
-            var body = new byte[4 + data.Length];
-            Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
-            data.CopyTo(body, 4);
-            s.Write(body);
-            BigEndian(head, 0, (int)Crc32(body));
-            s.Write(head);
-        }
-
-        static void BigEndian(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-        }
-
-        static uint Crc32(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return ~crc;
+                for (int x = 0; x < width; x++) texture.SetPixel(x, y, UnityEngine.Color.white);
+            return texture.EncodeToPNG();
         }
     }
 }
