@@ -1,4 +1,4 @@
-// J19, J21, J27, J36, J42: matchmaking, in-game score sync, the robot opponent and the chat peer.
+// J19, J21, J27, J35, J36, J42: matchmaking, the friend challenge, in-game score sync, the robot opponent and the chat peer.
 // The other player is a plain client of the Photon room server (one PhotonNetwork per process).
 using System;
 using System.Collections.Concurrent;
@@ -317,6 +317,83 @@ public class MultiplayerTests
 			Assert.True(SceneParameters.Result.verdict.ownWin);
 			Assert.Empty(Engine.Exceptions);
 			SceneParameters.Game.song = null;
+		}
+	}
+
+	static GameServer.FriendEventState Challenge(string parameters)
+	{
+		var state = GameServer.Server.State;
+		var e = new GameServer.FriendEventState { Id = state.NewId(), From = 1002, To = 1000, Type = "CHALLENGE", Params = parameters, Created = GameServer.Server.Now() };
+		state.FriendEvents.Add(e);
+		state.MissingParams["friend_event_id"] = "" + e.Id;
+		return e;
+	}
+
+	[Fact]
+	public void J35_HostOpensTheChallengesNamedRoomTillItExpiresGuestRejectsOneChallengeAndJoinsTheNextOnesRoom()
+	{
+		using (var run = GameRun.IntoMenu(s => { s.FindAccount(1002).LastActive = GameServer.Server.Now(); s.MissingParams["friend_display_id"] = "701002"; }))
+		using (var friend = new OtherPlayer())
+		{
+			var state = GameServer.Server.State;
+			var matcher = MenuScenePhotonManager2.instance;
+			run.Do("press MenuSceneLeftPanel.OnTab1Pressed", "wait 1", "press FriendPanel.listItems[1].OnViewButtonPressed", "wait 1",
+				"press FriendDetailPanel.OnChallengeButtonPressed", "wait 1", "press FriendDetailPanel.OnPlayButtonPressed", "wait 1",
+				"press ConfirmDialog.OnPositiveButtonPressed", "wait 6");
+			state.MissingParams["friend_event_id"] = "" + state.NextId;
+			run.Do("press FriendDetailPanel.OnPlayButtonPressed");
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			var hosted = state.FriendEvents.Single();
+			Assert.Equal(1002, hosted.To);
+			Assert.Equal(matcher.targetRoomName, PhotonNetwork.room.name);
+			Assert.Equal("", PhotonNetwork.room.customProperties["f"]);
+			Assert.Equal("2", PhotonNetwork.room.customProperties["s"]);
+
+			// Unanswered, the poll reads it expired (-9): the host gives up and answers it cancelled ("3").
+			hosted.Created -= 200;
+			state.MissingParams["action"] = "3";
+			Assert.True(Engine.RunUntil(() => hosted.Status == -2, 10f));
+			Assert.Equal(MenuScenePhotonManager2.TargetAction.None, matcher.targetAction);
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 1");
+
+			var rejected = Challenge("2,0,none");
+			state.MissingParams["action"] = "REJECT";
+			run.Do("press MenuSceneHeartbeatManager.Heartbeat", "wait 1", "press FriendChallengeView.OnRejectButtonPressed", "wait 1");
+			Assert.Equal(-1, rejected.Status);
+
+			friend.CreateRoom("friend-room", new JsonObject { ["f"] = "", ["s"] = "2", ["d"] = "1", ["t"] = "C", ["name"] = "Friend", ["env"] = GlobalVariables.environment }, Human());
+			Challenge("2,1,friend-room");
+			run.Do("press MenuSceneHeartbeatManager.Heartbeat", "wait 1", "press FriendChallengeView.OnAcceptButtonPressed");
+			friend.Await(m => (string)m["op"] == "playerJoined");
+			Assert.Equal("friend-room", PhotonNetwork.room.name);
+			Assert.Equal("1", matcher.difficulty);
+			Assert.DoesNotContain(Engine.Exceptions, x => !(x is SocketException));
+		}
+	}
+
+	[Fact]
+	public void J27_BoughtTicketVerifiedThenTheMatcherOpensAnArenaRoomOfItsWinClassAndSplit()
+	{
+		using (var run = GameRun.IntoMenu())
+		using (var other = new OtherPlayer())
+		{
+			run.Do("press MenuSceneModeUISet.OnArenaButtonPressed", "wait 3", "press MenuSceneArenaUISet2.OnBuyOrPlayButtonPressed", "wait 1",
+				"press PurchaseArenaTicketDialog.OnCoinButtonPressed", "wait 3", "press MenuSceneArenaUISet2.OnBuyOrPlayButtonPressed", "wait 1",
+				"press ConfirmDialog.OnPositiveButtonPressed", "wait 6");
+			var ticket = GameServer.Server.State.FindAccount(1000).Ticket;
+			foreach (var p in new[] { "ticket_id=" + ticket.Id, "win=0", "life=3" }) GameServer.Server.State.MissingParams[p.Split('=')[0]] = p.Split('=')[1];
+			// Nothing in the first commit sets the flag; set, the ticket is checked with the server first.
+			MenuSceneArenaUISet2.needVerifyTicket = true;
+			run.Do("press MenuSceneArenaUISet2.OnBuyOrPlayButtonPressed");
+			MenuSceneArenaUISet2.needVerifyTicket = false;
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			Assert.Contains("verify_arena_ticket", GameServer.Server.Requests);
+
+			other.Send(new JsonObject { ["op"] = "lobby" });
+			var room = other.Await(m => (string)m["op"] == "rooms" && m["rooms"].AsArray().Count == 1)["rooms"][0]["props"];
+			Assert.Equal("A", (string)room["f"]);
+			Assert.Equal("" + GlobalVariables.arenaTicket.GetMatchClass(), (string)room["Win"]);
+			Assert.Equal("", (string)room["split"]);
 		}
 	}
 

@@ -65,7 +65,24 @@ public static partial class SceneFiles
 		Wiring.Values["MenuSceneMissionPanelButton.panel"] = null;
 		var missionPanel = PanelPrefab("Prefabs/UI/MissionScene/Pivot_MissionPanel", typeof(MenuSceneMissionPanel), "show", "OnDismissAnimationCompleted");
 		missionPanel.GetComponent<MenuSceneMissionPanel>().buttons = Children<MenuSceneMissionPanelButton>(missionPanel, 3);
-		PanelPrefab("Prefabs/UI/Menu/FriendDetailPanel", typeof(FriendDetailPanel), "transition", "OnDismissAnimationCompleted");
+		// The friend detail panel's challenge selectors: five song rows 100 apart in the song list's
+		// container (the middle one at the pointer), and four difficulty buttons with their looks.
+		// The friend event status polls (the host's on the matcher, the guest's on the event view) every 3 s;
+		// a challenge shows its difficulty's sprite.
+		foreach (var poller in new[] { typeof(MenuScenePhotonManager2), typeof(FriendEventViewManager) })
+			Wiring.Root(poller).GetComponent<RepeativeGetFriendEventStatusApiCaller>().interval = 3f;
+		Wiring.Values["FriendChallengeView.diffSprites"] = Sprites(4);
+		Wiring.Values["FriendDetailPanelDifficultySelector.songSelector"] = null;
+		var friendDetail = PanelPrefab("Prefabs/UI/Menu/FriendDetailPanel", typeof(FriendDetailPanel), "transition", "OnDismissAnimationCompleted").GetComponent<FriendDetailPanel>();
+		var songSelector = friendDetail.songSelector;
+		songSelector.itemSprites = new System.Collections.Generic.List<UI2DSprite>(Children<UI2DSprite>(songSelector.containerTransform.gameObject, 5));
+		for (int i = 0; i < 5; i++) songSelector.itemSprites[i].transform.localPosition = new Vector3(0f, (2 - i) * 100f, 0f);
+		var diffSelector = friendDetail.diffSelector;
+		diffSelector.songSelector = songSelector;
+		diffSelector.buttonSprites = Sprites(8);
+		diffSelector.buttons = Children<UIButton>(diffSelector.gameObject, 4);
+		diffSelector.buttonRenderers = System.Array.ConvertAll(diffSelector.buttons, b => b.gameObject.AddComponent<UI2DSprite>());
+		diffSelector.lockObjects = System.Array.ConvertAll(Children<UILabel>(diffSelector.gameObject, 4), l => l.gameObject);
 		// The collection event panel: a reward item per prize and its switch, whose line animator sits on the switch's object.
 		Wiring.Values["MenuSceneCollectionEventPanel.onOffSwitch"] = null;
 		var eventPanel = Wiring.Prefab("Prefabs/UI/MessageScene/Pivot_MessagePanel", typeof(MenuSceneCollectionEventPanel)).GetComponent<MenuSceneCollectionEventPanel>();
