@@ -261,6 +261,8 @@ public class GlobalVariables {
             language = Language.Eng;
             Debug.LogError(e);
         }
+        // Eso, Ptb, Deu and Rus have no case here, so Localization.language keeps whatever value
+        // it held before.
         switch(language) {
             case Language.Eng:
                 Localization.language = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(201358);
@@ -276,18 +278,6 @@ public class GlobalVariables {
                 break;
             case Language.Kor:
                 Localization.language = sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246768);
-                break;
-            case Language.Eso:
-                Localization.language = Strings.latinAmericaSpanishLocalization;
-                break;
-            case Language.Ptb:
-                Localization.language = Strings.brazilianPortugueseLocalization;
-                break;
-            case Language.Deu:
-                Localization.language = Strings.germanLocalization;
-                break;
-            case Language.Rus:
-                Localization.language = Strings.russianLocalization;
                 break;
         }
         Debug.Log(sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246784) + Localization.language);
