@@ -365,6 +365,7 @@ public class MultiplayerTests
 			Challenge("2,1,friend-room");
 			run.Do("press MenuSceneHeartbeatManager.Heartbeat", "wait 1", "press FriendChallengeView.OnAcceptButtonPressed");
 			friend.Await(m => (string)m["op"] == "playerJoined");
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
 			Assert.Equal("friend-room", PhotonNetwork.room.name);
 			Assert.Equal("1", matcher.difficulty);
 			Assert.DoesNotContain(Engine.Exceptions, x => !(x is SocketException));
