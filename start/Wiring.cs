@@ -113,7 +113,8 @@ public static class Wiring
 			var own = Find(owner.gameObject, type);
 			if (own != null) return own;
 			if (depth > 2) return null;
-			var child = Child(owner, name).gameObject;
+			// A part whose code asks its own object for the owner's component lives on the owner's object.
+			var child = AskedFor(type).Any(t => t.IsInstanceOfType(owner)) ? owner.gameObject : Child(owner, name).gameObject;
 			var component = Add(child, type);
 			Fill(component, depth + 1);
 			return component;
