@@ -49,19 +49,7 @@ public static partial class SceneFiles
 		Wiring.Prefab("Prefabs/effectFlawless", typeof(GameSceneFlawlessEffect));
 		Wiring.Prefab("Prefabs/effectFullCombo", typeof(GameSceneFullComboEffect));
 
-		// The ring's buttons: touch areas on the ring layer NoteTouchDetector hit-tests.
-		var button = GamePrefab("GameScene/RingButton", typeof(GameSceneRingButton));
-		button.AddComponent<CircleCollider2D>();
-		button.layer = LayerMask.NameToLayer("UnreadableLayerName246290");
-		var ring = Wiring.Root<GameSceneRing>();
-		var buttons = new GameSceneRingButton[8];
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			var clone = UnityEngine.Object.Instantiate(button);
-			clone.transform.parent = ring.transform;
-			buttons[i] = clone.GetComponent<GameSceneRingButton>();
-		}
-		Wiring.Values["GameSceneRing.buttons"] = buttons;
+		RingButtons();
 		Wiring.Roots[typeof(GameSceneMatchPanel)].gameObject.AddComponent<ReportEnteredGameSceneLoader>();
 		Wiring.Root<GameSceneGameManager>().GetComponent<NoteTouchDetector>().noteManager = Wiring.Root<GameSceneNoteManager>();
 

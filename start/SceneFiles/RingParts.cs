@@ -9,17 +9,7 @@ public static partial class SceneFiles
 	/// The ring's buttons (each with its touch collider) under the ring, and the note manager's prefabs.
 	static void RingParts(Type noteManager)
 	{
-		Wiring.Root<GameSceneRing>();
-		var buttonPrefab = Wiring.Prefab("Ring/Button", typeof(GameSceneRingButton));
-		buttonPrefab.AddComponent<CircleCollider2D>();
-		buttonPrefab.layer = LayerMask.NameToLayer("UnreadableLayerName246290"); // the ring's layer NoteTouchDetector tests
-		var buttons = new GameSceneRingButton[8];
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			buttons[i] = ((GameObject)UnityEngine.Object.Instantiate(buttonPrefab)).GetComponent<GameSceneRingButton>();
-			buttons[i].transform.parent = Wiring.Root<GameSceneRing>().transform;
-		}
-		Wiring.Values["GameSceneRing.buttons"] = buttons;
+		RingButtons();
 		string name = noteManager.GetField("tapNotePrefab").DeclaringType.Name;
 		Wiring.Values[name + ".tapNotePrefab"] = Wiring.Prefab("Ring/TapNote", typeof(GameSceneTapNote));
 		Wiring.Values[name + ".longNotePrefab"] = Wiring.Prefab("Ring/LongNote", typeof(GameSceneLongNote));
@@ -37,6 +27,22 @@ public static partial class SceneFiles
 		Wiring.Values["GameSceneEffectManager.gradeEffectInitialCount"] = 4;
 		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = Sprites(3);
 		Roots(typeof(GameSceneNoteSpriteHolder), typeof(GameSceneEffectManager), typeof(GameSceneAnswerSoundManager), typeof(MusicManager), noteManager, typeof(Camera));
+	}
+
+	/// The ring's eight buttons, each with its touch area on the ring's layer NoteTouchDetector tests.
+	static void RingButtons()
+	{
+		var ring = Wiring.Root<GameSceneRing>();
+		var buttonPrefab = Wiring.Prefab("Ring/Button", typeof(GameSceneRingButton));
+		buttonPrefab.AddComponent<CircleCollider2D>();
+		buttonPrefab.layer = LayerMask.NameToLayer("UnreadableLayerName246290");
+		var buttons = new GameSceneRingButton[8];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = ((GameObject)UnityEngine.Object.Instantiate(buttonPrefab)).GetComponent<GameSceneRingButton>();
+			buttons[i].transform.parent = ring.transform;
+		}
+		Wiring.Values["GameSceneRing.buttons"] = buttons;
 	}
 
 	static Sprite[] Sprites(int count)
