@@ -62,6 +62,7 @@ public static partial class SceneFiles
 		Wiring.StartInactive.Clear();
 		DialogValues();
 		foreach (var prefab in prefabs) DialogPrefab(prefab.Key, prefab.Value);
+		DialogParts();
 
 		Action build;
 		if (builders == null || !builders.TryGetValue(name, out build))

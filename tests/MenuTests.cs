@@ -113,6 +113,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void J13_ASongMailsSummaryClosesAndItsDismissRefreshesTheSongList()
+	{
+		using (var run = EnterMenu(s => s.FindAccount(1000).Mails[0] = new GameServer.MailState { Id = 1, Detail = "a song", AttachType = "Song", AttachInt = 3 }))
+		{
+			CloseChain(run);
+			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			Assert.Equal(new List<int> { 2, 1, 3 }, ShownSongs());
+			run.Do("press MenuSceneMailButtonHolder.OnMailButtonPressed", "wait 1", "press OkDialog.OnDismissButtonPressed", "wait 3",
+				"press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
+			Assert.Empty(GlobalVariables.mails);
+			// The summary's dismiss action lists the casual set's songs again, the new song first.
+			Assert.Equal(new List<int> { 3, 2, 1 }, ShownSongs());
+		}
+	}
+
+	[Fact]
 	public void J15_TheInitRecommendationToReplenishIsAcceptedAndFillsStamina()
 	{
 		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))

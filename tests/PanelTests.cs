@@ -56,6 +56,27 @@ public class PanelTests
 	}
 
 	[Fact]
+	public void J26_SixWinClaimShowsTheAwardScreenThenItsSummaryAndTheRewardInfoListsTheRewards()
+	{
+		using (var run = GameRun.IntoMenu(s => s.FindAccount(1000).Ticket = new GameServer.ArenaTicketState { Id = 7, Win = 6, Life = 2 }))
+		{
+			run.Do("press MenuSceneModeUISet.OnArenaButtonPressed", "wait 3", "press MenuSceneArenaUISet2.OnClaimButtonPressed", "wait 1",
+				"press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.Equal(6, Engine.FindAll<ArenaAwardScreenCrownToken>().Count(t => t.gameObject.activeInHierarchy));
+			run.Do("wait 4");
+			Assert.Empty(Engine.FindAll<ArenaAwardScreen>());
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2",
+				"press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.False(MenuSceneUI.instance.arenaAwardPanel.gameObject.activeSelf);
+			Assert.True(GlobalVariables.IsItemUnlocked(5));
+
+			run.Do("press MenuSceneArenaUISet2.OnCheckRewardButtonPressed", "wait 1");
+			Assert.Equal("dialog_arena_reward_type_song", Label(run, "ArenaRewardInfoDialog.rewardItems[0].typeLabel"));
+			Assert.Equal("dialog_arena_reward_type_item_Avatar", Label(run, "ArenaRewardInfoDialog.rewardItems[1].typeLabel"));
+		}
+	}
+
+	[Fact]
 	public void J30_CoinPackPurchaseIsRefusedUnpaidAndChangesNothing()
 	{
 		using (var run = Menu())
@@ -130,7 +151,7 @@ public class PanelTests
 	{
 		using (var run = Menu("login_id=" + FB.StandInUserId))
 		{
-			run.Do("press MenuSceneProfilePanel.OnTransferCodePressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			run.Do("press MenuSceneUI.OnNameCardPressed", "wait 1", "press MenuSceneProfilePanel.OnTransferCodePressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
 			Assert.NotEqual("TC1000", Me.TransferCode);
 			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
 			Assert.Equal("ID 701000 / transfer code " + Me.TransferCode, Label(run, "ProfitSummaryDialog.textView.label"));
@@ -144,7 +165,7 @@ public class PanelTests
 			Assert.Equal("TitleScene", Application.loadedLevelName);
 
 			GameServer.Server.State.MissingParams["login_id"] = GooglePlayGames.PlayGamesPlatform.StandInUserId;
-			run.Do("press TitleSceneTapToPlayPanel.OnPressed", "wait 10", "press MenuSceneProfilePanel.OnGoogleButtonPressed", "wait 2",
+			run.Do("press TitleSceneTapToPlayPanel.OnPressed", "wait 10", "press MenuSceneUI.OnNameCardPressed", "wait 1", "press MenuSceneProfilePanel.OnGoogleButtonPressed", "wait 2",
 				"press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
 			Assert.True(GlobalVariables.playerBoundToGoogle);
 			Assert.Equal(GooglePlayGames.PlayGamesPlatform.StandInUserId, Me.GoogleId);

@@ -83,7 +83,7 @@ public class TitleFlowTests
 			run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10");
 			Assert.Equal("MenuScene", Application.loadedLevelName);
 
-			run.Do("press MenuSceneProfilePanel.OnLogoutButtonPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
+			run.Do("press MenuSceneUI.OnNameCardPressed", "wait 1", "press MenuSceneProfilePanel.OnLogoutButtonPressed", "wait 1", "press ConfirmDialog.OnPositiveButtonPressed", "wait 3");
 			Assert.Equal("MENUSCENE_LOGOUT_SUCCESS_MESSAGE", ((UILabel)run.Show("OkDialog.label")).text);
 			run.Do("press OkDialog.OnDismissButtonPressed", "wait 2");
 

@@ -32,6 +32,7 @@ public static partial class SceneFiles
 		(typeof(EmptyGachaScreen), StringTable.Get(161356), false, "OnDismissAnimationCompleted"),
 		(typeof(CollectionEventAwardScreen), null, null, "OnEnterAnimationCompleted"),
 		(typeof(CollectionEventAwardScreen), "isTouched", false, "OnDismissAnimationCompleted"),
+		(typeof(ArenaAwardScreen), null, null, "StartSpawningCrownTokens"),
 		(typeof(ArenaAwardScreen), Constants.STR_63, false, "OnDismissAnimationCompleted"),
 		(typeof(CalibratorScreen), null, null, "OnReady"),
 		(typeof(CalibratorScreen), "isTransparent", false, "OnDismissAnimationCompletedDelayed"),
@@ -41,16 +42,21 @@ public static partial class SceneFiles
 		(typeof(ProfitSummaryDialogExpView), "level_up_appear", true, "OnLevelUpAnimationStarted"),
 		(typeof(ProfitSummaryDialogExpView), "level_up_appear", true, "OnLevelUpAnimationEnded"),
 		(typeof(ProfitSummaryDialogMissionView), "animationStarted", true, null),
+		(typeof(ProfitSummaryDialogSongView), "animationStarted", true, "OnAnimationCompleted"),
+		(typeof(ProfitSummaryDialogCollectibleView), "coin_gained", true, "OnAnimationCompleted"),
+		(typeof(ProfitSummaryDialogExtremeUnlockPointView), "animationStarted", true, null),
 	};
 
 	/// Fields a view's clip (type.parameter=value) moves from 0 to 1 while it plays: the exp bar fills
-	/// whenever no level-up shows (again after each level-up), the mission counter once.
+	/// whenever no level-up shows (again after each level-up), the mission counter and unlock gauge once.
 	static readonly Dictionary<string, string[]> curves = new Dictionary<string, string[]>
 	{
 		{ "ProfitSummaryDialogCurrencyView.coin_gained=True", new[] { "mainTickProgress", "incrementTickProgress" } },
 		{ "ProfitSummaryDialogCoinView.coin_gained=True", new[] { "coinTickProgress", "incrementTickProgress" } },
 		{ "ProfitSummaryDialogExpView.level_up_appear=False", new[] { "playProgress" } },
 		{ "ProfitSummaryDialogMissionView.animationStarted=True", new[] { "playProgress" } },
+		{ "ProfitSummaryDialogCollectibleView.coin_gained=True", new[] { "coinTickProgress", "incrementTickProgress" } },
+		{ "ProfitSummaryDialogExtremeUnlockPointView.animationStarted=True", new[] { "playProgress" } },
 	};
 
 	static void DialogValues()
@@ -65,6 +71,22 @@ public static partial class SceneFiles
 		Wiring.Values["DialogCreator.costDialog"] = DialogPrefab(null, typeof(CostDialog));
 		Wiring.Values["DialogCreator.languageDialog"] = DialogPrefab(null, typeof(LanguageDialog));
 		Wiring.Values["DialogCreator.storyDialog"] = DialogPrefab(null, typeof(StoryDialog));
+		// The song view's award screen is assigned by nothing: no live screen inside the summary.
+		Wiring.Values["ProfitSummaryDialogSongView.awardScreen"] = null;
+		Wiring.Values["PlayRecommendationDialog.difficultySprites"] = Sprites(4);
+	}
+
+	/// The prefabs' parts their code reaches beyond the filled references: the OK dialog's button
+	/// sprite (swapped for retry), the reward info's four slots, the arena award's crown tokens.
+	static void DialogParts()
+	{
+		((GameObject)Resources.Load("Dialog/OkDialog")).GetComponent<OkDialog>().dismissButton.gameObject.AddComponent<UI2DSprite>();
+		var rewardInfo = (GameObject)Resources.Load("Dialog/ArenaRewardInfoDialog");
+		rewardInfo.GetComponent<ArenaRewardInfoDialog>().rewardItems = Children<ArenaRewardInfoDialogRewardItem>(rewardInfo, 4);
+		var arenaAward = (GameObject)Resources.Load("UIScreen/ArenaAwardScreen");
+		var tokens = Children<ArenaAwardScreenCrownToken>(arenaAward, 12);
+		foreach (var token in tokens) token.gameObject.SetActive(false);
+		arenaAward.GetComponent<ArenaAwardScreen>().crownTokens = tokens;
 	}
 
 	/// A dialog's or screen's prefab with its companions and the clips of its objects.

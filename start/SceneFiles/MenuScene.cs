@@ -18,15 +18,15 @@ public static partial class SceneFiles
 			typeof(MenuScenePhotonManager2), typeof(MenuSceneGameStarter), typeof(MenuSceneMusicPlayer),
 			typeof(MenuSceneNewsImageManager), typeof(MenuSceneNewsBar), typeof(RankingPanel), typeof(MenuSceneNoteManager),
 			typeof(MenuSceneFadingBackground), typeof(BillingManager), typeof(MenuSceneAdChestManager), typeof(ExitingMask),
-			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(MenuSceneProfilePanel), typeof(ItemImageCache), typeof(SpriteHelper));
+			typeof(SceneDestroyer), typeof(CollectibleIconCache), typeof(ItemIconCache), typeof(ItemImageCache), typeof(SpriteHelper));
 
 		// The casual set's animator is on its object, its references filled like the roots'.
 		Wiring.Roots[typeof(MenuSceneCasualUISetAnimator)] = Wiring.Roots[typeof(MenuSceneCasualUISet)].GetComponent<MenuSceneCasualUISetAnimator>();
 
-		// The mode set opens each time it is shown; its closing clip (which asks for the chosen set:
-		// MenuPanels.cs) ends with the set going out.
+		// The mode set opens each time it is shown (its controller's default); its closing clip (which
+		// asks for the chosen set: MenuPanels.cs) ends with the set going out.
 		var modeSet = Wiring.Roots[typeof(MenuSceneModeUISet)];
-		modeSet.gameObject.AddComponent<AnimatorDefault>().Set("is_open", true);
+		modeSet.GetComponent<Animator>().SetBool("is_open", true);
 		MenuClip(modeSet, "is_open", false, "OnDismissAnimationCompleted");
 		Wiring.Values["MenuSceneModeUISet.casualPanelObject"] = (Func<object>)(() => Wiring.Roots[typeof(MenuSceneCasualUISet)].gameObject);
 
@@ -85,7 +85,7 @@ public static partial class SceneFiles
 	}
 
 	/// The settings panel: five tab buttons, a button per language (in GlobalVariables.Language
-	/// order) and the dismiss clip.
+	/// order), the dismiss clip, and the push and visual effect togglers.
 	static void SettingsPanel()
 	{
 		var go = Wiring.Prefab("Prefabs/UI/SettingsScene/Pivot_SettingsPanel", typeof(MenuSceneSettingsPanel));
@@ -93,6 +93,8 @@ public static partial class SceneFiles
 		panel.tabButtons = Children<MenuSceneTabButton>(go, 5);
 		panel.languageButtons = Children<MenuSceneTabButton>(go, Enum.GetValues(typeof(GlobalVariables.Language)).Length);
 		MenuClip(panel, Keys.toDismiss, null, "OnDismissAnimationCompleted");
+		Children<NotificationToggler>(go, 1);
+		Children<VisualEffectToggler>(go, 1);
 	}
 
 	static void MenuClip(Component receiver, string parameter, bool? value, string message)
@@ -120,23 +122,4 @@ public static partial class SceneFiles
 		return () => UnityEngine.Object.Instantiate(prefab).GetComponent<T>();
 	}
 
-}
-
-/// Stands in for an Animator controller's default parameter value, which the engine restores each
-/// time the object is enabled.
-public class AnimatorDefault : MonoBehaviour
-{
-	public string parameter;
-	public bool value;
-
-	public void Set(string parameter, bool value)
-	{
-		this.parameter = parameter;
-		this.value = value;
-	}
-
-	void OnEnable()
-	{
-		GetComponent<Animator>().SetBool(parameter, value);
-	}
 }

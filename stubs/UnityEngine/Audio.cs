@@ -107,8 +107,18 @@ namespace UnityEngine
 	{
 		float timeValue;
 		bool playing;
+		AudioClip clipValue;
 
-		public AudioClip clip { get; set; }
+		// Setting the clip stops the source, as the engine does.
+		public AudioClip clip
+		{
+			get => clipValue;
+			set
+			{
+				clipValue = value;
+				Stop();
+			}
+		}
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool isPlaying => playing;

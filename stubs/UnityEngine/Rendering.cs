@@ -113,11 +113,22 @@ namespace UnityEngine
 		public void Emit(int count) => emitted += count;
 	}
 
-	// Parameters as plain state; Triggers counts SetTrigger calls per name.
+	// Parameters as plain state; Triggers counts SetTrigger calls per name. Disabling the object resets
+	// the bools to the controller's defaults: those set before the animator was first enabled.
 	public sealed class Animator : Behaviour
 	{
 		public readonly Dictionary<string, bool> Bools = new Dictionary<string, bool>();
 		public readonly Dictionary<string, int> Triggers = new Dictionary<string, int>();
+		Dictionary<string, bool> defaults;
+
+		void OnEnable() => defaults ??= new Dictionary<string, bool>(Bools);
+
+		void OnDisable()
+		{
+			Bools.Clear();
+			foreach (var pair in defaults)
+				Bools[pair.Key] = pair.Value;
+		}
 
 		public void SetBool(string name, bool value) => Bools[name] = value;
 
