@@ -21,14 +21,17 @@ public class GameSceneTests
 			SceneParameters.Game.song = null;
 			Engine.LoadScene("GameScene");
 			// Song 1, Easy: tap notes every 0.5 s from 2.0 s on lanes 0, 2, 0, 2... (4 buttons: lane 0 at the top).
+			// Early, 0.1 s late and 0.19 s late: Perfect, Great, Good.
 			RunUntilAudio(1.98);
 			run.Do("touch 640 687");
-			RunUntilAudio(3.1);
-			run.Do("press GameSceneUI.OnAutoButtonPressed");
+			RunUntilAudio(2.6);
+			run.Do("touch 640 33");
+			RunUntilAudio(3.19);
+			run.Do("touch 640 687", "press GameSceneUI.OnAutoButtonPressed");
 			var counter = GameSceneGameManager.instance.scoreCounter;
 			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Finished, 15f));
 			var submitted = GameScene.instance.GetComponent<SubmitPlayLoader>();
-			Assert.Equal(new[] { 6, 0, 0, 2, 5 }, new[] { submitted.perfectCount, submitted.greatCount, submitted.goodCount, submitted.missCount, submitted.maxCombo });
+			Assert.Equal(new[] { 6, 1, 1, 0, 8 }, new[] { submitted.perfectCount, submitted.greatCount, submitted.goodCount, submitted.missCount, submitted.maxCombo });
 			Assert.Equal(counter.score, submitted.score);
 			Assert.True(counter.score > 0 && counter.score < counter.maxScore);
 

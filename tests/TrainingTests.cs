@@ -22,9 +22,10 @@ public class TrainingTests : System.IDisposable
 		{
 			run.Do("wait 4");
 			for (int i = 0; i < 5; i++) run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 3");
-			run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 2.6", Tap1, "wait 0.9", Tap1, "wait 0.9", Tap1, "wait 0.9", Tap1, "wait 5");
+			run.Do("press BeginnerSceneDialogBox.OnOKButtonPressed", "wait 2.6", Tap1, "wait 0.9", Tap1, "wait 0.9", Tap1, "wait 1.0", Tap1, "wait 5");
 
-			Assert.Equal(4, run.Show("BeginnerSceneScoreCounter.perfectCount"));
+			// The last tap, about 0.1 s late, is graded Great, not missed.
+			Assert.Equal(new object[] { 3, 1 }, new[] { run.Show("BeginnerSceneScoreCounter.perfectCount"), run.Show("BeginnerSceneScoreCounter.greatCount") });
 			Assert.Equal("[002BB0]Beginner_18[-]", ((UILabel)run.Show("BeginnerSceneDialogBox.contentLabel")).text);
 			Assert.Equal(PlayerPrefs.GetFloat(GlobalVariables.PlayerPrefs_Calibration), MusicManager.instance.calibrationTime);
 			Assert.Empty(Engine.Exceptions);

@@ -35,6 +35,8 @@ public static partial class SceneFiles
 			typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache));
 
 		// Prefabs, made once the roots exist so that their references to the scene's objects go there.
+		// A note grows for the manager's spawn lead (spawnDuration) before it travels.
+		Wiring.Values["GameSceneNote.spawnTime"] = GameSceneNoteManager.spawnDuration;
 		var prefabs = new Dictionary<string, Type>
 		{
 			{ "GameSceneNoteManager.tapNotePrefab", typeof(GameSceneTapNote) }, { "GameSceneNoteManager.longNotePrefab", typeof(GameSceneLongNote) },

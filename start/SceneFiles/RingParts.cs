@@ -11,6 +11,8 @@ public static partial class SceneFiles
 	{
 		RingButtons();
 		string name = noteManager.GetField("tapNotePrefab").DeclaringType.Name;
+		// A note grows for the managers' spawn lead (spawnDuration, 0.5 s in each) before it travels.
+		Wiring.Values["GameSceneNote.spawnTime"] = GameSceneNoteManager.spawnDuration;
 		Wiring.Values[name + ".tapNotePrefab"] = Wiring.Prefab("Ring/TapNote", typeof(GameSceneTapNote));
 		Wiring.Values[name + ".longNotePrefab"] = Wiring.Prefab("Ring/LongNote", typeof(GameSceneLongNote));
 		Wiring.Values[name + ".waypointNotePrefab"] = Wiring.Prefab("Ring/WaypointNote", typeof(GameSceneWaypointNote));
