@@ -305,6 +305,8 @@ public class MultiplayerTests
 			other.Rpc("OnOpponentScoreUpdated", "100", "2");
 			var counter = GameSceneGameManager.instance.scoreCounter;
 			Assert.True(Engine.RunUntil(() => counter.foeCombo == 2, 5f));
+			var raceBar = Engine.FindAll<GameSceneRaceBar>().Single();
+			Assert.True(Engine.RunUntil(() => raceBar.ownDisplay.targetPosition > 0 && raceBar.foeDisplay.targetPosition > 0, 1f));
 
 			other.Dispose();
 			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Finished, 5f));

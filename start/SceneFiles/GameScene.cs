@@ -31,8 +31,10 @@ public static partial class SceneFiles
 		Roots(typeof(GameScene), typeof(GameSceneGameManager), typeof(GameSceneNoteManager), typeof(MusicManager), typeof(GameSceneMetronome),
 			typeof(GameSceneRing), typeof(GameSceneScoreCounter), typeof(GameSceneUI), typeof(GameScenePausePanel), typeof(GameSceneMatchPanel),
 			typeof(GameSceneCountdownEffect), typeof(GameSceneEffectManager), typeof(GameSceneMultiplayerManager), typeof(GameScenePhotonManager),
-			typeof(GameSceneNoteSpriteHolder), typeof(GameSceneAnswerSoundManager), typeof(GameSceneComboDisplay), typeof(GameSceneScoreDisplay),
-			typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache));
+			typeof(GameSceneNoteSpriteHolder), typeof(GameSceneAnswerSoundManager), typeof(GameSceneComboDisplay), typeof(GameSceneRaceBar),
+			typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache), typeof(ItemIconCache));
+		Wiring.Values["GameSceneUI.ownProfileView"] = ProfileView(true);
+		Wiring.Values["GameSceneUI.foeProfileView"] = ProfileView(false);
 
 		// Prefabs, made once the roots exist so that their references to the scene's objects go there.
 		// A note grows for the manager's spawn lead (spawnDuration) before it travels.
@@ -60,6 +62,14 @@ public static partial class SceneFiles
 		ClipEvent.On((MonoBehaviour)Wiring.Roots[typeof(GameScenePausePanel)], "Show", false, "OnDismissAnimationCompleted", 0.5f);
 		ClipEvent.On((MonoBehaviour)Wiring.Roots[typeof(GameSceneCountdownEffect)], null, null, "OnAnimationCompleted", 3f);
 	});
+
+	/// A profile view with its own score display, both reading the player's figures or the foe's.
+	static Func<object> ProfileView(bool isOwn)
+	{
+		var view = Wiring.Prefab(null, typeof(GameSceneProfileView)).GetComponent<GameSceneProfileView>();
+		view.isOwn = view.scoreDisplay.isOwn = isOwn;
+		return () => UnityEngine.Object.Instantiate(view);
+	}
 
 	static GameObject GamePrefab(string path, Type type)
 	{
