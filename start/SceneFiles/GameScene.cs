@@ -35,6 +35,10 @@ public static partial class SceneFiles
 			typeof(ExitingMask), typeof(SceneDestroyer), typeof(ItemImageCache), typeof(ItemIconCache));
 		Wiring.Values["GameSceneUI.ownProfileView"] = ProfileView(true);
 		Wiring.Values["GameSceneUI.foeProfileView"] = ProfileView(false);
+		// The pause panel's settings: the note speed views, and the delay, ring and touch area panel.
+		SceneArrays("SpeedView");
+		foreach (var part in new[] { typeof(SpeedView), typeof(SpeedView2), typeof(GameSceneCalibrationPanel) })
+			UnityEngine.Object.Instantiate(Wiring.Prefab(null, part)).transform.parent = Wiring.Root<GameScenePausePanel>().transform;
 
 		// Prefabs, made once the roots exist so that their references to the scene's objects go there.
 		// A note grows for the manager's spawn lead (spawnDuration) before it travels.
