@@ -62,7 +62,7 @@ public static class Settings
 
 /// The typed commands: press Class[.member[i]...].Method [args], type Class.field text, slide Class.field value,
 /// touch x y [x y] (one finger, or two at once), drag x0 y0 x1 y1 [x0 y0 x1 y1], hold x y seconds [x1 y1]
-/// (a touch kept that long, moving evenly to x1 y1 if given), wait seconds,
+/// (a touch kept that long, moving evenly to x1 y1 if given), key name (e.g. the back key, Escape), wait seconds,
 /// show Class.member[.member...], quit.
 public static class Commands
 {
@@ -97,6 +97,7 @@ public static class Commands
 					for (int i = 0; i + 3 < d.Length; i += 4) Engine.Drag(new Vector2(d[i], d[i + 1]), new Vector2(d[i + 2], d[i + 3]));
 					Wait(0.1f);
 					return true;
+				case "key": Engine.PressKey(Enum.Parse<KeyCode>(rest)); Wait(0.1f); return true;
 				case "press": Press(rest); Wait(0.1f); return true;
 				case "type": Type(rest); Wait(0.1f); return true;
 				case "slide": Slide(rest); Wait(0.1f); return true;
@@ -135,7 +136,7 @@ public static class Commands
 		string path = words[0].Substring(0, dot);
 		object target = path.Contains('.') ? Read(path) : Live(path);
 		string name = words[0].Substring(dot + 1);
-		var method = target.GetType().GetMethods(Members).First(m => m.Name == name && m.GetParameters().Length == words.Length - 1);
+		var method = target.GetType().GetMethods(Members).First(m => m.Name == name && m.GetParameters().Length == words.Length - 1 && Walkable(m));
 		var args = method.GetParameters().Select((p, i) => Convert(words[i + 1], p.ParameterType)).ToArray();
 		method.Invoke(target, args);
 	}
@@ -192,18 +193,24 @@ public static class Commands
 		for (int i = 1; i < parts.Length; i++)
 		{
 			var owner = value == null ? type : value.GetType();
-			var member = owner.GetMember(parts[i], Members).FirstOrDefault() ?? throw new Exception("no member " + parts[i] + " on " + owner.Name);
+			var member = owner.GetMember(parts[i], Members).FirstOrDefault(Walkable) ?? throw new Exception("no member " + parts[i] + " on " + owner.Name);
 			if (member is FieldInfo field) value = field.GetValue(value);
 			else if (member is PropertyInfo property) value = property.GetValue(value);
 			else if (member is MethodInfo)
 			{
-				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0));
+				var method = owner.GetMethods(Members).First(m => m.Name == parts[i] && m.GetParameters().Length == (i == parts.Length - 1 ? words.Length - 1 : 0) && Walkable(m));
 				value = method.Invoke(value, method.GetParameters().Select((p, k) => Convert(words[k + 1], p.ParameterType)).ToArray());
 			}
 			if (index[i] >= 0) value = ((System.Collections.IList)value)[index[i]];
 		}
 		return value;
 	}
+
+	/// A typed path walks the members of the game's and the stand-ins' own types, and of collections and
+	/// values (List.Count, string.Length); never reflection's (GetType, Assembly, FieldInfo, a delegate's
+	/// Method), so no typed command reaches what only a test's own call may set.
+	static bool Walkable(MemberInfo m) => m.DeclaringType.Assembly == typeof(AbstractUI).Assembly || m.DeclaringType.Assembly == typeof(Engine).Assembly
+		|| m.DeclaringType.IsValueType || m.DeclaringType == typeof(string) || m.DeclaringType.Namespace.StartsWith("System.Collections");
 
 	public static string Describe(object value)
 	{

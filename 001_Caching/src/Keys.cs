@@ -15,7 +15,6 @@ public static class Keys
 	// Animator bools, one per settings tab, and the trigger that closes the panel.
 	public const string calibrationTab = "calibrationTab";
 	public const string volumeTab = "volumeTab";
-	public const string languageTab = "languageTab";
 	public const string tutorialTab = "tutorialTab";
 	public const string contactUsTab = "contactUsTab";
 	public const string toDismiss = "toDismiss";

@@ -11,6 +11,7 @@ public class ResultSceneFacebookManager : MonoBehaviour {
 	}
 
 	public void UploadScreenshotToFacebook () {
+		FB.Login("publish_actions", OnFacebookAuthenicationCompleted);
 	}
 
 	public void OnFacebookAuthenicationCompleted (FBResult result) {

@@ -156,7 +156,7 @@ public class TitleSceneLoginPanel : MonoBehaviour
     {
         FB.API("/me?fields=id,email", Facebook.HttpMethod.GET, (result)=> {
             JSONNode json = JSON.Parse(result.Text);
-            string id = json["player_id"];
+            string id = json["id"];
             string email = json["email"];
             string accessToken = result.Text;
             var loader = GetComponent<LoginWithFacebookLoader>();

@@ -104,7 +104,7 @@ namespace GameServer
 
         static JsonObject LoginWithFacebook(Request r)
         {
-            string loginId = r.Get(K_LoginId);
+            string loginId = r.Get(K_LoginId, "login_id");
             if (string.IsNullOrEmpty(loginId)) throw Fail("No Facebook id");
             var a = S.Accounts.Find(x => x.FacebookId == loginId);
             if (a == null)
