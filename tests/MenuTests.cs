@@ -226,11 +226,12 @@ public class MenuTests
 			Assert.Equal(0.45f, SoundEffectPlayer.instance.GetComponent<AudioSource>().volume, 3);
 			Assert.Equal(GlobalVariables.Language.Jpn, GlobalVariables.language);
 
-			// The game reads them back as it starts again.
+			// The game reads them back as it starts again over the same data.
 			GlobalVariables.language = GlobalVariables.Language.Eng;
-			Engine.LoadScene("MenuScene");
-			GlobalVariables.ReadPerferedLanguage();
-			run.Do("wait 1", "press MenuSceneUI.OnSettingsButtonPressed", "wait 1");
+			Engine.Reset();
+			Engine.SceneBuilder = SceneFiles.Build;
+			Engine.LoadScene("TitleScene");
+			run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 10", "press MenuSceneUI.OnSettingsButtonPressed", "wait 1");
 			Assert.Equal(GlobalVariables.Language.Jpn, GlobalVariables.language);
 			Assert.Equal(0.3f, MenuSceneMusicPlayer.instance.source.volume, 3);
 			Assert.Equal(0.45f, SoundEffectPlayer.instance.GetComponent<AudioSource>().volume, 3);

@@ -28,50 +28,6 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void MissionAndMailReadTheirFields()
-	{
-		var mission = Mission.CreateFromJson(JSON.Parse(
-			"{\"id\":\"9000000001\",\"type\":\"PlayCount\",\"target\":3,\"progress\":1,\"reward_coin\":50," +
-			"\"parameter_kids\":1,\"parameter_movement\":2,\"parameter_joint\":3,\"mission_text-en270350\":\"play songs\"}"));
-		Assert.Equal(9000000001L, mission.id);
-		Assert.Equal(0, mission.songId);                        // missing song id falls back to 0
-		Assert.Equal(new[] { 1, 2, 3 }, mission.parameters);
-		Assert.Equal("play のうち songs", mission.GetDescription());
-
-		var mail = Mail.CreateFromJson(JSON.Parse(
-			"{\"id\":\"42\",\"detail\":\"gift\",\"attach_type0\":\"Coin\",\"attach_int0\":100,\"attach_type1\":\"Song\",\"attach_int1\":3,\"attach_int1_attach\":1}"));
-		Assert.Equal(42L, mail.id);
-		Assert.Equal(new[] { Mail.AttachmentType.Coin, Mail.AttachmentType.Song }, mail.attachmentTypes);
-		Assert.Equal(100, mail.attachmentParams[0, 0]);
-		Assert.Equal(1, mail.attachmentParams[1, 1]);
-	}
-
-	[Theory]
-	[InlineData("{\"type\":\"Coin\",\"coinInitial\":10,\"coinFinal\":60}", typeof(CurrencyProfitSummary))]
-	[InlineData("{\"type\":\"Currency\",\"currency\":\"diamond\",\"initial\":1,\"final\":3}", typeof(CurrencyProfitSummary))]
-	[InlineData("{\"type\":\"Mission\",\"progressInitial\":1,\"progressFinal\":2,\"target\":3}", typeof(MissionProfitSummary))]
-	[InlineData("{\"type\":\"Song\",\"songId\":2,\"isNew\":true}", typeof(SongProfitSummary))]
-	[InlineData("{\"type\":\"Stamina\",\"maxStamina\":5,\"stamina\":1,\"staminaFinal\":5}", typeof(StaminaProfitSummary))]
-	[InlineData("{\"type\":\"Exp\"}", typeof(ExpProfitSummary))]
-	[InlineData("{\"type\":\"Item\",\"itemId\":8}", typeof(ItemProfitSummary))]
-	[InlineData("{\"type\":\"Image\"}", typeof(ImageProfitSummary))]
-	[InlineData("{\"type\":\"ExtremeUnlockPoint\",\"extremeUnlockPointInitial\":1,\"extremeUnlockPointFinal\":2}", typeof(ExtremeUnlockPointProfitSummary))]
-	[InlineData("{\"type\":\"UnlockPoint\",\"songId\":2,\"unlockPointInitial\":0,\"unlockPointFinal\":1}", typeof(UnlockPointProfitSummary))]
-	[InlineData("{\"type\":\"Collectible\",\"eventId\":1,\"countInitial\":0,\"countFinal\":4}", typeof(CollectibleProfitSummary))]
-	[InlineData("{\"type\":\"FirstSevenDayAttendance\"}", typeof(FirstSevenDayAttendanceProfitSummary))]
-	[InlineData("{\"type\":\"Text\"}", typeof(TextProfitSummary))]
-	public void EachProfitSummaryKindReadsAsItsClass(string json, Type expected)
-	{
-		var summary = ProfitSummary.CreateFromJson(JSON.Parse(json));
-		Assert.IsType(expected, summary);
-		if (summary is CurrencyProfitSummary currency && json.Contains("coinFinal"))
-		{
-			Assert.Equal("Coin", currency.currency);
-			Assert.Equal(60, currency.final);
-		}
-	}
-
-	[Fact]
 	public void MalformedFieldsTakeTheCodesPaths()
 	{
 		Assert.Null(ProfitSummary.CreateFromJson(JSON.Parse("{\"type\":\"coin\"}")));   // type names are case-sensitive

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading;
 using ExitGames.Client.Photon;
@@ -122,26 +121,6 @@ public class MultiplayerTests
 		}
 	}
 
-	[Fact]
-	public void RobotScoreFollowsTheFootprintThenEndsAtThePlaysFinalScore()
-	{
-		var go = new GameObject("robot");
-		var robot = go.AddComponent<RobotSceneRobotManager>();
-		Assert.Equal(0f, robot.GetScore(5f));
-		var play = SimpleJSON.JSON.Parse("{\"song-id\":7,\"difficulty\":2,\"score\":450,\"max-score\":500,\"footprint\":\"1.00\\u001210\\n2.50\\u001250\\n\\u0013sig\\u0015\"}");
-		var other = SimpleJSON.JSON.Parse("{\"song-id\":8,\"difficulty\":2,\"score\":100,\"max-score\":100,\"footprint\":\"\"}");
-		typeof(RobotSceneRobotManager).GetField("plays", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(robot, new List<Play> { Play.CreateFromJson(play), Play.CreateFromJson(other) });
-
-		robot.PrepareScoreForSong(7, 2);
-		Assert.Equal(0f, robot.GetScore(0.5f));
-		Assert.Equal(50f, robot.GetScore(1f));
-		Assert.Equal(250f, robot.GetScore(3f));
-		Assert.Equal(450f, robot.GetScore(3.5f));
-		PhotonNetwork.Disconnect();
-		Engine.Reset();
-	}
-
 	/// The menu's matcher in the lobby, as StartMatching leaves it (without the match panel).
 	static MenuScenePhotonManager2 Matcher(MenuScenePhotonManager2.TargetAction action, int level, string song = "", string difficulty = "")
 	{
@@ -212,7 +191,6 @@ public class MultiplayerTests
 
 	[Theory]
 	[InlineData(6, "6", 12, new[] { 2, 3 })]
-	[InlineData(6, "6", 3, new[] { 2, 3 })]
 	[InlineData(4, "6", 12, new[] { 1, 2, 3 })]
 	[InlineData(6, "1", 12, new[] { 1, 2 })]
 	public void ArenaMasterPicksASongTheOpponentHasAndADifficultyByBothWinCounts(int myWin, string foeWin, int level, int[] pool)

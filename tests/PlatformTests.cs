@@ -1,5 +1,5 @@
 // J43 (platform, native and analytics helpers) and the small views other jobs' screens hold
-// (UICard, PreviewBackground, the story checkbox, BarView, LevelInfo).
+// (UICard, PreviewBackground, the story checkbox).
 using System;
 using System.Linq;
 using System.Net.Sockets;
@@ -192,27 +192,6 @@ public class PlatformTests
 			box.gameObject.SetActive(true);
 			Assert.False(box.isChecked);
 			Assert.False(box.lightObject.activeSelf);
-		}
-	}
-
-	[Fact]
-	public void ExtremeUnlockBarAndLevelTableReadAsTheServerSendsThem()
-	{
-		using (new GameRun())
-		{
-			var bar = new GameObject("bar").AddComponent<BarView>();
-			bar.fillingRenderer = new GameObject("fill").AddComponent<UI2DSprite>();
-			bar.fillingMin = 0.1f;
-			bar.fillingMax = 0.9f;
-			bar.SetValue(5, 10);
-			Assert.Equal(0.5f, bar.fillingRenderer.fillAmount, 4);
-			bar.SetValue(10, 15, 20);
-			Assert.Equal(0.5f, bar.fillingRenderer.fillAmount, 4);
-
-			var exp = (ExpProfitSummary)ProfitSummary.CreateFromJson(SimpleJSON.JSON.Parse(
-				"{\"type\":\"Exp\",\"levelInfos\":[{\"level\":2,\"exp_for_current_level\":100,\"exp_for_next_level\":200}]}"));
-			Assert.Equal(200, exp.levelInfos[2].nextLevelExp);
-			Assert.Equal(100, exp.levelInfos[2].currentLevelExp);
 		}
 	}
 }

@@ -90,12 +90,10 @@ public class TrainingTests : System.IDisposable
 	[Fact]
 	public void J7_TutorialPlaysItselfAndReturnsToTheMenu()
 	{
-		using (var run = new GameRun())
+		using (var run = GameRun.IntoMenu())
 		{
-			// The tutorial is replayed from the menu, by a signed-in player.
-			GlobalVariables.player = new Player { name = "Player", badge = "" };
-			Engine.LoadScene("TutorialScene");
-			run.Do("wait 3.6");
+			// The tutorial is replayed from the menu's settings.
+			run.Do("press MenuSceneUI.OnSettingsButtonPressed", "wait 1", "press MenuSceneSettingsPanel.OnStartTutorialButtonPressed", "wait 3.6");
 			Assert.Equal(GameState.Playing, TutorialSceneGameManager.instance.gameState);
 			Assert.True(TutorialSceneNoteManager.instance.modelsIndex > 0);
 			Assert.NotEmpty(Engine.FindAll<TutorialSceneHand>());
