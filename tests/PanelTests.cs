@@ -56,19 +56,25 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J30_CoinPackPurchaseIsRefusedUnpaidAndChangesNothing()
+	public void J30_CoinPackPurchaseIsRefusedUnpaidAndChangesNothingWhileAPaidOneStoresAndSubmitsItsReceipt()
 	{
+		// The purchase step is invoked by a hidden name, which reads as digits and calls nothing;
+		// the press stands in for that call.
+		string[] buy = { "press MenuSceneShopPanel.buttons[0].OnButtonPressed", "wait 3", "press BillingManager.Purchase", "wait 3" };
 		using (var run = Menu())
 		{
-			run.Do("press MenuSceneUI.OnShopButtonPressed", "wait 1", "press MenuSceneShopPanel.buttons[0].OnButtonPressed", "wait 3");
+			run.Do("press MenuSceneUI.OnShopButtonPressed", "wait 1", buy[0], buy[1]);
 			Assert.NotEmpty(Engine.FindAll<MinorLoadingDialog>());
-			// The purchase step is invoked by a hidden name, which reads as digits and calls nothing;
-			// the press stands in for that call.
-			run.Do("press BillingManager.Purchase", "wait 3");
+			run.Do(buy[2], buy[3]);
 			Assert.Empty(Engine.FindAll<MinorLoadingDialog>());
 			Assert.Equal(5000, GlobalVariables.player.coin);
 			Assert.False(PlayerPrefs.HasKey("mLND5q"));
 			Assert.DoesNotContain("billings/submit", GameServer.Server.Requests);
+
+			Unibiller.StandInPaysNextPurchase("receipt-1");
+			run.Do(buy);
+			Assert.Equal("receipt-1", PlayerPrefs.GetString("mLND5q"));
+			Assert.Contains("billings/submit", GameServer.Server.Requests);
 		}
 	}
 
@@ -152,9 +158,9 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J14_AdChestWatchedAndItsRewardClaimedThenTheNextAdLoads()
+	public void J14_AdChestWatchedAndItsRewardClaimedThenTheNextAdLoadsAndPaysAgain()
 	{
-		using (var run = Menu("ad_chest_id=1"))
+		using (var run = Menu())
 		{
 			Assert.True((bool)run.Show("MenuSceneAdChestManager.adReady"));
 			// The chest button's click (its wiring is in the prefab) calls RequestShowAd.
@@ -164,6 +170,10 @@ public class PanelTests
 			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
 			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
 			Assert.True((bool)run.Show("MenuSceneAdChestManager.adReady"));
+
+			run.Do("press MenuSceneAdChestManager.RequestShowAd", "wait 3");
+			Assert.Equal(5100, GlobalVariables.player.coin);
+			Assert.Equal(3, GlobalVariables.adChestId);
 		}
 	}
 

@@ -56,16 +56,27 @@ public class TitleFlowTests
 	}
 
 	[Fact]
-	public void J3_TransferCodeLoginSwitchesTheStoredIdAndTokenAndRestartsTheTitle()
+	public void J3_AWrongTransferCodeIsRefusedThenTheRightOneSwitchesTheStoredIdAndTokenAndRestartsTheTitle()
 	{
 		using (var run = new GameRun("TitleScene", NoSession))
 		{
+			// The signed login carries no parameters: the server reads the typed display id and code from GAME_SERVER_PARAMS.
+			string[] submit(string displayId, string code)
+			{
+				GameServer.Server.State.MissingParams["display_id"] = displayId;
+				GameServer.Server.State.MissingParams["transfer_code"] = code;
+				return new[] { "type TitleSceneLoginPanelTransferCodeInputBox.displayIdInput " + displayId,
+					"type TitleSceneLoginPanelTransferCodeInputBox.transferCodeInput " + code,
+					"press TitleSceneLoginPanelTransferCodeInputBox.OnSubmitButtonPressed", "wait 3" };
+			}
 			run.Do("wait 1", "press TitleSceneTapToPlayPanel.OnPressed", "wait 3",
-				"press TitleSceneLoginPanel.OnOldPlayerButtonPressed", "press TitleSceneLoginPanel.OnTransferCodeButtonPressed",
-				"type TitleSceneLoginPanelTransferCodeInputBox.displayIdInput 701000",
-				"type TitleSceneLoginPanelTransferCodeInputBox.transferCodeInput TC1000",
-				"press TitleSceneLoginPanelTransferCodeInputBox.OnSubmitButtonPressed", "wait 3");
+				"press TitleSceneLoginPanel.OnOldPlayerButtonPressed", "press TitleSceneLoginPanel.OnTransferCodeButtonPressed");
+			run.Do(submit("999999", "WRONG"));
+			Assert.Equal(0, GlobalVariables.GetPlayerId());
+			Assert.Equal("Wrong display id or transfer code", ((UILabel)run.Show("OkDialog.label")).text);
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 2");
 
+			run.Do(submit("701000", "TC1000"));
 			Assert.Equal(1000, GlobalVariables.GetPlayerId());
 			Assert.Equal("token-1000", GlobalVariables.GetAccessToken());
 			Assert.Equal("transfer_code_changed", ((UILabel)run.Show("OkDialog.label")).text);

@@ -56,7 +56,7 @@ namespace GameServer
             On("service/claim_ad_chest_reward", "success", true, ClaimAdChest);         // ClaimAdChestRewardLoader
             On("service/replenish_stamina", "is_game_api_success", true, ReplenishStamina); // ReplenishStaminaLoader
             On("menu_scene/replenish_stamina", "success", true, MenuReplenishStamina);  // MenuSceneReplenishSteminaLoader
-            On("player/report_recommendation_acceptance", "result", true, Ok);          // ReportRecommendationAcceptanceLoader
+            On("player/report_recommendation_acceptance", "result", true, ReportRecommendation); // ReportRecommendationAcceptanceLoader
             On("social/get_ranking", "success", true, GetRanking);                      // GetRankingLoader
             On("unlock_extreme_start", "failure", false, UnlockExtreme);                // MenuSceneUnlockExtremeLoader
             On("mission_abandon", "failure", false, AbandonMission);                    // MissionPanelAbandonMissionLoader

@@ -60,8 +60,13 @@ namespace GameServer
                 a.GreetingDay = Server.Now() / 86400;
                 json["profits_summaries"] = Arr(TextSummary("Welcome back, " + a.Name + "!"));
             }
-            // With no stamina left the menu is told to offer a refill.
-            json["recommendation"] = a.Stamina > 0 ? null : new JsonObject { ["id"] = S.NewId(), ["type"] = "Time to replenisht" };
+            // With no stamina left the menu is told to offer a refill; else a Play recommendation waiting to be reported.
+            json["recommendation"] = a.Stamina <= 0 ? new JsonObject { ["id"] = S.NewId(), ["type"] = "Time to replenisht" }
+                : a.RecommendationId == 0 ? null : new JsonObject
+                {
+                    ["id"] = a.RecommendationId, ["type"] = "Play", ["parameter1"] = "" + a.RecommendedSong, ["parameter2"] = "" + a.RecommendedDifficulty,
+                    ["title" + Catalog.Ml] = "Try this song", ["message" + Catalog.Ml] = Catalog.FindSong(a.RecommendedSong).Name,
+                };
             json["player"] = PlayerJson(a, true);
             return json;
         }
@@ -130,8 +135,9 @@ namespace GameServer
 
         static JsonObject LoginWithTransferCode(Request r)
         {
-            var a = r.Get(K_DisplayId) == null ? S.FindAccount(S.TransferCodeIssuedTo) : S.FindByDisplayId(r.Get(K_DisplayId));
-            if (a == null || r.Get(K_DisplayId) != null && a.TransferCode != r.Get(K_TransferCode))
+            // A signed request carries neither: GAME_SERVER_PARAMS's display_id and transfer_code stand in for them.
+            var a = S.FindByDisplayId(r.Get(K_DisplayId, "display_id"));
+            if (a == null || a.TransferCode != r.Get(K_TransferCode, "transfer_code"))
                 throw Fail("Wrong display id or transfer code");
             S.Session = a.Id;
             return new JsonObject { ["player_id"] = a.Id, ["access_token"] = a.AccessToken };
@@ -154,7 +160,6 @@ namespace GameServer
         {
             var a = Auth(r);
             a.TransferCode = "TC" + a.Id + "-" + S.NewId();
-            S.TransferCodeIssuedTo = a.Id;
             return new JsonObject { ["profitSummaryArray"] = Arr(TextSummary("ID " + a.DisplayId + " / transfer code " + a.TransferCode)) };
         }
 

@@ -53,11 +53,12 @@ namespace GameServer
             };
         }
 
-        // 50 coins for the offered chest; the next chest is offered at once.
+        // 50 coins for the offered chest (the account's current one when no id arrives); the next chest is offered at once.
         static JsonObject ClaimAdChest(Request r)
         {
             var a = Auth(r);
-            if (a.AdChestId == 0 || r.Long("ad_chest_id") != a.AdChestId) throw Fail("No such ad chest");
+            long id = r.Long("ad_chest_id");
+            if (a.AdChestId == 0 || id != 0 && id != a.AdChestId) throw Fail("No such ad chest");
             var coin = CurrencySummary("coin", a.Coin, a.Coin + 50);
             a.Coin += 50;
             a.AdChestId++;
@@ -67,6 +68,13 @@ namespace GameServer
                 ["song_progresses"] = ProgressArray(a), ["player_items"] = ItemArray(a),
                 ["player_collection_event"] = PlayerEventJson(a), ["profit_summaries"] = Arr(coin),
             };
+        }
+
+        // Reported, accepted or not (a signed request doesn't say which), the recommendation is no longer sent.
+        static JsonObject ReportRecommendation(Request r)
+        {
+            Auth(r).RecommendationId = 0;
+            return new JsonObject();
         }
 
         static JsonArray Replenish(Account a)

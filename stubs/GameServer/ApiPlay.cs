@@ -34,7 +34,14 @@ namespace GameServer
         {
             var a = Auth(r);
             int songId = r.Int("song_id"), difficulty = r.Int("difficulty");
-            // A signed request carries no song here: the account's newest unlocked song (the top of the menu's list).
+            // A signed request carries no song here: the recommended song once its recommendation is reported, else
+            // GAME_SERVER_PARAMS's song_id and difficulty (read above), else the account's newest unlocked song (the top of the menu's list).
+            if (songId == 0 && a.RecommendationId == 0 && a.RecommendedSong != 0)
+            {
+                songId = a.RecommendedSong;
+                difficulty = a.RecommendedDifficulty;
+                a.RecommendedSong = 0;
+            }
             if (songId == 0) songId = a.Progress.Where(x => x.Unlocked).OrderBy(x => x.Id).Last().SongId;
             string mode = r.Get("game_mode") ?? "casual";
             if (Catalog.FindSong(songId) == null || !a.Progress.Any(x => x.SongId == songId && x.Unlocked)) throw Fail("The song is locked");
@@ -86,6 +93,8 @@ namespace GameServer
 
         static PlayState OpponentPlay(PlayState p)
         {
+            // The robot's requests carry no match token: its match is the latest human play.
+            if (S.FindAccount(p.PlayerId).IsRobot) return S.Plays.FindLast(x => x.PlayerId != p.PlayerId);
             if (!p.Multiplayer || string.IsNullOrEmpty(p.MatchToken)) return null;
             return S.Plays.Find(x => x.PlayerId != p.PlayerId && x.MatchToken == p.MatchToken && (p.OpponentId == 0 || x.PlayerId == p.OpponentId));
         }
@@ -139,7 +148,7 @@ namespace GameServer
             {
                 var opponent = OpponentPlay(p);
                 int foeId = p.OpponentId != 0 ? p.OpponentId : opponent != null ? opponent.PlayerId : 0;
-                var foe = p.Multiplayer && foeId != 0 ? S.FindAccount(foeId) : null;
+                var foe = (p.Multiplayer || opponent != null) && foeId != 0 ? S.FindAccount(foeId) : null;
                 if (foe != null && (opponent == null || !opponent.Submitted))
                 {
                     // The client's "waiting expired" flag is lost in a signed request, so the wait also

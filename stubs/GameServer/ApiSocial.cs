@@ -122,9 +122,10 @@ namespace GameServer
             return new JsonObject { ["player"] = PlayerJson(a, true), ["arena_ticket"] = TicketJson(a) };
         }
 
+        // The account's ticket; id 0 (a signed request carries none) names the current one.
         static ArenaTicketState Ticket(Account a, int id)
         {
-            if (a.Ticket == null || a.Ticket.Id != id) throw Fail("No such arena ticket");
+            if (a.Ticket == null || id != 0 && a.Ticket.Id != id) throw Fail("No such arena ticket");
             return a.Ticket;
         }
 

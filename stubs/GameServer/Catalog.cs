@@ -162,7 +162,7 @@ namespace GameServer
                 ["id"] = s.Id, ["name"] = s.Name,
                 ["required_extreme_unlock_point"] = 3, ["required_unlock_point_for_random_mode"] = 5,
                 ["visibility"] = 1, ["compulsory_download"] = s.Id == 1 ? 1 : 0, ["open_for_drawing"] = 1, ["open_for_arena"] = 1,
-                ["open_for_billing"] = 0, ["billing_product_name"] = "", ["description"] = s.Name,
+                ["open_for_billing"] = s.Id == 3 ? 1 : 0, ["billing_product_name"] = s.Id == 3 ? "song_3" : "", ["description"] = s.Name,
                 ["unlock_show_gotcha"] = 0, ["unlock_show_arena"] = 0, ["unlock_message" + Ml] = s.Name + " unlocked",
             };
             int[] unlock = { 0, 70, 70, 80 };

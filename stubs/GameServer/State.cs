@@ -6,7 +6,8 @@
 //                     beginner steps done (99999), level 5, 5000 coins, 50 diamonds, 5 song tokens,
 //                     100 battle points, stamina 10/10, songs 1 and 2 unlocked (3 is left for the
 //                     gacha), items 1-3 owned, one mission, one mail with 100 coins, ad chest 1,
-//                     friend 1002, a friend request from 1003.
+//                     friend 1002, a friend request from 1003, a Play recommendation of song 1
+//                     (downloaded at the title), Normal.
 //   id 1001 "Robot"   token "254222" (the hidden string RobotSceneAPIManager sends as the robot's
 //                     token), transfer code "TC1001", display id "701001", beginner steps done,
 //                     100000 coins (for its bets); its plays need no stamina or arena ticket.
@@ -17,8 +18,10 @@
 // is a hidden string), so they are answered for the session account: the one created or signed in
 // last (auto account, login, transfer code, Google, Facebook); logout ends it. The seed starts with
 // 1000 signed in; env GAME_SERVER_SESSION gives another id, 0 for none (a new player on this device).
-// A transfer-code login that arrives without its code signs in the account whose code was issued
-// last (the seed's: 1000's TC1000; then whoever asked for a new one).
+// A transfer-code login signs in only the account whose display id and code arrive (from
+// GAME_SERVER_PARAMS display_id and transfer_code for a signed request).
+// A Play recommendation is sent in every init reply until it is reported; the next play created
+// with no song then plays it.
 // The other parameters a signed request leaves out (display ids, item ids, currencies, multipliers)
 // take the values of MissingParams: a test's seed, or env GAME_SERVER_PARAMS ("key=value,key=value").
 using System;
@@ -51,6 +54,9 @@ namespace GameServer
         public string GoogleId;
         public string FacebookId;
         public long AdChestId;
+        public long RecommendationId;
+        public int RecommendedSong;
+        public int RecommendedDifficulty;
         public long LastActive;
         // The day (days since 1970, UTC) of the last greeting, given by the first init of a day.
         public long GreetingDay;
@@ -157,7 +163,6 @@ namespace GameServer
         public List<PlayState> Plays = new List<PlayState>();
         public long NextId = 5000;
         public int Session;
-        public int TransferCodeIssuedTo;
         [JsonIgnore]
         public Dictionary<string, string> MissingParams = new Dictionary<string, string>();
 
@@ -194,6 +199,8 @@ namespace GameServer
             var player = Seed(s, 1000, "Player", "token-1000", 5000, 50, 5, 100);
             player.Exp = 420;
             player.Progress.Add(new SongProgress { Id = s.NewId(), SongId = 2, Unlocked = true });
+            player.RecommendationId = s.NewId();
+            player.RecommendedSong = 1;
             player.Mails.Add(new MailState { Id = s.NewId(), Detail = "Welcome! Here are 100 coins.", AttachType = "Coin", AttachInt = 100 });
             var robot = Seed(s, 1001, "Robot", "254222", 100000, 0, 0, 80);
             robot.IsRobot = true;
@@ -205,7 +212,6 @@ namespace GameServer
             rival.Friends[1000] = "Added";
             int session;
             s.Session = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_SESSION"), out session) ? session : 1000;
-            s.TransferCodeIssuedTo = 1000;
             return s;
         }
 

@@ -33,7 +33,8 @@ public static class Unibiller
 	/// The store's consumables. Coin packs come in the two id shapes the game reads: the shop's
 	/// "coin_" prefix plus one character, and BillingManager's 6-character prefix literal (which its
 	/// CryptoMaster.Obfuscate call passes through as it is); both are followed by the coin amount.
-	/// The arena ticket ids are the ones the game buys and prices by literal.
+	/// The arena ticket ids are the ones the game buys and prices by literal; the offer's and the
+	/// song's are the ones the game server's stand-in sends (its billing offer, song 3's billing product).
 	/// </summary>
 	public static readonly List<PurchasableItem> StandInProducts = new List<PurchasableItem>
 	{
@@ -47,6 +48,8 @@ public static class Unibiller
 		new PurchasableItem("Jz26T02800", "$19.99"),
 		new PurchasableItem("com.dorrinor.singandroid.magic.beats.tickets", "$1.99"),
 		new PurchasableItem("com.hb.ddr.pro.arena_ticket", "$1.99"),
+		new PurchasableItem("offer_1", "$2.99"),
+		new PurchasableItem("song_3", "$0.99"),
 	};
 
 	static string paidReceipt;
