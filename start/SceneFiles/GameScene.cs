@@ -3,16 +3,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using SimpleJSON;
 using UnityEngine;
 
 public static partial class SceneFiles
 {
 	static readonly bool gameScene = Register("GameScene", () =>
 	{
-		if (SceneParameters.Game.song == null) MenuStartedAPlay.Start(1, Song.Difficulty.Easy, int.Parse(Environment.GetEnvironmentVariable("GAME_MATCH_OPPONENT") ?? "0"));
-
 		Wiring.Root<Camera>();
 		Wiring.Values["GameSceneUI.uiCamera"] = (Func<object>)(() => new GameObject("UICamera").AddComponent<Camera>());
 		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = (Func<object>)(() => new[] { Blank(), Blank(), Blank() });
@@ -107,60 +103,5 @@ public static partial class SceneFiles
 	internal static Sprite Blank()
 	{
 		return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
-	}
-}
-
-/// Stand-in for "the menu started a play", used when GameScene is started without the menu: it asks
-/// the game server to create and start a play of the song (as CreatePlay/StartPlay do) for the saved
-/// player (or the seed's player 1000), and sets GlobalVariables.items (as the title scene would),
-/// GlobalVariables.play and SceneParameters.Game as MenuSceneMatchPanel and MenuSceneGameStarter would.
-/// With an opponent's player id (GAME_MATCH_OPPONENT when GameScene is started directly) the play is a
-/// match against that player, who never enters the game scene.
-public static class MenuStartedAPlay
-{
-	public static void Start(int songId, Song.Difficulty difficulty, int opponentId = 0)
-	{
-		if (GlobalVariables.GetPlayerId() == 0)
-		{
-			GlobalVariables.SetPlayerId(1000);
-			GlobalVariables.SetAccessToken("token-1000");
-		}
-		var fields = new Dictionary<string, string>
-		{
-			{ "player_id", "" + GlobalVariables.GetPlayerId() }, { "access_token", GlobalVariables.GetAccessToken() },
-			{ "song_id", "" + songId }, { "difficulty", "" + (int)difficulty }, { "bet", "0" },
-			{ "is_multiplayer", opponentId != 0 ? "1" : "0" }, { "opponent_player_id", "" + opponentId }, { "multiplayer_match_token", opponentId != 0 ? "4242" : "" },
-		};
-		var items = Post("player/init", fields)["items"].AsArray;
-		GlobalVariables.items = new Dictionary<int, Item>();
-		for (int i = 0; i < items.Count; i++) GlobalVariables.items[items[i]["id"].AsInt] = Item.CreateFromJson(items[i]);
-		fields["play_id"] = Post("plays/create", fields)["play_id"];
-		var started = Post("plays/start", fields);
-		GlobalVariables.player = Player.CreateFromJson(started["player"]);
-		GlobalVariables.play = Play.CreateFromJson(started["play"]);
-		var song = Song.CreateFromJSON(started["song"], difficulty);
-		SceneParameters.Game.song = song;
-		GlobalVariables.SongMetaDatas = new List<SongMetaData> { song.metaData };
-		SceneParameters.Game.audioClip = AudioClip.Create("song_" + songId + "_audio", 14f);
-		SceneParameters.Game.backgroundSprites = new[] { SceneFiles.Blank(), SceneFiles.Blank(), SceneFiles.Blank() };
-		SceneParameters.Game.matchPanelStates = new Dictionary<string, object>
-		{
-			{ "isMultiplayer", opponentId != 0 }, { "leftCard.player", GlobalVariables.player }, { "rightCard.player", opponentId != 0 ? new Player { id = opponentId, badge = "" } : null },
-			{ "coverRenderer.sprite2D", SceneFiles.Blank() }, { "difficultyRenderer.sprite2D", SceneFiles.Blank() },
-			{ "coverCasualIconRenderer.gameObject.activeInHierarchy", true }, { "coverArenaIconRenderer.gameObject.activeInHierarchy", false },
-			{ "coverGameModeLabel.text", "" }, { "leftArenaWinLabel.text", "" }, { "rightArenaWinLabel.text", "" },
-			{ "leftArenaWinDisplayTransform.activeSelf", false }, { "noCollectionViewLabel.text", "" },
-		};
-	}
-
-	static JSONNode Post(string path, Dictionary<string, string> fields)
-	{
-		using (var client = new HttpClient())
-		{
-			var reply = client.PostAsync(ApiHostHelper.GetApiHost() + "/" + path, new FormUrlEncodedContent(fields)).Result;
-			var json = JSON.Parse(reply.Content.ReadAsStringAsync().Result);
-			if (!json["success"].AsBool) throw new Exception("the server refused " + path + ": " + reply.Content.ReadAsStringAsync().Result);
-			return json;
-		}
 	}
 }
