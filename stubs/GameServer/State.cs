@@ -7,7 +7,7 @@
 //                     100 battle points, stamina 10/10, songs 1 and 2 unlocked (3 is left for the
 //                     gacha), items 1-3 owned, one mission, one mail with 100 coins, ad chest 1,
 //                     friend 1002, a friend request from 1003, a Play recommendation of song 1
-//                     (downloaded at the title), Normal.
+//                     (downloaded at the title), Easy.
 //   id 1001 "Robot"   token "254222" (the hidden string RobotSceneAPIManager sends as the robot's
 //                     token), transfer code "TC1001", display id "701001", beginner steps done,
 //                     100000 coins (for its bets); its plays need no stamina or arena ticket.
