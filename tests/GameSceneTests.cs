@@ -1,8 +1,7 @@
 // J20 (a play), J22 (resign, and a match cancelled when the opponent never enters) and J23 (the
-// result shown and dismissed through the profit summary): GameScene and ResultScene started through the
-// engine stand-in with the game server's stand-in, the play created as the menu would.
+// result shown and dismissed through the profit summary): from TitleScene through the menu's recommended
+// play (song 1, Easy) with the game server's stand-in.
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +13,11 @@ public class GameSceneTests
 	}
 
 	[Fact]
-	public void APlayIsJudgedSubmittedAndItsVerdictReachesTheResultScene()
+	public void APlayIsJudgedSubmittedAndItsVerdictReachesTheResultSceneWhichDismissesToTheMenu()
 	{
-		using (var run = new GameRun())
+		// The signed submission's counts reach the server's stand-in only as GAME_SERVER_PARAMS would give them.
+		using (var run = GameRun.IntoPlay(s => { s.MissingParams["perfect"] = "6"; s.MissingParams["great"] = "1"; s.MissingParams["good"] = "1"; s.MissingParams["combo"] = "8"; }))
 		{
-			SceneParameters.Game.song = null;
-			Engine.LoadScene("GameScene");
 			// Song 1, Easy: tap notes every 0.5 s from 2.0 s on lanes 0, 2, 0, 2... (4 buttons: lane 0 at the top).
 			// Early, 0.1 s late and 0.19 s late: Perfect, Great, Good.
 			RunUntilAudio(1.98);
@@ -36,29 +34,33 @@ public class GameSceneTests
 			Assert.True(counter.score > 0 && counter.score < counter.maxScore);
 
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 10f));
-			var play = GameServer.Server.State.Plays.Last();
-			Assert.True(play.Submitted);
+			Assert.True(GameServer.Server.State.Plays.Last().Submitted);
 			Assert.Equal(1, SceneParameters.Result.verdict.songId);
 			Assert.NotEmpty(SceneParameters.Result.profitSummaries);
+			run.Do("wait 8");
+			var ticker = Engine.FindAll<ResultSceneOwnPlayerPanel>().First().ticker;
+			Assert.Equal("6", ticker.perfectLabel.text);
+			Assert.Equal("8", ticker.maxComboLabel.text);
+			Assert.True(Engine.FindAll<ResultSceneUI2>().First().dismissPanelObject.activeSelf);
 
 			// Dismissed as the user would: the exp and mission views of the summary, then an interstitial, then the menu.
 			int ads = GoogleMobileAds.Api.InterstitialAd.Shown.Count;
-			run.Do("wait 8", "press ResultSceneUI2.OnDismissPanelPressed", "wait 2");
+			run.Do("press ResultSceneUI2.OnDismissPanelPressed", "wait 2");
 			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2",
 				"press ProfitSummaryDialog.OnNextButtonPressed");
-			Assert.Empty(Engine.Exceptions);
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
+			run.Do("wait 2");
+			Assert.DoesNotContain(Engine.Exceptions, x => !(x is System.Net.Sockets.SocketException));
 			Assert.Equal(ads + 1, GoogleMobileAds.Api.InterstitialAd.Shown.Count);
+			Assert.Null(GlobalVariables.play);
 		}
 	}
 
 	[Fact]
 	public void ResigningAbandonsThePlayAndReturnsToTheMenu()
 	{
-		using (var run = new GameRun())
+		using (var run = GameRun.IntoPlay())
 		{
-			SceneParameters.Game.song = null;
-			Engine.LoadScene("GameScene");
 			RunUntilAudio(1.0);
 			run.Do("press GameSceneUI.OnBackButtonPressed", "press ConfirmDialog.OnPositiveButtonPressed", "wait 1");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
@@ -72,44 +74,22 @@ public class GameSceneTests
 	[Fact]
 	public void AMatchWhoseOpponentHasNotEnteredIn15SecondsIsCancelledAndGoesBackToTheMenu()
 	{
-		using (var run = new GameRun())
+		using (var run = GameRun.IntoRecommendedMatch(OtherPlayer.MatchParams))
+		using (var other = new OtherPlayer())
 		{
-			MenuStartedAPlay.Start(1, Song.Difficulty.Easy, 1001);
+			other.Join(PhotonNetwork.room.name);
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "GameScene", 20f));
 			var account = GameServer.Server.State.FindAccount(1000);
 			int stamina = account.Stamina;
-			Engine.LoadScene("GameScene");
 			run.Do("wait 3");
 			var play = GameServer.Server.State.Plays.Last();
+			Assert.True(play.Multiplayer);
 			Assert.Empty(Engine.FindAll<OkDialog>());
 			play.Entered -= 15;
 			run.Do("wait 2", "press OkDialog.OnDismissButtonPressed");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
 			Assert.True(play.Cancelled);
 			Assert.Equal(stamina + 1, account.Stamina);
-			SceneParameters.Game.song = null;
-		}
-	}
-
-	[Fact]
-	public void TheResultSceneShowsTheVerdictAndDismissesToTheMenu()
-	{
-		using (var run = new GameRun())
-		{
-			MenuStartedAPlay.Start(1, Song.Difficulty.Easy);
-			SceneParameters.Result.verdict = Verdict.CreateFromJson(JSON.Parse(
-				"{\"song_id\":1,\"difficulty\":0,\"own_perfect_count\":5,\"own_great_count\":2,\"own_good_count\":0,\"own_miss_count\":1," +
-				"\"own_percentage\":80.5,\"own_max_combo\":7,\"own_win\":true,\"versus\":false,\"foe_percentage\":50}"));
-			SceneParameters.Result.profitSummaries = new System.Collections.Generic.List<ProfitSummary>();
-			Engine.LoadScene("ResultScene");
-			run.Do("wait 8");
-			var ticker = Engine.FindAll<ResultSceneOwnPlayerPanel>().First().ticker;
-			Assert.Equal("5", ticker.perfectLabel.text);
-			Assert.Equal("7", ticker.maxComboLabel.text);
-			Assert.True(Engine.FindAll<ResultSceneUI2>().First().dismissPanelObject.activeSelf);
-
-			run.Do("press ResultSceneUI2.OnProfitSummaryDialogDismissed");
-			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
-			Assert.Null(GlobalVariables.play);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // J10-J13, J15-J19: the menu from the program's start, entered as the title flow does, with typed
 // commands against the game server's stand-in (signed requests are answered for its session account).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,24 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-	/// Taps through the title into the menu and through the on-enter chain (news page, the init
-	/// reply's profit summaries, the calibration prompt refused).
-	static GameRun EnterMenu(Action<GameServer.GameState> seed = null)
-	{
-		MenuSceneDialogChainOnEnter.shownNewsPopup = false;
-		UniWebView.LoadedUrls.Clear();
-		var run = GameRun.IntoMenu(seed);
-		// The on-enter chain is started by a hidden Invoke name, which calls nothing here; the press stands in for it.
-		run.Do("press MenuSceneDialogChainOnEnter.AttemptPopup", "wait 1");
-		run.Do("press WebViewScreen.OnCloseButtonPressed", "wait 2", "press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
-		return run;
-	}
-
-	static void CloseChain(GameRun run)
-	{
-		run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2", "press ConfirmDialog.OnNegativeButtonPressed", "wait 2");
-	}
-
 	static GameServer.Account Account() { return GameServer.Server.State.FindAccount(1000); }
 
 	static List<int> ShownSongs()
@@ -49,12 +30,12 @@ public class MenuTests
 	[Fact]
 	public void J11_EnteringShowsNewsAndTheInitProfitsThenTheModeSetLeadsToTheCasualSetAndBack()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
 			Assert.EndsWith("/news", UniWebView.LoadedUrls.Single());
 			Assert.Equal("Welcome back, Player!", ((UILabel)run.Show("ProfitSummaryDialog.textView.label")).text);
 			Assert.False(MenuSceneDialogChainOnEnter.completed);
-			CloseChain(run);
+			run.CloseChain();
 			Assert.True(MenuSceneDialogChainOnEnter.completed);
 			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
 
@@ -73,9 +54,9 @@ public class MenuTests
 	[Fact]
 	public void J12_HeartbeatBringsTheServersPlayerAndMail()
 	{
-		using (var run = EnterMenu(s => s.FindAccount(1000).Mails.Clear()))
+		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Mails.Clear()))
 		{
-			CloseChain(run);
+			run.CloseChain();
 			Assert.False((bool)run.Show("MenuSceneMailButtonHolder.hasMail"));
 			Account().Coin = 777;
 			Account().Mails.Add(new GameServer.MailState { Id = 1, Detail = "news", AttachType = "Coin", AttachInt = 5 });
@@ -92,9 +73,9 @@ public class MenuTests
 	[Fact]
 	public void J13_ReadingTheMailClosesItAndCountsItsCoins()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
-			CloseChain(run);
+			run.CloseChain();
 			int coin = Account().Coin;
 			run.Do("press MenuSceneMailButtonHolder.OnMailButtonPressed", "wait 1");
 			Assert.Equal("Welcome! Here are 100 coins.", ((UILabel)run.Show("OkDialog.label")).text);
@@ -115,9 +96,9 @@ public class MenuTests
 	[Fact]
 	public void J13_ASongMailsSummaryClosesAndItsDismissRefreshesTheSongList()
 	{
-		using (var run = EnterMenu(s => s.FindAccount(1000).Mails[0] = new GameServer.MailState { Id = 1, Detail = "a song", AttachType = "Song", AttachInt = 3 }))
+		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Mails[0] = new GameServer.MailState { Id = 1, Detail = "a song", AttachType = "Song", AttachInt = 3 }))
 		{
-			CloseChain(run);
+			run.CloseChain();
 			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
 			Assert.Equal(new List<int> { 2, 1, 3 }, ShownSongs());
 			run.Do("press MenuSceneMailButtonHolder.OnMailButtonPressed", "wait 1", "press OkDialog.OnDismissButtonPressed", "wait 3",
@@ -132,9 +113,9 @@ public class MenuTests
 	[Fact]
 	public void J15_TheInitRecommendationToReplenishIsAcceptedAndFillsStamina()
 	{
-		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))
+		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Stamina = 0))
 		{
-			CloseChain(run);
+			run.CloseChain();
 			Assert.Equal("Time to replenisht", Engine.FindAll<ReplenishStaminaRecommendationDialog>().Single().recommendation.type);
 			int diamond = Account().Diamond;
 
@@ -150,9 +131,9 @@ public class MenuTests
 	[Fact]
 	public void J16_JoiningWithoutStaminaOffersTheRefillInstead()
 	{
-		using (var run = EnterMenu(s => s.FindAccount(1000).Stamina = 0))
+		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Stamina = 0))
 		{
-			CloseChain(run);
+			run.CloseChain();
 			run.Do("press ReplenishStaminaRecommendationDialog.OnNegativeButtonPressed", "wait 2",
 				"press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
 			JoinRandom(run);
@@ -170,9 +151,9 @@ public class MenuTests
 	[Fact]
 	public void J17_NewsAndRankingOpenTheirPagesAndThePanelShowsTheTopThree()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
-			CloseChain(run);
+			run.CloseChain();
 			Assert.Equal(new[] { "Player", "Robot", "Friend" }, Engine.FindAll<RankingPanelItem>().Select(i => i.nameLabel.text));
 
 			run.Do("press MenuSceneUI.OnRankingPressed", "wait 1", "press WebViewScreen.OnCloseButtonPressed", "wait 1",
@@ -186,9 +167,9 @@ public class MenuTests
 	[Fact]
 	public void J18_SongsSortedWithTheBookmarkedFirst()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
-			CloseChain(run);
+			run.CloseChain();
 			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
 			Assert.Equal(new[] { 2, 1, 3 }, ShownSongs());
 
@@ -202,37 +183,41 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_ARandomJoinWithStaminaLeftCreatesAndStartsAPlaySkipsMatchingAndLoadsTheGameScene()
+	public void J19_ARandomJoinWaitsInARoomWithTheSkipHidden()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
-			CloseChain(run);
-			run.Do("press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
+			run.CloseChain();
+			run.Do("press PlayRecommendationDialog.OnNegativeButtonPressed", "wait 2", "press MenuSceneModeUISet.OnCasualButtonPressed", "wait 3");
 			JoinRandom(run);
 			Assert.Equal(MenuSceneMatchPanel.State.Waiting, run.Show("MenuSceneMatchPanel.state"));
-			Assert.True(PhotonNetwork.connected);
+			Assert.NotNull(PhotonNetwork.room);
+			Assert.False(Engine.FindAll<MenuSceneMatchPanel>().Single().skipButton.gameObject.activeSelf);
+		}
+	}
 
-			run.Do("press MenuSceneMatchPanel.OnSkipButtonPressed", "wait 12");
-
+	[Fact]
+	public void J19_TheRecommendedMatchsSkipCreatesAndStartsAPlayAndLoadsTheGameScene()
+	{
+		using (var run = GameRun.IntoPlay())
+		{
 			var play = GameServer.Server.State.Plays.Last();
-			Assert.Equal("GameScene", Application.loadedLevelName);
 			Assert.Equal(play.Id, GlobalVariables.play.id);
-			Assert.Equal((2, 0, "casual", true), (play.SongId, play.Difficulty, play.GameMode, play.Started));
+			Assert.Equal((1, 0, "casual", true, false), (play.SongId, play.Difficulty, play.GameMode, play.Started, play.Multiplayer));
 			Assert.Equal(9, Account().Stamina);
-			Assert.Equal((2, Song.Difficulty.Easy), (SceneParameters.Game.song.metaData.id, SceneParameters.Game.song.difficulty));
-			Assert.Equal("song_2_audio", SceneParameters.Game.audioClip.name);
+			Assert.Equal((1, Song.Difficulty.Easy), (SceneParameters.Game.song.metaData.id, SceneParameters.Game.song.difficulty));
+			Assert.Equal("song_1_audio", SceneParameters.Game.audioClip.name);
 			Assert.Equal(3, SceneParameters.Game.backgroundSprites.Length);
 			Assert.Equal(false, SceneParameters.Game.matchPanelStates["isMultiplayer"]);
-			Assert.Equal(MenuScene.State.Casual, SceneParameters.Menu.state);
 		}
 	}
 
 	[Fact]
 	public void J10_SettingsChangeMusicAndEffectVolumeAndLanguageAndTheGameReadsThemBack()
 	{
-		using (var run = EnterMenu())
+		using (var run = GameRun.EnterMenu())
 		{
-			CloseChain(run);
+			run.CloseChain();
 			run.Do("press MenuSceneUI.OnSettingsButtonPressed", "wait 1", "press MenuSceneSettingsPanel.OnVolumeButtonPressed",
 				"slide MenuSceneSettingsPanel.musicVolumeSlider 0.3", "press MenuSceneSettingsPanel.OnMusicVolumeSliderValueChanged",
 				"slide MenuSceneSettingsPanel.soundVolumeSlider 0.45", "press MenuSceneSettingsPanel.OnSoundVolumeSliderValueChanged",

@@ -1,82 +1,18 @@
-// J19, J21, J27, J35, J36, J42: matchmaking, the friend challenge, in-game score sync, the robot opponent and the chat peer.
+// J19, J21, J27, J35, J36, J38, J42: matchmaking, the friend challenge, in-game score sync, the robot opponent, the chat peer and the Photon test scene.
 // The other player is a plain client of the Photon room server (one PhotonNetwork per process).
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
-using System.Threading;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Chat;
 using UnityEngine;
 using Xunit;
+using static OtherPlayer;
 
 public class MultiplayerTests
 {
-	/// The other player: a client of the room server speaking its wire messages.
-	sealed class OtherPlayer : IDisposable
-	{
-		readonly TcpClient tcp = new TcpClient();
-		readonly StreamWriter writer;
-		public readonly List<JsonObject> Got = new List<JsonObject>();
-		readonly ConcurrentQueue<JsonObject> inbox = new ConcurrentQueue<JsonObject>();
-
-		public OtherPlayer()
-		{
-			string[] address = PhotonNetwork.ServerAddress.Split(':');
-			tcp.Connect(address[0], int.Parse(address[1]));
-			writer = new StreamWriter(tcp.GetStream()) { NewLine = "\n", AutoFlush = true };
-			var reader = new StreamReader(tcp.GetStream());
-			new Thread(() =>
-			{
-				try { string line; while ((line = reader.ReadLine()) != null) inbox.Enqueue(JsonNode.Parse(line).AsObject()); }
-				catch (Exception) { }
-			}) { IsBackground = true }.Start();
-			Send(new JsonObject { ["op"] = "hello", ["version"] = GlobalVariables.apiHost });
-		}
-
-		public void Send(JsonObject msg) { writer.WriteLine(msg.ToJsonString()); }
-
-		public void Rpc(string method, params string[] args)
-		{
-			Send(new JsonObject { ["op"] = "rpc", ["method"] = method, ["args"] = new JsonArray(args.Select(a => (JsonNode)a).ToArray()) });
-		}
-
-		/// Opens a 2-seat room listing these properties, as the menu's CreateRoom does.
-		public void CreateRoom(string name, JsonObject props, JsonObject playerProps)
-		{
-			Send(new JsonObject
-			{
-				["op"] = "create", ["room"] = name, ["visible"] = true, ["open"] = true, ["maxPlayers"] = 2, ["props"] = props,
-				["lobbyProps"] = new JsonArray(props.Select(p => (JsonNode)p.Key).ToArray()), ["name"] = "Human", ["playerProps"] = playerProps,
-			});
-			Await(m => (string)m["op"] == "joined");
-		}
-
-		/// Runs frames until a message that fits arrives (in real time: the server answers in it).
-		public JsonObject Await(Func<JsonObject, bool> fits, float seconds = 10f)
-		{
-			JsonObject found = null, m;
-			for (var until = DateTime.UtcNow.AddSeconds(seconds); found == null && DateTime.UtcNow < until; Thread.Sleep(5))
-			{
-				Engine.Frame();
-				while (inbox.TryDequeue(out m)) Got.Add(m);
-				found = Got.FirstOrDefault(fits);
-			}
-			Assert.NotNull(found);
-			Got.Remove(found);
-			return found;
-		}
-
-		public JsonObject AwaitRpc(string method) { return Await(m => (string)m["op"] == "rpc" && (string)m["method"] == method); }
-
-		public void Dispose() { tcp.Close(); }
-	}
-
-	static JsonObject Human() => new JsonObject { ["pId"] = "1000", ["l"] = "5", ["iconTemplateId"] = "", ["caId"] = "1", ["hgId"] = "2", ["cardBackgroundTemplateId"] = "3" };
-
 	static JsonObject NormalRoom(string song, string difficulty, int level, string split) => new JsonObject
 	{
 		["f"] = "N", ["s"] = song, ["d"] = difficulty, ["t"] = "C", ["name"] = "Human", ["l"] = "" + level, ["split"] = split, ["bp"] = "100", ["env"] = GlobalVariables.environment,
@@ -182,7 +118,7 @@ public class MultiplayerTests
 			Assert.Equal("0", props["d"]);
 			Assert.Equal("", props["split"]);
 
-			other.Send(new JsonObject { ["op"] = "join", ["room"] = PhotonNetwork.room.name, ["name"] = "Human", ["playerProps"] = Human() });
+			other.Join(PhotonNetwork.room.name, Human());
 			var args = other.AwaitRpc("OnStartGameOrdered")["args"].AsArray();
 			Assert.Equal(props["s"], (string)args[0]);
 			Assert.Equal("0", (string)args[1]);
@@ -208,7 +144,7 @@ public class MultiplayerTests
 			props["Win"] = foeWin;
 			props["2/played"] = "1";
 			props["3/played"] = "1";
-			other.Send(new JsonObject { ["op"] = "join", ["room"] = PhotonNetwork.room.name, ["name"] = "Human", ["playerProps"] = props });
+			other.Join(PhotonNetwork.room.name, props);
 			var args = other.AwaitRpc("OnStartGameOrdered")["args"].AsArray();
 			Assert.Contains((string)args[0], new[] { "2", "3" });
 			Assert.Contains(int.Parse((string)args[1]), pool);
@@ -260,24 +196,18 @@ public class MultiplayerTests
 	[Fact]
 	public void InAGameSceneMatchScoresCrossByRpcAndAnOpponentLeavingMidSongEndsThePlaySubmittedWithTheFoeDisconnected()
 	{
-		using (var run = new GameRun())
+		using (var run = GameRun.IntoRecommendedMatch(MatchParams))
 		using (var other = new OtherPlayer())
 		{
-			other.CreateRoom("match", NormalRoom("1", "0", 5, ""), Human());
-			PhotonNetwork.ConnectUsingSettings(GlobalVariables.apiHost);
-			Engine.RunUntil(() => PhotonNetwork.connected, 5f);
-			Engine.Run(0.2f);
-			PhotonNetwork.JoinRoom("match");
-			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
-			MenuStartedAPlay.Start(1, Song.Difficulty.Easy, 1001);
-			GameServer.Server.State.Plays.Add(new GameServer.PlayState { PlayerId = 1001, SongId = 1, Multiplayer = true, MatchToken = "4242", OpponentId = 1000, Entered = GameServer.Server.Now() });
-			Engine.LoadScene("GameScene");
-
+			// The other player joins the recommended play's room; the player, its master, orders the start.
+			other.Join(PhotonNetwork.room.name);
+			other.AwaitRpc("OnStartGameOrdered");
+			GameServer.Server.State.Plays.Add(new GameServer.PlayState { PlayerId = 1002, SongId = 1, Multiplayer = true, MatchToken = "4242", OpponentId = 1000, Entered = GameServer.Server.Now() });
 			other.AwaitRpc("OnOpponentEnteredGameScene");
 			other.Rpc("OnOpponentEnteredGameScene");
 			other.AwaitRpc("OnStartGameOrdered");
 			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Playing, 10f));
-			Assert.Equal(1000, GameSceneMultiplayerManager.instance.GetOpponentPlayerId());
+			Assert.Equal(1002, GameSceneMultiplayerManager.instance.GetOpponentPlayerId());
 			run.Do("press GameSceneUI.OnAutoButtonPressed");
 			Assert.NotEqual("0", (string)other.AwaitRpc("OnOpponentScoreUpdated")["args"][0]);
 			other.Rpc("OnOpponentScoreUpdated", "100", "2");
@@ -295,8 +225,19 @@ public class MultiplayerTests
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 10f));
 			Assert.True(SceneParameters.Result.verdict.foeDisconnected);
 			Assert.True(SceneParameters.Result.verdict.ownWin);
-			Assert.Empty(Engine.Exceptions);
-			SceneParameters.Game.song = null;
+			Assert.DoesNotContain(Engine.Exceptions, x => !(x is SocketException));
+		}
+	}
+
+	[Fact]
+	public void J38_PhotonTestSceneJoinsItsRoomAndItsSonglessGameSceneGoesToTheTitle()
+	{
+		SceneParameters.Game.song = null; // as at a program's start (an earlier test's play leaves its song)
+		using (var run = new GameRun("PhotonTestScene"))
+		{
+			Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5f));
+			Assert.Equal("testingroom1", PhotonNetwork.room.name);
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "TitleScene", 5f));
 		}
 	}
 

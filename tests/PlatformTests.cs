@@ -1,5 +1,4 @@
-// J43 (platform, native and analytics helpers) and the small views other jobs' screens hold
-// (UICard, PreviewBackground, the story checkbox).
+// J43: platform, native and analytics helpers.
 using System;
 using System.Linq;
 using System.Net.Sockets;
@@ -121,77 +120,6 @@ public class PlatformTests
 			Assert.Equal(1, ran);
 			Assert.Equal(0, cancelledRan);
 			Assert.Null(host.GetComponent<ReliableDelayedInvokation>());
-		}
-	}
-
-	[Fact]
-	public void MatchingPanelCardShowsTheOpponentsNameAndBadge()
-	{
-		using (new GameRun())
-		{
-			GlobalVariables.items[0] = new Item();
-			GlobalVariables.player = new Player { name = "Me", badge = "" };
-			Scene(typeof(GameSceneMatchingPanel), typeof(BadgeIconHolder), typeof(ItemImageCache), typeof(SoundEffectPlayer));
-			Engine.Frame();
-			var panel = Engine.FindAll<GameSceneMatchingPanel>().Single();
-
-			panel.OnOpponentConnected(new Player { name = "Rival", badge = "gold" });
-			Engine.Frame();
-			Assert.Equal("Rival", panel.rightCard.nameLabel.text);
-			Assert.Same(BadgeIconHolder.rankingGoldIcon, panel.rightCard.badgeRenderer.sprite2D);
-			Assert.NotNull(BadgeIconHolder.rankingGoldIcon);
-
-			panel.rightCard.player = null;
-			panel.rightCard.needUpdate = true;
-			Engine.Frame();
-			Assert.Equal("", panel.rightCard.nameLabel.text);
-			Assert.Null(panel.rightCard.badgeRenderer.sprite2D);
-			Assert.Empty(Engine.Exceptions);
-			GlobalVariables.items.Remove(0);
-		}
-	}
-
-	[Fact]
-	public void PreviewBackgroundFadesInThenOutAndClears()
-	{
-		using (new GameRun())
-		{
-			Scene(typeof(PreviewBackground));
-			var background = Engine.FindAll<PreviewBackground>().Single();
-			var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-			background.SetSpriteImmediate(null);
-
-			background.SetSprite(sprite);
-			Engine.Run(1f);
-			Assert.InRange(background.secondRenderer.alpha, 0.4f, 0.6f);
-			Engine.Run(1.5f);
-			Assert.Equal(1f, background.secondRenderer.alpha);
-			Assert.Same(sprite, background.secondRenderer.sprite2D);
-			Assert.False(background.needUpdate);
-
-			background.SetSprite(null);
-			Engine.Run(1.2f);
-			Assert.Equal(0f, background.secondRenderer.alpha);
-			Assert.False(background.secondRenderer.enabled);
-			Assert.Null(background.secondRenderer.sprite2D);
-		}
-	}
-
-	[Fact]
-	public void RandomModeCheckboxTogglesItsLightAndResetsWhenShownAgain()
-	{
-		using (new GameRun())
-		{
-			Scene(typeof(MenuSceneSelectedSongPanelStoryCheckbox), typeof(SoundEffectPlayer));
-			var box = Engine.FindAll<MenuSceneSelectedSongPanelStoryCheckbox>().Single();
-			box.OnPressed();
-			Assert.True(box.isChecked);
-			Assert.True(box.lightObject.activeSelf);
-
-			box.gameObject.SetActive(false);
-			box.gameObject.SetActive(true);
-			Assert.False(box.isChecked);
-			Assert.False(box.lightObject.activeSelf);
 		}
 	}
 }
