@@ -89,7 +89,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J7_TutorialPlaysItselfAndReturnsToTheMenu()
+	public void J7_TutorialPlaysItselfAndItsExitReturnsToTheMenu()
 	{
 		using (var run = GameRun.IntoMenu())
 		{
@@ -98,8 +98,10 @@ public class TrainingTests : System.IDisposable
 			Assert.Equal(GameState.Playing, TutorialSceneGameManager.instance.gameState);
 			Assert.True(TutorialSceneNoteManager.instance.modelsIndex > 0);
 			Assert.NotEmpty(Engine.FindAll<TutorialSceneHand>());
-			run.Do("wait 11");
+			// A touch on the ring does nothing in the demo; one on the exit button (71 649) leaves it.
+			run.Do("touch 640 687", "touch 71 649", "wait 3");
 			Assert.Equal("MenuScene", Application.loadedLevelName);
+			Assert.DoesNotContain(Engine.Exceptions, x => !(x is System.Net.Sockets.SocketException));
 		}
 	}
 
