@@ -79,11 +79,17 @@ public class PanelTests
 	[Fact]
 	public void J30_CoinPackPurchaseIsRefusedUnpaidAndChangesNothingWhileAPaidOneStoresAndSubmitsItsReceipt()
 	{
-		// The purchase step is invoked by a hidden name, which reads as digits and calls nothing;
-		// the press stands in for that call.
+		// The purchase step is invoked by a CryptoMaster.Obfuscate literal that names no method; the
+		// press stands in for that call.
 		string[] buy = { "press MenuSceneShopPanel.buttons[0].OnButtonPressed", "wait 3", "press BillingManager.Purchase", "wait 3" };
 		using (var run = Menu())
 		{
+			// No typed path reaches the billing stand-in's paid receipt through reflection.
+			var written = new System.IO.StringWriter();
+			Commands.Out = written;
+			Commands.Run("press BillingManager.gameObject.GetType.Assembly.GetTypes[31].DeclaredFields[1].SetValue x R");
+			Commands.Out = System.Console.Out;
+			Assert.Contains("command failed", written.ToString());
 			run.Do("press MenuSceneUI.OnShopButtonPressed", "wait 1", buy[0], buy[1]);
 			Assert.NotEmpty(Engine.FindAll<MinorLoadingDialog>());
 			run.Do(buy[2], buy[3]);
@@ -233,6 +239,11 @@ public class PanelTests
 		using (var run = Menu())
 		{
 			run.Do(buy);
+			// The summary's two currency lines, each played after the engine resets the view's animator.
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("-100", Label(run, "ProfitSummaryDialog.currencyView.incrementLabel"));
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("+10", Label(run, "ProfitSummaryDialog.currencyView.incrementLabel"));
 			Assert.Equal(110, GlobalVariables.player.battlePoint);
 			Assert.Equal(4900, GlobalVariables.player.coin);
 			Assert.Equal("110", Label(run, "MenuSceneBottomPanel.battlePointLabel"));
