@@ -106,10 +106,9 @@ public class InitLoader : SignedLoader
 		JSONNode _currentArenaWeekJson = json["current_arena_week"].AsObject;
 
 		var _collectionEventJsons = new List<JSONNode>();
-		// This array has no null check, unlike the ones below, so its loop depends on the field
-		// being usable as an array.
+		// As with the arrays below, a missing or non-array field leaves this list empty.
 		var _collectionEventJsonsArray = json["collection_events"].AsArray;
-		for (int i = 0; i < _collectionEventJsonsArray.Count; i++) {
+		for (int i = 0; _collectionEventJsonsArray != null && i < _collectionEventJsonsArray.Count; i++) {
 			JSONNode tempCollectionEventJson = _collectionEventJsonsArray[i];
 			_collectionEventJsons.Add(tempCollectionEventJson);
 		}
