@@ -35,7 +35,7 @@ public class BeginnerSceneDefaultSongEffect : MonoBehaviour {
 
 	public void Dismiss ()
 	{
-		GetComponent<Animator> ().SetBool ("Dismiss", false);
+		GetComponent<Animator> ().SetBool ("Dismiss", true);
 	}
 
 	public void OnCompleteDelayed ()

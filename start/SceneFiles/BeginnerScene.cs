@@ -35,7 +35,7 @@ public static partial class SceneFiles
 		Wiring.Values["BeginnerSceneStepManager.waypointFakeNoteSetPrefab"] = Wiring.Prefab(null, typeof(WaypointFakeNoteSet));
 		Wiring.Values["BeginnerSceneStepManager.yourTurnEffect"] = Clip(new GameObject("YourTurn").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");
 		Wiring.Values["BeginnerSceneStepManager.successEffect"] = Clip(new GameObject("Success").AddComponent<BeginnerSceneSuccessEffect>(), null, 0, "OnComplete");
-		Clip(Wiring.Root<BeginnerSceneDefaultSongEffect>(), "Dismiss", 2, "OnComplete");
+		Clip(Wiring.Root<BeginnerSceneDefaultSongEffect>(), "Dismiss", 3, "OnComplete");
 		Clip(Wiring.Root<GameSceneCountdownEffect>(), null, 0, "OnAnimationCompleted");
 	});
 
