@@ -11,7 +11,7 @@ public class BeginnerSceneDialogBoxSide : MonoBehaviour {
 	public int waveLifeSpan;
 	public float timeElapsed = 0;
 
-	void onEnable ()
+	void OnEnable ()
 	{
 		timeElapsed = 0;
 		leftPos = leftTransform.localPosition;
