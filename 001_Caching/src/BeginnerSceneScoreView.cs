@@ -46,9 +46,9 @@ public class BeginnerSceneScoreView : MonoBehaviour{
 		// Keeps two decimals: 87.456 becomes 8746, shown as integer 87 and decimal 46.
 		int roundedPercentage = Mathf.RoundToInt(percentage * 100);
 		int integerPart = roundedPercentage/100;
-		// A decimal part under 10 prints one digit, so 5.07 shows as "5.7".
+		// A decimal part under 10 is padded to two digits, so 5.07 shows as "5.07".
 		int decPart = roundedPercentage%100;
-		label.text = integerPart + "."  + decPart;
+		label.text = integerPart + "."  + decPart.ToString("00");
 	}
 	
 	void Update(){
