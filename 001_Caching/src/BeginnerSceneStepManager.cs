@@ -26,6 +26,7 @@ public class BeginnerSceneStepManager : MonoBehaviour {
     private LongFakeNote longFakeNote;                      //The note with Long command in this scene.
     private TutorialSceneHand handForLongNote;              // The hang which holds the Long note in this scene.
     private WaypointFakeNoteSet waypointFakeNoteSet;        // The notes with Slide command in this scene.
+    private bool step27Started;                             // Whether StartStep27 has already run.
 
 	/// <summary>
 	/// Shrinks the ring slightly, then starts the first step only after the frame has finished
@@ -334,8 +335,8 @@ public class BeginnerSceneStepManager : MonoBehaviour {
         ui.dialogBox.Hide(delegate() {
             // The slide runs from button 6 to button 1 over 2 seconds. The first arrival pauses
             // the set for an explanation. The last arrival also schedules StartStep27 after 1
-            // second, and StartStep26's dialog can call StartStep27 too, so the step can be
-            // entered twice.
+            // second, and StartStep26's dialog can call StartStep27 too, so StartStep27 only
+            // runs on its first call.
             waypointFakeNoteSet = SpawnWaypointFakeNoteSet(6, 1, 2f, delegate() {
                 StartStep25A();
             }, delegate() {
@@ -363,6 +364,10 @@ public class BeginnerSceneStepManager : MonoBehaviour {
         });
     }
     public void StartStep27 () { // Next.
+        if (step27Started) {
+            return;
+        }
+        step27Started = true;
         ReportStep("Step 70");
         ui.hachiko2.Show(delegate() {
             ui.dialogBox.Show(Localization.Get("Beginner_37"), BeginnerSceneDialogBox.ButtonType.OK, delegate() {
