@@ -194,9 +194,9 @@ public class CollectionEventAwardScreen : MonoBehaviour
 			}
 		}
 
-		// Dismiss only resets the animator flag; destruction waits for
+		// Dismiss only sets the animator flag; destruction waits for
 		// OnDismissAnimationCompleted.
-		GetComponent<Animator>().SetBool("isTouched", false);
+		GetComponent<Animator>().SetBool("isTouched", true);
 	}
 	// Handler for OnDismissAnimationCompleted
 	public void OnDismissAnimationCompleted()

@@ -31,7 +31,7 @@ public static partial class SceneFiles
 		(typeof(EmptyGachaScreen), null, null, "OnEnterAnimationCompleted"),
 		(typeof(EmptyGachaScreen), StringTable.Get(161356), false, "OnDismissAnimationCompleted"),
 		(typeof(CollectionEventAwardScreen), null, null, "OnEnterAnimationCompleted"),
-		(typeof(CollectionEventAwardScreen), "isTouched", false, "OnDismissAnimationCompleted"),
+		(typeof(CollectionEventAwardScreen), "isTouched", true, "OnDismissAnimationCompleted"),
 		(typeof(ArenaAwardScreen), null, null, "StartSpawningCrownTokens"),
 		(typeof(ArenaAwardScreen), Constants.STR_63, false, "OnDismissAnimationCompleted"),
 		(typeof(CalibratorScreen), null, null, "OnReady"),
