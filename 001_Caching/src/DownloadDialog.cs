@@ -66,7 +66,7 @@ public class DownloadDialog : Dialog{
 				timeSinceLastProgressChange=0f;
 			lastDownloadedSize=downloaded;
 			// A totalSize of zero makes this division give a non-finite percentage.
-			percentageLabel.text=string.Format("alb:gen:downloadDialogProgressFormat", Mathf.RoundToInt(downloaded*100f/totalSize));
+			percentageLabel.text=string.Format(Localization.Get("alb:gen:downloadDialogProgressFormat"), Mathf.RoundToInt(downloaded*100f/totalSize));
 			detailLabel.text=string.Format("{0}KB / {1}KB", Mathf.RoundToInt(downloaded/1024), Mathf.RoundToInt(totalSize/1024));
 			yield return new WaitForSeconds(0.25f);
 		}
