@@ -20,9 +20,8 @@ public class FacebookLoginConfirmDialog : Dialog
 		text += '\n';
 		text += Localization.Get("account_type_info");
 		text += '\n';
-		// Formats the literal "name_id" rather than a localized string, so no placeholders are
-		// filled.
-		text += string.Format("name_id", proposedPlayer.name, proposedPlayer.displayId);
+		// Formats the localized "name_id" string with the proposed player's name and id.
+		text += string.Format(Localization.Get("name_id"), proposedPlayer.name, proposedPlayer.displayId);
 		text += '\n';
 		text += '\n';
 		text += string.Format(Localization.Get("account_type_continue"), proposedPlayer.name, proposedPlayer.displayId);
@@ -32,7 +31,7 @@ public class FacebookLoginConfirmDialog : Dialog
 			text += '\n';
 			text += Localization.Get("account_type_warning");
 			text += '\n';
-			text += string.Format("name_id", GlobalVariables.player.name, GlobalVariables.player.displayId);
+			text += string.Format(Localization.Get("name_id"), GlobalVariables.player.name, GlobalVariables.player.displayId);
 		}
 		card.player = proposedPlayer;
 		card.needUpdate = true;
