@@ -78,6 +78,7 @@ public class FileDownloader : MonoBehaviour
 		currentURL = url;
 		Resources.UnloadUnusedAssets();
 		progress = 0f;
+		error = null;
 		// This WWW is created but not handed to WaitForRequest here; the completion callback still
 		// reads its error field.
 		WWW www = new WWW(url + "?" + GlobalVariables.GetCurrentTime());
@@ -102,9 +103,14 @@ public class FileDownloader : MonoBehaviour
 			switch (state)
 			{
 			case HTTPRequestStates.Finished:
-				// Only a finished request writes data; every other state just logs, and the
-				// listener runs in all cases.
-				if (!File.Exists(path) && www.error == null)
+				// Only a finished request with a success status writes data; every other case logs
+				// and sets the error, and the listener runs in all cases.
+				if (!response.IsSuccess)
+				{
+					error = "Server responded with status " + response.StatusCode;
+					SkyLogger.LogError(error);
+				}
+				else if (!File.Exists(path) && www.error == null)
 				{
 					// File.OpenWrite does not truncate, which is safe only because the file was
 					// deleted beforehand.
@@ -116,15 +122,19 @@ public class FileDownloader : MonoBehaviour
 				break;
 			case HTTPRequestStates.Error:
 				SkyLogger.LogError("Request Finished with Error! " + ((originalRequest.Exception == null) ? "No Exception" : (originalRequest.Exception.Message + "\n" + originalRequest.Exception.StackTrace)));
+				error = (originalRequest.Exception == null) ? "Request Finished with Error!" : originalRequest.Exception.Message;
 				break;
 			case HTTPRequestStates.Aborted:
 				SkyLogger.LogWarning("Request Aborted!");
+				error = "Request Aborted!";
 				break;
 			case HTTPRequestStates.ConnectionTimedOut:
 				SkyLogger.LogError("Connection Timed Out!");
+				error = "Connection Timed Out!";
 				break;
 			case HTTPRequestStates.TimedOut:
 				SkyLogger.LogError("Processing the request Timed Out!");
+				error = "Processing the request Timed Out!";
 				break;
 			}
 			if (listener != null)
@@ -133,6 +143,10 @@ public class FileDownloader : MonoBehaviour
 			}
 		});
 		request.MethodType = HTTPMethods.Get;
+		request.OnProgress = (req, downloaded, length) =>
+		{
+			progress = (length > 0) ? ((float)downloaded / length) : 0f;
+		};
 		request.Send();
 		StartCoroutine(request);
 	}

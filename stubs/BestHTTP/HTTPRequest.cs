@@ -2,7 +2,7 @@
 // System.Net.Http as outside work (Engine.Background). Form fields go x-www-form-urlencoded in a
 // POST body or as the query of a GET; Credentials become a Basic Authorization header; a
 // CustomCertificateVerifyer, if set, judges an https server's chain. The callback runs on the main
-// thread (Engine.Post) with the request's State set. The request is an IEnumerator that runs until
+// thread (Engine.Post) with the request's State set; OnProgress, if set, is posted as the body arrives. The request is an IEnumerator that runs until
 // the callback has run, so the game can StartCoroutine(request).
 using System;
 using System.Collections;
@@ -23,6 +23,8 @@ namespace BestHTTP
 {
 	public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
 
+	public delegate void OnDownloadProgressDelegate(HTTPRequest originalRequest, int downloaded, int downloadLength);
+
 	public enum HTTPMethods { Get, Post }
 
 	public enum HTTPRequestStates { Initial, Processing, Finished, Error, Aborted, ConnectionTimedOut, TimedOut }
@@ -42,6 +44,7 @@ namespace BestHTTP
 		public bool UseAlternateSSL { get; set; }
 		public HTTPRequestStates State { get; private set; }
 		public Exception Exception { get; private set; }
+		public OnDownloadProgressDelegate OnProgress;
 
 		public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback)
 		{
@@ -82,7 +85,7 @@ namespace BestHTTP
 					using (var message = BuildMessage())
 					using (var answer = await client.SendAsync(message, timeout.Token))
 					{
-						byte[] data = await answer.Content.ReadAsByteArrayAsync(timeout.Token);
+						byte[] data = await ReadBody(answer.Content, timeout.Token);
 						response = new HTTPResponse((int)answer.StatusCode, data);
 						state = HTTPRequestStates.Finished;
 					}
@@ -110,6 +113,26 @@ namespace BestHTTP
 				if (callback != null)
 					callback(this, response);
 			});
+		}
+
+		// Reads the body in chunks, posting OnProgress (bytes so far, Content-Length or 0) after each.
+		async Task<byte[]> ReadBody(HttpContent content, CancellationToken token)
+		{
+			int length = (int)(content.Headers.ContentLength ?? 0);
+			var body = new System.IO.MemoryStream();
+			var chunk = new byte[16384];
+			using (var stream = await content.ReadAsStreamAsync(token))
+			{
+				int read;
+				while ((read = await stream.ReadAsync(chunk, 0, chunk.Length, token)) > 0)
+				{
+					body.Write(chunk, 0, read);
+					int downloaded = (int)body.Length;
+					if (OnProgress != null)
+						UnityEngine.Engine.Post(() => OnProgress(this, downloaded, length));
+				}
+			}
+			return body.ToArray();
 		}
 
 		HttpRequestMessage BuildMessage()
