@@ -125,6 +125,7 @@ public class FileDownloaderOld : MonoBehaviour {
 			error = www.error;
 		}
 		else {
+			error = null;
 			local = new BinaryWriter( File.OpenWrite(localPath) );
 			local.Write(www.bytes);
 
