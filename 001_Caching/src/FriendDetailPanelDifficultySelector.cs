@@ -34,7 +34,7 @@ public class FriendDetailPanelDifficultySelector : MonoBehaviour
 		// Lock icons are rebuilt only when the song under the pointer changes, not every frame.
 		if(currentMeta != meta)
 		{
-			PlayerSongProgress progress = GlobalVariables.songProgresses[meta.id];
+			PlayerSongProgress progress = meta != null ? GlobalVariables.songProgresses[meta.id] : null;
 			
 			for(int i = 0; i < 4; i++)
 			{

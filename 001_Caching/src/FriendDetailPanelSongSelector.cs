@@ -50,7 +50,8 @@ public class FriendDetailPanelSongSelector : MonoBehaviour
 			containerTransform.localPosition = position;
 		}
 		
-		debugSongName = GetCurrentPointerSongMeta().name;
+		SongMetaData pointerMeta = GetCurrentPointerSongMeta();
+		debugSongName = pointerMeta != null ? pointerMeta.name : null;
 	}
 	
 	public int GetSongId()
