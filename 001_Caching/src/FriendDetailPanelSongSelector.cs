@@ -67,7 +67,7 @@ public class FriendDetailPanelSongSelector : MonoBehaviour
 		{
 			// Rows are 100 units apart; y=170 gives steps=2, index+2, y=-30, which the snap-back
 			// then eases to 0.
-			int steps = Mathf.RoundToInt((position.y + 50) / 100f);
+			int steps = Mathf.RoundToInt(position.y / 100f);
 			
 			index += steps;
 			position.y = position.y - steps * 100;
@@ -75,7 +75,7 @@ public class FriendDetailPanelSongSelector : MonoBehaviour
 		else if(position.y <= -50)
 		{
 			// Mirror of the upward case: y=-170 gives steps=-2, index-2, y=30.
-			int steps = -Mathf.RoundToInt((-position.y + 50) / 100f);
+			int steps = -Mathf.RoundToInt(-position.y / 100f);
 			
 			index += steps;
 			position.y = position.y - steps * 100;
@@ -85,11 +85,11 @@ public class FriendDetailPanelSongSelector : MonoBehaviour
 		
 		snappingBack = true;
 		
-		// A single wrap only covers one lap below zero; the modulo below keeps lookups in range as
-		// long as index is above -metas.Count.
+		// Wraps index back into 0..metas.Count-1 however many laps below zero it went; the modulo
+		// below keeps lookups in range.
 		if(index < 0)
 		{
-			index += metas.Count;
+			index = (index % metas.Count + metas.Count) % metas.Count;
 		}
 	
 		// Item i shows the song i+1-middleIndex rows from index; with 5 items middleIndex is 3, so
@@ -98,7 +98,7 @@ public class FriendDetailPanelSongSelector : MonoBehaviour
 		
 		for(int i = 0; i < itemSprites.Count; i++)
 		{
-			SongMetaData meta = metas[(index + (i + 1 - middleIndex) + metas.Count) % metas.Count];
+			SongMetaData meta = metas[((index + (i + 1 - middleIndex)) % metas.Count + metas.Count) % metas.Count];
 			
 			int id = meta.id;
 			
