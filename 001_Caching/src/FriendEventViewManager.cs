@@ -87,20 +87,23 @@ public class FriendEventViewManager : MonoBehaviour
 
             RepeativeGetFriendEventStatusApiCaller apiCaller = GetComponent<RepeativeGetFriendEventStatusApiCaller>();
             // Handlers are added on every call and never removed, so after several updates one
-            // cancel or expire runs every handler registered so far.
+            // cancel or expire runs every handler registered so far; those whose event is no
+            // longer the head of the current list return at once.
             apiCaller.onCancel += () =>
             {
+                if (!ReferenceEquals(this.friendEvents, friendEvents) || friendEvents.Count == 0 || !ReferenceEquals(friendEvents[0], friendEvent)) return;
                 friendEvents.RemoveAt(0);
-                UpdateFriendEvents(friendEvents);
-                // Set after the recursive call, so this overrides the Challenge type that call may
-                // have set for the next event.
+                // Set before the recursive call, so that call may set the Challenge type for the
+                // next event.
                 viewType = ViewType.None;
+                UpdateFriendEvents(friendEvents);
             };
             apiCaller.onExpire += () =>
             {
+                if (!ReferenceEquals(this.friendEvents, friendEvents) || friendEvents.Count == 0 || !ReferenceEquals(friendEvents[0], friendEvent)) return;
                 friendEvents.RemoveAt(0);
-                UpdateFriendEvents(friendEvents);
                 viewType = ViewType.None;
+                UpdateFriendEvents(friendEvents);
             };
 
             apiCaller.StartCalling(friendEvent.id);
