@@ -13,7 +13,6 @@ public class GameSceneAnswerSoundManager : MonoBehaviour {
 	
 	void OnEnable() {
 		answerSoundVolume = PlayerPrefs.GetFloat("SettingsMenu_answerSoundVolume", 0.7f);
-		answerSoundVolume = 0;
 		source = GetComponent<AudioSource>();
 		source.volume = answerSoundVolume;
 	}

@@ -12,6 +12,7 @@ public static partial class SceneFiles
 		Wiring.Root<Camera>();
 		Wiring.Values["GameSceneUI.uiCamera"] = (Func<object>)(() => new GameObject("UICamera").AddComponent<Camera>());
 		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = (Func<object>)(() => new[] { Blank(), Blank(), Blank() });
+		Wiring.Values["GameSceneAnswerSoundManager.clips"] = new[] { AudioClip.Create("answer", 0.1f) };
 		Wiring.Values["GameSceneMatchPanelRepeativeAPICaller.intervalForReportEnteredGameScene"] = 1f;
 		// Set by the code when a match waits for the opponent's score; none in the scene file.
 		Wiring.Values["GameScene.waitForOpponentFinishDialog"] = null;

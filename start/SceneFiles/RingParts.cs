@@ -28,6 +28,7 @@ public static partial class SceneFiles
 		Wiring.Values["GameSceneEffectManager.waypointNoteEffectInitialCount"] = 4;
 		Wiring.Values["GameSceneEffectManager.gradeEffectInitialCount"] = 4;
 		Wiring.Values["AbstractNoteManager.tapNoteMultipleSprites"] = Sprites(3);
+		Wiring.Values["GameSceneAnswerSoundManager.clips"] = new[] { AudioClip.Create("answer", 0.1f) };
 		Roots(typeof(GameSceneNoteSpriteHolder), typeof(GameSceneEffectManager), typeof(GameSceneAnswerSoundManager), typeof(MusicManager), noteManager, typeof(Camera));
 	}
 
