@@ -141,7 +141,7 @@ public class GameSceneComboDisplay: MonoBehaviour
             if (GameSceneMultiplayerManager.instance.IsMultiplayer())
             {
                 // multiplayer
-                setIndex = (int) Mathf.Sign(scoreCounter.percentage - scoreCounter.foePercentage) + 1;
+                setIndex = (int) System.Math.Sign(scoreCounter.percentage - scoreCounter.foePercentage) + 1;
                 // Only a jump straight between behind and ahead triggers a flash; passing through
                 // level updates lastSetIndex without flashing.
                 if (lastSetIndex == 0 && setIndex == 2)
