@@ -42,6 +42,7 @@ public class GameSceneLeadingDisplay : MonoBehaviour
         stringBuilder.Append('%');
 
         tempPos.x = 1.5f;
+        tempColor.a = 1f;
         // Uses displayingData because data has already been made positive.
         if (displayingData >= 0)
         {
