@@ -25,7 +25,7 @@ public class GameSceneMatchingPanel : MonoBehaviour {
 	}
 
 	public void OnCountdownExpired(){
-		GetComponent<Animator> ().SetBool ("dismiss", false);
+		GetComponent<Animator> ().SetBool ("dismiss", true);
 	}
 
 	public void OnDismissAnimationCompleted(){
