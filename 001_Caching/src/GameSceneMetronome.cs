@@ -48,6 +48,7 @@ public class GameSceneMetronome : MonoBehaviour {
 		}
 
 		beatTimes.Clear ();
+		bpms.Clear ();
 		float currentTime = 0.0f;
 		int bpmIndex = 0;
 		// Needs at least one BPM note, or this throws.
