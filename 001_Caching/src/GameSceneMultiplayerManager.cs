@@ -48,8 +48,8 @@ public class GameSceneMultiplayerManager : MonoBehaviour {
 	public void SetMultiplayerMode(MultiplayerMode mode){
 		multiplayerMode = mode;
 		Player player = GetPlayer ();
-		GameSceneUI.instance.foeProfileView.gameObject.SetActive (true);
-		GameSceneUI.instance.leadingDisplay.gameObject.SetActive (true);
+		GameSceneUI.instance.foeProfileView.gameObject.SetActive (IsMultiplayer ());
+		GameSceneUI.instance.leadingDisplay.gameObject.SetActive (IsMultiplayer ());
 		// Any mode other than Photon closes the Photon connection.
 		if (mode != MultiplayerMode.Photon) {
 			photonManager.Disconnect ();
