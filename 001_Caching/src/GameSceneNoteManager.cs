@@ -85,6 +85,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 
 			// Only tap and long notes are remapped. Other note types keep their original channel.
 			foreach (NoteModel item2 in noteModels) {
+				if (item2.channel >= buttonCount) {
+					continue;
+				}
+
 				if (item2.type == NoteModel.Type.TapNote) {
 					item2.channel = array [item2.channel];
 				}
