@@ -24,7 +24,7 @@ public class GameScenePathNote : GameSceneNote {
 
     double counter = 0;
 
-    List<Vector2> interpolatedPoints;
+    List<Vector2> interpolatedPoints = new List<Vector2>();
 
     bool touchInTime = false;
 
@@ -37,7 +37,7 @@ public class GameScenePathNote : GameSceneNote {
 
     float spawnDistance;
 
-    Dictionary<int, GameScenePathNotePart> pathParts;
+    Dictionary<int, GameScenePathNotePart> pathParts = new Dictionary<int, GameScenePathNotePart>();
 
     public override void StartNote() {
         base.StartNote();
