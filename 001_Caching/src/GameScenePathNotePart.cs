@@ -26,6 +26,6 @@ public class GameScenePathNotePart : MonoBehaviour
 
     public void OnDisappearAnimationFinished()
     {
-        Destroy(this);
+        Destroy(gameObject);
     }
 }
