@@ -1,3 +1,4 @@
+using System.Globalization;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ public class GameScenePhotonManager : MonoBehaviour
                 return;
         }
 
-        GetComponent<PhotonView>().RPC("OnOpponentScoreUpdated", PhotonTargets.Others, scoreCounter.score + string.Empty, scoreCounter.combo + string.Empty);
+        GetComponent<PhotonView>().RPC("OnOpponentScoreUpdated", PhotonTargets.Others, string.Format(CultureInfo.InvariantCulture, "{0}", scoreCounter.score), string.Format(CultureInfo.InvariantCulture, "{0}", scoreCounter.combo));
         timeLastSendScore = Time.timeSinceLevelLoad;
     }
 
@@ -121,8 +122,8 @@ public class GameScenePhotonManager : MonoBehaviour
     [RPC]
     private void OnOpponentScoreUpdated(string score, string combo)
     {
-        scoreCounter.foeScore = float.Parse(score);
-        scoreCounter.foeCombo = int.Parse(combo);
+        scoreCounter.foeScore = float.Parse(score, CultureInfo.InvariantCulture);
+        scoreCounter.foeCombo = int.Parse(combo, CultureInfo.InvariantCulture);
         scoreCounter.foePercentage = scoreCounter.foeScore / scoreCounter.maxScore * 100f;
     }
 

@@ -260,7 +260,7 @@ public class RobotScenePhotonManager : MonoBehaviour {
     public void SendScore(float score) { //--local update
         RobotSceneUI.instance.Log(string.Format("SendScore() {0} or {1}%", score, (score / RobotSceneRobotManager.instance.mimickingPlay.maxScore) * 100));
         // The score goes out as a string and combo is always "0".
-        gamePhotonView.RPC("OnOpponentScoreUpdated", PhotonTargets.Others, string.Empty + score, string.Empty + 0);
+        gamePhotonView.RPC("OnOpponentScoreUpdated", PhotonTargets.Others, score.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty + 0);
     }
     #endregion
 
