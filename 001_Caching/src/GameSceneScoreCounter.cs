@@ -138,6 +138,7 @@ public class GameSceneScoreCounter : MonoBehaviour
 		combo = 0;
 		maxCombo = 0;
 		gradedNoteCount = 0;
+		score = 0f;
 		foeCombo = 0;
 		foeScore = 0f;
 		foePercentage = 0f;
