@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 using UnityEngine;
 
@@ -85,15 +86,15 @@ public class GameSceneSubmitPlayLoader : Loader {
 		form.AddField(ApiField.GOOD_COUNT, goodCount);
 		form.AddField(ApiField.MISS_COUNT, missCount);
 		form.AddField(ApiField.MAX_COMBO, maxCombo);
-		// ToString on a float follows the current culture, so the decimal separator the server
-		// receives depends on the device locale.
-		form.AddField(ApiField.SCORE, score.ToString());
-		form.AddField(ApiField.MAXSCORE, maxScore.ToString());
-		form.AddField(ApiField.PERCENTAGE, percentage.ToString());
+		// The floats are formatted with the invariant culture, so the decimal separator the server
+		// receives does not depend on the device locale.
+		form.AddField(ApiField.SCORE, score.ToString(CultureInfo.InvariantCulture));
+		form.AddField(ApiField.MAXSCORE, maxScore.ToString(CultureInfo.InvariantCulture));
+		form.AddField(ApiField.PERCENTAGE, percentage.ToString(CultureInfo.InvariantCulture));
 		// The footprint must not be null, since ToString is called on it.
 		form.AddField(ApiField.FOOTPRINT, footprint.ToString());
 		form.AddField(ApiField.FOE_PLAYER_ID, foePlayerId.ToString());
-		form.AddField(ApiField.FOE_SCORE, foeScore.ToString());
+		form.AddField(ApiField.FOE_SCORE, foeScore.ToString(CultureInfo.InvariantCulture));
 		return form;
 	}
 
