@@ -125,13 +125,15 @@ public class GameSceneTapNote : GameSceneNote
         // The collectible always draws one layer above its own note.
         collectibleRenderer.sortingOrder = noteRenderer.sortingOrder + 1;
         collectibleRenderer.enabled = model.hasCollectible;
-        // With no spawn time the note skips growing, and its scale stays zero from above.
+        // With no spawn time the note skips growing and starts at full scale.
         if (spawnTime > 0f)
         {
             state = State.Spawning;
         }
         else
         {
+            spriteTransform.localScale = Vector3.one;
+            moveDuration = (float) (model.time - MusicManager.instance.audioTime);
             state = State.MovingToTargetPoint;
         }
         float num = (float) (model.time - MusicManager.instance.audioTime);
