@@ -195,9 +195,9 @@ public class GameSceneUI : MonoBehaviour {
         {
             GameScenePhotonManager.instance.Disconnect();
         }
-        // Needs backgroundSprites to be non-null with an element; it is taken before the array is
+        // Uses the first background sprite if one was set; it is taken before the array is
         // cleared below.
-        SceneParameters.Result.backgroundSprite = SceneParameters.Game.backgroundSprites[0];
+        SceneParameters.Result.backgroundSprite = (SceneParameters.Game.backgroundSprites != null && SceneParameters.Game.backgroundSprites.Length > 0) ? SceneParameters.Game.backgroundSprites[0] : null;
         SceneParameters.Game.backgroundSprites = null;
         if (SceneParameters.Game.audioClip != null)
         {
