@@ -63,6 +63,7 @@ public class GameSceneWaypointNote : GameSceneNote
         if (num < 0f)
         {
             FireOnNoteMissedEvent();
+            firedOnNoteMissEvent = true;
         }
         indexDisplay = model.index;
         isLastOfGroupDisplay = model.isLastOfGroup;
