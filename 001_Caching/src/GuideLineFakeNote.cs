@@ -129,11 +129,12 @@ public class GuideLineFakeNote : FakeNote
 					state = State.Idle;
 
 					// Move complete
-					if (onMovingComplete != null)
-						onMovingComplete();
-					// The callback is cleared after it runs, so a Move started inside it has its
-					// own callback removed.
+					// The callback is cleared before it runs, so a Move started inside it keeps
+					// its own callback.
+					Action callback = onMovingComplete;
 					onMovingComplete = null;
+					if (callback != null)
+						callback();
 				}
 
 				float x = Mathf.Lerp(movingFrom, movingTo, t);

@@ -150,13 +150,14 @@ public class LongFakeNote : FakeNote
 					state = State.Idle;
 
 					// Finish moving
-					if (onMovingComplete != null)
-					{
-						onMovingComplete();
-					}
-					// The callback is cleared after it runs, so a new move scheduled inside the
-					// callback loses its own callback.
+					// The callback is cleared before it runs, so a new move scheduled inside the
+					// callback keeps its own callback.
+					Action callback = onMovingComplete;
 					onMovingComplete = null;
+					if (callback != null)
+					{
+						callback();
+					}
 				}
 
 				// Show body
