@@ -29,9 +29,9 @@ public class JSONHelper {
         if (json.IsNumber) {
             return json.f;
         } else if (json.IsString) {
-            // Parsed with the current culture, so the decimal separator depends on the device
-            // locale.
-            return float.Parse(json.str);
+            // Parsed with the invariant culture, so the decimal separator is always a dot
+            // regardless of the device locale.
+            return float.Parse(json.str, System.Globalization.CultureInfo.InvariantCulture);
         }
         return defaultValue;
     }
