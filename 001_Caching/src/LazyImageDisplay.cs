@@ -35,7 +35,7 @@ public class LazyImageDisplay : MonoBehaviour
 				// Pixels fill row by row: with width 100, pixel 250 goes to x 50, y 2.
 				int num = processingPixel / width;
 				int num2 = processingPixel % width;
-				// The first byte of each four is read but not used; only the next three set the
+				// The first byte of each four sets the alpha; the next three set the
 				// colour.
 				byte b = byteArray[processingPixel * 4];
 				float r = byteArray[processingPixel * 4 + 1] / 255f;
@@ -44,6 +44,7 @@ public class LazyImageDisplay : MonoBehaviour
 				colorBuffer.r = r;
 				colorBuffer.g = g;
 				colorBuffer.b = b2;
+				colorBuffer.a = b / 255f;
 				processingTexture.SetPixel(num2, num, colorBuffer);
 				processingPixel++;
 			}
