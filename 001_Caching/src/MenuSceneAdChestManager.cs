@@ -177,9 +177,9 @@ public class MenuSceneAdChestManager : MonoBehaviour
     }
 
 	void HandleFailureOnClaimAdChestReward(){
-		// OnAdClosed is passed as the retry. It sets adSeen again, but adReady stays false, so
-		// Update does not start a new claim from that flag alone.
-		ApiFailureHelper.HandleApiFailure(failureOnClaimAdChestReward, OnAdClosed);
+		// ClaimAdChestReward is passed as the retry, so the claim is sent again with the stored
+		// watch times.
+		ApiFailureHelper.HandleApiFailure(failureOnClaimAdChestReward, ClaimAdChestReward);
 		failureOnClaimAdChestReward = null;
 	}
 
