@@ -29,7 +29,7 @@ public class MenuSceneArenaAwardPanel : MenuScenePanel
 
 	private void OnProfitSummaryDialogDismissed()
 	{
-		GetComponent<UnityEngine.Animator>().SetBool("GoBack", false);
+		GetComponent<UnityEngine.Animator>().SetBool("GoBack", true);
 	}
 
 	public void OnDismissAnimationCompleted()

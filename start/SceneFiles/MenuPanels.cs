@@ -97,10 +97,10 @@ public static partial class SceneFiles
 		bar.rewardIcons = Children<UI2DSprite>(bar.gameObject, 3);
 		bar.gotObjects = System.Array.ConvertAll(Children<UILabel>(bar.gameObject, 3), l => l.gameObject);
 		// The arena award panel, hidden until a claim shows it: its entering clip leads to the award
-		// screen, its going-back clip (GoBack false) hides it.
+		// screen, its going-back clip (GoBack true) hides it.
 		var awardPanel = Wiring.Prefab(null, typeof(MenuSceneArenaAwardPanel)).GetComponent<MenuSceneArenaAwardPanel>();
 		MenuClip(awardPanel, null, null, "OnReadyForAwardScreen");
-		MenuClip(awardPanel, "GoBack", false, "OnDismissAnimationCompleted");
+		MenuClip(awardPanel, "GoBack", true, "OnDismissAnimationCompleted");
 		awardPanel.gameObject.SetActive(false);
 		Wiring.Values["MenuSceneUI.arenaAwardPanel"] = (System.Func<object>)(() => Object.Instantiate(awardPanel));
 	});
