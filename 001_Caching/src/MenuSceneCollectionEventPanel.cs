@@ -130,6 +130,7 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		SongMetaData songMetaData = GlobalVariables.GetSongMetaData(collectionEvent.prizeSongId);
 		component.StartReading(songMetaData.BackgroundImageFilenames[songMetaData.artProfile.storyBackgroundIndex]);
 		backgroundFocus = songMetaData.artProfile.backgroundFocus;
+		AdaptAspectRatio();
 	}
 
 	private void OnBackgroundLoaded(Sprite sprite)
@@ -157,9 +158,8 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		float num5 = num4 / 384f;
 		float num6 = -768f + num5 * 118f;
 		contentTransform.localPosition = new Vector3(-1024f, num6, 0f);
-		// Shifts the background by the cropped height scaled by backgroundFocus. This uses
-		// whatever backgroundFocus holds when called; LoadBackground sets it only after OnEnable
-		// has run.
+		// Shifts the background by the cropped height scaled by backgroundFocus, which LoadBackground
+		// sets before it calls this again.
 		float num7 = (0f - (1536f - num2) / 2f) * backgroundFocus;
 		backgroundRenderer.gameObject.transform.localPosition = new Vector3(0f, num7, 0f);
 	}
@@ -294,9 +294,7 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		GlobalVariables.player.ReadJson(playerJson);
 		if (playerCollectionEventJson != null)
 		{
-			// A null event JSON clears the player's event. Later code that reads
-			// GlobalVariables.playerCollectionEvent.eventId depends on the server still returning
-			// it.
+			// A null event JSON clears the player's event; the rewards below use the panel's event.
 			GlobalVariables.playerCollectionEvent = PlayerCollectionEvent.CreateFromJson(playerCollectionEventJson);
 		}
 		else
@@ -379,7 +377,7 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		profitSummariesOnGacha.Remove(profitSummary2);
 		if (profitSummary != null || profitSummary2 != null)
 		{
-			SpecialScreenCreator.instance.CreateCollectionEventAwardScreen(GlobalVariables.playerCollectionEvent.eventId, profitSongId, profitItemId, collectibleQuantity, isNew, delegate
+			SpecialScreenCreator.instance.CreateCollectionEventAwardScreen(collectionEvent.id, profitSongId, profitItemId, collectibleQuantity, isNew, delegate
 			{
 				DialogCreator.instance.CreateProfitSummaryDialog(profitSummariesOnGacha, null);
 				MenuSceneMusicPlayer.instance.shouldStopMusic = false;
