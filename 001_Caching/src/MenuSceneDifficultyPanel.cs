@@ -157,7 +157,7 @@ public class MenuSceneDifficultyPanel : MenuScenePanel
   {
     SoundEffectPlayer.instance.PlayNegativeButtonSfx();
 
-    GetComponent<Animator>().SetBool("dismiss", false);
+    GetComponent<Animator>().SetBool("dismiss", true);
   }
 
   private void OnDismissAnimationCompleted()

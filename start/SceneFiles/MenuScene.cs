@@ -65,7 +65,7 @@ public static partial class SceneFiles
 		foreach (var button in panel.buttons) button.difficultyColors = new[] { Color.white, Color.white, Color.white, Color.white };
 		panel.previewDownloader.viewObject.AddComponent<Animator>();
 		MenuClip(panel, null, null, "OnReady");
-		MenuClip(panel, "dismiss", false, "OnDismissAnimationCompleted");
+		MenuClip(panel, "dismiss", true, "OnDismissAnimationCompleted");
 	}
 
 	/// The matching panel with its animators (enabled by the panel as its state moves on) and the
