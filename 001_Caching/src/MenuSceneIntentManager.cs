@@ -29,6 +29,9 @@ public class MenuSceneIntentManager : MonoBehaviour {
         // later resumes.
         lastIntentHashCode = hashCode;
         AndroidJavaObject data = intent.Call<AndroidJavaObject>(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(258642));
+        if(data == null) {
+            return false;
+        }
         string action = data.Call<string>(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(258660));
         string queryString = data.Call<string>(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(258678));
         SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(258698) + action);
