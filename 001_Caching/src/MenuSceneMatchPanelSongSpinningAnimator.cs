@@ -67,9 +67,10 @@ public class MenuSceneMatchPanelSongSpinningAnimator : MonoBehaviour {
 		} else {
 			SongCoverCache.Request(songId, panel.coverRenderer);
 		}
-		// This reads panel.manager without the null check used above, and the parsed difficulty
+		// Without a manager the difficulty sprite is left as it is, and the parsed difficulty
 		// must be a valid index into diffSprite.
-		panel.difficultyRenderer.sprite2D = diffSprite[int.Parse(panel.manager.difficulty)];
+		if (panel.manager != null)
+			panel.difficultyRenderer.sprite2D = diffSprite[int.Parse(panel.manager.difficulty)];
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
