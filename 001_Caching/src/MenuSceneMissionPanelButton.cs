@@ -42,7 +42,7 @@ public class MenuSceneMissionPanelButton : MonoBehaviour {
                 if (mission.target == 1) {
                     progressLabel.text = Localization.Get("MissionProgressSingle");
                 } else {
-                    string progressFormat = "MissionProgressFormat";
+                    string progressFormat = Localization.Get("MissionProgressFormat");
                     progressLabel.text = string.Format(progressFormat, mission.progress, mission.target);
                 }
 
