@@ -36,6 +36,8 @@ public class MenuScenePhotonManager2 : MonoBehaviour
 
     public string targetRoomName;
 
+    private int friendHandlerGeneration;
+
     void OnEnable()
     {
         instance = this;
@@ -95,9 +97,12 @@ public class MenuScenePhotonManager2 : MonoBehaviour
 
         RepeativeGetFriendEventStatusApiCaller caller = GetComponent<RepeativeGetFriendEventStatusApiCaller>();
         // These handlers are added again on every host start. Handlers from an earlier call stay
-        // attached to the same component.
+        // attached to the same component, but only the latest ones act.
+        int generation = ++friendHandlerGeneration;
         caller.onReject += () =>
         {
+            if (generation != friendHandlerGeneration)
+                return;
             DialogCreator.instance.CreateOkDialog(Localization.Get("msg_opponent_rejected"));
             matchPanel.Dismiss();
             CancelMatching();
@@ -106,6 +111,8 @@ public class MenuScenePhotonManager2 : MonoBehaviour
         };
         caller.onExpire += () =>
         {
+            if (generation != friendHandlerGeneration)
+                return;
             DialogCreator.instance.CreateOkDialog(Localization.Get("msg_opponent_rejected"));
             matchPanel.Dismiss();
             CancelMatching();
@@ -134,8 +141,11 @@ public class MenuScenePhotonManager2 : MonoBehaviour
         matchPanel = MenuSceneUI.instance.panelManager.matchPanel;
 
         RepeativeGetFriendEventStatusApiCaller caller = GetComponent<RepeativeGetFriendEventStatusApiCaller>();
+        int generation = ++friendHandlerGeneration;
         caller.onCancel += () =>
         {
+            if (generation != friendHandlerGeneration)
+                return;
             DialogCreator.instance.CreateOkDialog(Localization.Get("msg_host_canceled"));
             matchPanel.Dismiss();
             CancelMatching();
@@ -144,6 +154,8 @@ public class MenuScenePhotonManager2 : MonoBehaviour
         };
         caller.onExpire += () =>
         {
+            if (generation != friendHandlerGeneration)
+                return;
             DialogCreator.instance.CreateOkDialog(Localization.Get("msg_host_canceled"));
             matchPanel.Dismiss();
             CancelMatching();
