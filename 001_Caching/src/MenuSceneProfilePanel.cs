@@ -290,6 +290,7 @@ public class MenuSceneProfilePanel : MenuScenePanel
 	public void OnPurchaseSuccess(JSONNode playerJson, List<JSONNode> playerItemJsons, List<JSONNode> profitSummaryJsons, Dialog dialogReference)
 	{
 		// Update overall account information from.
+		GlobalVariables.player.ReadJson(playerJson);
 		GetPlayer().ReadJson(playerJson);
 		card.player = GetPlayer();
 		card.needUpdate = true;
