@@ -51,8 +51,14 @@ public class MenuSceneShopPanelOfferItem : MonoBehaviour
 				if (num2 >= 86400)
 				{
 					string format = Localization.Get("shop_remain_days_hours_mins_secs");
-					// Only the day count is passed here; the format string receives one argument.
-					countdownLabel.text = string.Format(format, num2 / 86400);
+					// Days, hours, minutes and seconds are passed to the format string.
+					int num5 = num2 / 86400;
+					num2 %= 86400;
+					int num3 = num2 / 3600;
+					num2 %= 3600;
+					int num4 = num2 / 60;
+					num2 %= 60;
+					countdownLabel.text = string.Format(format, num5, num3, num4, num2);
 				}
 				else
 				{
