@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Net;
 
@@ -14,9 +15,13 @@ public class NSLookUpHelper : MonoBehaviour
 
 	IEnumerator DoNSLookUp()
 	{
-		// The lookup blocks here, so the yield only delays writing the addresses by one frame.
-		IPHostEntry host = Dns.GetHostEntry("www.google.com");
-		yield return null;
+		// The lookup runs in the background, and the coroutine waits one frame at a time until it completes.
+		IAsyncResult lookUp = Dns.BeginGetHostEntry("www.google.com", null, null);
+		while (!lookUp.IsCompleted)
+		{
+			yield return null;
+		}
+		IPHostEntry host = Dns.EndGetHostEntry(lookUp);
 		IPAddress[] ipAddresses = host.AddressList;
 		for (int i = 0; i < ipAddresses.Length; i++)
 		{

@@ -10,8 +10,18 @@ public class PingHelper : MonoBehaviour
 	{
 		// 名前解決して、IPアドレスを取得してから、それぞれのping時間を取る
 		message = "";
-		// Resolves the host name on the calling thread before any ping starts.
-		IPAddress[] ipAddresses = Dns.GetHostAddresses("www.google.com");
+		StartCoroutine(DoLookUp());
+	}
+
+	IEnumerator DoLookUp()
+	{
+		// Resolves the host name in the background before any ping starts.
+		System.IAsyncResult lookUp = Dns.BeginGetHostAddresses("www.google.com", null, null);
+		while (!lookUp.IsCompleted)
+		{
+			yield return null;
+		}
+		IPAddress[] ipAddresses = Dns.EndGetHostAddresses(lookUp);
 		if (ipAddresses != null && 0 < ipAddresses.Length)
 		{
 			foreach (IPAddress address in ipAddresses)
