@@ -35,10 +35,10 @@ public partial class ProfitSummaryDialogAnimator : MonoBehaviour
 	{
 		contentX = current * viewLength;
 		contentHolder.transform.localPosition = new Vector3(contentX, 0f, 0f);
-		if (switching && current == 0f && target == 0)
+		if (switching && current == 0f && target == 0 && !IsInvoking(LogTag()))
 		{
-			// Fires every frame while the view rests at 0 and switching is still set, until
-			// OnContentReady clears switching.
+			// Schedules one delayed call while the view rests at 0 and switching is still set;
+			// OnContentReady then clears switching.
 			Invoke(LogTag(), 0.5f);
 		}
 		// Reaching -1 loads the next view, which resets current to 1 and target to 0, so it slides

@@ -504,6 +504,11 @@ namespace UnityEngine
 			timers.Add(new Timer { due = gameTime + delay, sequence = timerSequence++, target = target, method = method });
 		}
 
+		internal static bool IsInvoking(MonoBehaviour target, string methodName)
+		{
+			return timers.Any(t => t.target == target && t.method.Name == methodName);
+		}
+
 		static void RunTimers()
 		{
 			Timer[] dueNow = timers.Where(t => t.due <= gameTime + 1e-6).OrderBy(t => t.due).ThenBy(t => t.sequence).ToArray();

@@ -197,6 +197,9 @@ namespace UnityEngine
 			Engine.AddInvoke(this, method, time);
 		}
 
+		// Whether an Invoke of the named method on this behaviour is still pending.
+		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
 		public Coroutine StartCoroutine(string methodName)
