@@ -58,6 +58,7 @@ public class ProfitSummaryDialogFirstSevenDayAttendanceView : ProfitSummaryDialo
             }
         }
         stampTransforms = new Transform[stampRenderers.Length];
+        dayIndex = 0;
         foreach (var i in stampRenderers.Length.Range()) {
             stampTransforms[i] = stampRenderers[i].transform;
             // Days already stamped before this session appear at once at full size; later days
@@ -67,8 +68,8 @@ public class ProfitSummaryDialogFirstSevenDayAttendanceView : ProfitSummaryDialo
                 stampRenderers[i].alpha = 1.0f;
                 stampTransforms[i].localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 stampRenderers[i].sprite2D = profit.oldSequence[i] == 'O' ? checkedSprite : crossedSprite;
-                // Ends on the last old day; if oldSequence is empty it keeps its previous value.
-                dayIndex = i;
+                // Ends one past the last old day; if oldSequence is empty it stays at zero.
+                dayIndex = i + 1;
             } else {
                 stampRenderers[i].enabled = false;
                 stampRenderers[i].alpha = 0.0f;
