@@ -84,42 +84,42 @@ public class ResultSceneOwnPlayerPanel : MonoBehaviour {
 		// Rank strings not listed here leave both renderers holding their previous sprites.
 		switch (rank) 
 		{
-		case "aaa":
+		case "B":
 			rankRenderer1.sprite2D = rankSpriteHolder.bSprite;
 			rankRenderer2.sprite2D = null;
 			break;
 			
-		case "sss":
+		case "C":
 			rankRenderer1.sprite2D =rankSpriteHolder.cSprite;
 			rankRenderer2.sprite2D = null;
 			break;
 			
-		case "ssss":
+		case "S":
 			rankRenderer1.sprite2D = rankSpriteHolder.sSprite1;
 			rankRenderer2.sprite2D = rankSpriteHolder.sSprite2;
 			break;
 			
-		case "ss":
+		case "A":
 			rankRenderer1.sprite2D = rankSpriteHolder.aSprite;
 			rankRenderer2.sprite2D = null;
 			break;
 			
-		case "sssss":
+		case "SSS":
 			rankRenderer1.sprite2D =rankSpriteHolder.sssSprite1;
 			rankRenderer2.sprite2D = rankSpriteHolder.sssSprite2;
 			break;
 			
-		case "ssssss":
+		case "SS":
 			rankRenderer1.sprite2D = rankSpriteHolder.ssSprite1;
 			rankRenderer2.sprite2D = rankSpriteHolder.ssSprite2;
 			break;
 			
-		case "a":
+		case "D":
 			rankRenderer1.sprite2D =rankSpriteHolder.dSprite;
 			rankRenderer2.sprite2D = null;
 			break;
 			
-		case "b":
+		case "F":
 			rankRenderer1.sprite2D =rankSpriteHolder.fSprite;
 			rankRenderer2.sprite2D = null;
 			break;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sprite fields are assigned to ranks by ResultSceneOwnPlayerPanel, not by their names.
+/// A sprite per rank, named for it (S, SS and SSS have two); the result panels and the difficulty
+/// buttons pick them by rank.
 /// </summary>
 public class ResultSceneRankSpriteHolder : MonoBehaviour {	
 	public Sprite sssSprite1;
