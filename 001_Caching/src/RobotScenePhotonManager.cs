@@ -237,6 +237,12 @@ public class RobotScenePhotonManager : MonoBehaviour {
     void OnStartGameOrdered() { //--order to get ready to start game, after seeing that the opponent has entered the game scene
         RobotSceneUI.instance.Log(string.Format("OnStartGameCalled()"));
 
+        // The robot orders the start itself and the player orders it again on the robot's
+        // announcement; only the first order starts the game.
+        if(IsInvoking("StartGame")) {
+            return;
+        }
+
         // Gives both clients 4 seconds before the game starts.
         Invoke("StartGame", 4f);
     }
