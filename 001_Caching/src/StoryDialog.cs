@@ -42,6 +42,7 @@ public class StoryDialog : MonoBehaviour
 		UnityEngine.Debug.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(284302) + num5);
 		backgroundRenderer.transform.localPosition = new Vector3(0f, 0f - num5, 10f);
 		this.contents = contents;
+		currentIndex = -1;
 		OnSwitchReady();
 	}
 
