@@ -111,7 +111,7 @@ public class GameSceneScoreCounter : MonoBehaviour
 		// Logs at most one entry per second of audio time; Reset sets the last log time to
 		// float.MinValue so the first graded note always logs.
 		if (MusicManager.instance.audioTime > timeLastLogPercentage + 1f) {
-			footprint.Append( string.Format ("{0:F2}\x12{1:F3}\n", 
+			footprint.Append( string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0:F2}\x12{1:F3}\n", 
 		                                    MusicManager.instance.audioTime,
 		                                    percentage ));
 			timeLastLogPercentage = (float)MusicManager.instance.audioTime;

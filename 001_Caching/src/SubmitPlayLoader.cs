@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using SimpleJSON;
 
@@ -86,10 +87,10 @@ public class SubmitPlayLoader : SignedLoader
 
         paramJson["combo"] = String.Empty+maxCombo;
 
-        // Float scores are turned into text with the current culture's formatting, so the decimal
-        // separator follows the device locale.
-        paramJson["score"] = String.Empty+score;
-        paramJson["max_score"] = String.Empty+maxScore;
+        // Float scores are turned into text with invariant culture formatting, so the decimal
+        // separator does not depend on the device locale.
+        paramJson["score"] = String.Empty+score.ToString(CultureInfo.InvariantCulture);
+        paramJson["max_score"] = String.Empty+maxScore.ToString(CultureInfo.InvariantCulture);
 
         // A null footprint throws here, because ToString is called on it before the concatenation.
         paramJson["footprint"] = String.Empty + footprint.ToString();
