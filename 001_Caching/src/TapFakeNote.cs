@@ -61,19 +61,22 @@ public class TapFakeNote : FakeNote
         {
             moveTimeElapsed += Time.deltaTime;
             float num2 = moveTimeElapsed / moveDuration;
+            float lastFrom = movingFrom;
+            float lastTo = movingTo;
             if (num2 >= 1f)
             {
                 num2 = 1f;
                 state = State.Idle;
                 if (onMovingComplete != null)
                 {
-                    // The callback is cleared after one call, so it can't fire twice, and it runs
+                    // The callback is cleared before it is called, so it can't fire twice, and it runs
                     // before the final position is set.
-                    onMovingComplete();
+                    Action callback = onMovingComplete;
                     onMovingComplete = null;
+                    callback();
                 }
             }
-            float num3 = Mathf.Lerp(movingFrom, movingTo, num2);
+            float num3 = Mathf.Lerp(lastFrom, lastTo, num2);
             // Lane position 0 maps to local y 2 (the spawn spot) and 1 maps to y 10.
             float x2 = 2f + 8f * num3;
             spriteTransform.localPosition = new Vector3(0f, x2, 0f);
