@@ -61,11 +61,10 @@ public class TutorialSceneHand : MonoBehaviour
                     }
                 }
 
-                if (moving)
+                if (moving && iterationIndex > 0)
                 {
-                    // iterationIndex must be at least 1 here, so a path is expected to start at
-                    // index 1 or have a first point with z not below the first frame's time; index
-                    // 0 would read path[-1].
+                    // Until the first point's time has passed there is no previous point, so the
+                    // hand stays where it is.
                     Vector3 b = path[iterationIndex - 1];       // b = 반복인덱스 -1 번째의 벡터3값(포지션, z값)
                     // Fraction between the two points, e.g. b.z=1, a.z=3, elapsed 2 gives f=0.5.
                     // Equal z values divide by zero.
