@@ -90,7 +90,7 @@ public class WaypointFakeNoteSet : MonoBehaviour
 		else
 		{
 			interval = ceilInterval;
-			modelsCount = Mathf.RoundToInt(totalDistance / averageInterval) + 2;
+			modelsCount = (int)(totalDistance / averageInterval) + 2;
 		}
 
 
