@@ -70,4 +70,20 @@ public class DialogTests
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void ProfitSummaryNextPressedAsSoonAsTheViewIsReadyStillSlidesToTheNextView()
+	{
+		using (var run = new GameRun("TitleScene"))
+		{
+			var profits = new List<ProfitSummary> { ProfitSummary.CreateFromJson(JSON.Parse("{\"type\":\"Coin\",\"coinInitial\":100,\"coinFinal\":250}")),
+				ProfitSummary.CreateFromJson(JSON.Parse("{\"type\":\"Text\",\"text270350\":\"welcome\"}")) };
+			DialogCreator.instance.CreateProfitSummaryDialog(profits, null);
+			run.Do("wait 2", "press ProfitSummaryDialog.OnNextButtonPressed");
+			// Pressed on the first frame the coin view is ready (its arrow shows).
+			Assert.True(Engine.RunUntil(() => !(bool)run.Show("ProfitSummaryDialogAnimator.switching"), 3f));
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("welcome", ((UILabel)run.Show("ProfitSummaryDialog.textView.label")).text);
+		}
+	}
 }

@@ -57,6 +57,20 @@ public class GameSceneTests
 	}
 
 	[Fact]
+	public void APlayedSongShowsItsRankStampOnTheResult()
+	{
+		// 680 of 800 (85 %) is rank A; the signed submission's score reaches the server's stand-in only as GAME_SERVER_PARAMS would give it.
+		using (var run = GameRun.IntoPlay(s => { s.MissingParams["score"] = "680"; s.MissingParams["max_score"] = "800"; }))
+		{
+			run.Do("press GameSceneUI.OnAutoButtonPressed");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 25f));
+			run.Do("wait 8");
+			var panel = Engine.FindAll<ResultSceneOwnPlayerPanel>().First();
+			Assert.Same(panel.rankSpriteHolder.aSprite, panel.rankRenderer1.sprite2D);
+		}
+	}
+
+	[Fact]
 	public void ResigningAbandonsThePlayAndReturnsToTheMenu()
 	{
 		using (var run = GameRun.IntoPlay())
@@ -90,6 +104,15 @@ public class GameSceneTests
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MenuScene", 5f));
 			Assert.True(play.Cancelled);
 			Assert.Equal(stamina + 1, account.Stamina);
+		}
+	}
+
+	[Fact]
+	public void ThePlaysAnswerSoundIsHeardAtTheSettingsDefaultVolume()
+	{
+		using (var run = GameRun.IntoPlay())
+		{
+			Assert.Equal(0.7f, Engine.FindAll<GameSceneAnswerSoundManager>().Single().source.volume);
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // The other player is a plain client of the Photon room server (one PhotonNetwork per process).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
@@ -190,6 +191,23 @@ public class MultiplayerTests
 			Assert.True(Engine.RunUntil(() => counter.foeCombo == 7, 5f));
 			Assert.Equal(250f, counter.foeScore);
 			Assert.Equal(25f, counter.foePercentage);
+
+			// On a device whose locale writes a decimal comma, scores still cross with a decimal point.
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				counter.score = 120.5f;
+				photon.SendScoreToOpponent(false);
+				Assert.Equal("120.5", (string)other.AwaitRpc("OnOpponentScoreUpdated")["args"][0]);
+				other.Rpc("OnOpponentScoreUpdated", "250.5", "8");
+				Assert.True(Engine.RunUntil(() => counter.foeCombo == 8, 5f));
+				Assert.Equal(250.5f, counter.foeScore);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 
@@ -213,6 +231,9 @@ public class MultiplayerTests
 			other.Rpc("OnOpponentScoreUpdated", "100", "2");
 			var counter = GameSceneGameManager.instance.scoreCounter;
 			Assert.True(Engine.RunUntil(() => counter.foeCombo == 2, 5f));
+			var lead = GameSceneUI.instance.leadingDisplay.spriteRenderers[0];
+			Assert.True(Engine.RunUntil(() => lead.sprite != null, 1f));
+			Assert.Equal(1f, lead.color.a); // the lead over the opponent is drawn, not transparent
 			var raceBar = Engine.FindAll<GameSceneRaceBar>().Single();
 			Assert.True(Engine.RunUntil(() => raceBar.ownDisplay.targetPosition > 0 && raceBar.foeDisplay.targetPosition > 0, 1f));
 

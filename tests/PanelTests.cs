@@ -205,6 +205,34 @@ public class PanelTests
 	}
 
 	[Fact]
+	public void J14_AdChestClaimThatFailsToConnectIsSentAgainByTheRetryButton()
+	{
+		using (var run = Menu())
+		{
+			// The claim can't reach the server; the failure dialog's retry button sends it again.
+			int port = new Uri(GameServer.Server.BaseUrl).Port;
+			GameServer.Server.Stop();
+			run.Do("press MenuSceneAdChestManager.RequestShowAd", "wait 3");
+			GameServer.Server.Start(port);
+			run.Do("press OkDialog.OnDismissButtonPressed", "wait 3");
+			Assert.Equal(5050, GlobalVariables.player.coin);
+			Assert.Equal(2, GlobalVariables.adChestId);
+		}
+	}
+
+	[Fact]
+	public void J32_CardItemBoughtShowsTheNewCoinBalanceInTheMenuAtOnce()
+	{
+		const string panel = "MenuScenePanelManager.profilePanel.";
+		using (var run = Menu("item_id=4"))
+		{
+			run.Do("press MenuSceneUI.OnNameCardPressed", "wait 1", "press " + panel + "OnAvatarButtonPressed", "wait 1",
+				"press " + panel + "scroll.itemButtonPool[1].OnButtonPressed", "wait 1", "press CostDialog.OnPositiveButtonPressed", "wait 3");
+			Assert.Equal("4700", Label(run, "MenuSceneBottomPanel.coinLabel"));
+		}
+	}
+
+	[Fact]
 	public void J29_CollectionEventSwitchedOnAtX2ThenEventGachaWithCoinsDirectLinkBoostOfferAndMatchingToggle()
 	{
 		using (var run = Menu("event_id=1", "currency=Coin", "multiplier=1"))

@@ -66,6 +66,19 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
+	public void J6_SlideDemoTappedOnBeforeItsLastNoteLeadsToTheRoundOnce()
+	{
+		using (var run = new GameRun())
+		{
+			SceneParameters.Beginner.startFromStep = 24; // the slide demo, whose last note also leads on
+			Engine.LoadScene("BeginnerScene");
+			run.Do("wait 3.25", OK, "wait 4", OK, "wait 0.25", OK, "wait 1.75", OK, "wait 3");
+			Assert.Equal(GameState.Playing, BeginnerSceneGameManager.instance.gameState);
+			Assert.False(BeginnerSceneUI.instance.hachiko2.show); // the demo's last dialog isn't shown again over the round
+		}
+	}
+
+	[Fact]
 	public void J6_NameNeedsTheEulaThenAvatarCardIsSentAndTheMenuFollows()
 	{
 		using (var run = new GameRun())
