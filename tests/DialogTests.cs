@@ -1,4 +1,4 @@
-// J44: dialogs opened through DialogCreator in a started scene, pressed with typed commands.
+// Dialogs opened through DialogCreator in a started scene, pressed with typed commands.
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// J20 (a play), J22 (resign, and a match cancelled when the opponent never enters) and J23 (the
-// result shown and dismissed through the profit summary): from TitleScene through the menu's recommended
+// A play, a resign, a match cancelled when the opponent never enters, and the result shown and
+// dismissed through the profit summary: from TitleScene through the menu's recommended
 // play (song 1, Easy) with the game server's stand-in.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J10-J13, J15-J19: the menu from the program's start, entered as the title flow does, with typed
+// The menu from the program's start, entered as the title flow does, with typed
 // commands against the game server's stand-in (signed requests are answered for its session account).
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J11_EnteringShowsNewsAndTheInitProfitsThenTheModeSetLeadsToTheCasualSetAndBack()
+	public void EnteringShowsNewsAndTheInitProfitsThenTheModeSetLeadsToTheCasualSetAndBack()
 	{
 		using (var run = GameRun.EnterMenu())
 		{
@@ -52,7 +52,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J12_HeartbeatBringsTheServersPlayerAndMail()
+	public void HeartbeatBringsTheServersPlayerAndMail()
 	{
 		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Mails.Clear()))
 		{
@@ -71,7 +71,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J13_ReadingTheMailClosesItAndCountsItsCoins()
+	public void ReadingTheMailClosesItAndCountsItsCoins()
 	{
 		using (var run = GameRun.EnterMenu())
 		{
@@ -94,7 +94,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J13_ASongMailsSummaryClosesAndItsDismissRefreshesTheSongList()
+	public void ASongMailsSummaryClosesAndItsDismissRefreshesTheSongList()
 	{
 		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Mails[0] = new GameServer.MailState { Id = 1, Detail = "a song", AttachType = "Song", AttachInt = 3 }))
 		{
@@ -111,7 +111,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J15_TheInitRecommendationToReplenishIsAcceptedAndFillsStamina()
+	public void TheInitRecommendationToReplenishIsAcceptedAndFillsStamina()
 	{
 		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Stamina = 0))
 		{
@@ -129,7 +129,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J16_JoiningWithoutStaminaOffersTheRefillInstead()
+	public void JoiningWithoutStaminaOffersTheRefillInstead()
 	{
 		using (var run = GameRun.EnterMenu(s => s.FindAccount(1000).Stamina = 0))
 		{
@@ -149,7 +149,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J17_NewsAndRankingOpenTheirPagesAndThePanelShowsTheTopThree()
+	public void NewsAndRankingOpenTheirPagesAndThePanelShowsTheTopThree()
 	{
 		using (var run = GameRun.EnterMenu())
 		{
@@ -165,7 +165,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J18_SongsSortedWithTheBookmarkedFirst()
+	public void SongsSortedWithTheBookmarkedFirst()
 	{
 		using (var run = GameRun.EnterMenu())
 		{
@@ -183,7 +183,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_ARandomJoinWaitsInARoomWithTheSkipHidden()
+	public void ARandomJoinWaitsInARoomWithTheSkipHidden()
 	{
 		using (var run = GameRun.EnterMenu())
 		{
@@ -197,7 +197,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_TheRecommendedMatchsSkipCreatesAndStartsAPlayAndLoadsTheGameScene()
+	public void TheRecommendedMatchsSkipCreatesAndStartsAPlayAndLoadsTheGameScene()
 	{
 		using (var run = GameRun.IntoPlay())
 		{
@@ -213,7 +213,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J10_SettingsChangeMusicAndEffectVolumeAndLanguageAndTheGameReadsThemBack()
+	public void SettingsChangeMusicAndEffectVolumeAndLanguageAndTheGameReadsThemBack()
 	{
 		using (var run = GameRun.EnterMenu())
 		{

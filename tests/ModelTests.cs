@@ -1,4 +1,4 @@
-// J41: the game's models read from JSON in the game's own shape, through their own CreateFromJson.
+// The game's models read from JSON in the game's own shape, through their own CreateFromJson.
 using System;
 using SimpleJSON;
 using UnityEngine;

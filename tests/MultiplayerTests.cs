@@ -1,4 +1,4 @@
-// J19, J21, J27, J35, J36, J38, J42: matchmaking, the friend challenge, in-game score sync, the robot opponent, the chat peer and the Photon test scene.
+// Matchmaking, the friend challenge, in-game score sync, the robot opponent, the chat peer and the Photon test scene.
 // The other player is a plain client of the Photon room server (one PhotonNetwork per process).
 using System;
 using System.Collections.Generic;
@@ -251,7 +251,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J38_PhotonTestSceneJoinsItsRoomAndItsSonglessGameSceneGoesToTheTitle()
+	public void PhotonTestSceneJoinsItsRoomAndItsSonglessGameSceneGoesToTheTitle()
 	{
 		SceneParameters.Game.song = null; // as at a program's start (an earlier test's play leaves its song)
 		using (var run = new GameRun("PhotonTestScene"))
@@ -272,7 +272,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J35_HostOpensTheChallengesNamedRoomTillItExpiresGuestRejectsOneChallengeAndJoinsTheNextOnesRoom()
+	public void HostOpensTheChallengesNamedRoomTillItExpiresGuestRejectsOneChallengeAndJoinsTheNextOnesRoom()
 	{
 		using (var run = GameRun.IntoMenu(s => { s.FindAccount(1002).LastActive = GameServer.Server.Now(); s.MissingParams["friend_display_id"] = "701002"; }))
 		using (var friend = new OtherPlayer())
@@ -315,7 +315,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J27_BoughtTicketVerifiedThenTheMatcherOpensAnArenaRoomOfItsWinClassAndSplit()
+	public void BoughtTicketVerifiedThenTheMatcherOpensAnArenaRoomOfItsWinClassAndSplit()
 	{
 		using (var run = GameRun.IntoMenu())
 		using (var other = new OtherPlayer())

@@ -1,4 +1,4 @@
-// J4, J5, J14, J26, J28-J34: the menu's panels from the program's start with typed commands against
+// The menu's panels from the program's start with typed commands against
 // the game server's stand-in (a signed request's missing parameters come from the seed's MissingParams).
 using System;
 using System.Linq;
@@ -17,7 +17,7 @@ public class PanelTests
 	static string Label(GameRun run, string path) { return Commands.Describe(run.Show(path)).Trim('"'); }
 
 	[Fact]
-	public void J28_GachaX1AndX10WithCoinsUnlockAndPay()
+	public void GachaX1AndX10WithCoinsUnlockAndPay()
 	{
 		using (var run = Menu("currency=Coin", "multiplier=1"))
 		{
@@ -39,7 +39,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J26_ArenaEntryTicketBoughtWithCoinsThenRewardClaimed()
+	public void ArenaEntryTicketBoughtWithCoinsThenRewardClaimed()
 	{
 		using (var run = Menu())
 		{
@@ -56,7 +56,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J26_SixWinClaimShowsTheAwardScreenThenItsSummaryAndTheRewardInfoListsTheRewards()
+	public void SixWinClaimShowsTheAwardScreenThenItsSummaryAndTheRewardInfoListsTheRewards()
 	{
 		using (var run = GameRun.IntoMenu(s => s.FindAccount(1000).Ticket = new GameServer.ArenaTicketState { Id = 7, Win = 6, Life = 2 }))
 		{
@@ -77,7 +77,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J30_CoinPackPurchaseIsRefusedUnpaidAndChangesNothingWhileAPaidOneStoresAndSubmitsItsReceipt()
+	public void CoinPackPurchaseIsRefusedUnpaidAndChangesNothingWhileAPaidOneStoresAndSubmitsItsReceipt()
 	{
 		// The purchase step is invoked by a CryptoMaster.Obfuscate literal that names no method; the
 		// press stands in for that call.
@@ -106,7 +106,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J33_MissionAbandonedLeavesAnEmptySlotThatDrawsANewOne()
+	public void MissionAbandonedLeavesAnEmptySlotThatDrawsANewOne()
 	{
 		using (var run = Menu())
 		{
@@ -125,7 +125,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J34_FriendFoundByIdAddedRequestAcceptedFriendDeletedAndAnUnknownIdRefused()
+	public void FriendFoundByIdAddedRequestAcceptedFriendDeletedAndAnUnknownIdRefused()
 	{
 		using (var run = Menu("friend_display_id=9"))
 		{
@@ -159,7 +159,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J4_TransferCodeRequestedThenBoundToFacebookAndGoogle()
+	public void TransferCodeRequestedThenBoundToFacebookAndGoogle()
 	{
 		using (var run = Menu("login_id=" + FB.StandInUserId))
 		{
@@ -185,7 +185,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J14_AdChestWatchedAndItsRewardClaimedThenTheNextAdLoadsAndPaysAgain()
+	public void AdChestWatchedAndItsRewardClaimedThenTheNextAdLoadsAndPaysAgain()
 	{
 		using (var run = Menu())
 		{
@@ -205,7 +205,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J14_AdChestClaimThatFailsToConnectIsSentAgainByTheRetryButton()
+	public void AdChestClaimThatFailsToConnectIsSentAgainByTheRetryButton()
 	{
 		using (var run = Menu())
 		{
@@ -221,7 +221,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J32_CardItemBoughtShowsTheNewCoinBalanceInTheMenuAtOnce()
+	public void CardItemBoughtShowsTheNewCoinBalanceInTheMenuAtOnce()
 	{
 		const string panel = "MenuScenePanelManager.profilePanel.";
 		using (var run = Menu("item_id=4"))
@@ -233,7 +233,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J29_CollectionEventSwitchedOnAtX2ThenEventGachaWithCoinsDirectLinkBoostOfferAndMatchingToggle()
+	public void CollectionEventSwitchedOnAtX2ThenEventGachaWithCoinsDirectLinkBoostOfferAndMatchingToggle()
 	{
 		using (var run = Menu("event_id=1", "currency=Coin", "multiplier=1"))
 		{
@@ -261,7 +261,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J31_BattlePointsBoughtWithCoinsAndTooFewCoinsLeadToAnUnpaidCoinPurchase()
+	public void BattlePointsBoughtWithCoinsAndTooFewCoinsLeadToAnUnpaidCoinPurchase()
 	{
 		string[] buy = { "press MenuSceneBottomPanel.OnBattlePointButtonPressed", "wait 1", "press CostDialog2.buttons[1].OnPressed", "wait 3" };
 		using (var run = Menu())
@@ -291,7 +291,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J32_CardItemBoughtThenNameAndAvatarSavedAndAnEmptyNameRefused()
+	public void CardItemBoughtThenNameAndAvatarSavedAndAnEmptyNameRefused()
 	{
 		const string panel = "MenuScenePanelManager.profilePanel.";
 		using (var run = Menu("item_id=4"))

@@ -1,4 +1,4 @@
-// J43: platform, native and analytics helpers.
+// Platform, native and analytics helpers.
 using System;
 using System.Linq;
 using System.Net.Sockets;

@@ -1,6 +1,6 @@
-// J24, J25: rules of play through the game's own classes - a chart read into note models, its beat
+// Rules of play through the game's own classes - a chart read into note models, its beat
 // times, and a run of presses graded and counted. Expected values are worked out here from the rules
-// the code and JOBS state.
+// the code states.
 using System;
 using System.Linq;
 using System.Reflection;

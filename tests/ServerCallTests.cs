@@ -1,4 +1,4 @@
-// J39, J40: the loaders, the server-ip failover, the file downloader and a cache, through the
+// The loaders, the server-ip failover, the file downloader and a cache, through the
 // game's own code against the game server's stand-in run in-process.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J1, J2, J3, J5: the title flow from the program's start, with typed commands against the game
+// The title flow from the program's start, with typed commands against the game
 // server's stand-in (signed requests are answered for its session account).
 using System.Linq;
 using UnityEngine;
@@ -9,7 +9,7 @@ public class TitleFlowTests
 	static void NoSession(GameServer.GameState s) { s.Session = 0; }
 
 	[Fact]
-	public void J1_PlayerWithBeginnerDoneEntersTheMenuLoadedAndStartsAgainFromTheStoredIdAndToken()
+	public void PlayerWithBeginnerDoneEntersTheMenuLoadedAndStartsAgainFromTheStoredIdAndToken()
 	{
 		using (var run = new GameRun("TitleScene"))
 		{
@@ -37,7 +37,7 @@ public class TitleFlowTests
 	}
 
 	[Fact]
-	public void J2_NewPlayerCreatesAnAutoAccountAndReachesTheBeginnerScene()
+	public void NewPlayerCreatesAnAutoAccountAndReachesTheBeginnerScene()
 	{
 		using (var run = new GameRun("TitleScene", NoSession))
 		{
@@ -56,7 +56,7 @@ public class TitleFlowTests
 	}
 
 	[Fact]
-	public void J3_AWrongTransferCodeIsRefusedThenTheRightOneSwitchesTheStoredIdAndTokenAndRestartsTheTitle()
+	public void AWrongTransferCodeIsRefusedThenTheRightOneSwitchesTheStoredIdAndTokenAndRestartsTheTitle()
 	{
 		using (var run = new GameRun("TitleScene", NoSession))
 		{
@@ -87,7 +87,7 @@ public class TitleFlowTests
 	}
 
 	[Fact]
-	public void J5_LogoutFromTheProfilePanelClearsIdAndTokenAndLoadsTheTitle()
+	public void LogoutFromTheProfilePanelClearsIdAndTokenAndLoadsTheTitle()
 	{
 		using (var run = new GameRun("TitleScene"))
 		{

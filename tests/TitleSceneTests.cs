@@ -1,4 +1,4 @@
-// J1 (the start): TitleScene started through the engine stand-in's frame loop.
+// The start: TitleScene started through the engine stand-in's frame loop.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J6-J9, J37: the beginner scene, the tutorial, calibration and play settings, and the chart editor,
+// The beginner scene, the tutorial, calibration and play settings, and the chart editor,
 // from the program's start with typed commands against the game server's stand-in.
 using System.Linq;
 using UnityEngine;
@@ -16,7 +16,7 @@ public class TrainingTests : System.IDisposable
 	const string Tap1 = "touch 935 482"; // ring button 1 on the 1280x720 screen
 
 	[Fact]
-	public void J6_TapPracticePlayedByTouchesPassesAndCalibrates()
+	public void TapPracticePlayedByTouchesPassesAndCalibrates()
 	{
 		using (var run = new GameRun("BeginnerScene"))
 		{
@@ -35,7 +35,7 @@ public class TrainingTests : System.IDisposable
 	const string OK = "press BeginnerSceneDialogBox.OnOKButtonPressed";
 
 	[Fact]
-	public void J6_LongNotesPassOnlyWhenHeldToTheirTail()
+	public void LongNotesPassOnlyWhenHeldToTheirTail()
 	{
 		using (var run = new GameRun())
 		{
@@ -52,7 +52,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J6_SlidePassesByAFingerMovedAlongItsWaypoints()
+	public void SlidePassesByAFingerMovedAlongItsWaypoints()
 	{
 		using (var run = new GameRun())
 		{
@@ -66,7 +66,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J6_SlideDemoTappedOnBeforeItsLastNoteLeadsToTheRoundOnce()
+	public void SlideDemoTappedOnBeforeItsLastNoteLeadsToTheRoundOnce()
 	{
 		using (var run = new GameRun())
 		{
@@ -79,7 +79,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J6_NameNeedsTheEulaThenAvatarCardIsSentAndTheMenuFollows()
+	public void NameNeedsTheEulaThenAvatarCardIsSentAndTheMenuFollows()
 	{
 		using (var run = new GameRun())
 		{
@@ -102,7 +102,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J7_TutorialPlaysItselfAndItsExitReturnsToTheMenu()
+	public void TutorialPlaysItselfAndItsExitReturnsToTheMenu()
 	{
 		using (var run = GameRun.IntoMenu())
 		{
@@ -119,7 +119,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J8_DelayByButtonsAndByTheCalibratorFromTapsIsWhatTheNextPlayUses()
+	public void DelayByButtonsAndByTheCalibratorFromTapsIsWhatTheNextPlayUses()
 	{
 		using (var run = new GameRun("CalibrationScene"))
 		{
@@ -139,7 +139,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J9_InterfaceAndNoteSettingsAreTheOnesThePlayReads()
+	public void InterfaceAndNoteSettingsAreTheOnesThePlayReads()
 	{
 		using (var run = new GameRun("CalibrationScene"))
 		{
@@ -161,7 +161,7 @@ public class TrainingTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J37_EditorLaysOutTheChartAndPansAndZoomsOnTouches()
+	public void EditorLaysOutTheChartAndPansAndZoomsOnTouches()
 	{
 		using (var run = new GameRun("EditorScene"))
 		{
