@@ -62,38 +62,38 @@ public class GameSceneNoteManager : AbstractNoteManager
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetNoteModels (int buttonCount, List<NoteModel> noteModels, Play play)
 	{
-		List<NoteModel> list = new List<NoteModel> ();
+		List<NoteModel> generatedModels = new List<NoteModel> ();
 		List<NoteModel> removing = new List<NoteModel> ();
-		List<TapNoteModel> list2 = new List<TapNoteModel> ();
-		Dictionary<int, List<NoteModel>> dictionary = new Dictionary<int, List<NoteModel>> ();
+		List<TapNoteModel> tapNoteModels = new List<TapNoteModel> ();
+		Dictionary<int, List<NoteModel>> notesByTick = new Dictionary<int, List<NoteModel>> ();
 		waypointNoteSets = new Dictionary<int, GameSceneWaypointNoteSet> ();
 		if (GlobalVariables.play.randomMode) {
-			int[] array = new int[buttonCount];
-			List<int> list3 = new List<int> ();
+			int[] laneMap = new int[buttonCount];
+			List<int> unusedLanes = new List<int> ();
 			for (int i = 0; i < buttonCount; i++) {
-				list3.Add (i);
+				unusedLanes.Add (i);
 			}
 
 			for (int j = 0; j < buttonCount; j++) {
-				// The draw picks among the lanes not used yet, so the array is a permutation. Each
+				// The draw picks among the lanes not used yet, so laneMap is a permutation. Each
 				// lane maps to a distinct lane and no two notes collide by the shuffle alone.
 				int index = Random.Range (0, buttonCount - j);
-				int num = list3 [index];
-				array [j] = num;
-				list3.RemoveAt (index);
+				int lane = unusedLanes [index];
+				laneMap [j] = lane;
+				unusedLanes.RemoveAt (index);
 			}
 
 			// Only tap and long notes are remapped. Other note types keep their original channel.
-			foreach (NoteModel item2 in noteModels) {
-				if (item2.channel >= buttonCount) {
+			foreach (NoteModel noteModel in noteModels) {
+				if (noteModel.channel >= buttonCount) {
 					continue;
 				}
 
-				if (item2.type == NoteModel.Type.TapNote) {
-					item2.channel = array [item2.channel];
+				if (noteModel.type == NoteModel.Type.TapNote) {
+					noteModel.channel = laneMap [noteModel.channel];
 				}
-				else if (item2.type == NoteModel.Type.LongNote) {
-					item2.channel = array [item2.channel];
+				else if (noteModel.type == NoteModel.Type.LongNote) {
+					noteModel.channel = laneMap [noteModel.channel];
 				}
 			}
 		}
@@ -123,137 +123,137 @@ public class GameSceneNoteManager : AbstractNoteManager
 				// Notes are bucketed by rounding to 1/60 s. Times 1.004 and 1.006 both land in key
 				// 60 and count as hit together.
 				int key = Mathf.RoundToInt (noteModel.time * 60f);
-				if (!dictionary.ContainsKey (key)) {
-					dictionary [key] = new List<NoteModel> ();
+				if (!notesByTick.ContainsKey (key)) {
+					notesByTick [key] = new List<NoteModel> ();
 				}
 
-				dictionary [key].Add (noteModel);
-				list2.Add ((TapNoteModel)noteModel);
+				notesByTick [key].Add (noteModel);
+				tapNoteModels.Add ((TapNoteModel)noteModel);
 			}
 			else if (noteModel.type == NoteModel.Type.LongNote) {
 				LongNoteModel longNoteModel = (LongNoteModel)noteModel;
-				int key2 = Mathf.RoundToInt (noteModel.time * 60f);
-				if (!dictionary.ContainsKey (key2)) {
-					dictionary [key2] = new List<NoteModel> ();
+				int headKey = Mathf.RoundToInt (noteModel.time * 60f);
+				if (!notesByTick.ContainsKey (headKey)) {
+					notesByTick [headKey] = new List<NoteModel> ();
 				}
 
-				dictionary [key2].Add (noteModel);
+				notesByTick [headKey].Add (noteModel);
 				// A long note joins two buckets, its head time and its tail time. Either end can
 				// then share a guide line with other notes.
-				int key3 = Mathf.RoundToInt ((noteModel.time + longNoteModel.duration) * 60f);
-				if (!dictionary.ContainsKey (key3)) {
-					dictionary [key3] = new List<NoteModel> ();
+				int tailKey = Mathf.RoundToInt ((noteModel.time + longNoteModel.duration) * 60f);
+				if (!notesByTick.ContainsKey (tailKey)) {
+					notesByTick [tailKey] = new List<NoteModel> ();
 				}
 
-				dictionary [key3].Add (noteModel);
+				notesByTick [tailKey].Add (noteModel);
 			}
 
 			if (noteModel.type == NoteModel.Type.PathNote) {
 				PathNoteModel pathNoteModel = (PathNoteModel)noteModel;
-				List<Vector2> list4 = new List<Vector2> ();
-				List<Vector2> list5 = new List<Vector2> ();
+				List<Vector2> curve = new List<Vector2> ();
+				List<Vector2> controlPoints = new List<Vector2> ();
 				// The path runs from the start button, through the keypoints, to the target
 				// button. Button positions are scaled by 1/10 into keypoint units.
-				list5.Add (GameSceneRing.instance.buttons [noteModel.channel].transform.localPosition / 10f);
-				list5.AddRange (pathNoteModel.keypoints.ToArray ());
-				list5.Add (GameSceneRing.instance.buttons [pathNoteModel.targetChannel].transform.localPosition / 10f);
+				controlPoints.Add (GameSceneRing.instance.buttons [noteModel.channel].transform.localPosition / 10f);
+				controlPoints.AddRange (pathNoteModel.keypoints.ToArray ());
+				controlPoints.Add (GameSceneRing.instance.buttons [pathNoteModel.targetChannel].transform.localPosition / 10f);
 				if (pathNoteModel.algorithm == PathNoteModel.Algorithm.Curve) {
-					list4.AddRange (GameScenePathNote.MakeSmoothCurve (list5, 100f));
+					curve.AddRange (GameScenePathNote.MakeSmoothCurve (controlPoints, 100f));
 				}
 				else if (pathNoteModel.algorithm == PathNoteModel.Algorithm.Spline) {
-					list4.AddRange (GameScenePathNote.MakeSmoothCurveBySpline (list5, 100f));
+					curve.AddRange (GameScenePathNote.MakeSmoothCurveBySpline (controlPoints, 100f));
 				}
 
 				GameSceneWaypointNoteSet gameSceneWaypointNoteSet = new GameSceneWaypointNoteSet ();
 				gameSceneWaypointNoteSet.id = noteModel.id;
-				float num2 = 0f;
-				for (int k = 1; k < list4.Count; k++) {
-					float num3 = list4 [k].x - list4 [k - 1].x;
-					float num4 = list4 [k].y - list4 [k - 1].y;
-					num2 += Mathf.Sqrt (num3 * num3 + num4 * num4);
+				float pathLength = 0f;
+				for (int k = 1; k < curve.Count; k++) {
+					float dx = curve [k].x - curve [k - 1].x;
+					float dy = curve [k].y - curve [k - 1].y;
+					pathLength += Mathf.Sqrt (dx * dx + dy * dy);
 				}
 
-				float num5 = 2.75f;
-				float num6 = 0f;
-				int num7 = 0;
+				float targetSpacing = 2.75f;
+				float spacing = 0f;
+				int timingSteps = 0;
 				// Two candidate spacings near the 2.75 target. One divides the length into fewer
 				// equal steps, the other into one step more. For a length of 10 this gives 10/3 =
 				// 3.333 and 10/4 = 2.5. The closer one wins, here 2.5.
-				float num8 = num2 / (int)(num2 / num5);
-				float num9 = num2 / (int)(num2 / num5 + 1f);
-				if (Mathf.Abs (num5 - num8) < Mathf.Abs (num5 - num9)) {
-					num6 = num8;
+				float fewerStepsSpacing = pathLength / (int)(pathLength / targetSpacing);
+				float moreStepsSpacing = pathLength / (int)(pathLength / targetSpacing + 1f);
+				if (Mathf.Abs (targetSpacing - fewerStepsSpacing) < Mathf.Abs (targetSpacing - moreStepsSpacing)) {
+					spacing = fewerStepsSpacing;
 					// The count sets the denominator for waypoint timing, not the number of points
 					// emitted. For length 10 with the 2.5 spacing it is round(3.636) + 2 = 6.
-					num7 = Mathf.RoundToInt (num2 / num5) + 1;
+					timingSteps = Mathf.RoundToInt (pathLength / targetSpacing) + 1;
 				}
 				else {
-					num6 = num9;
-					num7 = Mathf.RoundToInt (num2 / num5) + 2;
+					spacing = moreStepsSpacing;
+					timingSteps = Mathf.RoundToInt (pathLength / targetSpacing) + 2;
 				}
 
-				List<WaypointNoteModel> list6 = new List<WaypointNoteModel> ();
-				int count = list4.Count;
-				float num10 = 0f;
-				int num11 = 0;
+				List<WaypointNoteModel> waypoints = new List<WaypointNoteModel> ();
+				int count = curve.Count;
+				float distanceSoFar = 0f;
+				int waypointIndex = 0;
 				for (int l = 1; l < count; l++) {
-					Vector2 vector = list4 [l];
-					Vector2 vector2 = list4 [l - 1];
-					float num12 = vector.x - vector2.x;
-					float num13 = vector.y - vector2.y;
-					float num14 = Mathf.Sqrt (num12 * num12 + num13 * num13);
-					float num15 = num11 * num6;
+					Vector2 point = curve [l];
+					Vector2 previousPoint = curve [l - 1];
+					float segmentDx = point.x - previousPoint.x;
+					float segmentDy = point.y - previousPoint.y;
+					float segmentLength = Mathf.Sqrt (segmentDx * segmentDx + segmentDy * segmentDy);
+					float targetDistance = waypointIndex * spacing;
 					// A waypoint is emitted once the next target distance (index × spacing) falls
 					// inside this segment. The final segment always emits one, so the path end
 					// always gets a waypoint. At most one waypoint is taken per segment, so the
 					// curve needs to be denser than the spacing.
-					if (num15 <= num10 + num14 || l == count - 1) {
+					if (targetDistance <= distanceSoFar + segmentLength || l == count - 1) {
 						// This is the fraction along the current segment where the target distance
 						// lies. It interpolates between the previous point and this one.
-						float num16 = (num15 - num10) / num14;
-						float num17 = num12 * num16;
-						float num18 = num13 * num16;
+						float fraction = (targetDistance - distanceSoFar) / segmentLength;
+						float offsetX = segmentDx * fraction;
+						float offsetY = segmentDy * fraction;
 						WaypointNoteModel waypointNoteModel = new WaypointNoteModel ();
 						waypointNoteModel.type = NoteModel.Type.WaypointNote;
 						// Waypoints are timed after the standby phase and spread over the dragging
-						// phase in proportion index / num7.
-						waypointNoteModel.time = noteModel.time + pathNoteModel.standbyDuration + pathNoteModel.draggingDuration * (num11 * 1f / num7);
-						waypointNoteModel.positionX = vector2.x + num17;
-						waypointNoteModel.positionY = vector2.y + num18;
+						// phase in proportion index / timingSteps.
+						waypointNoteModel.time = noteModel.time + pathNoteModel.standbyDuration + pathNoteModel.draggingDuration * (waypointIndex * 1f / timingSteps);
+						waypointNoteModel.positionX = previousPoint.x + offsetX;
+						waypointNoteModel.positionY = previousPoint.y + offsetY;
 						waypointNoteModel.group = pathNoteModel.id;
-						waypointNoteModel.index = num11;
-						list6.Add (waypointNoteModel);
-						num11++;
+						waypointNoteModel.index = waypointIndex;
+						waypoints.Add (waypointNoteModel);
+						waypointIndex++;
 					}
 
-					num10 += num14;
+					distanceSoFar += segmentLength;
 				}
 
-				for (int m = 0; m < list6.Count; m++) {
-					WaypointNoteModel waypointNoteModel2 = list6 [m];
-					if (m < list6.Count - 1) {
-						float positionX = list6 [m].positionX;
-						float positionY = list6 [m].positionY;
-						float positionX2 = list6 [m + 1].positionX;
-						float positionY2 = list6 [m + 1].positionY;
+				for (int m = 0; m < waypoints.Count; m++) {
+					WaypointNoteModel waypoint = waypoints [m];
+					if (m < waypoints.Count - 1) {
+						float positionX = waypoints [m].positionX;
+						float positionY = waypoints [m].positionY;
+						float nextX = waypoints [m + 1].positionX;
+						float nextY = waypoints [m + 1].positionY;
 						// Each waypoint faces the next one. Atan2 gives radians from the +x axis,
-						// × 57.295776 converts them to degrees, and −90 measures the angle from +y
+						// × Mathf.Rad2Deg converts them to degrees, and −90 measures the angle from +y
 						// instead.
-						waypointNoteModel2.rotation = Mathf.Atan2 (positionY2 - positionY, positionX2 - positionX) * 57.295776f - 90f;
-						waypointNoteModel2.isLastOfGroup = false;
+						waypoint.rotation = Mathf.Atan2 (nextY - positionY, nextX - positionX) * Mathf.Rad2Deg - 90f;
+						waypoint.isLastOfGroup = false;
 					}
 					else {
 						// The last waypoint has no successor, so it keeps the direction it was
 						// approached from.
-						float positionX3 = list6 [m - 1].positionX;
-						float positionY3 = list6 [m - 1].positionY;
-						float positionX4 = list6 [m].positionX;
-						float positionY4 = list6 [m].positionY;
-						waypointNoteModel2.rotation = Mathf.Atan2 (positionY4 - positionY3, positionX4 - positionX3) * 57.295776f - 90f;
-						waypointNoteModel2.isLastOfGroup = true;
+						float previousX = waypoints [m - 1].positionX;
+						float previousY = waypoints [m - 1].positionY;
+						float positionX = waypoints [m].positionX;
+						float positionY = waypoints [m].positionY;
+						waypoint.rotation = Mathf.Atan2 (positionY - previousY, positionX - previousX) * Mathf.Rad2Deg - 90f;
+						waypoint.isLastOfGroup = true;
 					}
 
-					list.Add (waypointNoteModel2);
+					generatedModels.Add (waypoint);
 				}
 
 				removing.Add (noteModel);
@@ -263,75 +263,74 @@ public class GameSceneNoteManager : AbstractNoteManager
 
 		// Collectibles go on distinct random tap notes. If there are fewer tap notes than
 		// allocated, every tap note gets one.
-		for (int n = 0; n < play.allocatedCollectibleCount && list2.Count > 0; n++) {
-			int index2 = Random.Range (0, list2.Count);
-			TapNoteModel tapNoteModel = list2 [index2];
+		for (int n = 0; n < play.allocatedCollectibleCount && tapNoteModels.Count > 0; n++) {
+			int chosenIndex = Random.Range (0, tapNoteModels.Count);
+			TapNoteModel tapNoteModel = tapNoteModels [chosenIndex];
 			tapNoteModel.hasCollectible = true;
-			list2.RemoveAt (index2);
+			tapNoteModels.RemoveAt (chosenIndex);
 		}
 
-		int num22 = -1;
+		int lastGroup = -1;
 		// The keys are sorted so the 0/1 alternation follows chart time order.
-		foreach (int item in dictionary.Keys.ToList().OrderBy(k => k))
+		foreach (int key in notesByTick.Keys.ToList().OrderBy(k => k))
 		{
-			int key4 = item;
-			List<NoteModel> list7 = dictionary[item];
-			if (list7.Count <= 1)
+			List<NoteModel> bucket = notesByTick[key];
+			if (bucket.Count <= 1)
 			{
 				continue;
 			}
 			GuideLineNoteModel guideLineNoteModel = new GuideLineNoteModel();
 			guideLineNoteModel.type = NoteModel.Type.GuideLineNote;
-			guideLineNoteModel.time = (float)key4 / 60f;
-			list.Add(guideLineNoteModel);
-			int num19 = 0;
-			foreach (NoteModel item3 in list7)
+			guideLineNoteModel.time = key / 60f;
+			generatedModels.Add(guideLineNoteModel);
+			int tapCount = 0;
+			foreach (NoteModel bucketNote in bucket)
 			{
-				if (item3.type == NoteModel.Type.TapNote)
+				if (bucketNote.type == NoteModel.Type.TapNote)
 				{
-					num19++;
+					tapCount++;
 				}
 			}
-			if (num19 > 1)
+			if (tapCount > 1)
 			{
 				// Each successive bucket with two or more tap notes alternates between group 0 and
 				// 1. The counter starts at −1, so the first such bucket gets 0. Buckets whose only
 				// partners are long-note ends get a guide line but keep no group.
-				int num20 = (num22 + 1) % 2;
-				foreach (NoteModel item4 in list7)
+				int group = (lastGroup + 1) % 2;
+				foreach (NoteModel bucketNote in bucket)
 				{
-					if (item4.type == NoteModel.Type.TapNote)
+					if (bucketNote.type == NoteModel.Type.TapNote)
 					{
-						TapNoteModel tapNoteModel2 = (TapNoteModel)item4;
-						tapNoteModel2.multipleGroup = num20;
+						TapNoteModel tapNote = (TapNoteModel)bucketNote;
+						tapNote.multipleGroup = group;
 					}
 				}
-				guideLineNoteModel.multipleGroup = num20;
-				num22 = num20;
+				guideLineNoteModel.multipleGroup = group;
+				lastGroup = group;
 			}
 		}
 
 		// Path notes are removed here, after their waypoints were built. Dropped notes are removed
 		// too. The generated waypoints and guide lines are then appended.
 		noteModels.RemoveAll((NoteModel x) => removing.Contains(x));
-		noteModels.AddRange(list);
-		foreach (NoteModel item2 in noteModels)
+		noteModels.AddRange(generatedModels);
+		foreach (NoteModel noteModel in noteModels)
 		{
-			bool flag = false;
+			bool inserted = false;
 			// Insertion scans from the back, so models stays sorted by time. An equal time is
 			// placed after the entries already there, which keeps input order among ties.
-			for (int num21 = models.Count - 1; num21 >= 0; num21--)
+			for (int i = models.Count - 1; i >= 0; i--)
 			{
-				if (models[num21].time <= item2.time)
+				if (models[i].time <= noteModel.time)
 				{
-					models.Insert(num21 + 1, item2);
-					flag = true;
+					models.Insert(i + 1, noteModel);
+					inserted = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!inserted)
 			{
-				models.Insert(0, item2);
+				models.Insert(0, noteModel);
 			}
 		}
 
@@ -343,7 +342,7 @@ public class GameSceneNoteManager : AbstractNoteManager
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override GameSceneNote GetNearestNote (int channel)
 	{
-		double num = double.PositiveInfinity;
+		double nearestDistance = double.PositiveInfinity;
 		GameSceneNote result = null;
 		foreach (GameSceneTapNote tapNote in tapNotePool) {
 			if (tapNote.state == GameSceneTapNote.State.Idle) {
@@ -357,33 +356,33 @@ public class GameSceneNoteManager : AbstractNoteManager
 			// Tap notes use a signed difference. A note up to 0.275 × travel time early is
 			// accepted, and notes already past their time give negative values, so the most
 			// overdue tap note wins.
-			double num2 = tapNote.model.time - MusicManager.instance.audioTime;
-			if (num2 > 0.275f * noteTravellingTime) {
+			double timeUntilHit = tapNote.model.time - MusicManager.instance.audioTime;
+			if (timeUntilHit > 0.275f * noteTravellingTime) {
 				continue;
 			}
 
-			if (num2 < num) {
-				num = num2;
+			if (timeUntilHit < nearestDistance) {
+				nearestDistance = timeUntilHit;
 				result = tapNote;
 			}
 		}
 
-		foreach (GameSceneLongNote item in longNotePool) {
-			if (item.state == GameSceneLongNote.State.Idle) {
+		foreach (GameSceneLongNote longNote in longNotePool) {
+			if (longNote.state == GameSceneLongNote.State.Idle) {
 				continue;
 			}
 
-			if (item.channel == channel) {
+			if (longNote.channel == channel) {
 				// Long notes use an absolute difference within the same window. They compete with
 				// tap notes on one scale of distance.
-				double num3 = System.Math.Abs (item.model.time - MusicManager.instance.audioTime);
-				if (num3 > 0.275f * noteTravellingTime) {
+				double distance = System.Math.Abs (longNote.model.time - MusicManager.instance.audioTime);
+				if (distance > 0.275f * noteTravellingTime) {
 					continue;
 				}
 
-				if (num3 < num) {
-					num = num3;
-					result = item;
+				if (distance < nearestDistance) {
+					nearestDistance = distance;
+					result = longNote;
 				}
 			}
 		}
@@ -401,8 +400,8 @@ public class GameSceneNoteManager : AbstractNoteManager
 	public override void UpdateNotes (double audioTime)
 	{
 		lastAudioTime = audioTime;
-		for (int num2 = modelsIndex; num2 < models.Count; num2++) {
-			NoteModel noteModel = models [num2];
+		for (int i = modelsIndex; i < models.Count; i++) {
+			NoteModel noteModel = models [i];
 			// A note is started noteTravellingTime + 0.5 s before its hit time. Because models is
 			// sorted, the first note not yet due ends the scan. modelsIndex only moves forward, so
 			// each model is started once.
@@ -411,8 +410,8 @@ public class GameSceneNoteManager : AbstractNoteManager
 			}
 
 			if (noteModel.type == NoteModel.Type.TapNote) {
-				GameSceneTapNote gameSceneTapNote2 = ObtainTapNoteForModel ((TapNoteModel)noteModel);
-				gameSceneTapNote2.StartNote ();
+				GameSceneTapNote gameSceneTapNote = ObtainTapNoteForModel ((TapNoteModel)noteModel);
+				gameSceneTapNote.StartNote ();
 			} else if (noteModel.type == NoteModel.Type.LongNote) {
 				GameSceneLongNote gameSceneLongNote = ObtainLongNoteForModel ((LongNoteModel)noteModel);
 				gameSceneLongNote.StartNote ();
@@ -466,8 +465,8 @@ public class GameSceneNoteManager : AbstractNoteManager
 			moveRingNotePool [n].UpdateNote (audioTime);
 		}
 
-		for (int num = 0; num < rotateRingNotePool.Count; num++) {
-			rotateRingNotePool [num].UpdateNote (audioTime);
+		for (int i = 0; i < rotateRingNotePool.Count; i++) {
+			rotateRingNotePool [i].UpdateNote (audioTime);
 		}
 	}
 
@@ -507,10 +506,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
-		GameSceneTapNote component = gameObject.GetComponent<GameSceneTapNote> ();
-		component.noteManager = this;
-		tapNotePool.Add (component);
-		return component;
+		GameSceneTapNote note = gameObject.GetComponent<GameSceneTapNote> ();
+		note.noteManager = this;
+		tapNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -547,10 +546,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238866);
-		GameSceneLongNote component = gameObject.GetComponent<GameSceneLongNote> ();
-		component.noteManager = this;
-		longNotePool.Add (component);
-		return component;
+		GameSceneLongNote note = gameObject.GetComponent<GameSceneLongNote> ();
+		note.noteManager = this;
+		longNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -584,10 +583,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238888);
-		GameSceneWaypointNote component = gameObject.GetComponent<GameSceneWaypointNote> ();
-		component.noteManager = this;
-		waypointNotePool.Add (component);
-		return component;
+		GameSceneWaypointNote note = gameObject.GetComponent<GameSceneWaypointNote> ();
+		note.noteManager = this;
+		waypointNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -621,10 +620,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238918);
-		GameSceneGuideLineNote component = gameObject.GetComponent<GameSceneGuideLineNote> ();
-		component.noteManager = this;
-		guideLineNotePool.Add (component);
-		return component;
+		GameSceneGuideLineNote note = gameObject.GetComponent<GameSceneGuideLineNote> ();
+		note.noteManager = this;
+		guideLineNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -657,10 +656,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (241826);
-		GameSceneMoveButtonNote component = gameObject.GetComponent<GameSceneMoveButtonNote> ();
-		component.noteManager = this;
-		moveButtonNotePool.Add (component);
-		return component;
+		GameSceneMoveButtonNote note = gameObject.GetComponent<GameSceneMoveButtonNote> ();
+		note.noteManager = this;
+		moveButtonNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -693,10 +692,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (241860);
-		GameSceneMoveRingNote component = gameObject.GetComponent<GameSceneMoveRingNote> ();
-		component.noteManager = this;
-		moveRingNotePool.Add (component);
-		return component;
+		GameSceneMoveRingNote note = gameObject.GetComponent<GameSceneMoveRingNote> ();
+		note.noteManager = this;
+		moveRingNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -729,10 +728,10 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localPosition = Vector3.zero;
 		gameObject.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (241890);
-		GameSceneRotateRingNote component = gameObject.GetComponent<GameSceneRotateRingNote> ();
-		component.noteManager = this;
-		rotateRingNotePool.Add (component);
-		return component;
+		GameSceneRotateRingNote note = gameObject.GetComponent<GameSceneRotateRingNote> ();
+		note.noteManager = this;
+		rotateRingNotePool.Add (note);
+		return note;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -766,14 +765,14 @@ public class GameSceneNoteManager : AbstractNoteManager
 		gameObject.transform.localScale = longNotePrefab.transform.localScale;
 		gameObject.transform.localPosition = new Vector3 (0f, 0f, 0f);
 		gameObject.SetActive (value: false);
-		GameScenePathNote component = gameObject.GetComponent<GameScenePathNote> ();
-		component.model = model;
-		component.channel = model.channel;
+		GameScenePathNote pathNote = gameObject.GetComponent<GameScenePathNote> ();
+		pathNote.model = model;
+		pathNote.channel = model.channel;
 		// The path note reaches its target at the model's start time.
-		component.timeToReachTarget = model.time;
-		component.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
+		pathNote.timeToReachTarget = model.time;
+		pathNote.tag = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (238854);
 		gameObject.name = JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T (241924);
-		return component;
+		return pathNote;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -799,25 +798,25 @@ public class GameSceneNoteManager : AbstractNoteManager
 		}
 		else if (note.GetType () == typeof (GameSceneLongNote)) {
 			GameSceneLongNote gameSceneLongNote = (GameSceneLongNote)note;
-			GameSceneRingButton gameSceneRingButton2 = GameSceneRing.instance.buttons [note.channel];
+			GameSceneRingButton gameSceneRingButton = GameSceneRing.instance.buttons [note.channel];
 			// shouldDestroy marks the tail of a long note. Otherwise the head was hit and the hold
 			// effect starts.
 			if (shouldDestroy) {
 				if (grade == NotePressedGrade.Perfect) {
-					GameSceneEffectManager.instance.CreateRippleEffect (gameSceneRingButton2.transform.position);
+					GameSceneEffectManager.instance.CreateRippleEffect (gameSceneRingButton.transform.position);
 				}
 
 				answerSoundManager.PlayForLongNoteEnd (grade);
-				gameSceneRingButton2.longNoteEffect.Disable ();
-				GameSceneEffectManager.instance.RequestGradeEffect (gameSceneRingButton2.transform.position, grade);
+				gameSceneRingButton.longNoteEffect.Disable ();
+				GameSceneEffectManager.instance.RequestGradeEffect (gameSceneRingButton.transform.position, grade);
 			}
 			else {
 				if (grade == NotePressedGrade.Perfect) {
-					GameSceneEffectManager.instance.CreateRippleEffect (gameSceneRingButton2.transform.position);
+					GameSceneEffectManager.instance.CreateRippleEffect (gameSceneRingButton.transform.position);
 				}
 
 				answerSoundManager.PlayForLongNoteStart (grade);
-				gameSceneRingButton2.longNoteEffect.Enable (grade, gameSceneLongNote);
+				gameSceneRingButton.longNoteEffect.Enable (grade, gameSceneLongNote);
 				GameSceneEffectManager.instance.RequestGradeEffect (gameSceneLongNote.GetHeadGlobalPosition (), grade);
 			}
 		}
