@@ -43,12 +43,12 @@ public class GameSceneWaypointNote : GameSceneNote
         state = State.Spawning;
         firedOnNoteMissEvent = false;
         base.transform.localPosition = Vector3.zero;
-        Vector3 vector = new Vector3(model.positionX, model.positionY, 0f);
-        noteTransform.localPosition = vector;
-        frameTransform.localPosition = vector;
-        Quaternion quaternion = Quaternion.Euler(0f, 0f, model.rotation);
-        noteTransform.localRotation = quaternion;
-        frameTransform.localRotation = quaternion;
+        Vector3 position = new Vector3(model.positionX, model.positionY, 0f);
+        noteTransform.localPosition = position;
+        frameTransform.localPosition = position;
+        Quaternion rotation = Quaternion.Euler(0f, 0f, model.rotation);
+        noteTransform.localRotation = rotation;
+        frameTransform.localRotation = rotation;
         noteRenderer.sprite = GameSceneNoteSpriteHolder.instance.waypointNoteSprite;
         noteTransform.localScale = Vector3.zero;
         noteRenderer.color = new Color(1f, 1f, 1f, 1f);
@@ -59,8 +59,8 @@ public class GameSceneWaypointNote : GameSceneNote
         touchingCollider.enabled = true;
         // Spawned after its beat already passed: miss is flagged so the Missing phase never grades
         // it again.
-        float num = (float)((double)model.time - MusicManager.instance.audioTime);
-        if (num < 0f)
+        float timeLeft = (float)(model.time - MusicManager.instance.audioTime);
+        if (timeLeft < 0f)
         {
             FireOnNoteMissedEvent();
             firedOnNoteMissEvent = true;
@@ -91,27 +91,27 @@ public class GameSceneWaypointNote : GameSceneNote
         }
         if (state == State.Spawning)
         {
-            double num = (double)model.time - audioTime;
-            if (num > 0.0)
+            double timeLeft = model.time - audioTime;
+            if (timeLeft > 0.0)
             {
                 Vector3 localScale = noteTransform.localScale;
-                float num2 = localScale.x;
+                float scale = localScale.x;
                 // Grows the remaining gap to full size divided by time left, so scale reaches 1
                 // near the beat regardless of frame rate; e.g. scale 0.4, 0.3 s left, 0.02 s frame
                 // gives +0.04.
-                double num3 = 1f - num2;
-                double num4 = num3 / num;
-                num2 += (float)(num4 * (double)Time.deltaTime);
+                double gap = 1f - scale;
+                double growthRate = gap / timeLeft;
+                scale += (float)(growthRate * Time.deltaTime);
                 // A long frame can overshoot 1, so it is clamped.
-                if (num2 > 1f)
+                if (scale > 1f)
                 {
-                    num2 = 1f;
+                    scale = 1f;
                 }
-                noteTransform.localScale = new Vector3(num2, num2, 1f);
+                noteTransform.localScale = new Vector3(scale, scale, 1f);
                 // Frame shrinks from 3 to 1 as the note grows from 0 to 1, and fades in with the
                 // same value.
-                frameTransform.localScale = new Vector3(3f - num2 * 2f, 3f - num2 * 2f, 1f);
-                frameRenderer.color = new Color(1f, 1f, 1f, num2);
+                frameTransform.localScale = new Vector3(3f - scale * 2f, 3f - scale * 2f, 1f);
+                frameRenderer.color = new Color(1f, 1f, 1f, scale);
                 return;
             }
             // Beat reached: switch to the charged look and start the half-second fade-out phase.
@@ -143,20 +143,20 @@ public class GameSceneWaypointNote : GameSceneNote
         else if (state == State.Missing)
         {
             // The fade window ends half a second after the beat.
-            double num5 = (double)model.time + 0.5 - audioTime;
-            if (num5 > 0.0)
+            double timeLeft = model.time + 0.5 - audioTime;
+            if (timeLeft > 0.0)
             {
                 Color color = noteRenderer.color;
-                float num6 = color.a;
+                float alpha = color.a;
                 // Same time-remaining scheme as spawning, driving alpha (and green) toward 0.
-                double num7 = 0f - num6;
-                double num8 = num7 / num5;
-                num6 += (float)(num8 * (double)Time.deltaTime);
-                if (num6 < 0f)
+                double gap = 0f - alpha;
+                double fadeRate = gap / timeLeft;
+                alpha += (float)(fadeRate * Time.deltaTime);
+                if (alpha < 0f)
                 {
-                    num6 = 0f;
+                    alpha = 0f;
                 }
-                noteRenderer.color = new Color(1f, num6, 1f, num6);
+                noteRenderer.color = new Color(1f, alpha, 1f, alpha);
                 return;
             }
             // Fires the miss result only once; for body notes OnNoteMissed returns Undetermined.
@@ -164,8 +164,8 @@ public class GameSceneWaypointNote : GameSceneNote
             {
                 return;
             }
-            NotePressedGrade notePressedGrade2 = noteSet.OnNoteMissed(this);
-            FireOnNotePressedEvent(notePressedGrade2, true);
+            NotePressedGrade notePressedGrade = noteSet.OnNoteMissed(this);
+            FireOnNotePressedEvent(notePressedGrade, true);
             firedOnNoteMissEvent = true;
         }
     }
@@ -194,7 +194,7 @@ public class GameSceneWaypointNote : GameSceneNote
 
     public override Vector3 GetPosition()
     {
-        return ((Component)GameSceneRing.instance).transform.InverseTransformPoint(noteTransform.position);
+        return GameSceneRing.instance.transform.InverseTransformPoint(noteTransform.position);
     }
 
     public Vector3 GetGlobalPosition()
