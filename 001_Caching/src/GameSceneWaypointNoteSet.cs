@@ -42,37 +42,37 @@ public class GameSceneWaypointNoteSet
         }
         // Early presses store their lead time, and a non-Miss early result is deferred instead of
         // returned.
-        bool flag = MusicManager.instance.audioTime <= note.model.time;
-        if (flag)
+        bool isEarly = MusicManager.instance.audioTime <= note.model.time;
+        if (isEarly)
         {
-            bestArrivalTimeDiff = (float)((double)note.model.time - MusicManager.instance.audioTime);
+            bestArrivalTimeDiff = (float)(note.model.time - MusicManager.instance.audioTime);
         }
-        int num = note.model.index;
-        int num2 = 0;
+        int lastIndex = note.model.index;
+        int missedCount = 0;
         // Counts untouched body notes with an index below the last note's.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < lastIndex; i++)
         {
             if (!IsBodyNotePressed(i))
             {
                 SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(245930) + i);
-                num2++;
+                missedCount++;
             }
         }
-        float num4 = Mathf.Min(bestArrivalTimeDiff, Mathf.Abs((float)(MusicManager.instance.audioTime - (double)note.model.time)));
-        // Integer division: 2*num2/num truncates, so the penalty is 0, 0.24 or 0.96 (e.g. 1 missed
-        // of 4 gives 0). An index of 0 would divide by zero.
-        float num5 = Mathf.Pow((float)(2 * num2 / num), 2f) * 0.24f;
+        float timingError = Mathf.Min(bestArrivalTimeDiff, Mathf.Abs((float)(MusicManager.instance.audioTime - note.model.time)));
+        // Integer division: 2*missedCount/lastIndex truncates, so the penalty is 0, 0.24 or 0.96
+        // (e.g. 1 missed of 4 gives 0). An index of 0 would divide by zero.
+        float penalty = Mathf.Pow((float)(2 * missedCount / lastIndex), 2f) * 0.24f;
         // Timing error plus skip penalty, scaled by 0.8, is graded as one time difference.
-        NotePressedGrade result = GameSceneNote.EvaluatedGradeByTimeDifference((num4 + num5) * 0.8f);
-        SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(245976) + num2);
-        if (flag && result != NotePressedGrade.Miss)
+        NotePressedGrade result = GameSceneNote.EvaluatedGradeByTimeDifference((timingError + penalty) * 0.8f);
+        SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(245976) + missedCount);
+        if (isEarly && result != NotePressedGrade.Miss)
         {
             SkyLogger.Log(string.Concat(new object[6]
             {
                 JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246032),
                 id,
                 JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246152),
-                flag,
+                isEarly,
                 JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246128),
                 result
             }));
@@ -83,7 +83,7 @@ public class GameSceneWaypointNoteSet
             JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246032),
             id,
             JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246076),
-            flag,
+            isEarly,
             JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246128),
             result
         }));
@@ -96,23 +96,23 @@ public class GameSceneWaypointNoteSet
         {
             return NotePressedGrade.Undetermined;
         }
-        int num = 0;
-        int num2 = note.model.index;
-        for (int j = 0; j < num2; j++)
+        int missedCount = 0;
+        int lastIndex = note.model.index;
+        for (int j = 0; j < lastIndex; j++)
         {
             if (!IsBodyNotePressed(j))
             {
-                num++;
+                missedCount++;
             }
         }
         if (bestArrivalTimeDiff == float.MaxValue)
         {
             return NotePressedGrade.Undetermined;
         }
-        float num4 = bestArrivalTimeDiff;
-        float num5 = Mathf.Pow((float)(2 * num / num2), 2f) * 0.24f;
-        SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246208) + num);
-        NotePressedGrade result = GameSceneNote.EvaluatedGradeByTimeDifference((num4 + num5) * 0.8f);
+        float timingError = bestArrivalTimeDiff;
+        float penalty = Mathf.Pow((float)(2 * missedCount / lastIndex), 2f) * 0.24f;
+        SkyLogger.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(246208) + missedCount);
+        NotePressedGrade result = GameSceneNote.EvaluatedGradeByTimeDifference((timingError + penalty) * 0.8f);
         // At arrival the last note is never worse than Good, even with many skipped body notes.
         if (result == NotePressedGrade.Miss)
         {
