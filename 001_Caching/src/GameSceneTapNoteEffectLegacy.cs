@@ -37,25 +37,25 @@ public class GameSceneTapNoteEffectLegacy : MonoBehaviour {
             this.elapsedTime += Time.deltaTime;
             // Progress runs from 0 toward 1; with duration 0 it is never computed because the
             // branch is skipped.
-            float num1 = this.elapsedTime / this.duration;
+            float progress = this.elapsedTime / this.duration;
             if (this.grade == NotePressedGrade.Perfect)
             {
                 this.rippleSprite.enabled = true;
-                this.rippleSprite.transform.localScale = new Vector3(10f * Mathf.Sqrt(num1), 10f * Mathf.Sqrt(num1), 1f);
+                this.rippleSprite.transform.localScale = new Vector3(10f * Mathf.Sqrt(progress), 10f * Mathf.Sqrt(progress), 1f);
                 // Alpha falls twice as fast as progress, so the ripple is fully transparent by the
                 // halfway point.
-                this.rippleSprite.color = new Color(1f, 1f, 1f, 1f - 2f * num1);
+                this.rippleSprite.color = new Color(1f, 1f, 1f, 1f - 2f * progress);
             }
             if (this.grade == NotePressedGrade.Miss)
             {
                 this.noteSprite.enabled = true;
-                this.noteSprite.color = new Color(1f, 1f, 1f, 1f - num1);
+                this.noteSprite.color = new Color(1f, 1f, 1f, 1f - progress);
             } else
             {
                 this.slashSprite.enabled = true;
                 // The slash fades six times faster than the effect lasts, reaching zero alpha at
                 // one sixth of duration.
-                this.slashSprite.color = new Color(1f, 1f, 1f, 1f - num1 * 6f);
+                this.slashSprite.color = new Color(1f, 1f, 1f, 1f - progress * 6f);
             }
         } else
         {
@@ -66,15 +66,15 @@ public class GameSceneTapNoteEffectLegacy : MonoBehaviour {
     public void PlayGrade(NotePressedGrade grade) {
         this.grade = grade;
         this.slashSprite.transform.rotation = Quaternion.Euler(0f, 0f, (float) UnityEngine.Random.Range(0, 360));
-        int num1 = (int) grade;
+        int gradeIndex = (int) grade;
         // Splitting the speed evenly over x and y keeps the diagonal magnitude at the table speed:
         // 20 becomes about 14.14 on each axis.
-        float num2 = Mathf.Sqrt(Mathf.Pow((float) paramCoreParticleSpeed[num1], 2f) / 2f);
-        this.coreEmitter.rndVelocity = new Vector3(num2, num2, 0f);
-        float num3 = Mathf.Sqrt(Mathf.Pow((float) paramShellParticleSpeed[num1], 2f) / 2f);
-        this.shellEmitter.rndVelocity = new Vector3(num3, num3, 0f);
-        this.coreEmitter.Emit(paramCoreParticleCount[num1]);
-        this.shellEmitter.Emit(paramShellParticleCount[num1]);
+        float coreSpeed = Mathf.Sqrt(Mathf.Pow(paramCoreParticleSpeed[gradeIndex], 2f) / 2f);
+        this.coreEmitter.rndVelocity = new Vector3(coreSpeed, coreSpeed, 0f);
+        float shellSpeed = Mathf.Sqrt(Mathf.Pow(paramShellParticleSpeed[gradeIndex], 2f) / 2f);
+        this.shellEmitter.rndVelocity = new Vector3(shellSpeed, shellSpeed, 0f);
+        this.coreEmitter.Emit(paramCoreParticleCount[gradeIndex]);
+        this.shellEmitter.Emit(paramShellParticleCount[gradeIndex]);
         this.elapsedTime = 0f;
         this.enabled = true;
     }
@@ -83,9 +83,9 @@ public class GameSceneTapNoteEffectLegacy : MonoBehaviour {
     /// Emits the first grade's particle counts once without starting the sprite animation.
     /// </summary>
     public void Preemit() {
-        int num1 = 0;
-        this.coreEmitter.Emit(paramCoreParticleCount[num1]);
-        this.shellEmitter.Emit(paramShellParticleCount[num1]);
+        int gradeIndex = 0;
+        this.coreEmitter.Emit(paramCoreParticleCount[gradeIndex]);
+        this.shellEmitter.Emit(paramShellParticleCount[gradeIndex]);
     }
 
     private void CleanUp() {
