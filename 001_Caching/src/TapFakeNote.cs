@@ -43,29 +43,29 @@ public class TapFakeNote : FakeNote
             spawnTimeElapsed += Time.deltaTime;
             // The ratio drives the scale directly, so it runs 0 to 1 over spawnDuration and is
             // clamped at 1.
-            float num = spawnTimeElapsed / spawnDuration;
-            if (num >= 1f)
+            float progress = spawnTimeElapsed / spawnDuration;
+            if (progress >= 1f)
             {
                 // After spawning the note enters Moving with the move fields it already holds, so
                 // a move scheduled with SheduleMove before it finished spawning starts on its own.
                 state = State.Moving;
-                num = 1f;
+                progress = 1f;
             }
-            Vector3 vector = spriteTransform.localScale;
-            vector.x = num;
-            vector.y = num;
-            spriteTransform.localScale = vector;
+            Vector3 scale = spriteTransform.localScale;
+            scale.x = progress;
+            scale.y = progress;
+            spriteTransform.localScale = scale;
             spriteTransform.localPosition = new Vector3(0f, 2f, 0f);
         }
         else if (state == State.Moving)
         {
             moveTimeElapsed += Time.deltaTime;
-            float num2 = moveTimeElapsed / moveDuration;
+            float progress = moveTimeElapsed / moveDuration;
             float lastFrom = movingFrom;
             float lastTo = movingTo;
-            if (num2 >= 1f)
+            if (progress >= 1f)
             {
-                num2 = 1f;
+                progress = 1f;
                 state = State.Idle;
                 if (onMovingComplete != null)
                 {
@@ -76,10 +76,10 @@ public class TapFakeNote : FakeNote
                     callback();
                 }
             }
-            float num3 = Mathf.Lerp(lastFrom, lastTo, num2);
+            float lanePosition = Mathf.Lerp(lastFrom, lastTo, progress);
             // Lane position 0 maps to local y 2 (the spawn spot) and 1 maps to y 10.
-            float x2 = 2f + 8f * num3;
-            spriteTransform.localPosition = new Vector3(0f, x2, 0f);
+            float localY = 2f + 8f * lanePosition;
+            spriteTransform.localPosition = new Vector3(0f, localY, 0f);
         }
     }
 
