@@ -37,8 +37,8 @@ public class WaypointFakeNote : FakeNote
             spawnTimeElapsed += Time.deltaTime;
             // Growth lasts spawnDuration plus travelDuration, so this note arrives on the same
             // time budget as a full lane of travel.
-            float num = spawnTimeElapsed / (spawnDuration + travelDuration);
-            if (num >= 1f)
+            float progress = spawnTimeElapsed / (spawnDuration + travelDuration);
+            if (progress >= 1f)
             {
                 // It goes straight to Idle. Update never animates the Moving state, so Move here
                 // only stores fields.
@@ -48,13 +48,13 @@ public class WaypointFakeNote : FakeNote
                     onArrived();
                     onArrived = null;
                 }
-                num = 1f;
+                progress = 1f;
             }
-            noteTransform.localScale = new Vector3(num, num, 1f);
+            noteTransform.localScale = new Vector3(progress, progress, 1f);
             // The frame shrinks from 3x to 1x while fading in, closing onto the note as it reaches
             // full size.
-            frameTransform.localScale = new Vector3(3f - num * 2f, 3f - num * 2f, 1f);
-            frameRenderer.color = new Color(1f, 1f, 1f, num);
+            frameTransform.localScale = new Vector3(3f - progress * 2f, 3f - progress * 2f, 1f);
+            frameRenderer.color = new Color(1f, 1f, 1f, progress);
         }
     }
 
