@@ -69,16 +69,16 @@ public class GameSceneUI : MonoBehaviour {
         // ratio quotient is 1.2, size is 11 * 1.1 = 12.1.
         Camera.main.orthographicSize = 11f * (1f + (targetRatio / boundedScreenRatio - 1f) / 2f);
         this.worldCamera.transform.position = new Vector3(0f, 0f, -10f);
-        Vector3 position = this.ownProfileView.transform.position;
+        Vector3 ownPosition = this.ownProfileView.transform.position;
         // Profile views are pinned to the top-left and top-right corners of the main camera's
         // view, using its half-height times the screen ratio as half-width.
-        position.x = -Camera.main.orthographicSize * boundedScreenRatio;
-        position.y = Camera.main.orthographicSize;
-        this.ownProfileView.transform.position = position;
-        Vector3 vector = this.foeProfileView.transform.position;
-        vector.x = Camera.main.orthographicSize * boundedScreenRatio;
-        vector.y = Camera.main.orthographicSize;
-        this.foeProfileView.transform.position = vector;
+        ownPosition.x = -Camera.main.orthographicSize * boundedScreenRatio;
+        ownPosition.y = Camera.main.orthographicSize;
+        this.ownProfileView.transform.position = ownPosition;
+        Vector3 foePosition = this.foeProfileView.transform.position;
+        foePosition.x = Camera.main.orthographicSize * boundedScreenRatio;
+        foePosition.y = Camera.main.orthographicSize;
+        this.foeProfileView.transform.position = foePosition;
         // Runs last so the rect adjustment applies after both sizes are set.
         ScreenSizeHelper.AdjustCameraRectForExtremeScreenRatios(new Camera[] { Camera.main, this.uiCamera });
     }
@@ -208,9 +208,9 @@ public class GameSceneUI : MonoBehaviour {
         Resources.UnloadUnusedAssets();
         // Loading the large name image is asynchronous; the result scene is entered only from its
         // listener.
-        LocalSpriteReader componentInChildren = base.GetComponent<LocalSpriteReader>();
-        componentInChildren.listener = new LocalSpriteReader.Listener(this.OnLargeNameLoadedForResultScene);
-        componentInChildren.StartReading(GlobalVariables.GetSongMetaData(GlobalVariables.play.songId).LargeNameImageFilename);
+        LocalSpriteReader spriteReader = base.GetComponent<LocalSpriteReader>();
+        spriteReader.listener = new LocalSpriteReader.Listener(this.OnLargeNameLoadedForResultScene);
+        spriteReader.StartReading(GlobalVariables.GetSongMetaData(GlobalVariables.play.songId).LargeNameImageFilename);
     }
 
     private void OnLargeNameLoadedForResultScene(Sprite sprite) {
