@@ -136,9 +136,9 @@ public class GameSceneTapNote : GameSceneNote
             moveDuration = (float) (model.time - MusicManager.instance.audioTime);
             state = State.MovingToTargetPoint;
         }
-        float num = (float) (model.time - MusicManager.instance.audioTime);
+        float timeLeft = (float) (model.time - MusicManager.instance.audioTime);
         // A note started after its hit time is reported missed at once.
-        if (num < 0f)
+        if (timeLeft < 0f)
         {
             FireOnNoteMissedEvent();
         }
