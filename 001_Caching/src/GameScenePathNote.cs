@@ -113,8 +113,8 @@ public class GameScenePathNote : GameSceneNote {
                 // star lands on the button exactly at timeToReachTarget even if the button moves.
                 float distance = UnityEngine.Vector3.Distance(starSprite.transform.localPosition, this.targetPosition);
                 float speed = distance / remainingTime;
-                var vector = Vector3.MoveTowards(starSprite.transform.localPosition, targetPosition, speed * Time.deltaTime);
-                starSprite.transform.localPosition = vector;
+                var newPosition = Vector3.MoveTowards(starSprite.transform.localPosition, targetPosition, speed * Time.deltaTime);
+                starSprite.transform.localPosition = newPosition;
                 // One full turn per spawnDistance travelled, added to the heading of the first
                 // path segment, so the spin ends facing along the path.
                 starSprite.transform.localRotation = Quaternion.Euler(0, 0, 360f * (distance / spawnDistance) + SignedAngle(interpolatedPoints[1] - interpolatedPoints[0]));
@@ -131,7 +131,7 @@ public class GameScenePathNote : GameSceneNote {
             float appearScale;
             // The star shrinks to 0.8 over the first half of standbyDuration and grows back to 1
             // over the second half.
-            float halfDuration = (float) model.standbyDuration / 2f;
+            float halfDuration = model.standbyDuration / 2f;
             if(this.counter < halfDuration) {
                 appearScale = Mathf.Lerp(1, 0.8f, (float) counter / halfDuration);
             } else {
@@ -257,22 +257,22 @@ public class GameScenePathNote : GameSceneNote {
             C = interpolatedPoints[current];
 
             if(Vector3.Distance(A, C) >= 2) {
-                GameObject p = Instantiate(pathObject);
+                GameObject partObject = Instantiate(pathObject);
 
-                piece = p.GetComponent<GameScenePathNotePart>();
+                piece = partObject.GetComponent<GameScenePathNotePart>();
                 piece.index = current;
                 // Keyed by curve index, which lets Dragging hide each part when the star passes
                 // that index.
                 pathParts[current] = piece;
 
-                p.SetActive(true);
+                partObject.SetActive(true);
                 // Position and rotation are set under the parent's space, then the part is
                 // reparented under this note.
-                p.transform.parent = this.transform.parent;
-                p.transform.localPosition = (B + A) / 2f;
+                partObject.transform.parent = this.transform.parent;
+                partObject.transform.localPosition = (B + A) / 2f;
                 angle = SignedAngle(B - A);
-                p.transform.localRotation = Quaternion.Euler(0, 0, angle + 90);
-                p.transform.parent = this.transform;
+                partObject.transform.localRotation = Quaternion.Euler(0, 0, angle + 90);
+                partObject.transform.parent = this.transform;
 
                 A = C;
 
@@ -291,8 +291,8 @@ public class GameScenePathNote : GameSceneNote {
 
         float diffTime;
         NotePressedGrade userGrade = NotePressedGrade.Undetermined;
-        float loc, dis;
-        NotePressedGrade userGrade2, userGrade3;
+        float averageError, endDistance;
+        NotePressedGrade moveEndGrade, releaseEndGrade;
         switch(phrase) {
             case TouchPhase.Began:
                 // Graded by absolute distance from the hit time, so early and late taps are
@@ -312,18 +312,18 @@ public class GameScenePathNote : GameSceneNote {
 
                 // The drag counts as finished once the star is within a non-miss distance of the
                 // path's last point.
-                dis = Vector3.Distance(this.GetPosition(), (Vector3)interpolatedPoints[interpolatedPoints.Count - 1]);
-                userGrade2 = DistanceToGrade(dis);
+                endDistance = Vector3.Distance(this.GetPosition(), (Vector3)interpolatedPoints[interpolatedPoints.Count - 1]);
+                moveEndGrade = DistanceToGrade(endDistance);
 
                 // didCheckDragResult ensures the drag result is reported only once across all
                 // later Moved, Stationary and Ended events.
-                if(userGrade2 != NotePressedGrade.Miss && !this.didCheckDragResult) {
+                if(moveEndGrade != NotePressedGrade.Miss && !this.didCheckDragResult) {
                     this.didCheckDragResult = true;
                     if(totalDragTestCount > 0) {
-                        loc = totalDragTestError / totalDragTestCount;
+                        averageError = totalDragTestError / totalDragTestCount;
                         // Average error is divided by 4 before grading, so the path is graded more
                         // leniently than the end-point distance.
-                        userGrade = DistanceToGrade(loc / 4f);
+                        userGrade = DistanceToGrade(averageError / 4f);
                         GameSceneEffectManager.instance.RequestPathNoteEffect(this.starSprite.transform.position, userGrade);
                         OnBeforeDestroy();
                         FireOnNotePressedEvent(userGrade, true);
@@ -335,12 +335,12 @@ public class GameScenePathNote : GameSceneNote {
                 // A release before the drag result was reported ends the note here, as either a
                 // graded drag or a miss.
                 if(this.touchInTime && !this.didCheckDragResult) {
-                    dis = Vector3.Distance(this.GetPosition(), (Vector3)interpolatedPoints[interpolatedPoints.Count - 1]);
-                    userGrade3 = DistanceToGrade(dis);
+                    endDistance = Vector3.Distance(this.GetPosition(), (Vector3)interpolatedPoints[interpolatedPoints.Count - 1]);
+                    releaseEndGrade = DistanceToGrade(endDistance);
 
-                    if(userGrade3 != NotePressedGrade.Miss && totalDragTestCount > 0) {
-                        loc = totalDragTestError / totalDragTestCount;
-                        userGrade = DistanceToGrade(loc / 4f);
+                    if(releaseEndGrade != NotePressedGrade.Miss && totalDragTestCount > 0) {
+                        averageError = totalDragTestError / totalDragTestCount;
+                        userGrade = DistanceToGrade(averageError / 4f);
                         GameSceneEffectManager.instance.RequestPathNoteEffect(this.starSprite.transform.position, userGrade);
                         OnBeforeDestroy();
                         FireOnNotePressedEvent(userGrade, true);
@@ -412,7 +412,7 @@ public class GameScenePathNote : GameSceneNote {
 
         for(int i=0; i<positionNumber; i++) {
             // Dividing by positionNumber - 1 makes the last sample land exactly on parameter 1.
-            double index = (double)i / (double)(positionNumber - 1);
+            double index = (double)i / (positionNumber - 1);
             double[] position = spline.getPoint(index);
             Vector2 point = new Vector2((float)position[0], (float)position[1]);
             pathPositions.Add(point);
