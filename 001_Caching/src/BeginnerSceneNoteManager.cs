@@ -67,8 +67,8 @@ public class BeginnerSceneNoteManager : AbstractNoteManager {
 
         float error = 0f;
         
-        foreach (float num in errors) {
-            error += num;
+        foreach (float sample in errors) {
+            error += sample;
         }
         
         return error / errors.Count;
