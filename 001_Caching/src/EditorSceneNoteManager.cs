@@ -61,12 +61,12 @@ public class EditorSceneNoteManager : MonoBehaviour
 			case NoteModel.Type.BpmNote : 
 				// instantiate a new bpm note
 				EditorSceneBpmNote bpmNote = CreateBpmNote(model as BpmNoteModel);
-				Vector3 position1 = bpmNote.transform.localPosition;
-				position1.y = sysChannel.transform.localPosition.y;
+				Vector3 bpmPosition = bpmNote.transform.localPosition;
+				bpmPosition.y = sysChannel.transform.localPosition.y;
 				// The x axis is time in world units, so one unit of x is one unit of model time
 				// before world scaling.
-				position1.x = bpmNote.model.time;
-				bpmNote.transform.localPosition = position1;
+				bpmPosition.x = bpmNote.model.time;
+				bpmNote.transform.localPosition = bpmPosition;
 
 				notes.Add(bpmNote);
 				break;
@@ -74,13 +74,13 @@ public class EditorSceneNoteManager : MonoBehaviour
 			case NoteModel.Type.TapNote:
 				// instantiate a new tap note
 				EditorSceneTapNote tapNote = CreateTapNote(model as TapNoteModel);
-				Vector3 position2 = tapNote.transform.localPosition;
+				Vector3 tapPosition = tapNote.transform.localPosition;
 				// The model's channel indexes channels directly; a value outside the array throws
 				// here.
-				Vector3 channelPosition2 = channels[tapNote.model.channel].transform.localPosition;
-				position2.y = channelPosition2.y;
-				position2.x = tapNote.model.time;
-				tapNote.transform.localPosition = position2;
+				Vector3 tapChannelPosition = channels[tapNote.model.channel].transform.localPosition;
+				tapPosition.y = tapChannelPosition.y;
+				tapPosition.x = tapNote.model.time;
+				tapNote.transform.localPosition = tapPosition;
 
 				notes.Add(tapNote);
 				break;
@@ -88,11 +88,11 @@ public class EditorSceneNoteManager : MonoBehaviour
 			case NoteModel.Type.LongNote:
 				// instantiate a new long note
 				EditorSceneLongNote longNote = CreateLongNote(model as LongNoteModel);
-				Vector3 position3 = longNote.transform.localPosition;
-				Vector3 channelPosition3 = channels[longNote.model.channel].transform.localPosition;
-				position3.y = channelPosition3.y;
-				position3.x = longNote.model.time;
-				longNote.transform.localPosition = position3;
+				Vector3 longPosition = longNote.transform.localPosition;
+				Vector3 longChannelPosition = channels[longNote.model.channel].transform.localPosition;
+				longPosition.y = longChannelPosition.y;
+				longPosition.x = longNote.model.time;
+				longNote.transform.localPosition = longPosition;
 
 				// The tail is placed after the head so its local x equals duration relative to the
 				// head.
