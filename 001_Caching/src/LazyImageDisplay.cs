@@ -33,19 +33,19 @@ public class LazyImageDisplay : MonoBehaviour
 			if (processingPixel < width * height)
 			{
 				// Pixels fill row by row: with width 100, pixel 250 goes to x 50, y 2.
-				int num = processingPixel / width;
-				int num2 = processingPixel % width;
+				int y = processingPixel / width;
+				int x = processingPixel % width;
 				// The first byte of each four sets the alpha; the next three set the
 				// colour.
-				byte b = byteArray[processingPixel * 4];
-				float r = byteArray[processingPixel * 4 + 1] / 255f;
-				float g = byteArray[processingPixel * 4 + 2] / 255f;
-				float b2 = byteArray[processingPixel * 4 + 3] / 255f;
-				colorBuffer.r = r;
-				colorBuffer.g = g;
-				colorBuffer.b = b2;
-				colorBuffer.a = b / 255f;
-				processingTexture.SetPixel(num2, num, colorBuffer);
+				byte alpha = byteArray[processingPixel * 4];
+				float red = byteArray[processingPixel * 4 + 1] / 255f;
+				float green = byteArray[processingPixel * 4 + 2] / 255f;
+				float blue = byteArray[processingPixel * 4 + 3] / 255f;
+				colorBuffer.r = red;
+				colorBuffer.g = green;
+				colorBuffer.b = blue;
+				colorBuffer.a = alpha / 255f;
+				processingTexture.SetPixel(x, y, colorBuffer);
 				processingPixel++;
 			}
 			else
@@ -74,9 +74,9 @@ public class LazyImageDisplay : MonoBehaviour
 		if (localPath != null)
 		{
 			// The path is relative to the persistent data folder and is read through a file URL.
-			string text = System.IO.Path.Combine(Application.persistentDataPath, localPath);
-			SkyLogger.Log("Reading Local Image: " + text);
-			WWW request = new WWW("file://" + text);
+			string fullPath = System.IO.Path.Combine(Application.persistentDataPath, localPath);
+			SkyLogger.Log("Reading Local Image: " + fullPath);
+			WWW request = new WWW("file://" + fullPath);
 			StartCoroutine(WaitForRequest(request));
 		}
 		else
