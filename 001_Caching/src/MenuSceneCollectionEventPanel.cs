@@ -82,12 +82,11 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		});
 		// Entries are separated by '|'. Those starting with "Development" fill the single
 		// collector slot and do not use a rewardItems slot. The rest fill rewardItems in order.
-		string text = collectionEvent.rewardDisplayData;
-		string[] items = text.Split('|');
-		int num = 0;
+		string rewardDisplayData = collectionEvent.rewardDisplayData;
+		string[] items = rewardDisplayData.Split('|');
+		int rewardItemCount = 0;
 		collectorRewardViewObject.SetActive(false);
-		string[] array = items;
-		foreach (string data in array)
+		foreach (string data in items)
 		{
 			if (data.StartsWith("Development"))
 			{
@@ -98,14 +97,14 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 			}
 			else
 			{
-				rewardItems[num].data = data;
-				rewardItems[num].needUpdate = true;
-				num++;
+				rewardItems[rewardItemCount].data = data;
+				rewardItems[rewardItemCount].needUpdate = true;
+				rewardItemCount++;
 			}
 		}
 		// Slots left without data are hidden. An event with 3 regular entries and 5 slots hides
 		// slots 3 and 4.
-		for (int i = num; i < rewardItems.Length; i++)
+		for (int i = rewardItemCount; i < rewardItems.Length; i++)
 		{
 			rewardItems[i].gameObject.SetActive(false);
 		}
@@ -123,12 +122,12 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 	/// </summary>
 	public void LoadBackground()
 	{
-		LocalLargeSpriteReader component = GetComponent<LocalLargeSpriteReader>();
+		LocalLargeSpriteReader spriteReader = GetComponent<LocalLargeSpriteReader>();
 		// Each call adds the handler again, so calling this more than once makes
 		// OnBackgroundLoaded run once per call.
-		component.listener += OnBackgroundLoaded;
+		spriteReader.listener += OnBackgroundLoaded;
 		SongMetaData songMetaData = GlobalVariables.GetSongMetaData(collectionEvent.prizeSongId);
-		component.StartReading(songMetaData.BackgroundImageFilenames[songMetaData.artProfile.storyBackgroundIndex]);
+		spriteReader.StartReading(songMetaData.BackgroundImageFilenames[songMetaData.artProfile.storyBackgroundIndex]);
 		backgroundFocus = songMetaData.artProfile.backgroundFocus;
 		AdaptAspectRatio();
 	}
@@ -144,24 +143,25 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 
 	/// <summary>
 	/// Lays out content for the bounded screen ratio against a 2048-wide design space. At 4:3
-	/// (ratio 1.333), num2 = 1536, upper content sits at y 625, content at y -768 and the
-	/// background at y 0. At 16:9 (1.778), num2 = 1152, upper content sits at y 433, num5 = 1 so
-	/// content is at y -650, and the background is at y -192 times backgroundFocus.
+	/// (ratio 1.333), visibleHeight = 1536, upper content sits at y 625, content at y -768 and
+	/// the background at y 0. At 16:9 (1.778), visibleHeight = 1152, upper content sits at y 433,
+	/// cropFraction = 1 so content is at y -650, and the background is at y -192 times
+	/// backgroundFocus.
 	/// </summary>
 	public void AdaptAspectRatio()
 	{
-		float num = ScreenSizeHelper.GetBoundedScreenRatio();
-		float num2 = 2048f / num;
-		float num3 = num2 / 2f - 143f;
-		upperContentTransform.localPosition = new Vector3(0f, num3, 0f);
-		float num4 = 1536f - num2;
-		float num5 = num4 / 384f;
-		float num6 = -768f + num5 * 118f;
-		contentTransform.localPosition = new Vector3(-1024f, num6, 0f);
+		float screenRatio = ScreenSizeHelper.GetBoundedScreenRatio();
+		float visibleHeight = 2048f / screenRatio;
+		float upperContentY = visibleHeight / 2f - 143f;
+		upperContentTransform.localPosition = new Vector3(0f, upperContentY, 0f);
+		float croppedHeight = 1536f - visibleHeight;
+		float cropFraction = croppedHeight / 384f;
+		float contentY = -768f + cropFraction * 118f;
+		contentTransform.localPosition = new Vector3(-1024f, contentY, 0f);
 		// Shifts the background by the cropped height scaled by backgroundFocus, which LoadBackground
 		// sets before it calls this again.
-		float num7 = (0f - (1536f - num2) / 2f) * backgroundFocus;
-		backgroundRenderer.gameObject.transform.localPosition = new Vector3(0f, num7, 0f);
+		float backgroundY = (0f - (1536f - visibleHeight) / 2f) * backgroundFocus;
+		backgroundRenderer.gameObject.transform.localPosition = new Vector3(0f, backgroundY, 0f);
 	}
 
 	public virtual void OnLanguageChanged()
@@ -303,31 +303,31 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		}
 		// The caches are rebuilt from scratch, not merged. Dictionary.Add throws if the response
 		// repeats a songId or itemId.
-		Dictionary<int, PlayerSongProgress> dictionary = new Dictionary<int, PlayerSongProgress>();
+		Dictionary<int, PlayerSongProgress> songProgresses = new Dictionary<int, PlayerSongProgress>();
 		foreach (SimpleJSON.JSONNode songProgressJson in songProgressJsons)
 		{
 			PlayerSongProgress playerSongProgress = PlayerSongProgress.CreateFromJson(songProgressJson);
-			dictionary.Add(playerSongProgress.songId, playerSongProgress);
+			songProgresses.Add(playerSongProgress.songId, playerSongProgress);
 		}
-		GlobalVariables.songProgresses = dictionary;
-		Dictionary<int, PlayerItem> dictionary2 = new Dictionary<int, PlayerItem>();
+		GlobalVariables.songProgresses = songProgresses;
+		Dictionary<int, PlayerItem> playerItems = new Dictionary<int, PlayerItem>();
 		foreach (SimpleJSON.JSONNode playerItemJson in playerItemJsons)
 		{
 			PlayerItem playerItem = PlayerItem.CreateFromJson(playerItemJson);
-			dictionary2.Add(playerItem.itemId, playerItem);
+			playerItems.Add(playerItem.itemId, playerItem);
 		}
-		GlobalVariables.playerItems = dictionary2;
-		List<ProfitSummary> list = new List<ProfitSummary>();
+		GlobalVariables.playerItems = playerItems;
+		List<ProfitSummary> profitSummaries = new List<ProfitSummary>();
 		foreach (SimpleJSON.JSONNode profitSummaryJson in profitSummaryJsons)
 		{
 			ProfitSummary profitSummary = ProfitSummary.CreateFromJson(profitSummaryJson);
 			// Summaries that CreateFromJson cannot build come back null and are dropped.
 			if (profitSummary != null)
 			{
-				list.Add(profitSummary);
+				profitSummaries.Add(profitSummary);
 			}
 		}
-		profitSummariesOnGacha = list;
+		profitSummariesOnGacha = profitSummaries;
 		// The rewards are shown only once the loading dialog has finished dismissing. All global
 		// player state above is already replaced by then.
 		dialogReference.dismissAction += DisplayRewardsForCollectionEventGacha;
@@ -347,8 +347,8 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		bool isNew = false;
 		MenuSceneUI.instance.casualUISet.PopulateSongItems();
 		MenuSceneUI.instance.OnPlayerUpdate();
-		ProfitSummary profitSummary = null;
-		ProfitSummary profitSummary2 = null;
+		ProfitSummary songSummary = null;
+		ProfitSummary itemSummary = null;
 		foreach (ProfitSummary item in profitSummariesOnGacha)
 		{
 			// Exact type comparison, so a subclass of these summary types falls through every
@@ -357,12 +357,12 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 			{
 				profitSongId = ((SongProfitSummary)item).songId;
 				isNew = ((SongProfitSummary)item).isNew;
-				profitSummary = item;
+				songSummary = item;
 			}
 			else if (item.GetType() == typeof(ItemProfitSummary))
 			{
 				profitItemId = ((ItemProfitSummary)item).itemId;
-				profitSummary2 = item;
+				itemSummary = item;
 			}
 			else if (item.GetType() == typeof(CollectibleProfitSummary))
 			{
@@ -373,9 +373,9 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		// The prizes shown on the award screen are taken out so the profit summary dialog does not
 		// list them again. List.Remove returns false for a null argument, so an absent prize does
 		// no harm.
-		profitSummariesOnGacha.Remove(profitSummary);
-		profitSummariesOnGacha.Remove(profitSummary2);
-		if (profitSummary != null || profitSummary2 != null)
+		profitSummariesOnGacha.Remove(songSummary);
+		profitSummariesOnGacha.Remove(itemSummary);
+		if (songSummary != null || itemSummary != null)
 		{
 			SpecialScreenCreator.instance.CreateCollectionEventAwardScreen(collectionEvent.id, profitSongId, profitItemId, collectibleQuantity, isNew, delegate
 			{
@@ -407,30 +407,30 @@ public class MenuSceneCollectionEventPanel : MenuScenePanel
 		{
 			GlobalVariables.playerCollectionEvent = null;
 		}
-		Dictionary<int, PlayerSongProgress> dictionary = new Dictionary<int, PlayerSongProgress>();
+		Dictionary<int, PlayerSongProgress> songProgresses = new Dictionary<int, PlayerSongProgress>();
 		foreach (SimpleJSON.JSONNode songProgressJson in songProgressJsons)
 		{
 			PlayerSongProgress playerSongProgress = PlayerSongProgress.CreateFromJson(songProgressJson);
-			dictionary.Add(playerSongProgress.songId, playerSongProgress);
+			songProgresses.Add(playerSongProgress.songId, playerSongProgress);
 		}
-		GlobalVariables.songProgresses = dictionary;
-		Dictionary<int, PlayerItem> dictionary2 = new Dictionary<int, PlayerItem>();
+		GlobalVariables.songProgresses = songProgresses;
+		Dictionary<int, PlayerItem> playerItems = new Dictionary<int, PlayerItem>();
 		foreach (SimpleJSON.JSONNode playerItemJson in playerItemJsons)
 		{
 			PlayerItem playerItem = PlayerItem.CreateFromJson(playerItemJson);
-			dictionary2.Add(playerItem.itemId, playerItem);
+			playerItems.Add(playerItem.itemId, playerItem);
 		}
-		GlobalVariables.playerItems = dictionary2;
-		List<ProfitSummary> list = new List<ProfitSummary>();
+		GlobalVariables.playerItems = playerItems;
+		List<ProfitSummary> profitSummaries = new List<ProfitSummary>();
 		foreach (SimpleJSON.JSONNode profitSummaryJson in profitSummaryJsons)
 		{
 			ProfitSummary profitSummary = ProfitSummary.CreateFromJson(profitSummaryJson);
 			if (profitSummary != null)
 			{
-				list.Add(profitSummary);
+				profitSummaries.Add(profitSummary);
 			}
 		}
-		profitSummariesOnGacha = list;
+		profitSummariesOnGacha = profitSummaries;
 		dialogReference.dismissAction += DisplayRewardsForCollectionEventGachaX10;
 		dialogReference.Dismiss();
 	}
