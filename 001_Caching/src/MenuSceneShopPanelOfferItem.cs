@@ -37,39 +37,38 @@ public class MenuSceneShopPanelOfferItem : MonoBehaviour
 			}
 			else
 			{
-				FileDownloader component = GetComponent<FileDownloader>();
-				component.Download(new FileDownloader.Task(offer.banner), OnBannerDownloaded);
+				FileDownloader downloader = GetComponent<FileDownloader>();
+				downloader.Download(new FileDownloader.Task(offer.banner), OnBannerDownloaded);
 			}
 			needUpdate = false;
 		}
 		// The countdown label refreshes about four times a second rather than every frame.
 		if (timeElapsedSinceLastCountdownTick > 0.25f)
 		{
-			int num2 = Mathf.FloorToInt(offer.GetRemainingTime());
-			if (num2 > 0)
+			int remainingSeconds = Mathf.FloorToInt(offer.GetRemainingTime());
+			if (remainingSeconds > 0)
 			{
-				if (num2 >= 86400)
+				if (remainingSeconds >= 86400)
 				{
 					string format = Localization.Get("shop_remain_days_hours_mins_secs");
 					// Days, hours, minutes and seconds are passed to the format string.
-					int num5 = num2 / 86400;
-					num2 %= 86400;
-					int num3 = num2 / 3600;
-					num2 %= 3600;
-					int num4 = num2 / 60;
-					num2 %= 60;
-					countdownLabel.text = string.Format(format, num5, num3, num4, num2);
+					int days = remainingSeconds / 86400;
+					remainingSeconds %= 86400;
+					int hours = remainingSeconds / 3600;
+					remainingSeconds %= 3600;
+					int minutes = remainingSeconds / 60;
+					remainingSeconds %= 60;
+					countdownLabel.text = string.Format(format, days, hours, minutes, remainingSeconds);
 				}
 				else
 				{
 					// Example: 3725 s gives 1 hour, 2 minutes, 5 seconds.
 					string format = Localization.Get("shop_remain_hours_mins_secs");
-					int num3 = num2 / 3600;
-					num2 %= 3600;
-					int num4 = num2 / 60;
-					num2 %= 60;
-					int arg = num2;
-					countdownLabel.text = string.Format(format, num3, num4, arg);
+					int hours = remainingSeconds / 3600;
+					remainingSeconds %= 3600;
+					int minutes = remainingSeconds / 60;
+					remainingSeconds %= 60;
+					countdownLabel.text = string.Format(format, hours, minutes, remainingSeconds);
 				}
 			}
 			else
@@ -82,18 +81,18 @@ public class MenuSceneShopPanelOfferItem : MonoBehaviour
 		// lasts at least about 34 frames.
 		if (bannerRenderer.alpha < 1f && bannerRenderer.sprite2D != null)
 		{
-			float num = bannerRenderer.alpha;
-			num += Mathf.Min(Time.deltaTime, 0.03f);
-			bannerRenderer.alpha = num;
+			float alpha = bannerRenderer.alpha;
+			alpha += Mathf.Min(Time.deltaTime, 0.03f);
+			bannerRenderer.alpha = alpha;
 		}
 	}
 
 	private void OnBannerDownloaded()
 	{
-		LocalLargeSpriteReader component = GetComponent<LocalLargeSpriteReader>();
+		LocalLargeSpriteReader spriteReader = GetComponent<LocalLargeSpriteReader>();
 		// Adds a handler on every call, so repeated reads would register it more than once.
-		component.listener += OnBannerImageReady;
-		component.StartReading(offer.banner);
+		spriteReader.listener += OnBannerImageReady;
+		spriteReader.StartReading(offer.banner);
 	}
 
 	private void OnBannerImageReady(Sprite sprite)
