@@ -26,13 +26,13 @@ public class MenuSceneShopPanel : MenuScenePanel
 	{
 		// Background is authored for a 2048-wide, 1536-tall canvas; its height at the current
 		// ratio is 2048 / ratio. At 4:3 (ratio 1.333) that is 1536, giving offset 0.
-		float num = 2048f;
+		float designWidth = 2048f;
 		float boundedScreenRatio = ScreenSizeHelper.GetBoundedScreenRatio();
-		float num2 = num / boundedScreenRatio;
+		float backgroundHeight = designWidth / boundedScreenRatio;
 		Vector3 localPosition = backgroundTransform.localPosition;
 		// Half the extra height keeps the background centred: at ratio 1.5 the height is about
 		// 1365, so y is about -85.
-		localPosition.y = (num2 - 1536f) / 2f;
+		localPosition.y = (backgroundHeight - 1536f) / 2f;
 		backgroundTransform.localPosition = localPosition;
 	}
 
@@ -40,23 +40,23 @@ public class MenuSceneShopPanel : MenuScenePanel
 	{
 		AnalyticHelper.TrackStart(this);
 		PurchasableItem[] consumables = BillingManager.instance.GetConsumables();
-		int i = 0;
-		int num = 0;
-		// i counts filled buttons, num walks all consumables; more "coin_" products than buttons
-		// would overrun the buttons array.
-		for (; num < consumables.Length; num++)
+		int buttonIndex = 0;
+		int consumableIndex = 0;
+		// buttonIndex counts filled buttons, consumableIndex walks all consumables; more "coin_"
+		// products than buttons would overrun the buttons array.
+		for (; consumableIndex < consumables.Length; consumableIndex++)
 		{
-			if (!consumables[num].LocalId.StartsWith("coin_"))
+			if (!consumables[consumableIndex].LocalId.StartsWith("coin_"))
 			{
 				continue;
 			}
-			buttons[i].productId = consumables[num].LocalId;
+			buttons[buttonIndex].productId = consumables[consumableIndex].LocalId;
 			// Drops the first six characters for the label; "coin_" is five, so one character past
 			// the prefix is dropped as well.
-			buttons[i].coinLabel.text = consumables[num].LocalId.Remove(0, 6);
-			buttons[i].priceLabel.text = consumables[num].localizedPriceString;
-			buttons[i].shopPanel = this;
-			i++;
+			buttons[buttonIndex].coinLabel.text = consumables[consumableIndex].LocalId.Remove(0, 6);
+			buttons[buttonIndex].priceLabel.text = consumables[consumableIndex].localizedPriceString;
+			buttons[buttonIndex].shopPanel = this;
+			buttonIndex++;
 		}
 		// Offers are built only after the coin buttons are filled, and pending billing is
 		// submitted after that.
@@ -75,14 +75,14 @@ public class MenuSceneShopPanel : MenuScenePanel
 		}
 		foreach (PlayerBillingOffer billingOffer in GlobalVariables.billingOffers)
 		{
-			GameObject gameObject = Object.Instantiate(offerItemPrefab);
-			gameObject.transform.parent = offerTable.transform;
-			gameObject.transform.localScale = Vector3.one;
-			MenuSceneShopPanelOfferItem component = gameObject.GetComponent<MenuSceneShopPanelOfferItem>();
-			component.needUpdate = true;
-			component.offer = billingOffer;
-			component.GetComponent<UIDragScrollView>().scrollView = scrollView;
-			offerItems.Add(component);
+			GameObject itemObject = Object.Instantiate(offerItemPrefab);
+			itemObject.transform.parent = offerTable.transform;
+			itemObject.transform.localScale = Vector3.one;
+			MenuSceneShopPanelOfferItem offerItem = itemObject.GetComponent<MenuSceneShopPanelOfferItem>();
+			offerItem.needUpdate = true;
+			offerItem.offer = billingOffer;
+			offerItem.GetComponent<UIDragScrollView>().scrollView = scrollView;
+			offerItems.Add(offerItem);
 		}
 		offerTable.repositionNow = true;
 	}
