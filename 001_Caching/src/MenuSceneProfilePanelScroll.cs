@@ -49,9 +49,9 @@ public class MenuSceneProfilePanelScroll : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Refresh()
 	{
-		foreach (MenuSceneItemButton menuSceneItemButton in itemButtonPool)
+		foreach (MenuSceneItemButton itemButton in itemButtonPool)
 		{
-			menuSceneItemButton.needUpdate = true;
+			itemButton.needUpdate = true;
 		}
 	}
 
@@ -78,23 +78,23 @@ public class MenuSceneProfilePanelScroll : MonoBehaviour
 		{
 			if (!IsIndexVisible(i, offsetY) && itemButtonByIndex.ContainsKey(i))
 			{
-				MenuSceneItemButton menuSceneItemButton2 = itemButtonByIndex[i];
-				menuSceneItemButton2.gameObject.SetActive(value: false);
+				MenuSceneItemButton hiddenButton = itemButtonByIndex[i];
+				hiddenButton.gameObject.SetActive(value: false);
 				itemButtonByIndex.Remove(i);
 			}
 		}
-		for (int num = 0; num < itemsToList.Count; num++)
+		for (int index = 0; index < itemsToList.Count; index++)
 		{
-			if (IsIndexVisible(num, offsetY) && !itemButtonByIndex.ContainsKey(num))
+			if (IsIndexVisible(index, offsetY) && !itemButtonByIndex.ContainsKey(index))
 			{
-				MenuSceneItemButton menuSceneItemButton = ObtainItemButton();
-				itemButtonByIndex.Add(num, menuSceneItemButton);
-				menuSceneItemButton.gameObject.SetActive(value: true);
+				MenuSceneItemButton itemButton = ObtainItemButton();
+				itemButtonByIndex.Add(index, itemButton);
+				itemButton.gameObject.SetActive(value: true);
 				// Column is index % 3 and row is index / 3; index 4 lands at (374, -374).
-				menuSceneItemButton.transform.localPosition = new Vector3(374 * (num % 3), -374 * (num / 3), 0f);
-				menuSceneItemButton.model = itemsToList[num];
+				itemButton.transform.localPosition = new Vector3(374 * (index % 3), -ITEM_HEIGHT * (index / 3), 0f);
+				itemButton.model = itemsToList[index];
 				// The button redraws itself later from its new model.
-				menuSceneItemButton.needUpdate = true;
+				itemButton.needUpdate = true;
 			}
 		}
 	}
@@ -110,13 +110,13 @@ public class MenuSceneProfilePanelScroll : MonoBehaviour
 				return item;
 			}
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(itemButtonPrefab);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		MenuSceneItemButton component = gameObject.GetComponent<MenuSceneItemButton>();
-		component.cardEditPanel = profilePanel;
-		itemButtonPool.Add(component);
-		return component;
+		GameObject buttonObject = UnityEngine.Object.Instantiate(itemButtonPrefab);
+		buttonObject.transform.parent = base.transform;
+		buttonObject.transform.localScale = Vector3.one;
+		MenuSceneItemButton itemButton = buttonObject.GetComponent<MenuSceneItemButton>();
+		itemButton.cardEditPanel = profilePanel;
+		itemButtonPool.Add(itemButton);
+		return itemButton;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -124,14 +124,14 @@ public class MenuSceneProfilePanelScroll : MonoBehaviour
 	{
 		// A row counts as visible from one row above the offset to 1152 plus one row below it, so
 		// rows at the edges are filled before they scroll in.
-		int num = index / 3;
-		float num2 = num * 374;
-		float num3 = (num + 1) * 374;
-		if (!(offset - 374f < num3))
+		int row = index / 3;
+		float rowTop = row * ITEM_HEIGHT;
+		float rowBottom = (row + 1) * ITEM_HEIGHT;
+		if (!(offset - ITEM_HEIGHT < rowBottom))
 		{
 			return false;
 		}
-		return num2 < offset + 1152f + 374f;
+		return rowTop < offset + 1152f + ITEM_HEIGHT;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
