@@ -12,36 +12,36 @@ public class MenuSceneCreditList: MonoBehaviour
 	void Start()
 	{
 		CreditList creditList = SceneParameters.Menu.creditList;
-		int num = 0;
-		Vector3 vector = new Vector3(275f, 0f, 0f);
-		Vector3 vector2 = new Vector3(375f, 0f, 0f);
+		int lineCount = 0;
+		Vector3 categoryPosition = new Vector3(275f, 0f, 0f);
+		Vector3 contentPosition = new Vector3(375f, 0f, 0f);
 		for (int i = 0; i < creditList.count; i++)
 		{
-			// Each text line takes 60 units, and num counts lines already placed, so each entry
-			// starts below the previous one.
-			vector.y = (float)(-60 * num);
-			vector2.y = (float)(-60 * num);
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.categoryTemplate);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = vector;
-			gameObject.transform.localScale = Vector3.one;
-			UILabel uilabel = gameObject.GetComponent<UILabel>();
-			uilabel.text = creditList.categories[i];
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.contentTemplate);
-			gameObject2.transform.parent = base.transform;
-			gameObject2.transform.localPosition = vector2;
-			gameObject2.transform.localScale = Vector3.one;
-			UILabel uilabel2 = gameObject2.GetComponent<UILabel>();
-			uilabel2.text = creditList.contents[i];
+			// Each text line takes 60 units, and lineCount counts lines already placed, so each
+			// entry starts below the previous one.
+			categoryPosition.y = -60 * lineCount;
+			contentPosition.y = -60 * lineCount;
+			GameObject categoryObject = UnityEngine.Object.Instantiate<GameObject>(this.categoryTemplate);
+			categoryObject.transform.parent = base.transform;
+			categoryObject.transform.localPosition = categoryPosition;
+			categoryObject.transform.localScale = Vector3.one;
+			UILabel categoryLabel = categoryObject.GetComponent<UILabel>();
+			categoryLabel.text = creditList.categories[i];
+			GameObject contentObject = UnityEngine.Object.Instantiate<GameObject>(this.contentTemplate);
+			contentObject.transform.parent = base.transform;
+			contentObject.transform.localPosition = contentPosition;
+			contentObject.transform.localScale = Vector3.one;
+			UILabel contentLabel = contentObject.GetComponent<UILabel>();
+			contentLabel.text = creditList.contents[i];
 			// One extra line leaves a gap between entries.
-			num += CountLine(creditList.contents[i]) + 1;
+			lineCount += CountLine(creditList.contents[i]) + 1;
 		}
 		// The templates are hidden only after cloning, so the clones stay active.
 		this.categoryTemplate.SetActive(false);
 		this.contentTemplate.SetActive(false);
 		// The collider spans every placed line; its centre puts its top edge at y 0 and extends it
 		// downward.
-		this.collider.size = new Vector3(1000f, (float)(60 * num), 1f);
+		this.collider.size = new Vector3(1000f, 60 * lineCount, 1f);
 		this.collider.center = new Vector3(this.collider.size.x / 2f, -this.collider.size.y / 2f, 1f);
 	}
 
