@@ -58,31 +58,31 @@ public class MenuSceneCasualUISet : MenuSceneUISet
         {
             return;
         }
-        float num = scrollViewTransform.localPosition.y;
-        if (scrollViewLastY == num)
+        float scrollY = scrollViewTransform.localPosition.y;
+        if (scrollViewLastY == scrollY)
         {
             return;
         }
         // Visible band widened by one item height (470) above the top so a partially visible row
         // stays active.
-        float num2 = num - 470f;
-        float num3 = num + scrollViewTransform.GetComponent<UIPanel>().height;
-        foreach (KeyValuePair<int, MenuSceneSongItem> current in songItems)
+        float visibleTop = scrollY - SONG_ITEM_HEIGHT;
+        float visibleBottom = scrollY + scrollViewTransform.GetComponent<UIPanel>().height;
+        foreach (KeyValuePair<int, MenuSceneSongItem> entry in songItems)
         {
             // Rows sit at negative local y, so negate to compare against the scroll offset.
-            float num5 = -current.Value.transform.localPosition.y;
-            if (num5 < num2 || num5 > num3)
+            float itemY = -entry.Value.transform.localPosition.y;
+            if (itemY < visibleTop || itemY > visibleBottom)
             {
-                current.Value.gameObject.SetActive(false);
+                entry.Value.gameObject.SetActive(false);
             }
             else
             {
-                current.Value.gameObject.SetActive(true);
+                entry.Value.gameObject.SetActive(true);
             }
         }
         // Recorded after culling; PopulateSongItems resets it to negative infinity to force a full
         // pass next frame.
-        scrollViewLastY = num;
+        scrollViewLastY = scrollY;
     }
 
     public void OnPlayerUpdate()
@@ -107,60 +107,60 @@ public class MenuSceneCasualUISet : MenuSceneUISet
         {
             songItems = new Dictionary<int, MenuSceneSongItem>();
         }
-        List<SongMetaData> list = SongSortingHelper.EvaluateSortedSongMetaList();
-        int num = 0;
-        foreach (SongMetaData current in list)
+        List<SongMetaData> sortedSongs = SongSortingHelper.EvaluateSortedSongMetaList();
+        int itemIndex = 0;
+        foreach (SongMetaData song in sortedSongs)
         {
-            MenuSceneSongItem menuSceneSongItem = null;
-            if (songItems.ContainsKey(current.id))
+            MenuSceneSongItem songItem = null;
+            if (songItems.ContainsKey(song.id))
             {
-                menuSceneSongItem = songItems[current.id];
+                songItem = songItems[song.id];
             }
             else
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(songItemPrefab);
-                gameObject.transform.parent = songItemHolderTransform;
-                gameObject.transform.localScale = Vector3.one;
-                menuSceneSongItem = gameObject.GetComponent<MenuSceneSongItem>();
-                menuSceneSongItem.listener += OnSongSelected;
-                menuSceneSongItem.songMetaData = current;
+                GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(songItemPrefab);
+                itemObject.transform.parent = songItemHolderTransform;
+                itemObject.transform.localScale = Vector3.one;
+                songItem = itemObject.GetComponent<MenuSceneSongItem>();
+                songItem.listener += OnSongSelected;
+                songItem.songMetaData = song;
                 // Uses the cached name image when present, otherwise falls back to a text label;
                 // the unused one is destroyed.
-                Sprite songCoverSprite = SongSmallNameImageCache.Get(current.id);
+                Sprite songCoverSprite = SongSmallNameImageCache.Get(song.id);
                 if (songCoverSprite != null)
                 {
-                    menuSceneSongItem.nameRenderer.sprite2D = songCoverSprite;
-                    UnityEngine.Object.Destroy(menuSceneSongItem.nameLabel);
+                    songItem.nameRenderer.sprite2D = songCoverSprite;
+                    UnityEngine.Object.Destroy(songItem.nameLabel);
                 }
                 else
                 {
-                    UnityEngine.Object.Destroy(menuSceneSongItem.nameRenderer);
-                    menuSceneSongItem.nameLabel.text = current.name;
+                    UnityEngine.Object.Destroy(songItem.nameRenderer);
+                    songItem.nameLabel.text = song.name;
                 }
-                songItems.Add(current.id, menuSceneSongItem);
+                songItems.Add(song.id, songItem);
             }
-            if (GlobalVariables.IsSongUnlocked(current.id))
+            if (GlobalVariables.IsSongUnlocked(song.id))
             {
-                menuSceneSongItem.coverRenderer.color = Color.white;
+                songItem.coverRenderer.color = Color.white;
                 // Indexes songProgresses directly, so every unlocked song id must have an entry
                 // there.
-                menuSceneSongItem.newRenderer.gameObject.SetActive(GlobalVariables.songProgresses[current.id].isNew());
-                menuSceneSongItem.bookmarkObject.SetActive(GlobalVariables.IsSongBookmarked(current.id));
-                menuSceneSongItem.lockRenderer.enabled = false;
+                songItem.newRenderer.gameObject.SetActive(GlobalVariables.songProgresses[song.id].isNew());
+                songItem.bookmarkObject.SetActive(GlobalVariables.IsSongBookmarked(song.id));
+                songItem.lockRenderer.enabled = false;
             }
             else
             {
                 // Locked songs are dimmed to 40% grey with new and bookmark badges hidden.
-                menuSceneSongItem.coverRenderer.color = new Color(0.4f, 0.4f, 0.4f, 1f);
-                menuSceneSongItem.newRenderer.gameObject.SetActive(false);
-                menuSceneSongItem.bookmarkObject.SetActive(false);
-                menuSceneSongItem.lockRenderer.enabled = true;
+                songItem.coverRenderer.color = new Color(0.4f, 0.4f, 0.4f, 1f);
+                songItem.newRenderer.gameObject.SetActive(false);
+                songItem.bookmarkObject.SetActive(false);
+                songItem.lockRenderer.enabled = true;
             }
             // Four columns: item 9 lands at column 1, row 2, so local position (385, -940).
-            int num3 = num % 4;
-            int num4 = num / 4;
-            num++;
-            menuSceneSongItem.transform.localPosition = new Vector3(385 * num3, -470 * num4);
+            int column = itemIndex % 4;
+            int row = itemIndex / 4;
+            itemIndex++;
+            songItem.transform.localPosition = new Vector3(385 * column, -SONG_ITEM_HEIGHT * row);
         }
         // Forces Update to re-cull on the next frame even if the scroll view has not moved.
         scrollViewLastY = float.NegativeInfinity;
@@ -168,17 +168,17 @@ public class MenuSceneCasualUISet : MenuSceneUISet
 
     public void UpdateSignalLights(Dictionary<int, byte> data)
     {
-        foreach (KeyValuePair<int, MenuSceneSongItem> current in songItems)
+        foreach (KeyValuePair<int, MenuSceneSongItem> entry in songItems)
         {
-            int key = current.Key;
-            MenuSceneSongItem value = current.Value;
+            int songId = entry.Key;
+            MenuSceneSongItem songItem = entry.Value;
             // Songs absent from the data get light value 0.
             byte lightValue = 0;
-            if (data.ContainsKey(key))
+            if (data.ContainsKey(songId))
             {
-                lightValue = data[key];
+                lightValue = data[songId];
             }
-            value.SetSignalLights(lightValue);
+            songItem.SetSignalLights(lightValue);
         }
     }
 
@@ -228,12 +228,11 @@ public class MenuSceneCasualUISet : MenuSceneUISet
     {
         // Rebuilt on every press; the download dialog later receives this same list.
         incompletedTaskForJoinRandom = new List<FileDownloader.Task>();
-        foreach (SongMetaData current in GlobalVariables.SongMetaDatas)
+        foreach (SongMetaData song in GlobalVariables.SongMetaDatas)
         {
-            int num3 = current.id;
-            if (GlobalVariables.IsSongUnlocked(num3))
+            if (GlobalVariables.IsSongUnlocked(song.id))
             {
-                incompletedTaskForJoinRandom.AddRange(current.GetIncompletedDownloadTasks());
+                incompletedTaskForJoinRandom.AddRange(song.GetIncompletedDownloadTasks());
             }
         }
         // Missing files take priority over the stamina check; matching starts only when nothing is
