@@ -40,25 +40,24 @@ public class MenuSceneDifficultyPanelProgressionBar : MonoBehaviour {
 		// The bar covers one segment at a time: from zero to the nearer threshold, then from the
 		// nearer threshold to the farther one. With thresholds 300 and 500 and 400 points, it
 		// fills (400-300)/(500-300) = 0.5.
-		int num = Mathf.Min(requiredUnlockPointForExtreme, requiredUnlockPointForRandomMode);
-		int num2 = Mathf.Max(requiredUnlockPointForExtreme, requiredUnlockPointForRandomMode);
+		int nearThreshold = Mathf.Min(requiredUnlockPointForExtreme, requiredUnlockPointForRandomMode);
+		int farThreshold = Mathf.Max(requiredUnlockPointForExtreme, requiredUnlockPointForRandomMode);
 		// When both thresholds are equal this is false, so the random mode marker is shown on the
 		// first segment.
 		bool extremeIsFirst = requiredUnlockPointForExtreme < requiredUnlockPointForRandomMode;
-		int num3 = currentUnlockPoint;
-		int num4;
-		int num5;
+		int segmentStart;
+		int segmentEnd;
 		bool showExtremeMarker;
-		if (num3 < num)
+		if (currentUnlockPoint < nearThreshold)
 		{
-			num4 = 0;
-			num5 = num;
+			segmentStart = 0;
+			segmentEnd = nearThreshold;
 			showExtremeMarker = extremeIsFirst;
 		}
 		else
 		{
-			num4 = num;
-			num5 = num2;
+			segmentStart = nearThreshold;
+			segmentEnd = farThreshold;
 			showExtremeMarker = !extremeIsFirst;
 		}
 		// Exactly one marker is shown, placed at the bar's right end for the threshold that
@@ -66,9 +65,9 @@ public class MenuSceneDifficultyPanelProgressionBar : MonoBehaviour {
 		if (showExtremeMarker)
 		{
 			extremeMarkerTransform.gameObject.SetActive(value: true);
-			Vector3 position = extremeMarkerTransform.localPosition;
-			position.x = maxMarkerX;
-			extremeMarkerTransform.localPosition = position;
+			Vector3 extremeMarkerPosition = extremeMarkerTransform.localPosition;
+			extremeMarkerPosition.x = maxMarkerX;
+			extremeMarkerTransform.localPosition = extremeMarkerPosition;
 		}
 		else
 		{
@@ -77,9 +76,9 @@ public class MenuSceneDifficultyPanelProgressionBar : MonoBehaviour {
 		if (!showExtremeMarker)
 		{
 			randomModeMarkerTransform.gameObject.SetActive(value: true);
-			Vector3 position2 = randomModeMarkerTransform.localPosition;
-			position2.x = maxMarkerX;
-			randomModeMarkerTransform.localPosition = position2;
+			Vector3 randomModeMarkerPosition = randomModeMarkerTransform.localPosition;
+			randomModeMarkerPosition.x = maxMarkerX;
+			randomModeMarkerTransform.localPosition = randomModeMarkerPosition;
 		}
 		else
 		{
@@ -87,6 +86,6 @@ public class MenuSceneDifficultyPanelProgressionBar : MonoBehaviour {
 		}
 		// Equal thresholds make the divisor zero on the second segment. Points past the farther
 		// threshold give a fill above 1.
-		fillingRenderer.fillAmount = (float)(num3 - num4) * 1f / (float)(num5 - num4);
+		fillingRenderer.fillAmount = (float)(currentUnlockPoint - segmentStart) / (float)(segmentEnd - segmentStart);
 	}
 }
