@@ -16,19 +16,19 @@ public class MenuSceneRankSpriteParticle : MonoBehaviour
 		if (progress < 0.5)
 		{
 			// Scale grows quadratically to 1 at the midpoint, then shrinks the same way back to 0.
-			float num = progress * 2f;
+			float size = progress * 2f;
 			Vector3 localScale = base.transform.localScale;
-			localScale.x = num * num;
-			localScale.y = num * num;
+			localScale.x = size * size;
+			localScale.y = size * size;
 			base.transform.localScale = localScale;
 		}
 		else
 		{
-			float num2 = 1f - (progress - 0.5f) * 2f;
-			Vector3 localScale2 = base.transform.localScale;
-			localScale2.x = num2 * num2;
-			localScale2.y = num2 * num2;
-			base.transform.localScale = localScale2;
+			float size = 1f - (progress - 0.5f) * 2f;
+			Vector3 localScale = base.transform.localScale;
+			localScale.x = size * size;
+			localScale.y = size * size;
+			base.transform.localScale = localScale;
 		}
 		if (progress >= 1f)
 		{
