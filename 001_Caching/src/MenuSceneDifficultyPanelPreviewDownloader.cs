@@ -140,11 +140,11 @@ public class MenuSceneDifficultyPanelPreviewDownloader : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void LoadPreviewImage()
 	{
-		LocalSpriteReader component = base.gameObject.AddComponent<LocalSpriteReader>();
-		component.listener = OnPreviewImageLoaded;
+		LocalSpriteReader spriteReader = base.gameObject.AddComponent<LocalSpriteReader>();
+		spriteReader.listener = OnPreviewImageLoaded;
 		// A new reader component is added on every load.
-		component.shouldClearListener = true;
-		component.StartReading(meta.PreviewBackgroundImageFilename);
+		spriteReader.shouldClearListener = true;
+		spriteReader.StartReading(meta.PreviewBackgroundImageFilename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
