@@ -59,12 +59,12 @@ public class MenuSceneDifficultyPanelButton : MonoBehaviour
 		{
 			unlockedSet.SetActive(value: true);
 			lockedSet.SetActive(value: false);
-			float num3 = songProgress.bestPercentages[difficulty];
-			if (num3 > 0f)
+			float bestPercentage = songProgress.bestPercentages[difficulty];
+			if (bestPercentage > 0f)
 			{
 				// Whole part and two decimals are split: 87.456 gives 87 and 46. A value like
 				// 87.996 rounds to 8800, giving 87 and 0.
-				percentageLabel.text = string.Format(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(238950), (int)num3, Mathf.RoundToInt(num3 * 100f) % 100);
+				percentageLabel.text = string.Format(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(238950), (int)bestPercentage, Mathf.RoundToInt(bestPercentage * 100f) % 100);
 			}
 			else
 			{
