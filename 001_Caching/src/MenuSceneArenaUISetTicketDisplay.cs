@@ -41,9 +41,9 @@ public class MenuSceneArenaUISetTicketDisplay : MonoBehaviour
 		{
 			elapsedTime += Time.deltaTime;
 			// Progress 0..1 over switchDuration; the substitute falls from y = 240 with ease-out
-			// (1 - t)^2, e.g. t = 0.5 gives y = 60.
-			float num = elapsedTime / switchDuration;
-			if (num > 1f)
+			// (1 - progress)^2, e.g. progress = 0.5 gives y = 60.
+			float progress = elapsedTime / switchDuration;
+			if (progress > 1f)
 			{
 				elapsedTime = 0f;
 				switching = false;
@@ -57,7 +57,7 @@ public class MenuSceneArenaUISetTicketDisplay : MonoBehaviour
 			}
 			else
 			{
-				substitudePosition.y = 240f * (1f - num) * (1f - num);
+				substitudePosition.y = 240f * (1f - progress) * (1f - progress);
 				substitudeTransform.localPosition = substitudePosition;
 			}
 		}
