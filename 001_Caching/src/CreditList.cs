@@ -19,34 +19,34 @@ public class CreditList : Model
     public static CreditList CreateFromJson(JSONNode node)
     {
         CreditList creditList = null;
-        List<string> list;
-        int num;
+        List<string> entries;
+        int i;
         int index;
-        string[] array;
-        list = new List<string>();
+        string[] parts;
+        entries = new List<string>();
 
-        for (num = 0; num < node.Count; num += 1) {
-            list.Add((string)node[num]);
+        for (i = 0; i < node.Count; i += 1) {
+            entries.Add((string)node[i]);
         }
 
         creditList = new CreditList();
-        creditList.count = list.Count;
-        creditList.categories = new string[list.Count];
-        creditList.contents = new string[list.Count];
+        creditList.count = entries.Count;
+        creditList.categories = new string[entries.Count];
+        creditList.contents = new string[entries.Count];
 
         // categories
         index = 0;
-        while (index < list.Count)
+        while (index < entries.Count)
         {
 			char[] separator = new char[] { ':' };
 			// Splits on every colon, so only the first two pieces are kept. "Art:A:B" gives
 			// category "Art" and content "A".
-			array = list[index].Split(separator);
+			parts = entries[index].Split(separator);
             // Turns the two characters backslash and n sent by the server into a real line break.
-            creditList.categories[index] = array[0].Replace("\\n", "\n");
+            creditList.categories[index] = parts[0].Replace("\\n", "\n");
             
             // contents
-            creditList.contents[index] = array[1].Replace("\\n", "\n");
+            creditList.contents[index] = parts[1].Replace("\\n", "\n");
             index += 1;
         }
         return creditList;
