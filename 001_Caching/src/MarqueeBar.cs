@@ -30,8 +30,8 @@ public class MarqueeBar: MonoBehaviour
 		}
 		label1.text = content + "   ";
 		// Repeats the content enough times to cover about 2048 units of width.
-		int num = Mathf.FloorToInt(2048f / label1.width);
-		for (int i = 0; i < num; i++)
+		int repeatCount = Mathf.FloorToInt(2048f / label1.width);
+		for (int i = 0; i < repeatCount; i++)
 		{
 			label1.text += content;
 			label1.text += "   ";
