@@ -137,8 +137,8 @@ public class FriendDetailPanel : MenuScenePanel
 		// press play again afterwards.
 		if (!GlobalVariables.GetSongMetaData(songId).IsAllResourcesAvailable())
 		{
-			string text = string.Format(Localization.Get(Key.DownloadConfirmMessage), new object[0]);
-			DialogCreator.instance.CreateConfirmDialog(text, delegate
+			string message = string.Format(Localization.Get(Key.DownloadConfirmMessage), new object[0]);
+			DialogCreator.instance.CreateConfirmDialog(message, delegate
 			{
 				// Menu music stays stopped while the download dialog is open and resumes when it
 				// closes.
@@ -151,7 +151,7 @@ public class FriendDetailPanel : MenuScenePanel
 			return;
 		}
 		Dialog dialog = DialogCreator.instance.CreateMinorLoadingDialog();
-		CreateFriendEventLoader component = GetComponent<CreateFriendEventLoader>();
+		CreateFriendEventLoader friendEventLoader = GetComponent<CreateFriendEventLoader>();
 		int playerId = GlobalVariables.GetPlayerId();
 		string accessToken = GlobalVariables.GetAccessToken();
 		string displayId = friend.displayId;
@@ -159,7 +159,7 @@ public class FriendDetailPanel : MenuScenePanel
 		// The friend receives song id, difficulty and room name as one comma-style separated
 		// packet, so the host and guest agree on the room.
 		string packetBody = string.Empty + songId + SEPARATOR_CSV_VALUE + selectedDifficulty + SEPARATOR_CSV_VALUE + roomName;
-		component.StartLoading(playerId, accessToken, displayId, packetNumber, packetBody, delegate(long friendEventId, List<JSONNode> friendJsons, List<JSONNode> friendEventJsons, Dialog dialogReference)
+		friendEventLoader.StartLoading(playerId, accessToken, displayId, packetNumber, packetBody, delegate(long friendEventId, List<JSONNode> friendJsons, List<JSONNode> friendEventJsons, Dialog dialogReference)
 		{
 			// Matching starts only after the loading dialog has finished dismissing, so the two
 			// dialogs do not overlap.
@@ -170,7 +170,7 @@ public class FriendDetailPanel : MenuScenePanel
 			dialogReference.Dismiss();
 		}, delegate(ApiFailure failure, Dialog dialogReference)
 		{
-			ApiFailureHelper.HandleApiFailureAfterDialogDismissed((Dialog)dialogReference, (ApiFailure)failure, null, true);
+			ApiFailureHelper.HandleApiFailureAfterDialogDismissed(dialogReference, failure, null, true);
 		}, dialog);
 	}
 
@@ -221,11 +221,11 @@ public class FriendDetailPanel : MenuScenePanel
 
 	private void OnAddFriendSuccess(List<JSONNode> friendJsons, List<JSONNode> friendEventJsons, Dialog dialogReference)
 	{
-		List<Friend> list = new List<Friend>();
+		List<Friend> friends = new List<Friend>();
 		foreach (JSONNode friendJson in friendJsons)
 		{
-			Friend friend2 = Friend.CreateFromJson(friendJson);
-			list.Add(friend2);
+			Friend listedFriend = Friend.CreateFromJson(friendJson);
+			friends.Add(listedFriend);
 		}
 		if (dialogReference != null)
 		{
@@ -237,7 +237,7 @@ public class FriendDetailPanel : MenuScenePanel
 		if (friendPanel != null)
 		{
 			// The friend list is rebuilt from the server response, not changed locally.
-			friendPanel.UpdateFriendList(list);
+			friendPanel.UpdateFriendList(friends);
 		}
 	}
 
