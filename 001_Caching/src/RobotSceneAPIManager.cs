@@ -108,8 +108,6 @@ public class RobotSceneAPIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SubmitPlay()
     {
-        // The integer score is divided by the integer max score, so any score below the max gives
-        // 0 (for example, 850 / 1000 is 0). A max score of 0 throws.
         GetComponent<SubmitPlayLoader>().StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), playId, play.perfectCount, play.greatCount, play.goodCount, play.missCount, play.maxCombo, play.score, play.maxScore, play.score / play.maxScore, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(277794), 0, OnSubmitPlaySuccess, OnSubmitPlayFailure, null);
     }
 
