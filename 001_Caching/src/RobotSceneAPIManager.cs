@@ -38,10 +38,10 @@ public class RobotSceneAPIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CreatePlay()
     {
-        CreatePlayLoader component = GetComponent<CreatePlayLoader>();
+        CreatePlayLoader createPlayLoader = GetComponent<CreatePlayLoader>();
         // The returned play id and betting flag are only stored in the success callback, so
         // StartPlay must not run before it.
-        component.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), RandomStringHelper.Generate(), gameMode, songId, difficulty, randomMode: false, enableCollection: false, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(9786), isMultiplayer: true, isMultiplayerMaster: false, matchToken, 0, OnCreatePlaySuccess, OnCreatePlayFailure);
+        createPlayLoader.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), RandomStringHelper.Generate(), gameMode, songId, difficulty, randomMode: false, enableCollection: false, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(9786), isMultiplayer: true, isMultiplayerMaster: false, matchToken, 0, OnCreatePlaySuccess, OnCreatePlayFailure);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,17 +50,17 @@ public class RobotSceneAPIManager : MonoBehaviour
         // A fixed wager of 10 is sent only when the server allowed betting for this play;
         // otherwise the wager is 0.
         int fee = 10;
-        StartPlayLoader component = GetComponent<StartPlayLoader>();
+        StartPlayLoader startPlayLoader = GetComponent<StartPlayLoader>();
         if (allowBetting)
         {
-            component.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), playId, fee, GlobalVariables.language, OnStartPlaySuccess, delegate(ApiFailure failure)
+            startPlayLoader.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), playId, fee, GlobalVariables.language, OnStartPlaySuccess, delegate(ApiFailure failure)
             {
                 ApiFailureHelper.HandleApiFailure(failure, StartPlay);
             });
         }
         else
         {
-            component.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), playId, 0, GlobalVariables.language, OnStartPlaySuccess, delegate(ApiFailure failure)
+            startPlayLoader.StartLoading(RobotSceneRobotManager.instance.player.id, sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(254222), playId, 0, GlobalVariables.language, OnStartPlaySuccess, delegate(ApiFailure failure)
             {
                 ApiFailureHelper.HandleApiFailure(failure, StartPlay);
             });
