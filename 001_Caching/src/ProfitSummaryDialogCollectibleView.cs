@@ -53,26 +53,26 @@ public class ProfitSummaryDialogCollectibleView : ProfitSummaryDialogView
 			loadingIcon = true;
 		}
 		base.GetComponent<Animator>().SetBool("coin_gained", value: true);
-		int num2 = Mathf.RoundToInt(Mathf.Lerp(profit.countInitial, profit.countFinal, coinTickProgress));
-		int num = Mathf.RoundToInt(Mathf.Lerp(0f, coinAdded, incrementTickProgress));
+		int shownCount = Mathf.RoundToInt(Mathf.Lerp(profit.countInitial, profit.countFinal, coinTickProgress));
+		int shownIncrement = Mathf.RoundToInt(Mathf.Lerp(0f, coinAdded, incrementTickProgress));
 		// The sound rule matches the coin view: it plays only on an increase of the rounded
 		// increment.
-		if (num != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
+		if (shownIncrement != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
 		{
-			if (lastIncrement < num)
+			if (lastIncrement < shownIncrement)
 			{
 				SoundEffectPlayer.instance.PlayCoinSfx();
 			}
-			lastIncrement = num;
+			lastIncrement = shownIncrement;
 		}
-		coinLabel.text = "" + num2;
-		if (num >= 0)
+		coinLabel.text = "" + shownCount;
+		if (shownIncrement >= 0)
 		{
-			incrementLabel.text = "+" + num;
+			incrementLabel.text = "+" + shownIncrement;
 		}
 		else
 		{
-			incrementLabel.text = "" + num;
+			incrementLabel.text = "" + shownIncrement;
 		}
 	}
 
