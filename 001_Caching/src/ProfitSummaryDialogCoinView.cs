@@ -43,27 +43,27 @@ public class ProfitSummaryDialogCoinView : ProfitSummaryDialogView
 		base.GetComponent<Animator>().SetBool("coin_gained", value: true);
 		// Progress fields are driven externally; Lerp clamps them to 0..1, so the label never
 		// passes coinFinal.
-		int num = Mathf.RoundToInt(Mathf.Lerp(profit.coinInitial, profit.coinFinal, coinTickProgress));
-		int num2 = Mathf.RoundToInt(Mathf.Lerp(0f, coinAdded, incrementTickProgress));
+		int shownCoins = Mathf.RoundToInt(Mathf.Lerp(profit.coinInitial, profit.coinFinal, coinTickProgress));
+		int shownIncrement = Mathf.RoundToInt(Mathf.Lerp(0f, coinAdded, incrementTickProgress));
 		// A coin sound plays only when the rounded increment rises, so a falling or negative
 		// change stays silent.
-		if (num2 != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
+		if (shownIncrement != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
 		{
-			if (lastIncrement < num2)
+			if (lastIncrement < shownIncrement)
 			{
 				SoundEffectPlayer.instance.PlayCoinSfx();
 			}
-			lastIncrement = num2;
+			lastIncrement = shownIncrement;
 		}
-		coinLabel.text = "" + num;
+		coinLabel.text = "" + shownCoins;
 		// Zero and gains get a "+" prefix; negative values already carry their own minus sign.
-		if (num2 >= 0)
+		if (shownIncrement >= 0)
 		{
-			incrementLabel.text = "+" + num2;
+			incrementLabel.text = "+" + shownIncrement;
 		}
 		else
 		{
-			incrementLabel.text = "" + num2;
+			incrementLabel.text = "" + shownIncrement;
 		}
 	}
 
