@@ -81,24 +81,24 @@ public class ProfitSummaryDialogCurrencyView : ProfitSummaryDialogView
 	protected override void UpdateView()
 	{
 		base.GetComponent<Animator>().SetBool("coin_gained", value: true);
-		int num2 = Mathf.RoundToInt(Mathf.Lerp(profit.initial, profit.final, mainTickProgress));
-		int num = Mathf.RoundToInt(Mathf.Lerp(0f, adding, incrementTickProgress));
-		if (num != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
+		int shownAmount = Mathf.RoundToInt(Mathf.Lerp(profit.initial, profit.final, mainTickProgress));
+		int shownIncrement = Mathf.RoundToInt(Mathf.Lerp(0f, adding, incrementTickProgress));
+		if (shownIncrement != lastIncrement && base.GetComponent<Animator>().GetBool("coin_gained"))
 		{
-			if (lastIncrement < num)
+			if (lastIncrement < shownIncrement)
 			{
 				SoundEffectPlayer.instance.PlayCoinSfx();
 			}
-			lastIncrement = num;
+			lastIncrement = shownIncrement;
 		}
-		mainLabel.text = "" + num2;
+		mainLabel.text = "" + shownAmount;
 		// Negative increments keep their own minus sign; zero and positive values get "+".
-		if (num < 0)
+		if (shownIncrement < 0)
 		{
-			incrementLabel.text = "" + num;
+			incrementLabel.text = "" + shownIncrement;
 			return;
 		}
-		incrementLabel.text = "+" + num;
+		incrementLabel.text = "+" + shownIncrement;
 	}
 
 	private void OnAnimationCompleted()
