@@ -64,22 +64,22 @@ public class ProfitSummaryDialogExpView : ProfitSummaryDialogView
 
 	protected override void UpdateView()
 	{
-		int num = localToExp - localFromExp;
+		int expSpan = localToExp - localFromExp;
 		// Truncating toward zero makes the bar reach localToExp only when playProgress is exactly
 		// 1.
-		int num2 = localFromExp + (int)((float)num * playProgress);
+		int shownExp = localFromExp + (int)(expSpan * playProgress);
 		animator.SetBool("coin_gained", value: true);
-		if (lastExp != num2)
+		if (lastExp != shownExp)
 		{
-			if (lastExp < num2)
+			if (lastExp < shownExp)
 			{
 				SoundEffectPlayer.instance.PlayExpSfx();
 			}
-			lastExp = num2;
+			lastExp = shownExp;
 		}
 		// Reaching the threshold triggers the level-up animation, whose start event moves on to
 		// the next level.
-		if (num2 >= localLevelUpExp)
+		if (shownExp >= localLevelUpExp)
 		{
 			levelUpAnimationPlaying = true;
 			animator.SetBool("level_up_appear", value: true);
@@ -89,10 +89,10 @@ public class ProfitSummaryDialogExpView : ProfitSummaryDialogView
 			animator.SetBool("level_up_appear", value: false);
 		}
 		levelLabel.text = "" + localLevel;
-		expDisplay.SetValue(localLevelExp, num2, localLevelUpExp);
+		expDisplay.SetValue(localLevelExp, shownExp, localLevelUpExp);
 		// Completion waits for any level-up animation to end, so the dialog cannot close in the
 		// middle of a level-up.
-		if (!levelUpAnimationPlaying && num2 >= profit.expFinal)
+		if (!levelUpAnimationPlaying && shownExp >= profit.expFinal)
 		{
 			animationCompleted = true;
 		}
