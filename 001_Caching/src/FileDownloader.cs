@@ -248,11 +248,11 @@ public class FileDownloader : MonoBehaviour
 	/// </summary>
 	public static int EvalauateTotalSizeInByte(List<Task> tasks)
 	{
-		int num = 0;
+		int totalSize = 0;
 		for (int i = 0; i < tasks.Count; i++)
 		{
-			num += tasks[i].GetFileSizeInByte();
+			totalSize += tasks[i].GetFileSizeInByte();
 		}
-		return num;
+		return totalSize;
 	}
 }
