@@ -30,17 +30,17 @@ public class StoryDialog : MonoBehaviour
 		this.focus = focus;
 		// Fits a 2048x1536 background to the screen width and slides it vertically by focus, kept
 		// inside the overflow.
-		float num = Screen.width * 1f / Screen.height;
-		float num2 = 2048f;
-		float num3 = 1536f;
-		// Half the vertical overflow. For 16:9, 1536 - 2048/1.778 = 384, so a = 192; it goes
-		// negative when the screen is taller than 4:3.
-		float a = (num3 - num2 / num) / 2f;
+		float aspect = Screen.width * 1f / Screen.height;
+		float backgroundWidth = 2048f;
+		float backgroundHeight = 1536f;
+		// Half the vertical overflow. For 16:9, 1536 - 2048/1.778 = 384, so halfOverflow = 192; it
+		// goes negative when the screen is taller than 4:3.
+		float halfOverflow = (backgroundHeight - backgroundWidth / aspect) / 2f;
 		// focus 1 asks for 768 but is clamped to 192 on a 16:9 screen.
-		float num5 = Mathf.Clamp(num3 / 2f * focus, 0f - a, a);
-		UnityEngine.Debug.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(284268) + a);
-		UnityEngine.Debug.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(284302) + num5);
-		backgroundRenderer.transform.localPosition = new Vector3(0f, 0f - num5, 10f);
+		float offsetY = Mathf.Clamp(backgroundHeight / 2f * focus, 0f - halfOverflow, halfOverflow);
+		UnityEngine.Debug.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(284268) + halfOverflow);
+		UnityEngine.Debug.Log(JLSGUbWRWlHBPFk832.sIUofD4GjFdvBpIyHZ.AiVF0Wc6T(284302) + offsetY);
+		backgroundRenderer.transform.localPosition = new Vector3(0f, 0f - offsetY, 10f);
 		this.contents = contents;
 		currentIndex = -1;
 		OnSwitchReady();
