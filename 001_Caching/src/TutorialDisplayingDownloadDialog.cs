@@ -14,13 +14,13 @@ public class TutorialDisplayingDownloadDialog : DownloadDialog
 	{
 		// Maps download progress onto the pictures, e.g. 5 of 10 tasks with 4 sprites gives index
 		// 2; localizationKeys must match sprites in length.
-		int num = (int)(downloadIndex * 1f / tasks.Count * sprites.Length);
+		int spriteIndex = (int)(downloadIndex * 1f / tasks.Count * sprites.Length);
 		// Reached when downloadIndex equals tasks.Count.
-		if (num >= sprites.Length)
+		if (spriteIndex >= sprites.Length)
 		{
-			num = sprites.Length - 1;
+			spriteIndex = sprites.Length - 1;
 		}
-		tutorialRenderer.sprite2D = sprites[num];
-		label.text = Localization.Get(localizationKeys[num]);
+		tutorialRenderer.sprite2D = sprites[spriteIndex];
+		label.text = Localization.Get(localizationKeys[spriteIndex]);
 	}
 }
