@@ -132,10 +132,10 @@ public class AwardScreen : MonoBehaviour
 	{
 		// Fits a 2048-unit logical width to the screen's aspect ratio, then converts to 200 units
 		// per world unit; at 16:9, height is 1152 and the orthographic size is 5.76.
-		float num = (float)Screen.width * 1f / (float)Screen.height;
-		float num2 = 2048f;
-		float num3 = num2 / num;
-		camera.orthographicSize = num3 / 200f;
+		float aspect = (float)Screen.width / (float)Screen.height;
+		float logicalWidth = 2048f;
+		float logicalHeight = logicalWidth / aspect;
+		camera.orthographicSize = logicalHeight / 200f;
 		// A value of 0 means the hint was already shown and consumed by a full release; any
 		// missing key defaults to 1, so the hint shows on first run.
 		if (PlayerPrefs.GetInt("didShowHoldHint", 1) == 0)
@@ -280,9 +280,9 @@ public class AwardScreen : MonoBehaviour
 		timeElapsedForSineFunction += Time.deltaTime * (1f + energy * 4f);
 		// Wrapping at 2π keeps the phase small; every sine using it has an integer multiplier, so
 		// the wrap causes no jump.
-		if (timeElapsedForSineFunction >= (float)Math.PI * 2f)
+		if (timeElapsedForSineFunction >= Mathf.PI * 2f)
 		{
-			timeElapsedForSineFunction -= (float)Math.PI * 2f;
+			timeElapsedForSineFunction -= Mathf.PI * 2f;
 		}
 		Color glowColor = finalGlowRenderer.color;
 		if (switchedOn)
@@ -320,7 +320,7 @@ public class AwardScreen : MonoBehaviour
 		{
 			// Quantizes energy into fifths, so 0.47 gives 0.4. The subring sound plays once each
 			// time a new fifth is reached during a hold.
-			lastSubringLevelEnergy = (float)(int)(energy * 5f) / 5f;
+			lastSubringLevelEnergy = (int)(energy * 5f) / 5f;
 			if (lastSubringLevel < lastSubringLevelEnergy)
 			{
 				SoundEffectPlayer.instance.PlaySfx(goldenSubringSfx);
