@@ -138,10 +138,10 @@ public class TitleSceneInitManager : MonoBehaviour
         }
         // Dictionary.Add throws on a duplicate id here and in the other id-keyed maps below,
         // aborting the rest of this method.
-        Dictionary<int, CollectionEvent> dictionary = new Dictionary<int, CollectionEvent>();
-        foreach (JSONNode node in collectionEventJsons) {
-            CollectionEvent collectionEvent = CollectionEvent.CreateFromJson(node);
-            dictionary.Add(collectionEvent.id, collectionEvent);
+        Dictionary<int, CollectionEvent> collectionEvents = new Dictionary<int, CollectionEvent>();
+        foreach (JSONNode collectionEventJson in collectionEventJsons) {
+            CollectionEvent collectionEvent = CollectionEvent.CreateFromJson(collectionEventJson);
+            collectionEvents.Add(collectionEvent.id, collectionEvent);
             if ((collectionEvent.collectibleImageProfile.url != null) && !FileDownloader.IsFileUpToDate(collectionEvent.collectibleImageProfile)) {
                 this.downloadTasks.Add(new FileDownloader.Task(collectionEvent.collectibleImageProfile));
             }
@@ -149,7 +149,7 @@ public class TitleSceneInitManager : MonoBehaviour
                 this.downloadTasks.Add(new FileDownloader.Task(collectionEvent.collectibleIconProfile));
             }
         }
-        GlobalVariables.collectionEvents = dictionary;
+        GlobalVariables.collectionEvents = collectionEvents;
         // A null player means no account: id 0 and an empty token are stored so the next LoadApi
         // sends no credentials.
         if (playerJson != null) {
@@ -170,7 +170,7 @@ public class TitleSceneInitManager : MonoBehaviour
             GlobalVariables.player = player;
             // Replaces the stored id and token with the server's, so later calls use whatever the
             // server issued.
-            GlobalVariables.SetPlayerId((int)playerJson["id"].AsInt);
+            GlobalVariables.SetPlayerId(playerJson["id"].AsInt);
             GlobalVariables.SetAccessToken((string)playerJson["access_token"]);
             if ((playerJson["platform_links"] != null) && (playerJson["platform_links"].AsObject != null)) {
                 GlobalVariables.playerBoundToFacebook = playerJson["platform_links"]["facebook"].AsBool;
@@ -184,7 +184,7 @@ public class TitleSceneInitManager : MonoBehaviour
                     loginSuccessListener = delegate(string userId, string userName) {
                         // A Google sign-in to a different account than the one linked on the
                         // server shows an error and logs the player out.
-                        if (!GlobalVariables.playerBoundGoogleId.Equals((string)userId)) {
+                        if (!GlobalVariables.playerBoundGoogleId.Equals(userId)) {
                             DialogCreator.instance.CreateOkDialog(Localization.Get("sky_google_account_login_error"), new Action(GlobalVariables.Logout));
                         }
                     };
@@ -196,38 +196,38 @@ public class TitleSceneInitManager : MonoBehaviour
             GlobalVariables.SetPlayerId(0);
             GlobalVariables.SetAccessToken("");
         }
-        List<Mission> list2 = new List<Mission>();
-        foreach (JSONNode node2 in missionJsons) {
-            Mission mission = Mission.CreateFromJson(node2);
-            list2.Add(mission);
+        List<Mission> missions = new List<Mission>();
+        foreach (JSONNode missionJson in missionJsons) {
+            Mission mission = Mission.CreateFromJson(missionJson);
+            missions.Add(mission);
         }
-        GlobalVariables.missions = list2;
-        Dictionary<int, PlayerSongProgress> dictionary2 = new Dictionary<int, PlayerSongProgress>();
-        foreach (JSONNode node3 in songProgressJsons) {
-            PlayerSongProgress playerSongProgress = PlayerSongProgress.CreateFromJson(node3);
-            dictionary2.Add(playerSongProgress.songId, playerSongProgress);
+        GlobalVariables.missions = missions;
+        Dictionary<int, PlayerSongProgress> songProgresses = new Dictionary<int, PlayerSongProgress>();
+        foreach (JSONNode songProgressJson in songProgressJsons) {
+            PlayerSongProgress playerSongProgress = PlayerSongProgress.CreateFromJson(songProgressJson);
+            songProgresses.Add(playerSongProgress.songId, playerSongProgress);
         }
-        GlobalVariables.songProgresses = dictionary2;
-        Dictionary<int, PlayerItem> dictionary3 = new Dictionary<int, PlayerItem>();
-        foreach (JSONNode node4 in playerItemJsons) {
-            PlayerItem playerItem = PlayerItem.CreateFromJson(node4);
-            dictionary3.Add(playerItem.itemId, playerItem);
+        GlobalVariables.songProgresses = songProgresses;
+        Dictionary<int, PlayerItem> playerItems = new Dictionary<int, PlayerItem>();
+        foreach (JSONNode playerItemJson in playerItemJsons) {
+            PlayerItem playerItem = PlayerItem.CreateFromJson(playerItemJson);
+            playerItems.Add(playerItem.itemId, playerItem);
         }
-        GlobalVariables.playerItems = dictionary3;
-        List<Mail> list3 = new List<Mail>();
-        foreach (JSONNode node5 in mailJsons) {
-            Mail mail = Mail.CreateFromJson(node5);
-            list3.Add(mail);
+        GlobalVariables.playerItems = playerItems;
+        List<Mail> mails = new List<Mail>();
+        foreach (JSONNode mailJson in mailJsons) {
+            Mail mail = Mail.CreateFromJson(mailJson);
+            mails.Add(mail);
         }
-        GlobalVariables.mails = list3;
+        GlobalVariables.mails = mails;
         // Song metadata must be stored globally before art profiles are read, since
         // GetSongMetaData looks songs up there.
-        List<SongMetaData> list4 = new List<SongMetaData>();
-        foreach (JSONNode node6 in songMetaDataJsons) {
-            list4.Add(SongMetaData.CreateFromJson(node6));
+        List<SongMetaData> songMetaDatas = new List<SongMetaData>();
+        foreach (JSONNode songMetaDataJson in songMetaDataJsons) {
+            songMetaDatas.Add(SongMetaData.CreateFromJson(songMetaDataJson));
         }
-        GlobalVariables.SongMetaDatas = list4;
-        foreach (SongMetaData meta in list4) {
+        GlobalVariables.SongMetaDatas = songMetaDatas;
+        foreach (SongMetaData meta in songMetaDatas) {
             if (meta.compulsoryDownload) {
                 if ((meta.demoAudioProfile.url != null) && !FileDownloader.IsFileUpToDate(meta.demoAudioProfile)) {
                     this.downloadTasks.Add(new FileDownloader.Task(meta.demoAudioProfile));
@@ -237,8 +237,8 @@ public class TitleSceneInitManager : MonoBehaviour
                 }
             }
         }
-        foreach (JSONNode node7 in songArtProfileJsons) {
-            SongArtProfile artProfile = SongArtProfile.CreateFromJson(node7);
+        foreach (JSONNode songArtProfileJson in songArtProfileJsons) {
+            SongArtProfile artProfile = SongArtProfile.CreateFromJson(songArtProfileJson);
             SongMetaData songMetaData = GlobalVariables.GetSongMetaData(artProfile.songId);
             if (songMetaData != null) {
                 songMetaData.artProfile = artProfile;
@@ -251,10 +251,10 @@ public class TitleSceneInitManager : MonoBehaviour
                 artProfile.AddCompulsoryIncompletedDownloadTasksIntoList(this.downloadTasks);
             }
         }
-        Dictionary<int, Item> dictionary4 = new Dictionary<int, Item>();
-        foreach (JSONNode node8 in itemJsons) {
-            Item item = Item.CreateFromJson(node8);
-            dictionary4.Add(item.id, item);
+        Dictionary<int, Item> items = new Dictionary<int, Item>();
+        foreach (JSONNode itemJson in itemJsons) {
+            Item item = Item.CreateFromJson(itemJson);
+            items.Add(item.id, item);
             if ((item.iconProfile.url != null) && !FileDownloader.IsFileUpToDate(item.iconProfile)) {
                 this.downloadTasks.Add(new FileDownloader.Task(item.iconProfile));
             }
@@ -265,24 +265,24 @@ public class TitleSceneInitManager : MonoBehaviour
                 this.downloadTasks.Add(new FileDownloader.Task(item.overlayProfile));
             }
         }
-        GlobalVariables.items = dictionary4;
+        GlobalVariables.items = items;
         SceneParameters.Title.beginnerSceneProgressStep = beginnerSceneProgressStep;
-        List<ProfitSummary> list5 = new List<ProfitSummary>();
-        foreach (JSONNode node9 in profitSummaryJsons) {
-            ProfitSummary item2 = ProfitSummary.CreateFromJson(node9);
+        List<ProfitSummary> profitSummaries = new List<ProfitSummary>();
+        foreach (JSONNode profitSummaryJson in profitSummaryJsons) {
+            ProfitSummary profitSummary = ProfitSummary.CreateFromJson(profitSummaryJson);
             // Summaries the factory returns as null are dropped.
-            if (item2 != null) {
-                list5.Add(item2);
+            if (profitSummary != null) {
+                profitSummaries.Add(profitSummary);
             }
         }
-        SceneParameters.Menu.profitSummaries = list5;
+        SceneParameters.Menu.profitSummaries = profitSummaries;
         SceneParameters.Menu.pendingRecommendation = Recommendation.CreateFromJson(recommendationJson);
-        List<DownloadDialogHint> list6 = new List<DownloadDialogHint>();
-        foreach (JSONNode node10 in downloadDialogHintJsons) {
-            DownloadDialogHint hint = DownloadDialogHint.CreateFromJson(node10);
-            list6.Add(hint);
+        List<DownloadDialogHint> hints = new List<DownloadDialogHint>();
+        foreach (JSONNode hintJson in downloadDialogHintJsons) {
+            DownloadDialogHint hint = DownloadDialogHint.CreateFromJson(hintJson);
+            hints.Add(hint);
         }
-        GlobalVariables.downloadDialogHints = list6;
+        GlobalVariables.downloadDialogHints = hints;
         SceneParameters.Menu.creditList = CreditList.CreateFromJson(creditListJson);
         // Reset so the menu scene's entry dialog chain runs again after this fresh load.
         MenuSceneDialogChainOnEnter.completed = false;
