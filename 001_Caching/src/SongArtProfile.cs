@@ -60,21 +60,21 @@ public class SongArtProfile : Model
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	static SongArtProfile()
 	{
-		string[] array = new string[7];
-		array[0] = "coverArt";
-		array[1] = "name_small";
-		array[2] = "name_large";
-		array[3] = "preview";
-		array[4] = "background0";
-		array[5] = "background1";
-		array[6] = "background2";
-		SongArtProfile.fieldNames = array;
+		string[] names = new string[7];
+		names[0] = "coverArt";
+		names[1] = "name_small";
+		names[2] = "name_large";
+		names[3] = "preview";
+		names[4] = "background0";
+		names[5] = "background1";
+		names[6] = "background2";
+		SongArtProfile.fieldNames = names;
 		// Only Cover, SmallName and LargeName are compulsory; the four others default to false.
-		bool[] array2 = new bool[7];
-		array2[0] = true;
-		array2[1] = true;
-		array2[2] = true;
-		SongArtProfile.compulsory = array2;
+		bool[] compulsoryFlags = new bool[7];
+		compulsoryFlags[0] = true;
+		compulsoryFlags[1] = true;
+		compulsoryFlags[2] = true;
+		SongArtProfile.compulsory = compulsoryFlags;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
