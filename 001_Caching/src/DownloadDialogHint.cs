@@ -35,7 +35,7 @@ public class DownloadDialogHint : Model
         imageProfiles = new FileProfile[5];
         // The position in this list is the value GetImageProfile indexes with, so the order must
         // match the numeric values of GlobalVariables.language.
-        string[] array = new string[]
+        string[] fieldNames = new string[]
         {
             "textImageHintEn",
             "textImageHintJa",
@@ -43,10 +43,10 @@ public class DownloadDialogHint : Model
             "textImageHintKo",
             "textImageHintTc"
         };
-        int num;
-        for(num = 0; num < 5; num++)
+        int index;
+        for(index = 0; index < 5; index++)
         {
-            string sJSON = array[num];
+            string sJSON = fieldNames[index];
             FileProfile fileProfile = new FileProfile();
     		fileProfile.url = NullIfNecessary((string)json[sJSON + ".url"]);
     		// The local file name is built here, not read from JSON, so it stays the same for a
@@ -56,7 +56,7 @@ public class DownloadDialogHint : Model
     		fileProfile.fileSize = json[sJSON + ".fileSize"].AsInt;
     		// Computed once while reading and not refreshed afterwards.
     		fileProfile.available = FileDownloader.IsFileUpToDate(fileProfile);
-            imageProfiles[num] = fileProfile;
+            imageProfiles[index] = fileProfile;
         }
     }
 
