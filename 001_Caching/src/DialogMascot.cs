@@ -93,8 +93,8 @@ public class DialogMascot : MonoBehaviour
 		// Square root eases toward the end: progress 0.25 gives alpha 0.5 and y -10.
 		renderer.alpha = Mathf.Lerp(0, 1, Mathf.Sqrt(progress));
         float y = Mathf.Lerp(-20, 0, Mathf.Sqrt(progress));
-        Vector3 vector3 = spriteTransform.localPosition;
-        vector3.y = y;
-        spriteTransform.localPosition = vector3;
+        Vector3 position = spriteTransform.localPosition;
+        position.y = y;
+        spriteTransform.localPosition = position;
     }
 }
