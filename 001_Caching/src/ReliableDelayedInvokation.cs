@@ -9,10 +9,10 @@ public class ReliableDelayedInvokation : MonoBehaviour {
 	public System.Action action;
 
 	public static ReliableDelayedInvokation AddInvokation(GameObject parent, System.Action action, float delayInSecond) {
-		var obj = parent.AddComponent<ReliableDelayedInvokation>();
-		obj.action = action;
-		obj.countdown = delayInSecond;
-		return obj;
+		var invokation = parent.AddComponent<ReliableDelayedInvokation>();
+		invokation.action = action;
+		invokation.countdown = delayInSecond;
+		return invokation;
 	}
 
 	public static void CancelInvokation(ReliableDelayedInvokation inv) {
