@@ -54,16 +54,16 @@ public class GetServerIpLoader : SignedLoader
 			if (this.successListener != null)
 			{
 				// A missing or non-array "hosts" still calls the listener, with an empty list.
-				JSONArray asArray = json["hosts"].AsArray;
-				List<string> list = new List<string>();
-				if (asArray != null)
+				JSONArray hostsArray = json["hosts"].AsArray;
+				List<string> hosts = new List<string>();
+				if (hostsArray != null)
 				{
-					for (int i = 0; i < asArray.Count; i++)
+					for (int i = 0; i < hostsArray.Count; i++)
 					{
 						// Each array entry is converted to string implicitly.
-						string str = asArray[i];
-						SkyLogger.Log("host: " + str);
-						list.Add(str);
+						string host = hostsArray[i];
+						SkyLogger.Log("host: " + host);
+						hosts.Add(host);
 					}
 				}
 				else
@@ -72,7 +72,7 @@ public class GetServerIpLoader : SignedLoader
 				}
 				// Listeners are never cleared here, so a reused loader keeps calling the same
 				// callbacks on later responses.
-				this.successListener(list);
+				this.successListener(hosts);
 			}
 		}
 		else
