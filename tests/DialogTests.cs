@@ -1,4 +1,4 @@
-// J44: dialogs opened through DialogCreator in a started scene, pressed with typed commands.
+// Dialogs opened through DialogCreator in a started scene, pressed with typed commands.
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
@@ -68,6 +68,22 @@ public class DialogTests
 			Assert.Equal(1, closed);
 			Assert.Empty(Engine.FindAll<ProfitSummaryDialog>());
 			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ProfitSummaryNextPressedAsSoonAsTheViewIsReadyStillSlidesToTheNextView()
+	{
+		using (var run = new GameRun("TitleScene"))
+		{
+			var profits = new List<ProfitSummary> { ProfitSummary.CreateFromJson(JSON.Parse("{\"type\":\"Coin\",\"coinInitial\":100,\"coinFinal\":250}")),
+				ProfitSummary.CreateFromJson(JSON.Parse("{\"type\":\"Text\",\"text270350\":\"welcome\"}")) };
+			DialogCreator.instance.CreateProfitSummaryDialog(profits, null);
+			run.Do("wait 2", "press ProfitSummaryDialog.OnNextButtonPressed");
+			// Pressed on the first frame the coin view is ready (its arrow shows).
+			Assert.True(Engine.RunUntil(() => !(bool)run.Show("ProfitSummaryDialogAnimator.switching"), 3f));
+			run.Do("press ProfitSummaryDialog.OnNextButtonPressed", "wait 2");
+			Assert.Equal("welcome", ((UILabel)run.Show("ProfitSummaryDialog.textView.label")).text);
 		}
 	}
 }

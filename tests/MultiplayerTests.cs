@@ -1,7 +1,8 @@
-// J19, J21, J27, J35, J36, J38, J42: matchmaking, the friend challenge, in-game score sync, the robot opponent, the chat peer and the Photon test scene.
+// Matchmaking, the friend challenge, in-game score sync, the robot opponent, the chat peer and the Photon test scene.
 // The other player is a plain client of the Photon room server (one PhotonNetwork per process).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
@@ -190,6 +191,23 @@ public class MultiplayerTests
 			Assert.True(Engine.RunUntil(() => counter.foeCombo == 7, 5f));
 			Assert.Equal(250f, counter.foeScore);
 			Assert.Equal(25f, counter.foePercentage);
+
+			// On a device whose locale writes a decimal comma, scores still cross with a decimal point.
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				counter.score = 120.5f;
+				photon.SendScoreToOpponent(false);
+				Assert.Equal("120.5", (string)other.AwaitRpc("OnOpponentScoreUpdated")["args"][0]);
+				other.Rpc("OnOpponentScoreUpdated", "250.5", "8");
+				Assert.True(Engine.RunUntil(() => counter.foeCombo == 8, 5f));
+				Assert.Equal(250.5f, counter.foeScore);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 
@@ -213,6 +231,9 @@ public class MultiplayerTests
 			other.Rpc("OnOpponentScoreUpdated", "100", "2");
 			var counter = GameSceneGameManager.instance.scoreCounter;
 			Assert.True(Engine.RunUntil(() => counter.foeCombo == 2, 5f));
+			var lead = GameSceneUI.instance.leadingDisplay.spriteRenderers[0];
+			Assert.True(Engine.RunUntil(() => lead.sprite != null, 1f));
+			Assert.Equal(1f, lead.color.a); // the lead over the opponent is drawn, not transparent
 			var raceBar = Engine.FindAll<GameSceneRaceBar>().Single();
 			Assert.True(Engine.RunUntil(() => raceBar.ownDisplay.targetPosition > 0 && raceBar.foeDisplay.targetPosition > 0, 1f));
 
@@ -230,7 +251,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J38_PhotonTestSceneJoinsItsRoomAndItsSonglessGameSceneGoesToTheTitle()
+	public void PhotonTestSceneJoinsItsRoomAndItsSonglessGameSceneGoesToTheTitle()
 	{
 		SceneParameters.Game.song = null; // as at a program's start (an earlier test's play leaves its song)
 		using (var run = new GameRun("PhotonTestScene"))
@@ -251,7 +272,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J35_HostOpensTheChallengesNamedRoomTillItExpiresGuestRejectsOneChallengeAndJoinsTheNextOnesRoom()
+	public void HostOpensTheChallengesNamedRoomTillItExpiresGuestRejectsOneChallengeAndJoinsTheNextOnesRoom()
 	{
 		using (var run = GameRun.IntoMenu(s => { s.FindAccount(1002).LastActive = GameServer.Server.Now(); s.MissingParams["friend_display_id"] = "701002"; }))
 		using (var friend = new OtherPlayer())
@@ -294,7 +315,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void J27_BoughtTicketVerifiedThenTheMatcherOpensAnArenaRoomOfItsWinClassAndSplit()
+	public void BoughtTicketVerifiedThenTheMatcherOpensAnArenaRoomOfItsWinClassAndSplit()
 	{
 		using (var run = GameRun.IntoMenu())
 		using (var other = new OtherPlayer())

@@ -237,6 +237,12 @@ public class RobotScenePhotonManager : MonoBehaviour {
     void OnStartGameOrdered() { //--order to get ready to start game, after seeing that the opponent has entered the game scene
         RobotSceneUI.instance.Log(string.Format("OnStartGameCalled()"));
 
+        // The robot orders the start itself and the player orders it again on the robot's
+        // announcement; only the first order starts the game.
+        if(IsInvoking("StartGame")) {
+            return;
+        }
+
         // Gives both clients 4 seconds before the game starts.
         Invoke("StartGame", 4f);
     }
@@ -260,7 +266,7 @@ public class RobotScenePhotonManager : MonoBehaviour {
     public void SendScore(float score) { //--local update
         RobotSceneUI.instance.Log(string.Format("SendScore() {0} or {1}%", score, (score / RobotSceneRobotManager.instance.mimickingPlay.maxScore) * 100));
         // The score goes out as a string and combo is always "0".
-        gamePhotonView.RPC("OnOpponentScoreUpdated", PhotonTargets.Others, string.Empty + score, string.Empty + 0);
+        gamePhotonView.RPC("OnOpponentScoreUpdated", PhotonTargets.Others, score.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty + 0);
     }
     #endregion
 
