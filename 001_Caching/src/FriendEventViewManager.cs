@@ -89,9 +89,11 @@ public class FriendEventViewManager : MonoBehaviour
             // Handlers are added on every call and never removed, so after several updates one
             // cancel or expire runs every handler registered so far; those whose event is no
             // longer the head of the current list return at once.
+            System.Func<bool> isCurrentHead = () => ReferenceEquals(this.friendEvents, friendEvents)
+                && friendEvents.Count > 0 && ReferenceEquals(friendEvents[0], friendEvent);
             apiCaller.onCancel += () =>
             {
-                if (!ReferenceEquals(this.friendEvents, friendEvents) || friendEvents.Count == 0 || !ReferenceEquals(friendEvents[0], friendEvent)) return;
+                if (!isCurrentHead()) return;
                 friendEvents.RemoveAt(0);
                 // Set before the recursive call, so that call may set the Challenge type for the
                 // next event.
@@ -100,7 +102,7 @@ public class FriendEventViewManager : MonoBehaviour
             };
             apiCaller.onExpire += () =>
             {
-                if (!ReferenceEquals(this.friendEvents, friendEvents) || friendEvents.Count == 0 || !ReferenceEquals(friendEvents[0], friendEvent)) return;
+                if (!isCurrentHead()) return;
                 friendEvents.RemoveAt(0);
                 viewType = ViewType.None;
                 UpdateFriendEvents(friendEvents);

@@ -15,7 +15,8 @@ public class NSLookUpHelper : MonoBehaviour
 
 	IEnumerator DoNSLookUp()
 	{
-		// The lookup runs in the background, and the coroutine waits one frame at a time until it completes.
+		// The lookup runs in the background, and the coroutine waits one frame at a time until it
+		// completes.
 		IAsyncResult lookUp = Dns.BeginGetHostEntry("www.google.com", null, null);
 		while (!lookUp.IsCompleted)
 		{

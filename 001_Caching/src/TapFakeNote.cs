@@ -69,8 +69,8 @@ public class TapFakeNote : FakeNote
                 state = State.Idle;
                 if (onMovingComplete != null)
                 {
-                    // The callback is cleared before it is called, so it can't fire twice, and it runs
-                    // before the final position is set.
+                    // The callback is cleared before it is called, so it can't fire twice, and it
+                    // runs before the final position is set.
                     Action callback = onMovingComplete;
                     onMovingComplete = null;
                     callback();

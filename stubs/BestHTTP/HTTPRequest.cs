@@ -2,8 +2,9 @@
 // System.Net.Http as outside work (Engine.Background). Form fields go x-www-form-urlencoded in a
 // POST body or as the query of a GET; Credentials become a Basic Authorization header; a
 // CustomCertificateVerifyer, if set, judges an https server's chain. The callback runs on the main
-// thread (Engine.Post) with the request's State set; OnProgress, if set, is posted as the body arrives. The request is an IEnumerator that runs until
-// the callback has run, so the game can StartCoroutine(request).
+// thread (Engine.Post) with the request's State set; OnProgress, if set, is posted as the body
+// arrives. The request is an IEnumerator that runs until the callback has run, so the game can
+// StartCoroutine(request).
 using System;
 using System.Collections;
 using System.Collections.Generic;
