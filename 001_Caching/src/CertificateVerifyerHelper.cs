@@ -7,8 +7,9 @@ using Org.BouncyCastle.Crypto.Tls;
 internal class CertificateVerifyerHelper: ICertificateVerifyer
 {
 	/// <summary>
-	/// The first certificate is treated as the server leaf and the rest as intermediates. Any
-	/// exception while parsing or building counts as invalid.
+	/// The first certificate is treated as the server leaf and the rest as intermediates; the leaf
+	/// must also be issued for the server's host name. Any exception while parsing or building
+	/// counts as invalid.
 	/// </summary>
 	public bool IsValid(System.Uri serverUri,X509CertificateStructure[] certs)
 	{
@@ -23,7 +24,8 @@ internal class CertificateVerifyerHelper: ICertificateVerifyer
 			chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
 			for (int i = 1; i < certs.Length; i++)
 				chain.ChainPolicy.ExtraStore.Add(new X509Certificate2(certs[i].GetDerEncoded()));
-			return chain.Build(new X509Certificate2(certs[0].GetDerEncoded()));
+			X509Certificate2 leaf = new X509Certificate2(certs[0].GetDerEncoded());
+			return chain.Build(leaf) && leaf.MatchesHostname(serverUri.IdnHost);
 		}
 		catch (Exception)
 		{
