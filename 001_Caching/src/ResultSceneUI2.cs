@@ -4,8 +4,8 @@ using SimpleJSON;
 using System.Collections.Generic;
 
 public class ResultSceneUI2 : MonoBehaviour {
-	private int targetWidth;
-	private int targetHeight;
+	private int targetWidth = 2048;
+	private int targetHeight = 1152;
 	
 	public Camera mainCamera;
 	public Camera uiCamera;
