@@ -67,6 +67,22 @@ public class GameSceneTests
 			run.Do("wait 8");
 			var panel = Engine.FindAll<ResultSceneOwnPlayerPanel>().First();
 			Assert.Same(panel.rankSpriteHolder.aSprite, panel.rankRenderer1.sprite2D);
+			// The result's cameras fit its 2048x1152 layout to the 16:9 screen.
+			var ui = Engine.FindAll<ResultSceneUI2>().Single();
+			Assert.Equal((1f, 5.76f), (ui.uiCamera.orthographicSize, ui.mainCamera.orthographicSize));
+		}
+	}
+
+	[Fact]
+	public void ASongWhoseMetadataHasNoArtProfileStillStartsItsPlay()
+	{
+		using (var run = GameRun.IntoRecommendedMatch())
+		{
+			GlobalVariables.GetSongMetaData(1).artProfile = null;
+			run.Do("press MenuSceneMatchPanel.OnSkipButtonPressed");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "GameScene", 15f));
+			Assert.True(Engine.RunUntil(() => GameSceneGameManager.instance.gameState == GameState.Playing, 15f));
+			Assert.Equal(new Sprite[3], SceneParameters.Game.backgroundSprites);
 		}
 	}
 

@@ -142,7 +142,7 @@ public class MenuSceneGameStarter : MonoBehaviour
 
 
 		// Base layer uses the existing reader; low-memory devices read it at width 512.
-		if(startingSongMeta.artProfile.GetFileProfileByName("background0").fileSize > 0){
+		if(startingSongMeta.artProfile != null && startingSongMeta.artProfile.GetFileProfileByName("background0").fileSize > 0){
 			reader0 = GetComponent<LocalLargeSpriteReader>();
 			if(GlobalVariables.GetMemoryProfile() == GlobalVariables.MemoryProfile.Low){
 				reader0.targetWidth = 512;
@@ -158,7 +158,7 @@ public class MenuSceneGameStarter : MonoBehaviour
 			backgroundSprite1Ready = true;
 			backgroundSprite2Ready = true;
 		}else{
-			if(startingSongMeta.artProfile.GetFileProfileByName("background1").fileSize > 0){
+			if(startingSongMeta.artProfile != null && startingSongMeta.artProfile.GetFileProfileByName("background1").fileSize > 0){
 				// Extra layers get new reader components so each has its own listener.
 				reader1 = gameObject.AddComponent<LocalLargeSpriteReader>();
 				reader1.listener += OnBackgroundSprite1Loaded;
@@ -168,7 +168,7 @@ public class MenuSceneGameStarter : MonoBehaviour
 				backgroundSprite1Ready = true;
 			}
 
-			if(startingSongMeta.artProfile.GetFileProfileByName("background2").fileSize > 0){
+			if(startingSongMeta.artProfile != null && startingSongMeta.artProfile.GetFileProfileByName("background2").fileSize > 0){
 				reader2 = gameObject.AddComponent<LocalLargeSpriteReader>();
 				reader2.listener += OnBackgroundSprite2Loaded;
 				reader2.StartReading(startingSongMeta.BackgroundImageFilenames[2]);
