@@ -242,7 +242,14 @@ public class MultiplayerTests
 			Assert.True(counter.foeDisconnected);
 			var play = GameServer.Server.State.Plays.Last(p => p.PlayerId == 1000);
 			Assert.True(Engine.RunUntil(() => play.Submitted, 5f));
+			// The verdict can't be reached during the 30 s wait: its failure shows once the wait's skip is pressed, and the retry gets it.
+			Assert.True(Engine.RunUntil(() => Engine.FindAll<CountdownDialog>().Any(), 5f));
+			int port = new Uri(GameServer.Server.BaseUrl).Port;
+			GameServer.Server.Stop();
+			run.Do("wait 31", "press CountdownDialog.OnSkipButtonPressed", "wait 1");
+			GameServer.Server.Start(port);
 			play.SubmittedAt -= 30;
+			run.Do("press OkDialog.OnDismissButtonPressed");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ResultScene", 10f));
 			Assert.True(SceneParameters.Result.verdict.foeDisconnected);
 			Assert.True(SceneParameters.Result.verdict.ownWin);

@@ -275,8 +275,10 @@ public class GameScene : MonoBehaviour
 	// lasts 30 sec
 	public void OnWaitForOpponentFinishDialogExpired()
 	{
-		// Read by the next verdict request, not acted on here.
+		// Read by the next verdict request; a verdict failure held back during the wait is handled
+		// now.
 		waitForOppoentFinishExpired = true;
+		HandleFailureOnRequestVerdict();
 	}
 	
 	
@@ -413,12 +415,12 @@ public class GameScene : MonoBehaviour
 	private void HandleFailureOnRequestVerdict()
 	{
 		// A verdict failure is only handed to the error handler once the wait has expired. Before
-		// that, it is dropped here.
-		if (waitForOppoentFinishExpired)
+		// that, it is kept for OnWaitForOpponentFinishDialogExpired.
+		if (waitForOppoentFinishExpired && failureOnRequestVerdict != null)
 		{
 			ApiFailureHelper.HandleApiFailure(failureOnRequestVerdict, RequestVerdict);
+			// Cleared after handling so a stale failure is never reused.
+			failureOnRequestVerdict = null;
 		}
-		// Cleared after handling so a stale failure is never reused.
-		failureOnRequestVerdict = null;
 	}
 }
